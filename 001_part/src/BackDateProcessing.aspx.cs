@@ -1,6 +1,6 @@
 using System;
 
-public partial class Processing_BackDateProcessing : System.Web.UI.Page
+public partial class Processing_RosterUpdation : System.Web.UI.Page
 {
     protected void Page_Load(object sender, EventArgs e)
     {

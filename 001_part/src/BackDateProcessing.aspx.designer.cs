@@ -1,4 +1,4 @@
-public partial class Processing_BackDateProcessing
+public partial class Processing_RosterUpdation
 {
     protected System.Web.UI.ScriptManager ScriptManager1;
     protected System.Web.UI.WebControls.Panel Panel12;

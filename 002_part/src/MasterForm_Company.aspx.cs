@@ -7,7 +7,7 @@ using System.Configuration;
 using System.Data.SqlClient;
 using DBUtility;
 
-public partial class MasterForm_Company : System.Web.UI.Page
+public partial class MasterForm_Grade : System.Web.UI.Page
 {
 
 

@@ -11,7 +11,7 @@ using System.Web.UI.WebControls.WebParts;
 using System.Data.SqlClient;
 
 
-public partial class Processing_BackDateProcessing : System.Web.UI.Page
+public partial class Leave_LeaveApplication : System.Web.UI.Page
 {
     protected void Page_Load(object sender, EventArgs e)
     {

@@ -8,7 +8,7 @@ using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using System.Data.SqlClient;
-public partial class Processing_BackDateProcessing : System.Web.UI.Page
+public partial class Administration_GeneralMessage : System.Web.UI.Page
 {
     string strSelection;
     protected ScriptManager ScriptManager1;

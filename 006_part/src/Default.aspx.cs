@@ -10,7 +10,7 @@ using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using System.Data.SqlClient;
 
-public partial class _Default : System.Web.UI.Page
+public partial class Administration_Setup : System.Web.UI.Page
 {
     protected ScriptManager ScriptManager1;
     protected Panel Panel12;

@@ -13,7 +13,7 @@ using System;
 using DBUtility;
 
 
-public partial class MasterForm_Company : System.Web.UI.Page
+public partial class MasterForm_Shift : System.Web.UI.Page
     {
     #region EventHandeler
 

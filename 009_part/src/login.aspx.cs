@@ -49,9 +49,69 @@ public partial class MainPage_Login : System.Web.UI.Page
 
     protected void Button1_Click(object sender, EventArgs e)
     {
-        
+        string strCon = ConfigurationManager.ConnectionStrings["CustomerDataConnectionString"].ConnectionString;
+        SqlDataReader dr = DBUtility.DBLayer.ExecuteReader(strCon, CommandType.Text, "Select * from tblUser where User_R = @User and Password = @Password", new SqlParameter("@User", txtUserName.Text.Trim()), new SqlParameter("@Password", txtPassword.Text));
+        if (dr.Read())
+        {
+            Session["UserPaycode"] = dr["User_R"].ToString();
+            if (dr["UserType"].ToString() == "A")
+            {
+                Session["LoginType"] = "Admin";
+                Session["AuthDept"] = "ALL";
+                Session["AuthComp"] = "ALL";
+            }
+            else
+            {
+                Session["LoginType"] = "Department Head";
+                Session["AuthDept"] = QuotedList(dr["Auth_Dept"].ToString());
+                Session["AuthComp"] = QuotedList(dr["Auth_Comp"].ToString());
+            }
+            Session["IsLevelHead"] = "N";
+            Session["LevelHeadUnderPaycode"] = "";
+            Session["LevelHeadUnderPaycodeForRoster"] = "";
+        }
+        else
+        {
+            dr.Close();
+            dr = DBUtility.DBLayer.ExecuteReader(strCon, CommandType.Text, "Select tblEmployee.Paycode, tblET.IsLevelHead from tblEmployee, tblET where tblEmployee.Paycode = tblET.Paycode and tblEmployee.Paycode = @User and tblEmployee.WebPassword = @Password", new SqlParameter("@User", txtUserName.Text.Trim()), new SqlParameter("@Password", txtPassword.Text));
+            if (!dr.Read())
+            {
+                dr.Close();
+                ClientScript.RegisterStartupScript(this.GetType(), "myalert", "alert('Invalid User Name or Password.');", true);
+                return;
+            }
+            string strPaycode = dr["Paycode"].ToString();
+            Session["UserPaycode"] = strPaycode;
+            Session["LoginType"] = "Employee";
+            Session["AuthDept"] = "";
+            Session["AuthComp"] = "";
+            if (dr["IsLevelHead"].ToString() == "Y")
+            {
+                Session["IsLevelHead"] = "Y";
+                Session["LevelHeadUnderPaycode"] = clsPaycodeTree.GetPaycodeTree(strPaycode);
+                Session["LevelHeadUnderPaycodeForRoster"] = clsPaycodeTree.GetPaycodeUnderHeadForRoster(strPaycode);
+            }
+            else
+            {
+                Session["IsLevelHead"] = "N";
+                Session["LevelHeadUnderPaycode"] = "";
+                Session["LevelHeadUnderPaycodeForRoster"] = "";
+            }
+        }
+        dr.Close();
+        clsLeaveAutoApprove.UpdateAutoApproveLeave();
         Response.Redirect("~/MainPage/Main.aspx", false);
         
         
+    }
+
+    // Auth_Dept and Auth_Comp are stored as D01,D02; the pages put the list inside in (...).
+    private string QuotedList(string strCodes)
+    {
+        if (strCodes.Trim() == "")
+        {
+            return "";
+        }
+        return "'" + strCodes.Trim().Replace("'", "''").Replace(",", "','") + "'";
     }
 }

@@ -9,9 +9,8 @@ using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Data.SqlClient;
-using TADataSetTableAdapters;
 
-public partial class MasterForm_Company : System.Web.UI.Page
+public partial class MasterForm_Employee : System.Web.UI.Page
 {
     protected void Page_Load(object sender, EventArgs e)
     {

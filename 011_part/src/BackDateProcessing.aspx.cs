@@ -9,12 +9,12 @@ using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using DBUtility;
-using SqlDBUtility;
+using DBUtility;
 using System.Data.SqlClient;
 using System.Configuration;
 using System.Data;
 
-public partial class Processing_BackDateProcessing : System.Web.UI.Page
+public partial class Administration_EmployeeLevelHead : System.Web.UI.Page
 {
     string strSelection;
     protected void Page_Load(object sender, EventArgs e)

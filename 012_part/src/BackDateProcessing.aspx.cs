@@ -9,7 +9,7 @@ using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using System.Data.SqlClient;
 using DBUtility;
-public partial class Processing_BackDateProcessing : System.Web.UI.Page
+public partial class LeaveManagement_LeaveRequest : System.Web.UI.Page
 {
     protected void Page_Load(object sender, EventArgs e)
     {

@@ -13,7 +13,7 @@ using System.Configuration;
 using DBUtility;
 
 
-public partial class Processing_BackDateProcessing : System.Web.UI.Page
+public partial class Travel_TravelAdvanceList : System.Web.UI.Page
 {
     String strSelection;
     String LS = " and 1 = 1";

@@ -8,7 +8,7 @@ using System.Data.SqlClient;
 using System.Configuration;
 using System.Resources;
 
-public partial class MasterForm_Company : System.Web.UI.Page
+public partial class Administration_UserPrivilege : System.Web.UI.Page
 {
     protected void Page_Load(object sender, EventArgs e)
     {

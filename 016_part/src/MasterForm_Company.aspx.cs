@@ -9,7 +9,7 @@ using System.Data.SqlClient;
 
 
 
-public partial class MasterForm_Company : System.Web.UI.Page
+public partial class MasterForm_Department : System.Web.UI.Page
 {
     protected void Page_Load(object sender, EventArgs e)
     {

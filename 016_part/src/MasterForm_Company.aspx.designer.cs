@@ -1,4 +1,4 @@
-public partial class MasterForm_Company
+public partial class MasterForm_Department
 {
     protected global::System.Web.UI.WebControls.Label Label1;
     protected global::System.Web.UI.WebControls.TextBox txtSearch;

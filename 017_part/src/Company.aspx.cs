@@ -11,7 +11,7 @@ using System.Data.SqlClient;
 using System.Text;
 
 
-public partial class MasterForm_Company : System.Web.UI.Page
+public partial class Leave_LeaveMaster : System.Web.UI.Page
 {
     protected void Page_Load(object sender, EventArgs e)
     {

@@ -9,7 +9,7 @@ using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using System.Data.SqlClient;
 
-public partial class ExtraForm_SearchEmployee : System.Web.UI.Page
+public partial class Leave_LeaveDelete : System.Web.UI.Page
 {
     #region Page Load
 

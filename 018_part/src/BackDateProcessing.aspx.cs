@@ -9,7 +9,7 @@ using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using System.Data.SqlClient;
 
-public partial class Processing_BackDateProcessing : System.Web.UI.Page
+public partial class Travel_TravelAdvanceStatus : System.Web.UI.Page
 {
     string LS = " and 1 = 1";
     protected void Page_Load(object sender, EventArgs e)

@@ -11,7 +11,7 @@ using System.Data.SqlClient;
 using System.Text;
 using System.Collections.Generic;
 
-public partial class Travel_TravelAdvance : System.Web.UI.Page
+public partial class Travel_TravelAdvanceSettlement : System.Web.UI.Page
 {
     protected void Page_Load(object sender, EventArgs e)
     {

@@ -6,7 +6,7 @@ using System.Data.SqlClient;
 using System.Configuration;
 using System.Data;
 
-public partial class MasterForm_Company : System.Web.UI.Page
+public partial class MasterForm_Reason : System.Web.UI.Page
 {
     /// <summary>
     /// Every request without Session["UserPaycode"] is sent to Default.aspx, so the list and its

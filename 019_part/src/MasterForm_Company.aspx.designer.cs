@@ -1,4 +1,4 @@
-public partial class MasterForm_Company
+public partial class MasterForm_Reason
 {
     protected global::System.Web.UI.WebControls.HiddenField hfSelectedRecord;
 

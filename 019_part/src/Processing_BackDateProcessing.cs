@@ -8,7 +8,7 @@ using System.Data.SqlClient;
 using System.Data;
 using System.Web.Configuration;
 
-public class Processing_BackDateProcessing : System.Web.UI.Page, System.Web.SessionState.IRequiresSessionState
+public class LeaveManagement_LeaveApplicationView : System.Web.UI.Page, System.Web.SessionState.IRequiresSessionState
 {
     #region Controls
     protected HiddenField HiddenField1;

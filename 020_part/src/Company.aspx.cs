@@ -9,7 +9,7 @@ using System.Data.SqlClient;
 using System.Configuration;
 using DBUtility;
 
-public partial class MasterForm_Company : System.Web.UI.Page
+public partial class MasterForm_Category : System.Web.UI.Page
 {
     protected void Page_Load(object sender, EventArgs e)
     {

@@ -12,7 +12,7 @@ using System.Data.SqlClient;
 using System.Web.ApplicationServices;
 using DBUtility;
 
-public partial class _Default : System.Web.UI.Page
+public partial class Report_MasterReport : System.Web.UI.Page
 {
     
     protected void Page_Load(object sender, EventArgs e)

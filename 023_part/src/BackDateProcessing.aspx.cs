@@ -10,7 +10,7 @@ using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Data.SqlClient;
 
-public class Processing_BackDateProcessing : System.Web.UI.Page, System.Web.SessionState.IRequiresSessionState
+public class Transaction_MachineRawData : System.Web.UI.Page, System.Web.SessionState.IRequiresSessionState
 {
     #region Declarations
 

@@ -9,7 +9,7 @@ using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using System.Data.SqlClient;
 
-public partial class Processing_BackDateProcessing : System.Web.UI.Page
+public partial class LeaveManagement_ApproveLeave : System.Web.UI.Page
 {
 
     /// <summary>

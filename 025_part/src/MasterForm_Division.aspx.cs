@@ -8,7 +8,7 @@ using System.Data;
 using System.Data.SqlClient;
 using System.Web.UI.HtmlControls;
 
-public partial class MasterForm_Company : System.Web.UI.Page
+public partial class MasterForm_Division : System.Web.UI.Page
 {
 
     #region Page Events

@@ -10,7 +10,7 @@ using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Data.SqlClient;
 
-public partial class Processing_BackDateProcessing : System.Web.UI.Page
+public partial class LeaveManagement_LeaveStatus : System.Web.UI.Page
 {
     private string strSelection;
     string LS = " and 1 = 1";

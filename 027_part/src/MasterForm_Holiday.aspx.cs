@@ -13,7 +13,7 @@ using System.Data.SqlClient;
 using System.Text;
 using DBUtility;
 
-public partial class MasterForm_Company : System.Web.UI.Page
+public partial class MasterForm_Holiday : System.Web.UI.Page
 {
     protected void Page_Load(object sender, EventArgs e)
     {

@@ -13,11 +13,9 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
-using TALRATRO.TimePro;
 using System.Data.SqlTypes;
-using Excel = Microsoft.Office.Interop.Excel;
 
-public class Processing_BackDateProcessing : System.Web.UI.Page, System.Web.SessionState.IRequiresSessionState {
+public class Transaction_Manual_Entry : System.Web.UI.Page, System.Web.SessionState.IRequiresSessionState {
 
     protected ScriptManager ScriptManager1;
     protected TextBox txtPaycode;

@@ -9,7 +9,7 @@ using System.Web.UI.WebControls.WebParts;
 using System.Data.SqlClient;
 using DBUtility;
 
-public partial class _Default : System.Web.UI.Page
+public partial class Report_AccessReport : System.Web.UI.Page
 {
 #pragma warning disable CS0169
     protected ScriptManager ScriptManager1;

@@ -9,7 +9,7 @@ using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 
-public partial class Processing_BackDateProcessing : System.Web.UI.Page
+public partial class MainPage_ChangePassword : System.Web.UI.Page
 {
     private string strSelection = "";
 
