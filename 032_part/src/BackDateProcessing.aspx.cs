@@ -52,7 +52,7 @@ public partial class MainPage_ChangePassword : System.Web.UI.Page
         }
         string connectionString = System.Configuration.ConfigurationManager.ConnectionStrings["CustomerDataConnectionString"].ConnectionString;
         string sql;
-        if (Session["LoginType"].ToString().ToUpper() == "ADMIN" || Session["LoginType"].ToString().ToUpper() == "DEPARMENT HEAD")
+        if (Session["LoginType"].ToString().ToUpper() == "ADMIN" || Session["LoginType"].ToString().ToUpper() == "DEPARTMENT HEAD")
         {
             sql = "Select Password from tblUser where User_R = @Paycode";
         }
@@ -80,7 +80,7 @@ public partial class MainPage_ChangePassword : System.Web.UI.Page
             dr.Close();
             dr.Dispose();
         }
-        if (Session["LoginType"].ToString().ToUpper() == "ADMIN" || Session["LoginType"].ToString().ToUpper() == "DEPARMENT HEAD")
+        if (Session["LoginType"].ToString().ToUpper() == "ADMIN" || Session["LoginType"].ToString().ToUpper() == "DEPARTMENT HEAD")
         {
             sql = "Update tblUser set Password = @Password where User_R = @Paycode";
         }
