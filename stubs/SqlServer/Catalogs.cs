@@ -115,6 +115,13 @@ public sealed class Session : IDisposable
 
     public void Dispose() { Conn.Dispose(); }
 
+    /// <summary>A pooled connection taken again: session options back to their defaults, an open transaction rolled back.</summary>
+    public void Reset()
+    {
+        NoCount = false;
+        if (raw.sqlite3_get_autocommit(db) == 0) Exec1("ROLLBACK");
+    }
+
     // ---------- catalog names ----------
 
     public string SchemaOf(string catalog)

@@ -54,7 +54,19 @@ public static class Dml
             if (i < q.Count) throw Syntax(q[i]);
             return "INSERT INTO " + target + list(target_cols) + " VALUES " + string.Join(", ", rows);
         }
-        return "INSERT INTO " + target + (names != null ? list(names) : "") + " " + tr.Render(q.GetRange(i, q.Count - i));
+        var sel = q.GetRange(i, q.Count - i);
+        var (items, from) = Translator.SelectItems(sel);
+        var into = names ?? cols.Where(c => !c.type.Identity).Select(c => c.name).ToList();
+        if (sel.Count > 1 && sel[0].Is("SELECT") && !sel[1].Is("TOP") && cols.Count > 0 && items.Count == into.Count &&
+            !sel.Skip(from < 0 ? sel.Count : from).Any(x => x.Is("UNION") || x.Is("EXCEPT") || x.Is("INTERSECT")))
+        {
+            // INSERT ... SELECT: each selected value converted to its column's type as well
+            var distinct = sel[1].Is("DISTINCT") ? "DISTINCT " : "";
+            var vals = items.Select((it, k) => Conv(TypeOf(cols, into[k]), tr.Render(it.Expr)));
+            return "INSERT INTO " + target + list(into) + " SELECT " + distinct + string.Join(", ", vals) +
+                   (from < 0 ? "" : " " + tr.Render(sel.GetRange(from, sel.Count - from)));
+        }
+        return "INSERT INTO " + target + (names != null ? list(names) : "") + " " + tr.Render(sel);
     }
 
     /// <summary>UPDATE t SET col = expr, ... [WHERE ...]: each value converted to its column's type.</summary>

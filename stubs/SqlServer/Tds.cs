@@ -98,7 +98,7 @@ public sealed class TdsConnection : ISink
                     case 0x10: if (!Login(data)) return; break;
                     case 0x01: case 0x03:
                         if (session == null) return;
-                        if ((status & 0x18) != 0) session.NoCount = false;
+                        if ((status & 0x18) != 0) session.Reset();   // RESETCONNECTION of a pooled connection
                         Request(type, data);
                         break;
                     case 0x06:
