@@ -253,13 +253,10 @@ public static class Conv
         string t12() => Pad2(d.Hour % 12 == 0 ? 12 : d.Hour % 12) + d.ToString(":mm", Inv) + (d.Hour < 12 ? "AM" : "PM");
         return style switch
         {
-            101 => d.ToString("MM/dd/yyyy", Inv), 1 => d.ToString("MM/dd/yy", Inv),
-            102 => d.ToString("yyyy.MM.dd", Inv), 103 => d.ToString("dd/MM/yyyy", Inv), 3 => d.ToString("dd/MM/yy", Inv),
-            104 => d.ToString("dd.MM.yyyy", Inv), 105 => d.ToString("dd-MM-yyyy", Inv), 106 => d.ToString("dd MMM yyyy", Inv),
-            108 or 8 => d.ToString("HH:mm:ss", Inv), 110 => d.ToString("MM-dd-yyyy", Inv), 111 => d.ToString("yyyy/MM/dd", Inv),
-            112 => d.ToString("yyyyMMdd", Inv), 120 or 20 => d.ToString("yyyy-MM-dd HH:mm:ss", Inv),
-            121 or 21 or 25 => d.ToString(DtFormat, Inv), 23 => d.ToString("yyyy-MM-dd", Inv),
-            126 or 127 => d.ToString(d.Millisecond == 0 ? "yyyy-MM-ddTHH:mm:ss" : "yyyy-MM-ddTHH:mm:ss.fff", Inv),
+            101 => d.ToString("MM/dd/yyyy", Inv), 103 => d.ToString("dd/MM/yyyy", Inv), 105 => d.ToString("dd-MM-yyyy", Inv),
+            108 => d.ToString("HH:mm:ss", Inv), 112 => d.ToString("yyyyMMdd", Inv), 120 => d.ToString("yyyy-MM-dd HH:mm:ss", Inv),
+            121 => d.ToString(DtFormat, Inv), 23 => d.ToString("yyyy-MM-dd", Inv),
+            126 => d.ToString(d.Millisecond == 0 ? "yyyy-MM-ddTHH:mm:ss" : "yyyy-MM-ddTHH:mm:ss.fff", Inv),
             _ => d.ToString("MMM", Inv) + " " + Pad2(d.Day) + " " + d.ToString("yyyy", Inv) + " " + t12(),
         };
     }
@@ -391,29 +388,8 @@ public static class Conv
         c.CreateFunction("tsql_dateadd", (object p, object n, object d) => DateAdd(p, n, d), true);
         c.CreateFunction("tsql_datepart", (object p, object d) => DatePart(p, d), true);
         c.CreateFunction("tsql_len", (object s) => N(s) == null ? null : (object)(long)ToText(s).TrimEnd(' ').Length, true);
-        c.CreateFunction("tsql_right", (object s, object n) =>
-        {
-            if (N(s) == null || N(n) == null) return null;
-            var t = ToText(s); int k = (int)Math.Max(0, ToInt(n));
-            return k >= t.Length ? t : t.Substring(t.Length - k);
-        }, true);
-        c.CreateFunction("tsql_charindex", (object a, object b) => CharIndex(a, b, 1L), true);
-        c.CreateFunction("tsql_charindex", (object a, object b, object s) => CharIndex(a, b, s), true);
-        c.CreateFunction("tsql_floor", (object v) => N(v) == null ? null : v is long ? v : (object)Math.Floor(ToFloat(v)), true);
-        c.CreateFunction("tsql_ceiling", (object v) => N(v) == null ? null : v is long ? v : (object)Math.Ceiling(ToFloat(v)), true);
-        c.CreateFunction("tsql_isnumeric", (object v) => v is long or double ? 1L :
-            v is string s && double.TryParse(s.Trim(), NumberStyles.Float, Inv, out _) ? 1L : 0L, true);
-        c.CreateFunction("tsql_space", (object n) => N(n) == null ? null : new string(' ', (int)Math.Max(0, ToInt(n))), true);
         c.CreateCollation("CI", (x, y) => string.Compare(x.TrimEnd(' '), y.TrimEnd(' '), StringComparison.OrdinalIgnoreCase));
         c.CreateCollation("DT", (x, y) => string.CompareOrdinal(DtKey(x), DtKey(y)));
-    }
-
-    static object CharIndex(object a, object b, object s)
-    {
-        if (N(a) == null || N(b) == null) return null;
-        string n = ToText(a), h = ToText(b); int st = (int)Math.Max(1, ToInt(N(s) ?? 1L));
-        if (st > h.Length) return 0L;
-        return (long)(h.IndexOf(n, st - 1, StringComparison.OrdinalIgnoreCase) + 1);
     }
 
     static readonly Dictionary<string, SqlType> TypeCache = new();

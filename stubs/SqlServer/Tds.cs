@@ -369,9 +369,6 @@ public sealed class TdsConnection : ISink
                 (0x6D or 0x3B or 0x3E, 8) => BinaryPrimitives.ReadDoubleLittleEndian(s),
                 (0x6F or 0x3D or 0x3A, 4) => Conv.Fmt(Conv.Zero.AddDays(BinaryPrimitives.ReadUInt16LittleEndian(s)).AddMinutes(BinaryPrimitives.ReadUInt16LittleEndian(s[2..]))),
                 (0x6F or 0x3D or 0x3A, 8) => Conv.Fmt(Conv.Zero.AddDays(BinaryPrimitives.ReadInt32LittleEndian(s)).AddMilliseconds(Math.Round(BinaryPrimitives.ReadUInt32LittleEndian(s[4..]) / 0.3))),
-                (0x6E or 0x3C or 0x7A, 4) => BinaryPrimitives.ReadInt32LittleEndian(s) / 10000.0,
-                (0x6E or 0x3C or 0x7A, 8) => (((long)BinaryPrimitives.ReadInt32LittleEndian(s) << 32) | BinaryPrimitives.ReadUInt32LittleEndian(s[4..])) / 10000.0,
-                (0x24, 16) => new Guid(s).ToString().ToUpperInvariant(),
                 (_, 1) => (long)s[0],
                 (_, 2) => (long)BinaryPrimitives.ReadInt16LittleEndian(s),
                 (_, 4) => (long)BinaryPrimitives.ReadInt32LittleEndian(s),
@@ -384,9 +381,9 @@ public sealed class TdsConnection : ISink
             case 0x1F: return null;
             case 0x30: case 0x32: return Fixed(1, ref p);
             case 0x34: return Fixed(2, ref p);
-            case 0x38: case 0x3B: case 0x3A: case 0x7A: return Fixed(4, ref p);
-            case 0x7F: case 0x3E: case 0x3D: case 0x3C: return Fixed(8, ref p);
-            case 0x26: case 0x68: case 0x6D: case 0x6F: case 0x6E: case 0x24:
+            case 0x38: case 0x3B: case 0x3A: return Fixed(4, ref p);
+            case 0x7F: case 0x3E: case 0x3D: return Fixed(8, ref p);
+            case 0x26: case 0x68: case 0x6D: case 0x6F:
                 { p++; int len = d[p++]; return len == 0 ? null : Fixed(len, ref p); }
             case 0x6A: case 0x6C:
                 {
@@ -399,16 +396,14 @@ public sealed class TdsConnection : ISink
                 }
             case 0x28:
                 { int len = d[p++]; if (len == 0) return null; int days = d[p] | d[p + 1] << 8 | d[p + 2] << 16; p += 3; return Conv.Fmt(DateTime.MinValue.AddDays(days)); }
-            case 0x29: case 0x2A: case 0x2B:
+            case 0x2A:
                 {
                     int scale = d[p++]; int len = d[p++];
                     if (len == 0) return null;
-                    int tlen = scale <= 2 ? 3 : scale <= 4 ? 4 : 5;
-                    long t = 0; for (int k = tlen - 1; k >= 0; k--) t = (t << 8) | d[p + k];
-                    var ts = TimeSpan.FromTicks(t * (long)Math.Pow(10, 7 - scale));
-                    if (type == 0x29) { p += len; return ts.ToString(@"hh\:mm\:ss\.fffffff"); }
+                    int tlen = len - 3; long t = 0;
+                    for (int k = tlen - 1; k >= 0; k--) t = (t << 8) | d[p + k];
                     int days = d[p + tlen] | d[p + tlen + 1] << 8 | d[p + tlen + 2] << 16; p += len;
-                    return Conv.Fmt(DateTime.MinValue.AddDays(days) + ts);
+                    return Conv.Fmt(DateTime.MinValue.AddDays(days) + TimeSpan.FromTicks(t * (long)Math.Pow(10, 7 - scale)));
                 }
             case 0xE7: case 0xEF: case 0xA7: case 0xAF: case 0xA5: case 0xAD:
                 {
@@ -432,14 +427,6 @@ public sealed class TdsConnection : ISink
                     }
                     if (!text) return raw;
                     return type is 0xE7 or 0xEF ? Encoding.Unicode.GetString(raw) : Encoding.Latin1.GetString(raw);
-                }
-            case 0x63: case 0x23: case 0x22:
-                {
-                    p += 4; if (type != 0x22) p += 5;
-                    int len = I32(ref p);
-                    if (len < 0) return null;
-                    var raw = d.AsSpan(p, len).ToArray(); p += len;
-                    return type == 0x63 ? Encoding.Unicode.GetString(raw) : type == 0x23 ? Encoding.Latin1.GetString(raw) : raw;
                 }
         }
         throw new TsqlError(8016, $"The incoming TDS RPC parameter of type 0x{type:X2} is not supported by this stand-in.");

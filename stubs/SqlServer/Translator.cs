@@ -216,8 +216,7 @@ public sealed class Translator
 
     static readonly Dictionary<string, string> Renames = new(StringComparer.OrdinalIgnoreCase) {
         ["isnull"] = "ifnull", ["len"] = "tsql_len", ["substring"] = "substr", ["getdate"] = "tsql_getdate",
-        ["sysdatetime"] = "tsql_getdate", ["right"] = "tsql_right", ["charindex"] = "tsql_charindex", ["floor"] = "tsql_floor", ["ceiling"] = "tsql_ceiling",
-        ["isnumeric"] = "tsql_isnumeric", ["space"] = "tsql_space", ["datalength"] = "length", ["newid"] = "random" };
+        ["sysdatetime"] = "tsql_getdate" };
 
     public static string Q(string name) => "`" + name.Replace("`", "``") + "`";
     static string Lit(string s) => "'" + s.Replace("'", "''") + "'";
@@ -280,7 +279,6 @@ public sealed class Translator
             case TK.Op: return x.T.S is "-" or "+" or "~";
             default:
                 if (x.Is("NULL") || x.Is("CASE")) return true;
-                if (x.Is("LEFT") || x.Is("RIGHT")) return i + 1 < q.Count && q[i + 1].IsGroup;
                 return !Keywords.Contains(x.T.S);
         }
     }
@@ -424,8 +422,6 @@ public sealed class Translator
             case "datediff": case "dateadd": case "datepart":
                 if (a.Count < 2 || a[0].Count != 1 || a[0][0].T == null) throw new TsqlError(174, $"The {lname} function requires {(lname == "datepart" ? 2 : 3)} arguments.");
                 return $"tsql_{lname}({Lit(a[0][0].T.S)}, {string.Join(", ", a.Skip(1).Select(R))})";
-            case "left":
-                return $"substr({R(a[0])}, 1, {R(a[1])})";
         }
         if (lname is "year" or "month" or "day") return $"tsql_datepart('{lname}', {R(g)})";
         return (Renames.TryGetValue(lname, out var r) ? r : name) + "(" + R(g) + ")";
@@ -615,9 +611,9 @@ public sealed class Typer
             case "min": case "max": case "abs": case "round": case "floor": case "ceiling": return Arg(0);
             case "sum": { var t = Arg(0); return t == null ? null : t.IsDecimal ? new SqlType { Base = "decimal", Prec = 38, Scale = t.Scale } : t.IsInt ? T(t.Base == "bigint" ? "bigint" : "int") : t.IsFloat ? T("float") : null; }
             case "avg": { var t = Arg(0); return t == null ? null : t.IsDecimal ? new SqlType { Base = "decimal", Prec = 38, Scale = Math.Max(6, t.Scale) } : t.IsInt ? T("int") : t.IsFloat ? T("float") : null; }
-            case "datediff": case "datepart": case "year": case "month": case "day": case "len": case "charindex": return T("int");
+            case "datediff": case "datepart": case "year": case "month": case "day": case "len": return T("int");
             case "dateadd": case "getdate": return T("datetime");
-            case "substring": case "left": case "right": case "ltrim": case "rtrim": case "upper": case "lower": case "replace": return T("nvarchar(4000)");
+            case "substring": case "ltrim": case "rtrim": case "upper": case "lower": case "replace": return T("nvarchar(4000)");
         }
         return s.FunctionType(f);
     }
