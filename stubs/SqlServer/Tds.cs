@@ -30,7 +30,7 @@ public sealed class TdsConnection : ISink
     const ushort DoneMore = 0x1, DoneError = 0x2, DoneCount = 0x10, DoneAttn = 0x20;
 
     readonly NetworkStream net; readonly Catalogs cats; readonly int spid; readonly bool log;
-    int packetSize = 4096; Session session; string loginCatalog;
+    int packetSize = 4096; Session session;
     Buf outBuf; bool rpc; (ushort status, ushort cmd, long count)? pendingDone;
 
     public TdsConnection(TcpClient client, Catalogs catalogs, int id, bool logging)
@@ -147,16 +147,18 @@ public sealed class TdsConnection : ISink
         var b = new Buf();
         var found = cats.Find(dbName);
         Log($"login user={user} app={app} database={dbName}");
+        string why = null;
+        if (found != null)
+            try { session = new Session(cats, found); }
+            catch (Exception e) { why = " " + e.Message; found = null; }
         if (found == null)
         {
-            ErrorToken(b, new TsqlError(4060, $"Cannot open database \"{dbName}\" requested by the login. The login failed."), 11);
+            ErrorToken(b, new TsqlError(4060, $"Cannot open database \"{dbName}\" requested by the login. The login failed.{why}"), 11);
             ErrorToken(b, new TsqlError(18456, $"Login failed for user '{user}'."), 14);
             Done(b, 0xFD, DoneError, 0, 0);
             Send(4, b.ToArray());
             return false;
         }
-        loginCatalog = found;
-        session = new Session(cats, found);
         if (log) session.Log = Log;
         // ENVCHANGE database, collation, LOGINACK, packet size, DONE
         EnvChange(b, 1, w => w.BVar(found), w => w.BVar("master"));

@@ -193,12 +193,6 @@ public sealed class StmtParser
     }
 }
 
-/// <summary>What a translated statement needs besides its text.</summary>
-public sealed class Rendered
-{
-    public string Sql; public HashSet<string> Params = new();
-}
-
 /// <summary>Writes SQLite text for T-SQL nodes. Catalog names resolve through the session.</summary>
 public sealed class Translator
 {
