@@ -1,0 +1,101 @@
+using System.Collections.Generic;
+using Xunit;
+
+namespace TAWeb.Tests
+{
+    // Login, main page, change password, general message and user guide.
+    public class MainPageTests
+    {
+        static void MakeUser(string user, string password, string userType)
+        {
+            WebFormsClient.Execute("Delete from tblUser where User_R = @U", ("@U", user));
+            WebFormsClient.Execute("Insert into tblUser (User_R, Password, UserType, Auth_Dept, Auth_Comp) values (@U, @P, @T, '', '')", ("@U", user), ("@P", password), ("@T", userType));
+        }
+
+        static void MakeEmployee(string paycode, string password)
+        {
+            WebFormsClient.Execute("Delete from tblET where Paycode = @P; Delete from tblEmployee where Paycode = @P", ("@P", paycode));
+            WebFormsClient.Execute("Insert into tblEmployee (Paycode, EmpName, PresentCardNo, Active, WebPassword) values (@P, 'Main Test Employee', @P, 'Y', @W)", ("@P", paycode), ("@W", password));
+            WebFormsClient.Execute("Insert into tblET (Paycode, Password, IsReport, IsLevelHead) values (@P, @P, 'Y', 'N')", ("@P", paycode));
+        }
+
+        [Fact]
+        public void LoginPageShowsSoftwareName()
+        {
+            WebPage page = new WebFormsClient().Get("/Default.aspx");
+            Assert.Contains("Time Attendance, Leave and Travel", page.Text);
+        }
+
+        [Fact]
+        public void AdminLogsInAndLandsOnMainPage()
+        {
+            WebPage main = new WebFormsClient().Login("admin", "admin");
+            Assert.EndsWith("/MainPage/Main.aspx", main.Url.AbsolutePath);
+            Assert.Contains("UserPrivilege.aspx", main.Html);
+        }
+
+        [Fact]
+        public void WrongPasswordStaysOnLoginPage()
+        {
+            WebPage page = new WebFormsClient().Login("admin", "wrong");
+            Assert.EndsWith("/Default.aspx", page.Url.AbsolutePath);
+            Assert.Contains("Invalid User Name or Password.", page.Alerts);
+        }
+
+        [Fact]
+        public void EmployeeWithWebLoginLogsIn()
+        {
+            MakeEmployee("P0001", "pw1");
+            var client = new WebFormsClient();
+            Assert.EndsWith("/Default.aspx", client.Login("P0001", "other").Url.AbsolutePath);
+            Assert.EndsWith("/MainPage/Main.aspx", client.Login("P0001", "pw1").Url.AbsolutePath);
+        }
+
+        [Fact]
+        public void DepartmentHeadChangesOwnPassword()
+        {
+            MakeUser("P_head", "old1", "D");
+            var client = new WebFormsClient();
+            client.Login("P_head", "old1");
+            WebPage page = client.Get("/MainPage/ChangePassword.aspx");
+            page = client.Post(page, "btnProcess", new Dictionary<string, string> { { "txtOldPassword", "old1" }, { "txtNewPassword", "new1" }, { "txtConfirmNewPassword", "new1" } });
+            Assert.Contains("Password Changed Successfully", page.Text);
+            Assert.Equal("new1", WebFormsClient.Scalar("Select Password from tblUser where User_R = 'P_head'"));
+        }
+
+        [Fact]
+        public void ChangePasswordRefusesWrongOldPasswordAndMismatch()
+        {
+            MakeEmployee("P0002", "pw2");
+            var client = new WebFormsClient();
+            client.Login("P0002", "pw2");
+            WebPage page = client.Get("/MainPage/ChangePassword.aspx");
+            WebPage result = client.Post(page, "btnProcess", new Dictionary<string, string> { { "txtOldPassword", "pw2" }, { "txtNewPassword", "a" }, { "txtConfirmNewPassword", "b" } });
+            Assert.Contains("new password and confirm password not same.", result.Text);
+            result = client.Post(page, "btnProcess", new Dictionary<string, string> { { "txtOldPassword", "bad" }, { "txtNewPassword", "a" }, { "txtConfirmNewPassword", "a" } });
+            Assert.Contains("Old password does not match", result.Text);
+            Assert.Equal("pw2", WebFormsClient.Scalar("Select WebPassword from tblEmployee where Paycode = 'P0002'"));
+        }
+
+        [Fact]
+        public void GeneralMessageShowsOnLoginPage()
+        {
+            var client = new WebFormsClient();
+            client.Login("admin", "admin");
+            WebPage page = client.Get("/Administration/GeneralMessage.aspx");
+            Assert.Contains("Please enter message.", client.Post(page, "btnSave", new Dictionary<string, string> { { "txtMessage", "" } }).Alerts);
+            client.Post(page, "btnSave", new Dictionary<string, string> { { "txtMessage", "Office closed on Friday." } });
+            Assert.Equal("Office closed on Friday.", new WebFormsClient().Get("/Default.aspx").Value("TextBox1"));
+        }
+
+        [Fact]
+        public void UserGuideOpensTheGuide()
+        {
+            var client = new WebFormsClient();
+            client.Login("admin", "admin");
+            WebPage page = client.Post(client.Get("/MainPage/UserGuide.aspx"), "btnLogOutandClose");
+            Assert.Contains("window.open('../Document/LG.pdf'", page.Html);
+            Assert.StartsWith("%PDF", client.Get("/Document/LG.pdf").Html);
+        }
+    }
+}
