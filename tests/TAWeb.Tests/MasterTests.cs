@@ -1,0 +1,99 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text.RegularExpressions;
+using Xunit;
+
+namespace TAWeb.Tests
+{
+    /// <summary>Master pages: company, department, section, grade, category, shift, reason, holiday, employee, leave types.</summary>
+    public class MasterTests
+    {
+        static WebFormsClient Admin()
+        {
+            var client = new WebFormsClient();
+            client.Login("admin", "admin");
+            return client;
+        }
+
+        static Dictionary<string, string> Fields(params string[] pairs)
+        {
+            var d = new Dictionary<string, string>();
+            for (int i = 0; i < pairs.Length; i += 2) d[pairs[i]] = pairs[i + 1];
+            return d;
+        }
+
+        /// <summary>Clicks the link (lnkEdit / lnkDelete) in the list row that shows the given cell text.</summary>
+        static WebPage RowCommand(WebFormsClient client, WebPage page, string cellText, string link)
+        {
+            foreach (Match row in Regex.Matches(page.Html, @"<tr\b.*?</tr>", RegexOptions.Singleline))
+            {
+                if (!row.Value.Contains(">" + cellText + "<")) continue;
+                var m = Regex.Match(row.Value, @"__doPostBack\(&#39;([^&]*\$" + link + @")&#39;|__doPostBack\('([^']*\$" + link + @")'");
+                if (m.Success) return client.Post(page, eventTarget: m.Groups[1].Success && m.Groups[1].Value != "" ? m.Groups[1].Value : m.Groups[2].Value);
+            }
+            throw new Exception("No row shows " + cellText);
+        }
+
+        /// <summary>The field name of the CheckBoxList item whose label starts with the given text.</summary>
+        static string CheckItem(WebPage page, string label)
+        {
+            var m = Regex.Match(page.Html, @"<input id=""([^""]+)"" type=""checkbox"" name=""([^""]+)""[^>]*/?>\s*<label for=""\1"">" + Regex.Escape(label));
+            Assert.True(m.Success, "no item " + label);
+            return m.Groups[2].Value;
+        }
+
+        static string Value(string sql) => Convert.ToString(WebFormsClient.Scalar(sql));
+
+        [Theory]
+        [InlineData("Company", "txtCOMPANYCODE", "txtCOMPANYNAME", "tblCompany", "CompanyCode", "CompanyName", "CompanyCode")]
+        [InlineData("Department", "txtDEPARTMENTCODE", "txtDEPARTMENTNAME", "tblDepartment", "DepartmentCode", "DepartmentName", "DepartmentCode")]
+        [InlineData("Division", "txtSectionCode", "txtSectionName", "tblDivision", "DivisionCode", "DivisionName", "DivisionCode")]
+        [InlineData("Grade", "txtGradeCode", "txtGradeName", "tblGrade", "GradeCode", "GradeName", "GradeCode")]
+        [InlineData("Category", "txtCategoryCode", "txtCategoryName", "tblCatagory", "CAT", "CatagoryName", "CAT")]
+        public void CodeMasterAddsListsEditsAndDeletes(string url, string codeBox, string nameBox, string table, string codeCol, string nameCol, string employeeCol)
+        {
+            WebFormsClient.Execute("DELETE FROM tblEmployee WHERE Paycode = 'M0009'");
+            WebFormsClient.Execute($"DELETE FROM {table} WHERE {codeCol} IN ('M01', 'M02')");
+            var client = Admin();
+            WebPage page = client.Get($"/MasterForm/{url}.aspx");
+
+            page = client.Post(page, "btnSave", Fields(codeBox, " ", nameBox, "M name"));
+            Assert.Single(page.Alerts, a => a.StartsWith("Please Enter") && a.EndsWith("Code"));
+            page = client.Post(page, "btnSave", Fields(codeBox, "M01", nameBox, "M name one"));
+            Assert.Contains("Record Saved Successfully.", page.Alerts);
+            page = client.Post(page, "btnSave", Fields(codeBox, "M02", nameBox, "M name two"));
+            Assert.Contains("M name one", page.Text);
+            Assert.Contains("M name two", page.Text);
+            page = client.Post(page, "btnSave", Fields(codeBox, "M01", nameBox, "M again"));
+            Assert.Contains("Code Already Exists.", page.Alerts);
+
+            page = client.Post(page, "btn_Search", Fields("txtSearch", "M name tw"));
+            Assert.Contains("M name two", page.Text);
+            Assert.DoesNotContain("M name one", page.Text);
+            page = client.Post(page, "btn_Search_All");
+
+            page = RowCommand(client, page, "M01", "lnkEdit");
+            Assert.Equal("M name one", page.Value(nameBox));
+            page = client.Post(page, "btnUpdate", Fields(nameBox, "M name changed"));
+            Assert.Contains("Record Updated Successfully.", page.Alerts);
+            Assert.Equal("M name changed", Value($"SELECT {nameCol} FROM {table} WHERE {codeCol} = 'M01'"));
+
+            // A code an employee uses is not deleted; a free one is.
+            WebFormsClient.Execute($"INSERT INTO tblEmployee (Paycode, {employeeCol}) VALUES ('M0009', 'M01')");
+            try
+            {
+                page = RowCommand(client, page, "M01", "lnkDelete");
+                Assert.Contains(page.Alerts, a => a.Contains("can not be deleted"));
+                Assert.Equal(1, Convert.ToInt32(WebFormsClient.Scalar($"SELECT COUNT(*) FROM {table} WHERE {codeCol} = 'M01'")));
+            }
+            finally
+            {
+                WebFormsClient.Execute("DELETE FROM tblEmployee WHERE Paycode = 'M0009'");
+            }
+            page = RowCommand(client, page, "M02", "lnkDelete");
+            Assert.DoesNotContain("M name two", page.Text);
+            Assert.Equal(0, Convert.ToInt32(WebFormsClient.Scalar($"SELECT COUNT(*) FROM {table} WHERE {codeCol} = 'M02'")));
+        }
+    }
+}
