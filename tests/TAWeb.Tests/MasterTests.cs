@@ -95,5 +95,42 @@ namespace TAWeb.Tests
             Assert.DoesNotContain("M name two", page.Text);
             Assert.Equal(0, Convert.ToInt32(WebFormsClient.Scalar($"SELECT COUNT(*) FROM {table} WHERE {codeCol} = 'M02'")));
         }
+            [Fact]
+        public void ShiftWorksOutDurationsAndIsKeptWhileAnEmployeeUsesIt()
+        {
+            WebFormsClient.Execute("DELETE FROM tblEmployeeShiftMaster WHERE Paycode = 'M0009'");
+            WebFormsClient.Execute("DELETE FROM tblShiftMaster WHERE Shift IN ('M02', 'M03')");
+            var client = Admin();
+            WebPage page = client.Get("/MasterForm/Shift.aspx");
+
+            page = client.Post(page, "btnSave", Fields("txtShiftCode", ""));
+            Assert.Contains("Please Enter Shift Code", page.Alerts);
+            page = client.Post(page, "btnSave", Fields("txtShiftCode", "M02", "txtStartTime", "09:00", "txtEndTime", "18:00", "txtLStartTime", "13:00", "txtLEndTime", "14:00"));
+            Assert.Contains("Record Saved Successfully.", page.Alerts);
+            page = client.Post(page, "btnSave", Fields("txtShiftCode", "M03", "txtStartTime", "08:00", "txtEndTime", "16:00"));
+            Assert.Equal("480 60 60", Value("SELECT CAST(ShiftDuration AS nvarchar(10)) + ' ' + CAST(LunchDuration AS nvarchar(10)) + ' ' + CAST(LunchDeduction AS nvarchar(10)) FROM tblShiftMaster WHERE Shift = 'M02'"));
+            Assert.Equal("480", Value("SELECT ShiftDuration FROM tblShiftMaster WHERE Shift = 'M03'"));
+
+            page = RowCommand(client, page, "M02", "lnkEdit");
+            Assert.Equal("09:00 18:00 01:00 08:00", string.Join(" ", page.Value("txtStartTime"), page.Value("txtEndTime"), page.Value("txtLDuration"), page.Value("txtShiftDuration")));
+            page = client.Post(page, "btnGetShiftDuration", Fields("txtEndTime", "17:00"));
+            Assert.Equal("07:00", page.Value("txtShiftDuration"));
+            page = client.Post(page, "btnUpdate");
+            Assert.Contains("Record Updated Successfully.", page.Alerts);
+            Assert.Equal("420", Value("SELECT ShiftDuration FROM tblShiftMaster WHERE Shift = 'M02'"));
+
+            WebFormsClient.Execute("INSERT INTO tblEmployeeShiftMaster (Paycode, Shift) VALUES ('M0009', 'M02')");
+            try
+            {
+                page = RowCommand(client, page, "M02", "lnkDelete");
+                Assert.Contains("Shift can not be deleted beacuse some employee is assigned this Shift.", page.Alerts);
+            }
+            finally
+            {
+                WebFormsClient.Execute("DELETE FROM tblEmployeeShiftMaster WHERE Paycode = 'M0009'");
+            }
+            page = RowCommand(client, page, "M03", "lnkDelete");
+            Assert.Equal("M02", Value("SELECT Shift FROM tblShiftMaster WHERE Shift IN ('M02', 'M03')"));
+        }
     }
 }
