@@ -132,5 +132,23 @@ namespace TAWeb.Tests
             page = RowCommand(client, page, "M03", "lnkDelete");
             Assert.Equal("M02", Value("SELECT Shift FROM tblShiftMaster WHERE Shift IN ('M02', 'M03')"));
         }
+            [Fact]
+        public void ReasonAddsListsInOrderAndDeletes()
+        {
+            WebFormsClient.Execute("DELETE FROM tblRM WHERE Reason LIKE 'M reason%'");
+            var client = Admin();
+            WebPage page = client.Get("/MasterForm/Reason.aspx");
+
+            page = client.Post(page, "btnSave", Fields("txtReason", " "));
+            Assert.Single(page.Alerts, a => a.StartsWith("Please Enter"));
+            page = client.Post(page, "btnSave", Fields("txtReason", "M reason b"));
+            page = client.Post(page, "btnSave", Fields("txtReason", "M reason a"));
+            Assert.Equal("", page.Value("txtReason"));
+            Assert.True(page.Text.IndexOf("M reason a") < page.Text.IndexOf("M reason b"));
+
+            page = RowCommand(client, page, "M reason b", "lnkDelete");
+            Assert.DoesNotContain("M reason b", page.Text);
+            Assert.Equal("M reason a", Value("SELECT Reason FROM tblRM WHERE Reason LIKE 'M reason%'"));
+        }
     }
 }
