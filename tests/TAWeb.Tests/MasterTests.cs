@@ -150,5 +150,37 @@ namespace TAWeb.Tests
             Assert.DoesNotContain("M reason b", page.Text);
             Assert.Equal("M reason a", Value("SELECT Reason FROM tblRM WHERE Reason LIKE 'M reason%'"));
         }
+            [Fact]
+        public void LeaveMasterGivesNextLeaveFieldAndEditsAccrual()
+        {
+            WebFormsClient.Execute("DELETE FROM tblLeaveMaster WHERE LeaveCode IN ('MCL', 'MEL')");
+            var client = Admin();
+            WebPage page = client.Get("/Leave/LeaveMaster.aspx");
+
+            page = client.Post(page, "btnSave", Fields("txtLeaveCode", ""));
+            Assert.Contains("Please Enter Leave Code", page.Alerts);
+            page = client.Post(page, null, Fields("chkIsAccural", "on"), eventTarget: "chkIsAccural");
+            page = client.Post(page, "btnSave", Fields("txtLeaveCode", "MCL", "txtDescription", "M casual", "ddlLeaveType", "Leave", "chkIsOffInclude", "on",
+                "txtMaximumLeave", "012.00", "txtPresent", "020.00", "txtLeaveValue", "001.00", "txtLeaveLimit", "015.00"));
+            Assert.Contains("Record Saved", page.Alerts);
+            page = client.Post(page, "btnSave", Fields("txtLeaveCode", "MEL", "txtDescription", "M earned", "ddlLeaveType", "Present"));
+            page = client.Post(page, "btnSave", Fields("txtLeaveCode", "MCL", "txtDescription", "M again"));
+            Assert.Contains("Code Already Exists.", page.Alerts);
+
+            string field = Value("SELECT LeaveField FROM tblLeaveMaster WHERE LeaveCode = 'MCL'");
+            Assert.Matches("^L[0-9][0-9]$", field);
+            Assert.Equal("Y Y L 12 20", Value("SELECT IsOffInclude + ' ' + IsLeaveAccrual + ' ' + LeaveType + ' ' + CAST(CAST(SMax AS int) AS nvarchar(5)) + ' ' + CAST(CAST(Present AS int) AS nvarchar(5)) FROM tblLeaveMaster WHERE LeaveCode = 'MCL'"));
+            Assert.Equal("P", Value("SELECT LeaveType FROM tblLeaveMaster WHERE LeaveCode = 'MEL'"));
+
+            page = RowCommand(client, page, "MCL", "lnkEdit");
+            Assert.Equal(field + " M casual Leave 012.00 020.00", string.Join(" ", page.Value("txtLeaveField"), page.Value("txtDescription"), page.Value("ddlLeaveType"), page.Value("txtMaximumLeave"), page.Value("txtPresent")));
+            page = client.Post(page, "btnUpdate", Fields("txtDescription", "M casual leave", "ddlLeaveType", "Absent"));
+            Assert.Contains("Record Updated", page.Alerts);
+            Assert.Equal("M casual leave A", Value("SELECT LeaveDescription + ' ' + LeaveType FROM tblLeaveMaster WHERE LeaveField = '" + field + "'"));
+
+            page = RowCommand(client, page, "MEL", "lnkDelete");
+            Assert.DoesNotContain("M earned", page.Text);
+            Assert.Equal(0, Convert.ToInt32(WebFormsClient.Scalar("SELECT COUNT(*) FROM tblLeaveMaster WHERE LeaveCode = 'MEL'")));
+        }
     }
 }
