@@ -109,6 +109,7 @@ public partial class LeaveManagement_LeaveRequest : System.Web.UI.Page
                 this.lblName.Text = dr["EmpName"].ToString().Trim();
                 this.lblDepartment.Text = dr["DepartmentName"].ToString().Trim();
             }
+            LoadVoucherNo();
         }
         else
         {

@@ -287,6 +287,12 @@ public class LeaveManagement_LeaveApplicationView : System.Web.UI.Page, System.W
                     }
                     DBUtility.DBLayer.ExecuteNonQuery(WebConfigurationManager.ConnectionStrings["CustomerDataConnectionString"].ConnectionString, CommandType.Text, Source);
                 }
+                else
+                {
+                    // Forwarded: this level's row is closed as accepted.
+                    DBUtility.DBLayer.ExecuteNonQuery(WebConfigurationManager.ConnectionStrings["CustomerDataConnectionString"].ConnectionString, CommandType.Text, "Update tblAA Set IsAllowed = 'Y',APRemark = @APRemark where paycode = @Paycode and VNO = @VNo and LLevel = @LLevel",
+                        new SqlParameter("@APRemark", txtApRemark.Text), new SqlParameter("@Paycode", lblPaycode.Text), new SqlParameter("@VNo", int.Parse(lblVoucherNo.Text)), new SqlParameter("@LLevel", int.Parse(lblLL.Text)));
+                }
             }
             else
             {

@@ -93,7 +93,7 @@ public partial class LeaveManagement_ApproveLeave : System.Web.UI.Page
         // through clsFunction.
         if (lastApproveStatus == "Y" || lastApproveStatus == "N")
         {
-            ClientScript.RegisterStartupScript(this.GetType(), "myalert", "alert('You can't edit this Leave because this leave is processed.');", true);
+            ClientScript.RegisterStartupScript(this.GetType(), "myalert", "alert('You can\\'t edit this Leave because this leave is processed.');", true);
             lblStatus.Text = "You can't edit this Leave because this leave is processed.";
             return;
         }

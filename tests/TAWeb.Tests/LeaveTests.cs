@@ -1,0 +1,292 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text.RegularExpressions;
+using Xunit;
+using static TAWeb.Tests.WebFormsClient;
+
+namespace TAWeb.Tests
+{
+    /// <summary>
+    /// Leave posting, the request and its approval levels, and auto-approval. Employee L0001 applies;
+    /// L0002 and L0003 are its level heads. All leave dates lie in March 2030 (leave year 2030),
+    /// whose register rows are made here with every Sunday a weekly off.
+    /// </summary>
+    public class LeaveTests
+    {
+        const string Emp = "L0001", Head1 = "L0002", Head2 = "L0003";
+        readonly string el, cl;
+
+        public LeaveTests()
+        {
+            Execute("delete from tblLeaveUpdate where Paycode like 'L000%'; delete from tblLA where Paycode like 'L000%'; delete from tblAA where Paycode like 'L000%';" +
+                    "delete from tblCOMDetail where Paycode like 'L000%'; delete from tblTimeRegister where Paycode like 'L000%'; delete from tblLeaveLedger where Paycode like 'L000%';" +
+                    "delete from tblEmployee where Paycode like 'L000%'; delete from tblET where Paycode like 'L000%'; delete from tblDepartment where DepartmentCode = 'LD1';" +
+                    "delete from tblGrade where GradeCode = 'LG1'; insert into tblDepartment(DepartmentCode, DepartmentName) values('LD1', 'L Leave Dept');" +
+                    "insert into tblGrade(GradeCode, GradeName) values('LG1', 'L Grade')");
+            foreach (string p in new[] { Emp, Head1, Head2 })
+            {
+                Execute("insert into tblEmployee(Paycode, PresentCardNo, EmpName, CompanyCode, DepartmentCode, GradeCode, Active, DateOfJoin, WebPassword) " +
+                        "values(@P, @P, @N, 'LC1', 'LD1', 'LG1', 'Y', '2020-01-01', 'pw')", ("@P", p), ("@N", "L Employee " + p));
+                Execute("insert into tblET(Paycode, L1, L2, L3, L4, L5, L6, Password, IsLevelHead, IsReport, IsLeave, IsTravel) values(@P, @L1, @L2, '', '', '', '', '', 'N', 'N', 'N', 'N')",
+                        ("@P", p), ("@L1", p == Emp ? Head1 : ""), ("@L2", p == Emp ? Head2 : ""));
+            }
+            el = LeaveType("LEL");
+            cl = LeaveType("LCL");
+            Execute($"insert into tblLeaveLedger(Paycode, LYear, [{el}], [{el}_ADD], [{el}_CARY], [{el}_CASH], [{cl}], [{cl}_ADD], [{cl}_CARY], [{cl}_CASH]) values(@P, 2030, 0, 10, 0, 0, 0, 2, 0, 0)", ("@P", Emp));
+            string register = "";
+            for (var d = new DateTime(2030, 3, 1); d.Month == 3; d = d.AddDays(1))
+            {
+                bool wo = d.DayOfWeek == DayOfWeek.Sunday;
+                register += $"insert into tblTimeRegister(Paycode, DateOffice, Status, Shift, ShiftAttended, PresentValue, AbsentValue, Holiday_Value, WO_Value, LeaveValue, LeaveType, LeaveCode, LeaveAmount, Reason, Voucher_No) " +
+                            $"values('{Emp}', '{d:yyyy-MM-dd}', '{(wo ? "WO" : "A")}', '{(wo ? "OFF" : "LS1")}', '{(wo ? "OFF" : "LS1")}', 0, 0, 0, {(wo ? 1 : 0)}, 0, '', '', 0, '', '');";
+            }
+            Execute(register);
+        }
+
+        /// <summary>The field of the test's own leave type, made as the leave master makes it (next free Lnn) when missing.</summary>
+        static string LeaveType(string code)
+        {
+            for (int i = 0; ; i++)
+            {
+                try
+                {
+                    object field = Scalar("select LeaveField from tblLeaveMaster where LeaveCode = @C", ("@C", code));
+                    if (field != null)
+                    {
+                        Execute("update tblLeaveMaster set IsOffInclude = 'N', IsHolidayInclude = 'N', LeaveType = 'L', SMin = 0, SMax = 0, Fixed = 'N', PastLDays = 0, FutureLDays = 0 where LeaveCode = @C", ("@C", code));
+                        return (string)field;
+                    }
+                    string next = "L" + (Convert.ToInt32(Scalar("select isnull(max(cast(substring(LeaveField,2,2) as int)),0) from tblLeaveMaster")) + 1).ToString("00");
+                    Execute("insert into tblLeaveMaster(LeaveField, LeaveCode, LeaveDescription, IsOffInclude, IsHolidayInclude, IsLeaveAccrual, LeaveType, SMin, SMax, Present, Leave, LeaveLimit, Fixed, PastLDays, FutureLDays) " +
+                            "values(@F, @C, @C, 'N', 'N', 'N', 'L', 0, 0, 0, 0, 0, 'N', 0, 0)", ("@F", next), ("@C", code));
+                }
+                catch (Exception) when (i < 3) { }
+            }
+        }
+
+        static WebFormsClient LoginAs(string user)
+        {
+            var client = new WebFormsClient();
+            Assert.EndsWith("/MainPage/Main.aspx", client.Login(user, user == "admin" ? "admin" : "pw").Url.AbsolutePath);
+            return client;
+        }
+
+        /// <summary>The text of the drop-down's option that holds the given part, e.g. "/ LEL /".</summary>
+        static string Option(WebPage page, string select, string part)
+        {
+            string list = Regex.Match(page.Html, "<select[^>]*id=\"" + select + "\".*?</select>", RegexOptions.Singleline).Value;
+            return System.Net.WebUtility.HtmlDecode(Regex.Matches(list, "<option[^>]*>([^<]*)</option>").Cast<Match>().Select(m => m.Groups[1].Value).First(t => t.Contains(part)));
+        }
+
+        /// <summary>The postback target of a list's link in the row that shows rowText.</summary>
+        static string Link(WebPage page, string rowText, string link)
+        {
+            string row = Regex.Split(page.Html, "<tr").First(r => r.Contains(rowText) && r.Contains(link));
+            return Regex.Match(row, @"__doPostBack\((?:&#39;|')([^&']*" + link + ")").Groups[1].Value;
+        }
+
+        static Dictionary<string, string> Form(params string[] pairs)
+        {
+            var form = new Dictionary<string, string>();
+            for (int i = 0; i < pairs.Length; i += 2) form[pairs[i]] = pairs[i + 1];
+            return form;
+        }
+
+        static double Consumed(string field) => Convert.ToDouble(Scalar($"select [{field}] from tblLeaveLedger where Paycode = @P and LYear = 2030", ("@P", Emp)));
+
+        static string Status(string date) => (string)Scalar("select Status from tblTimeRegister where Paycode = @P and DateOffice = @D", ("@P", Emp), ("@D", date));
+
+        void Request(int vno, string field, string from, string to, string entryDate)
+        {
+            Execute("insert into tblLA(VNO, Paycode, LeaveField, FromDate, ToDate, ApplyDate, LeaveValue, FSDay, IsAllowed, Remark, IsMail, Reason) values(@V, @P, @F, @From, @To, @E, 1, '', 'P', 'L remark', 'N', 'NONE');" +
+                    "insert into tblAA(Paycode, VNo, LLevel, IsAllowed, APPaycode, IsAPMail, EntryDate) values(@P, @V, 1, 'P', @H, 'N', @E)",
+                    ("@V", vno), ("@P", Emp), ("@F", field), ("@From", from), ("@To", to), ("@E", entryDate), ("@H", Head1));
+        }
+
+        WebPage AdminLeavePage(WebFormsClient admin, string from, string to)
+        {
+            WebPage page = admin.Get("/Leave/LeaveApplication.aspx");
+            return admin.Post(page, "btnGetLeave", Form("txtPaycode", Emp, "txtFromDate", from, "txtToDate", to));
+        }
+
+        [Fact]
+        public void AdminPostsLeaveAndDeletesIt()
+        {
+            var admin = LoginAs("admin");
+            WebPage page = AdminLeavePage(admin, "2030-03-08", "2030-03-11");
+            string item = Option(page, "ddlLeave", "/ LEL /");
+            Assert.EndsWith("/ 10", item);
+
+            page = admin.Post(page, "btnProcess", Form("ddlLeave", item, "ddlDuration", "Full Day"));
+            Assert.Contains("Data Saved.", page.Alerts);
+            Assert.Equal(3.0, Consumed(el));
+            Assert.Equal("LEL", Status("2030-03-08"));
+            Assert.Equal("WO", Status("2030-03-10"));
+            Assert.EndsWith("/ 7", Option(AdminLeavePage(admin, "2030-03-08", "2030-03-11"), "ddlLeave", "/ LEL /"));
+
+            page = admin.Post(AdminLeavePage(admin, "2030-03-01", "2030-03-31"), "btnDeleteLeave");
+            Assert.EndsWith("/Leave/LeaveDelete.aspx", page.Url.AbsolutePath);
+            Assert.Contains("2030-03-08", page.Text);
+            page = admin.Post(page, eventTarget: Link(page, "2030-03-08", "lnkDelete"));
+            Assert.Contains("Leave Deleted Successfully.", page.Alerts);
+            Assert.DoesNotContain("2030-03-08", page.Text);
+            Assert.Equal(0.0, Consumed(el));
+            Assert.Equal("A", Status("2030-03-08"));
+            Assert.EndsWith("/ 10", Option(AdminLeavePage(admin, "2030-03-08", "2030-03-11"), "ddlLeave", "/ LEL /"));
+        }
+
+        [Fact]
+        public void AdminPostingRefusesMissingLeaveAndPostedDates()
+        {
+            var admin = LoginAs("admin");
+            WebPage page = AdminLeavePage(admin, "2030-03-12", "2030-03-13");
+            Assert.Contains("Please Select Leave first", admin.Post(page, "btnProcess").Alerts);
+
+            string item = Option(page, "ddlLeave", "/ LEL /");
+            Assert.Contains("Data Saved.", admin.Post(page, "btnProcess", Form("ddlLeave", item, "ddlDuration", "Full Day")).Alerts);
+            page = AdminLeavePage(admin, "2030-03-13", "2030-03-13");
+            page = admin.Post(page, "btnProcess", Form("ddlLeave", Option(page, "ddlLeave", "/ LEL /"), "ddlDuration", "First Half"));
+            Assert.Contains("Some leave already applied for the same date rang and paycode", page.Alerts);
+            Assert.Equal(2.0, Consumed(el));
+        }
+
+        [Fact]
+        public void RequestGoesThroughBothLevelsToPostedLeave()
+        {
+            var emp = LoginAs(Emp);
+            WebPage page = emp.Get("/LeaveManagement/LeaveRequest.aspx");
+            page = emp.Post(page, "btnGetLeave", Form("txtFromDate", "2030-03-19", "txtToDate", "2030-03-20"));
+            page = emp.Post(page, eventTarget: "ddlLeave", changes: Form("ddlLeave", Option(page, "ddlLeave", "/ LEL /")));
+            Assert.Equal("10", Regex.Match(page.Html, "id=\"lblBalanceLeave\">([^<]*)<").Groups[1].Value);
+            page = emp.Post(page, "btnProcess", Form("ddlDuration", "Full Day", "txtRemark", "L family"));
+            Assert.EndsWith("/MainPage/Main.aspx", page.Url.AbsolutePath);
+            int vno = Convert.ToInt32(Scalar("select VNO from tblLA where Paycode = @P and IsAllowed = 'P'", ("@P", Emp)));
+            Assert.Equal(Head1, Scalar("select APPaycode from tblAA where Paycode = @P and LLevel = 1", ("@P", Emp)));
+
+            foreach (string head in new[] { Head1, Head2 })
+            {
+                var approver = LoginAs(head);
+                page = approver.Get("/LeaveManagement/ApproveLeave.aspx");
+                page = approver.Post(page, eventTarget: Link(page, "L Employee " + Emp, "lnkEdit"));
+                Assert.EndsWith("/LeaveManagement/LeaveApplicationView.aspx", page.Url.AbsolutePath);
+                Assert.Equal("2", Regex.Match(page.Html, "id=\"lblApplicationDays\">([^<]*)<").Groups[1].Value);
+                page = approver.Post(page, "btnAccept", Form("txtApRemark", "L ok " + head));
+                Assert.EndsWith("/LeaveManagement/ApproveLeave.aspx", page.Url.AbsolutePath);
+                Assert.Equal("Y", Scalar("select IsAllowed from tblAA where Paycode = @P and APPaycode = @H", ("@P", Emp), ("@H", head)));
+            }
+
+            Assert.Equal("Y", Scalar("select IsAllowed from tblLA where Paycode = @P", ("@P", Emp)));
+            Assert.Equal(vno, Convert.ToInt32(Scalar("select VoucherNo from tblLeaveUpdate where Paycode = @P and FromDate = '2030-03-19' and ToDate = '2030-03-20'", ("@P", Emp))));
+            Assert.Equal(2.0, Consumed(el));
+            Assert.Equal("LEL", Status("2030-03-19"));
+            Assert.Equal("LEL", Status("2030-03-20"));
+        }
+
+        [Fact]
+        public void AdminRequestsLeaveForTypedPaycode()
+        {
+            var admin = LoginAs("admin");
+            WebPage page = admin.Post(admin.Get("/LeaveManagement/LeaveRequest.aspx"), "btnGetEmployeeDetail", Form("lblPayode", Emp));
+            page = admin.Post(page, "btnGetLeave", Form("txtFromDate", "2030-03-21", "txtToDate", "2030-03-21"));
+            page = admin.Post(page, "btnProcess", Form("ddlLeave", Option(page, "ddlLeave", "/ LEL /"), "ddlDuration", "Second Half"));
+            Assert.EndsWith("/MainPage/Main.aspx", page.Url.AbsolutePath);
+            Assert.Equal("S", Scalar("select FSDay from tblLA where Paycode = @P and VNO = 1", ("@P", Emp)));
+            Assert.Equal(Head1, Scalar("select APPaycode from tblAA where Paycode = @P and VNo = 1", ("@P", Emp)));
+        }
+
+        [Fact]
+        public void RequestRefusedOverBalanceOnPostedDatesAndWithoutLeave()
+        {
+            var emp = LoginAs(Emp);
+            WebPage page = emp.Post(emp.Get("/LeaveManagement/LeaveRequest.aspx"), "btnGetLeave", Form("txtFromDate", "2030-03-12", "txtToDate", "2030-03-14"));
+            Assert.Contains("Please Select Leave first", emp.Post(page, "btnProcess").Alerts);
+            Assert.Contains("Insufficient Balance for the selection date to apply. Please check Pending application and Leave Balance.",
+                            emp.Post(page, "btnProcess", Form("ddlLeave", Option(page, "ddlLeave", "/ LCL /"))).Alerts);
+
+            Execute("insert into tblLeaveUpdate(Paycode, FromDate, ToDate, LeaveField, LeaveCode, LeaveValue, VoucherNo, FSLeave, IsProcess, EmpRemark) values(@P, '2030-03-12', '2030-03-13', @F, 'LEL', 2, 90, '', 'Y', '')",
+                    ("@P", Emp), ("@F", el));
+            Assert.Contains("Another Leave already applied within this date range.",
+                            emp.Post(page, "btnProcess", Form("ddlLeave", Option(page, "ddlLeave", "/ LEL /"))).Alerts);
+            Assert.Null(Scalar("select VNO from tblLA where Paycode = @P", ("@P", Emp)));
+        }
+
+        [Fact]
+        public void ApproverHoldsThenRejectsAndAdminRefreshes()
+        {
+            Request(1, el, "2030-03-26", "2030-03-27", "2030-01-01");
+            var head = LoginAs(Head1);
+            WebPage page = head.Get("/LeaveManagement/ApproveLeave.aspx");
+            page = head.Post(page, eventTarget: Link(page, "L Employee " + Emp, "lnkEdit"));
+            page = head.Post(page, "btnHold", Form("txtApRemark", "L wait", "confirm_value", "Yes"));
+            Assert.Equal("H", Scalar("select IsAllowed from tblLA where Paycode = @P", ("@P", Emp)));
+
+            page = head.Post(page, "btnView", Form("Status", "rbtnHold"));
+            page = head.Post(page, eventTarget: Link(page, "L Employee " + Emp, "lnkEdit"));
+            head.Post(page, "btnReject", Form("txtApRemark", "L no"));
+            Assert.Equal("N", Scalar("select IsAllowed from tblLA where Paycode = @P", ("@P", Emp)));
+            Assert.Equal("N", Scalar("select IsAllowed from tblAA where Paycode = @P", ("@P", Emp)));
+            page = head.Post(head.Get("/LeaveManagement/ApproveLeave.aspx"), "btnView", Form("Status", "rbtnRejected"));
+            Assert.Contains("You can\\'t edit this Leave because this leave is processed.", head.Post(page, eventTarget: Link(page, "L Employee " + Emp, "lnkEdit")).Alerts);
+
+            Request(2, el, "2030-03-28", "2030-03-28", "2030-01-01");
+            Execute("update tblAA set IsAllowed = 'Y' where Paycode = @P and VNo = 2; insert into tblAA(Paycode, VNo, LLevel, IsAllowed, APPaycode, IsAPMail, EntryDate) values(@P, 2, 2, 'P', @H, 'N', '2030-01-01')",
+                    ("@P", Emp), ("@H", Head2));
+            var admin = LoginAs("admin");
+            page = admin.Get("/LeaveManagement/ApproveLeave.aspx");
+            admin.Post(page, eventTarget: Link(page, "L Employee " + Emp, "lnkRefresh"), changes: Form("confirm_value", "Yes"));
+            Assert.Equal(1, Convert.ToInt32(Scalar("select count(*) from tblAA where Paycode = @P and VNo = 2", ("@P", Emp))));
+            Assert.Equal("P", Scalar("select IsAllowed from tblAA where Paycode = @P and VNo = 2", ("@P", Emp)));
+
+            page = admin.Post(admin.Get("/LeaveManagement/ApproveLeave.aspx"), "btnReportView");
+            Assert.EndsWith("/Report/ReportViewer.aspx", page.Url.AbsolutePath);
+        }
+
+        [Fact]
+        public void EmployeeDeletesOnlyPendingRequest()
+        {
+            Request(1, el, "2030-03-26", "2030-03-26", "2030-01-01");
+            Request(2, el, "2030-03-27", "2030-03-27", "2030-01-01");
+            Execute("update tblLA set IsAllowed = 'Y' where Paycode = @P and VNO = 2", ("@P", Emp));
+            var emp = LoginAs(Emp);
+            WebPage page = emp.Get("/LeaveManagement/LeaveStatus.aspx");
+            Assert.Contains("26/03/2030", page.Text);
+            Assert.DoesNotContain("27/03/2030", page.Text);
+            page = emp.Post(page, eventTarget: Link(page, "26/03/2030", "lnkDelete"));
+            Assert.Contains("Leave deleted successfully.", page.Alerts);
+            Assert.Equal(0, Convert.ToInt32(Scalar("select count(*) from tblAA where Paycode = @P and VNo = 1", ("@P", Emp))));
+
+            page = emp.Post(page, "btnView", Form("Status", "rbtnAccepted"));
+            page = emp.Post(page, eventTarget: Link(page, "27/03/2030", "lnkDelete"));
+            Assert.Contains("You can not delete this Leave because this leave is processed.", page.Alerts);
+            Assert.Equal(1, Convert.ToInt32(Scalar("select count(*) from tblLA where Paycode = @P", ("@P", Emp))));
+        }
+
+        [Fact]
+        public void AutoApprovalForwardsThenPostsOldRequests()
+        {
+            string old = DateTime.Now.AddDays(-5).ToString("yyyy-MM-dd");
+            Request(1, el, "2030-03-26", "2030-03-27", old);
+            Request(2, el, "2030-03-29", "2030-03-29", DateTime.Now.ToString("yyyy-MM-dd"));
+            Execute("update tblLeaveSetting set IsAutoApproval = 'Y', L1AA = 3, L2AA = 3, IsAutoReject = 'N'");
+            try
+            {
+                LoginAs(Head1);
+                Assert.Equal("Auto Forward", Scalar("select APRemark from tblAA where Paycode = @P and VNo = 1 and LLevel = 1", ("@P", Emp)));
+                Assert.Equal("P", Scalar("select IsAllowed from tblAA where Paycode = @P and VNo = 1 and LLevel = 2", ("@P", Emp)));
+                Assert.Equal("P", Scalar("select IsAllowed from tblAA where Paycode = @P and VNo = 2", ("@P", Emp)));
+
+                Execute("update tblAA set EntryDate = @E where Paycode = @P and VNo = 1 and LLevel = 2", ("@E", old), ("@P", Emp));
+                LoginAs(Head1);
+                Assert.Equal(2, Convert.ToInt32(Scalar("select count(*) from tblAA where Paycode = @P and VNo = 1 and APRemark = 'Auto Approve'", ("@P", Emp))));
+                Assert.Equal(1, Convert.ToInt32(Scalar("select VoucherNo from tblLeaveUpdate where Paycode = @P", ("@P", Emp))));
+                Assert.Equal(2.0, Consumed(el));
+                Assert.Equal("LEL", Status("2030-03-26"));
+            }
+            finally
+            {
+                Execute("update tblLeaveSetting set IsAutoApproval = 'N', L1AA = 0, L2AA = 0");
+            }
+        }
+    }
+}
