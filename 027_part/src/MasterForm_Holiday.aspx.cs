@@ -39,7 +39,7 @@ public partial class MasterForm_Holiday : System.Web.UI.Page
         if (txtSearch.Text != "")
         {
             SqlConnection conn = new SqlConnection(ConfigurationManager.ConnectionStrings["CustomerDataConnectionString"].ConnectionString);
-            string sql = "SELECT * FROM tblHoliday WHERE HDescription like @Search";
+            string sql = "SELECT * FROM tblHolidayEmp WHERE Holiday like @Search";
             SqlCommand cmd = new SqlCommand(sql, conn);
             cmd.Parameters.AddWithValue("@Search", "%" + txtSearch.Text + "%");
             if (cmd.Connection.State == ConnectionState.Closed)
@@ -153,7 +153,7 @@ public partial class MasterForm_Holiday : System.Web.UI.Page
     public void bindEmployeeDetailToEdit(string DEPARTMENTCODE1)
     {
         SqlConnection conn = new SqlConnection(ConfigurationManager.ConnectionStrings["CustomerDataConnectionString"].ConnectionString);
-        string sql = "SELECT * FROM Holiday WHERE HDate=@DEPARTMENTCODE";
+        string sql = "SELECT * FROM tblHolidayEmp WHERE HDate=@DEPARTMENTCODE";
         SqlCommand cmd = new SqlCommand(sql, conn);
         cmd.Parameters.AddWithValue("@DEPARTMENTCODE", clsFunction.StringToDateddMMyyyy(DEPARTMENTCODE1).ToString("yyyy-MM-dd"));
         if (cmd.Connection.State == ConnectionState.Closed)
@@ -425,7 +425,7 @@ public partial class MasterForm_Holiday : System.Web.UI.Page
     protected void btnUpdate_Click1(object sender, EventArgs e)
     {
         SqlConnection conn = new SqlConnection(ConfigurationManager.ConnectionStrings["CustomerDataConnectionString"].ConnectionString);
-        string sql = "UPDATE Holiday SET HDate=@DEPARTMENTCODE,HOLIDAY=@DEPARTMENTNAME WHERE HDate=@DEPARTMENTCODE";
+        string sql = "UPDATE tblHolidayEmp SET HDate=@DEPARTMENTCODE,HOLIDAY=@DEPARTMENTNAME WHERE HDate=@DEPARTMENTCODE";
         SqlCommand cmd = new SqlCommand(sql, conn);
         cmd.Parameters.AddWithValue("@DEPARTMENTCODE", txtHolidayDate.Text);
         cmd.Parameters.AddWithValue("@DEPARTMENTNAME", txtHolidayDescription.Text);

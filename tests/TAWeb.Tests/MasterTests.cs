@@ -35,12 +35,13 @@ namespace TAWeb.Tests
             throw new Exception("No row shows " + cellText);
         }
 
-        /// <summary>The field name of the CheckBoxList item whose label starts with the given text.</summary>
-        static string CheckItem(WebPage page, string label)
+        /// <summary>Ticks the CheckBoxList item whose label starts with the given text.</summary>
+        static Dictionary<string, string> Tick(Dictionary<string, string> fields, WebPage page, string label)
         {
-            var m = Regex.Match(page.Html, @"<input id=""([^""]+)"" type=""checkbox"" name=""([^""]+)""[^>]*/?>\s*<label for=""\1"">" + Regex.Escape(label));
+            var m = Regex.Match(page.Html, @"<input id=""([^""]+)"" type=""checkbox"" name=""([^""]+)""[^>]*?value=""([^""]*)""[^>]*>\s*<label for=""\1"">" + Regex.Escape(label));
             Assert.True(m.Success, "no item " + label);
-            return m.Groups[2].Value;
+            fields[m.Groups[2].Value] = System.Net.WebUtility.HtmlDecode(m.Groups[3].Value);
+            return fields;
         }
 
         static string Value(string sql) => Convert.ToString(WebFormsClient.Scalar(sql));
@@ -181,6 +182,48 @@ namespace TAWeb.Tests
             page = RowCommand(client, page, "MEL", "lnkDelete");
             Assert.DoesNotContain("M earned", page.Text);
             Assert.Equal(0, Convert.ToInt32(WebFormsClient.Scalar("SELECT COUNT(*) FROM tblLeaveMaster WHERE LeaveCode = 'MEL'")));
+        }
+            [Fact]
+        public void HolidayGoesToTheChosenEmployeesAndEditsAndDeletes()
+        {
+            WebFormsClient.Execute("DELETE FROM tblHolidayEmp WHERE Paycode IN ('M0021', 'M0022') OR HDate IN ('2031-02-13', '2031-02-14')");
+            WebFormsClient.Execute("DELETE FROM tblEmployee WHERE Paycode IN ('M0021', 'M0022')");
+            WebFormsClient.Execute("DELETE FROM tblCompany WHERE CompanyCode = 'M21'");
+            WebFormsClient.Execute("DELETE FROM tblDepartment WHERE DepartmentCode = 'M21'");
+            WebFormsClient.Execute("INSERT INTO tblCompany (CompanyCode, CompanyName) VALUES ('M21', 'M holiday co')");
+            WebFormsClient.Execute("INSERT INTO tblDepartment (DepartmentCode, DepartmentName) VALUES ('M21', 'M holiday dept')");
+            WebFormsClient.Execute("INSERT INTO tblEmployee (Paycode, EmpName, CompanyCode, DepartmentCode, Active) VALUES ('M0021', 'M Emp One', 'M21', 'M21', 'Y'), ('M0022', 'M Emp Two', 'M21', 'M21', 'Y')");
+            string count = "SELECT COUNT(*) FROM tblHolidayEmp WHERE HDate = @d AND Paycode IN ('M0021', 'M0022')";
+            var client = Admin();
+            WebPage page = client.Get("/MasterForm/Holiday.aspx");
+
+            page = client.Post(page, "btnSave", Fields("txtHolidayDate", "", "txtHolidayDescription", "M feast"));
+            Assert.Contains("Please Enter Holiday Date", page.Alerts);
+            page = client.Post(page, "btnSave", Tick(Tick(Fields("txtHolidayDate", "2031-02-13", "txtHolidayDescription", "M feast"), page, "M21 : M holiday co"), page, "M21 : M holiday dept"));
+            Assert.Contains("Holiday Saved Successfully.", page.Alerts);
+            Assert.Equal(2, Convert.ToInt32(WebFormsClient.Scalar(count, ("@d", "2031-02-13"))));
+
+            // Only the ticked employee of the shown list gets the second holiday.
+            page = client.Post(page, "Button1", Tick(Tick(Fields("txtSearch0", "M Emp Two"), page, "M21 : M holiday co"), page, "M21 : M holiday dept"));
+            page = client.Post(page, null, Fields("chkEmployeeALL", null), eventTarget: "chkEmployeeALL");
+            page = client.Post(page, "btnSave", Tick(Fields("txtHolidayDate", "2031-02-14", "txtHolidayDescription", "M fair"), page, "M0022 :"));
+            Assert.Contains("Holiday Saved Successfully.", page.Alerts);
+            Assert.Equal("M0022", Value("SELECT Paycode FROM tblHolidayEmp WHERE HDate = '2031-02-14'"));
+            page = client.Post(page, "btnSave", Fields("txtHolidayDate", "2031-02-13", "txtHolidayDescription", "M again"));
+            Assert.Contains("Holiday already Exists for the Date.", page.Alerts);
+
+            page = client.Post(page, "btn_Search", Fields("txtSearch", "M fai"));
+            Assert.Contains("M fair", page.Text);
+            Assert.DoesNotContain("M feast", page.Text);
+            page = client.Post(page, "btn_Search_All");
+            page = RowCommand(client, page, "2031-02-13", "lnkEdit");
+            Assert.Equal("2031-02-13 M feast", page.Value("txtHolidayDate") + " " + page.Value("txtHolidayDescription"));
+            page = client.Post(page, "btnUpdate", Fields("txtHolidayDescription", "M feast day"));
+            Assert.Equal(2, Convert.ToInt32(WebFormsClient.Scalar("SELECT COUNT(*) FROM tblHolidayEmp WHERE HDate = '2031-02-13' AND Holiday = 'M feast day'")));
+
+            page = RowCommand(client, page, "2031-02-14", "lnkDelete");
+            Assert.Contains("Holiday Deleted.", page.Alerts);
+            Assert.Equal(0, Convert.ToInt32(WebFormsClient.Scalar(count, ("@d", "2031-02-14"))));
         }
     }
 }
