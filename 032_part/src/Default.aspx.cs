@@ -44,5 +44,14 @@ public partial class MainPage_Main : System.Web.UI.Page
         {
             clsFunction.g_FinencialYear = (dr["LeaveYear"].ToString());
         }
+        sql = "Select * from tblLeaveSetting";
+        dr = DBUtility.DBLayer.ExecuteReader(System.Configuration.ConfigurationManager.ConnectionStrings["CustomerDataConnectionString"].ConnectionString, CommandType.Text, sql);
+        while (dr.Read())
+        {
+            clsFunction.T_PPaycode1 = (dr["PTPaycode1"].ToString());
+            clsFunction.T_PPaycode2 = (dr["PTPaycode2"].ToString());
+            clsFunction.T_PPaycode3 = (dr["PTPaycode3"].ToString());
+            clsFunction.T_PPaycode4 = (dr["PTPaycode4"].ToString());
+        }
     }
 }
