@@ -281,7 +281,7 @@ public partial class Travel_TravelAdvance : System.Web.UI.Page
 
         string strQuery;
 
-        strQuery = "Select * from tblSection";
+        strQuery = "Select * from tblDivision";
         SqlDataReader dr = DBLayer.ExecuteReader(ConfigurationManager.ConnectionStrings["CustomerDataConnectionString"].ConnectionString, CommandType.Text, strQuery);
         ddlSection.Items.Clear();
         ddlSection.Items.Add("Select Section");
