@@ -99,6 +99,7 @@ public partial class Travel_TravelAdvanceStatus : System.Web.UI.Page
             lblName.Text = dr["EmpName"].ToString();
             lblDepartment.Text = dr["DepartmentName"].ToString();
         }
+        dr.Close();
     }
 	
     protected void lstViewEmployeeDetails_ItemCommand(object sender, ListViewCommandEventArgs e)
