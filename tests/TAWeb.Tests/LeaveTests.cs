@@ -268,6 +268,14 @@ namespace TAWeb.Tests
             string old = DateTime.Now.AddDays(-5).ToString("yyyy-MM-dd");
             Request(1, el, "2030-03-26", "2030-03-27", old);
             Request(2, el, "2030-03-29", "2030-03-29", DateTime.Now.ToString("yyyy-MM-dd"));
+            object[] setting;
+            using (var cn = OpenDatabase())
+            using (var reader = new System.Data.SqlClient.SqlCommand("select IsAutoApproval, L1AA, L2AA, IsAutoReject from tblLeaveSetting", cn).ExecuteReader())
+            {
+                reader.Read();
+                setting = new object[4];
+                reader.GetValues(setting);
+            }
             Execute("update tblLeaveSetting set IsAutoApproval = 'Y', L1AA = 3, L2AA = 3, IsAutoReject = 'N'");
             try
             {
@@ -285,7 +293,7 @@ namespace TAWeb.Tests
             }
             finally
             {
-                Execute("update tblLeaveSetting set IsAutoApproval = 'N', L1AA = 0, L2AA = 0");
+                Execute("update tblLeaveSetting set IsAutoApproval = @A, L1AA = @L1, L2AA = @L2, IsAutoReject = @R", ("@A", setting[0]), ("@L1", setting[1]), ("@L2", setting[2]), ("@R", setting[3]));
             }
         }
     }
