@@ -1,0 +1,218 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text.RegularExpressions;
+using Xunit;
+using static TAWeb.Tests.WebFormsClient;
+
+namespace TAWeb.Tests
+{
+    /// <summary>
+    /// Travel advance: application, its approval levels, the approver's list, the employee's status and the settlement.
+    /// T0001 applies; T0002 is its level head; T0003 and T0004 are the travel approvers PTPaycode1 and PTPaycode2,
+    /// T0005 is PTPaycode3. The travel columns of tblLeaveSetting are put back after each test.
+    /// </summary>
+    public class TravelTests : IDisposable
+    {
+        const string Emp = "T0001";
+        static readonly string[] SettingColumns = { "PTPaycode1", "PTPaycode2", "PTPaycode3", "PTPaycode4", "IsTravelToHOD" };
+        readonly object[] setting;
+
+        public TravelTests()
+        {
+            Execute("delete from tblTAS where Paycode like 'T000%'; delete from tblTASConv where Paycode like 'T000%'; delete from tblATA where Paycode like 'T000%';" +
+                    "delete from tblTA where Paycode like 'T000%'; delete from tblEmployee where Paycode like 'T000%'; delete from tblET where Paycode like 'T000%';" +
+                    "delete from tblDepartment where DepartmentCode = 'TD1'; delete from tblDivision where DivisionCode = 'TS1';" +
+                    "insert into tblDepartment(DepartmentCode, DepartmentName) values('TD1', 'T Travel Dept'); insert into tblDivision(DivisionCode, DivisionName) values('TS1', 'T Section One')");
+            for (int i = 1; i <= 5; i++)
+            {
+                Execute("insert into tblEmployee(Paycode, PresentCardNo, EmpName, DepartmentCode, Active, WebPassword) values(@P, @P, @N, 'TD1', 'Y', 'pw');" +
+                        "insert into tblET(Paycode, L1, L2, L3, L4, L5, L6, Password, IsLevelHead, IsReport, IsLeave, IsTravel) values(@P, @L1, '', '', '', '', '', '', @H, 'N', 'N', 'Y')",
+                        ("@P", "T000" + i), ("@N", "T Employee " + i), ("@L1", i == 1 ? "T0002" : ""), ("@H", i == 2 ? "Y" : "N"));
+            }
+            setting = SettingColumns.Select(c => Scalar("select " + c + " from tblLeaveSetting")).ToArray();
+            Execute("update tblLeaveSetting set PTPaycode1 = 'T0003', PTPaycode2 = 'T0004', PTPaycode3 = 'T0005', PTPaycode4 = '', IsTravelToHOD = 'Y'");
+        }
+
+        public void Dispose()
+        {
+            Execute("update tblLeaveSetting set " + string.Join(", ", SettingColumns.Select(c => c + " = @" + c)),
+                    SettingColumns.Select((c, i) => ("@" + c, setting[i] ?? DBNull.Value)).ToArray());
+        }
+
+        static WebFormsClient LoginAs(string user)
+        {
+            var client = new WebFormsClient();
+            Assert.EndsWith("/MainPage/Main.aspx", client.Login(user, user == "admin" ? "admin" : "pw").Url.AbsolutePath);
+            return client;
+        }
+
+        static Dictionary<string, string> Form(params string[] pairs)
+        {
+            var form = new Dictionary<string, string>();
+            for (int i = 0; i < pairs.Length; i += 2) form[pairs[i]] = pairs[i + 1];
+            return form;
+        }
+
+        /// <summary>The postback target of a list's link in the row whose voucher cell is vno.</summary>
+        static string Link(WebPage page, int vno, string link)
+        {
+            string row = Regex.Split(page.Html, "<tr").First(r => r.Contains("<td>" + vno + "</td>") && r.Contains(link));
+            return Regex.Match(row, @"__doPostBack\((?:&#39;|')([^&']*" + link + ")").Groups[1].Value;
+        }
+
+        /// <summary>T0001 applies through the form (one leg by air, ticket + 200.5 stay, in Euro) and gets the voucher number.</summary>
+        static int Apply(string place, string ticket)
+        {
+            var client = LoginAs(Emp);
+            WebPage page = client.Get("/Travel/TravelAdvanceReset.aspx");
+            Assert.EndsWith("/Travel/TravelAdvance.aspx", page.Url.AbsolutePath);
+            page = client.Post(page, eventTarget: "ddlMode1", changes: Form("ddlMode1", "By Air"));
+            page = client.Post(page, "btnSave", Form("ddlSection", "TS1 : T Section One", "txtPlaceOfVisit", place, "txtCostOfTicket", ticket, "txtStayExpense", "200.5",
+                                                   "ddlcurrency", "Euro", "txtFrom1", "Pune", "txtTo1", "Delhi"));
+            Assert.EndsWith("/MainPage/Main.aspx", page.Url.AbsolutePath);
+            return Convert.ToInt32(Scalar("select max(VNO) from tblTA where Paycode = @P", ("@P", Emp)));
+        }
+
+        /// <summary>The approver opens the application from the list with Edit and clicks approve or reject.</summary>
+        static WebPage Decide(string approver, int vno, string button, Dictionary<string, string> changes = null)
+        {
+            var client = LoginAs(approver);
+            WebPage page = client.Get("/Travel/TravelAdvanceList.aspx");
+            page = client.Post(page, eventTarget: Link(page, vno, "lnkEdit"));
+            Assert.EndsWith("/Travel/TravelAdvance.aspx", page.Url.AbsolutePath);
+            return client.Post(page, button, changes);
+        }
+
+        static string Levels(int vno) => string.Join(",", Enumerable.Range(1, 4).Select(l => Scalar("select APPaycode + ':' + IsAllowed from tblATA where Paycode = @P and VNO = @V and ALevel = @L", ("@P", Emp), ("@V", vno), ("@L", l))).Where(r => r != null));
+
+        static decimal Total(int vno) => Convert.ToDecimal(Scalar("select TotalAdvRequired from tblTA where Paycode = @P and VNO = @V", ("@P", Emp), ("@V", vno)));
+
+        static string Approve(int vno) => (string)Scalar("select IsApprove from tblTA where Paycode = @P and VNO = @V", ("@P", Emp), ("@V", vno));
+
+        [Fact]
+        public void EmployeeAppliesAndTheLevelHeadIsAsked()
+        {
+            var client = LoginAs(Emp);
+            WebPage page = client.Get("/Travel/TravelAdvanceReset.aspx");
+            Assert.Contains("T Employee 1", page.Text);
+            page = client.Post(page, "btnSave");
+            Assert.Contains("Please select Location.", page.Alerts);
+            Assert.Equal(0, Convert.ToInt32(Scalar("select count(*) from tblTA where Paycode = @P", ("@P", Emp))));
+
+            int vno = Apply("Delhi", "1000");
+            Assert.Equal("TS1|Delhi|Economy|Euro|P", (string)Scalar("select Location + '|' + PlaceOfVisit + '|' + C1 + '|' + RecivedCashCurrency + '|' + IsApprove from tblTA where Paycode = @P and VNO = @V", ("@P", Emp), ("@V", vno)));
+            Assert.Equal(1200.5m, Total(vno));
+            Assert.Equal("T0002:P", Levels(vno));
+            Assert.Equal(vno + 1, Apply("Mumbai", "300"));
+        }
+
+        [Fact]
+        public void WithoutTheHeadTheFirstTravelApproverIsAsked()
+        {
+            Execute("update tblLeaveSetting set IsTravelToHOD = 'N'");
+            int vno = Apply("Delhi", "1000");
+            Assert.Equal("T0003:P", Levels(vno));
+            Assert.Equal(2, Convert.ToInt32(Scalar("select ALevel from tblATA where Paycode = @P and VNO = @V", ("@P", Emp), ("@V", vno))));
+        }
+
+        [Fact]
+        public void ApprovalsRunThroughTheLevelsToApproved()
+        {
+            int vno = Apply("Delhi", "1000");
+            Assert.EndsWith("/Travel/TravelAdvanceList.aspx", Decide("T0002", vno, "btnApprove").Url.AbsolutePath);
+            Assert.Equal("T0002:Y,T0003:P", Levels(vno));
+            // The first travel approver may change the amounts; the total follows them.
+            Decide("T0003", vno, "btnApprove", Form("txtCostOfTicket", "900"));
+            Assert.Equal(1100.5m, Total(vno));
+            Assert.Equal("P", Approve(vno));
+            Decide("T0004", vno, "btnApprove");
+            Assert.Equal("T0002:Y,T0003:Y,T0004:Y", Levels(vno));
+            Assert.Equal("Y", Approve(vno));
+
+            // PTPaycode3 lists what level 3 has approved.
+            var viewer = LoginAs("T0005");
+            WebPage page = viewer.Get("/Travel/TravelAdvanceList.aspx");
+            Assert.DoesNotContain("T Employee 1", page.Text);
+            page = viewer.Post(page, "btnView", Form("Status", "rbtnAccepted"));
+            Assert.Contains("T Employee 1", page.Text);
+        }
+
+        [Fact]
+        public void RejectionEndsTheApplication()
+        {
+            int vno = Apply("Delhi", "1000");
+            Decide("T0002", vno, "btnReject");
+            Assert.Equal("T0002:N", Levels(vno));
+            Assert.Equal("N", Approve(vno));
+        }
+
+        [Fact]
+        public void ListRefusesEditingAProcessedApplicationAndViewsIt()
+        {
+            int vno = Apply("Delhi", "1000");
+            Decide("T0002", vno, "btnApprove");
+            var client = LoginAs("T0002");
+            WebPage page = client.Get("/Travel/TravelAdvanceList.aspx");
+            page = client.Post(page, "btnView", Form("Status", "rbtnAccepted"));
+            page = client.Post(page, eventTarget: Link(page, vno, "lnkEdit"));
+            Assert.Contains("You can not edit this Application because this Application is processed.", page.Alerts);
+            Assert.EndsWith("/Travel/TravelAdvanceList.aspx", page.Url.AbsolutePath);
+
+            page = client.Post(page, eventTarget: Link(page, vno, "lnkView"));
+            Assert.Equal("Delhi", page.Value("txtPlaceOfVisit"));
+            Assert.Equal("Back", page.ButtonText("btnSave"));
+            Assert.Equal("", page.ButtonText("btnApprove"));
+            Assert.EndsWith("/Travel/TravelAdvanceList.aspx", client.Post(page, "btnSave").Url.AbsolutePath);
+        }
+
+        [Fact]
+        public void StatusShowsOwnApplicationsAndDeletesOnlyPendingOnes()
+        {
+            int approved = Apply("Delhi", "1000"), pending = Apply("Mumbai", "300");
+            Execute("update tblTA set IsApprove = 'Y' where Paycode = @P and VNO = @V", ("@P", Emp), ("@V", approved));
+            var client = LoginAs(Emp);
+            WebPage page = client.Get("/Travel/TravelAdvanceStatus.aspx");
+            Assert.Contains("Mumbai", page.Text);
+            Assert.DoesNotContain("Delhi", page.Text);
+
+            page = client.Post(page, eventTarget: Link(page, pending, "lnkView"));
+            Assert.Equal("Mumbai", page.Value("txtPlaceOfVisit"));
+            page = client.Post(page, "btnSave");
+            Assert.EndsWith("/Travel/TravelAdvanceStatus.aspx", page.Url.AbsolutePath);
+
+            page = client.Post(page, "btnView", Form("Status", "rbtnAccepted"));
+            page = client.Post(page, eventTarget: Link(page, approved, "lnkDelete"));
+            Assert.Contains("You can not delete this Travel Application because this Application is processed.", page.Alerts);
+            Assert.Equal("Y", Approve(approved));
+
+            page = client.Post(page, "btnView", Form("Status", "rbtnPending"));
+            page = client.Post(page, eventTarget: Link(page, pending, "lnkDelete"));
+            Assert.Contains("Travel Application deleted successfully.", page.Alerts);
+            Assert.Null(Approve(pending));
+            Assert.Equal("", Levels(pending));
+        }
+
+        [Fact]
+        public void SettlementSavesTheSheetsOfAnApprovedAdvance()
+        {
+            int approved = Apply("Delhi", "1000");
+            Apply("Mumbai", "300");
+            Execute("update tblTA set IsApprove = 'Y' where Paycode = @P and VNO = @V", ("@P", Emp), ("@V", approved));
+            var client = LoginAs(Emp);
+            WebPage page = client.Get("/Travel/TravelAdvanceSettlement.aspx");
+            var vouchers = Regex.Matches(Regex.Match(page.Html, "<select[^>]*ddlVoucherNo.*?</select>", RegexOptions.Singleline).Value, "<option[^>]*>([^<]*)</option>").Select(m => m.Groups[1].Value);
+            Assert.Equal(new[] { "Select Voucher", approved.ToString() }, vouchers);
+
+            page = client.Post(page, eventTarget: "ddlVoucherNo", changes: Form("ddlVoucherNo", approved.ToString()));
+            Assert.Equal("Pune", page.Value("txtFrom1"));
+            Assert.Equal("1200.50", page.Value("txtAdvance"));
+            page = client.Post(page, "Button1", Form("txt1", "08:00", "txt27", "Hotel", "txtD25", "Taxi"));
+            Assert.Contains("Record Saved Successfully.", page.Alerts);
+            page = client.Post(page, "Button1", Form("txt27", "Hotel 2"));
+            Assert.Equal("08:00|Hotel 2", (string)Scalar("select D1 + '|' + D27 from tblTAS where Paycode = @P and VNO = @V", ("@P", Emp), ("@V", approved)));
+            Assert.Equal(1, Convert.ToInt32(Scalar("select count(*) from tblTAS where Paycode = @P", ("@P", Emp))));
+            Assert.Equal("Taxi", (string)Scalar("select D25 from tblTASConv where Paycode = @P and VNO = @V", ("@P", Emp), ("@V", approved)));
+        }
+    }
+}
