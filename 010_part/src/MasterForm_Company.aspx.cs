@@ -168,6 +168,7 @@ public partial class MasterForm_Employee : System.Web.UI.Page
         ddlSex.Items.Add("N/A");
         ddlSex.Items.Add("Male");
         ddlSex.Items.Add("Fe-Male");
+        ddlSex.Items.Add("Other");
         this.ddlSex.SelectedIndex = 1;
     }
 
@@ -177,6 +178,7 @@ public partial class MasterForm_Employee : System.Web.UI.Page
         ddlPunchRequiredinaDay.Items.Add("Single Punch");
         ddlPunchRequiredinaDay.Items.Add("Two Punch");
         ddlPunchRequiredinaDay.Items.Add("Multiple Punch");
+        ddlPunchRequiredinaDay.Items.Add("Ignore");
         this.ddlPunchRequiredinaDay.SelectedIndex = 2;
     }
 
@@ -185,6 +187,7 @@ public partial class MasterForm_Employee : System.Web.UI.Page
         this.ddlShiftType.Items.Clear();
         ddlShiftType.Items.Add("Select Shift Type");
         ddlShiftType.Items.Add("Fixed");
+        ddlShiftType.Items.Add("Ignore");
         this.ddlShiftType.SelectedIndex =1;
     }
 
@@ -211,6 +214,7 @@ public partial class MasterForm_Employee : System.Web.UI.Page
         ddlFirstWeeklyOff.Items.Add("Thursday");
         ddlFirstWeeklyOff.Items.Add("Friday");
         ddlFirstWeeklyOff.Items.Add("Saturday");
+        ddlFirstWeeklyOff.Items.Add("N/A");
         this.ddlFirstWeeklyOff.SelectedIndex = 1;
 
 
@@ -223,6 +227,7 @@ public partial class MasterForm_Employee : System.Web.UI.Page
         ddlSecondWeeklyOff.Items.Add("Thursday");
         ddlSecondWeeklyOff.Items.Add("Friday");
         ddlSecondWeeklyOff.Items.Add("Saturday");
+        ddlSecondWeeklyOff.Items.Add("N/A");
         this.ddlSecondWeeklyOff.SelectedIndex = 0;
     }
 
@@ -723,11 +728,11 @@ public partial class MasterForm_Employee : System.Web.UI.Page
             }
 
             this.ddlBllodGroup.Text = PreObj1["BLOODGROUP"].ToString().Trim();
-            if (PreObj1["ISMARRIED"].ToString().Trim() == "N")
+            if (PreObj1["ISMARRIED"].ToString().Trim() == "S")
             {
                 this.ddlMaritalStatus.Text = "Single";
             }
-            if (PreObj1["ISMARRIED"].ToString().Trim() == "Y")
+            if (PreObj1["ISMARRIED"].ToString().Trim() == "M")
             {
                 this.ddlMaritalStatus.Text = "Married";
             }

@@ -225,5 +225,53 @@ namespace TAWeb.Tests
             Assert.Contains("Holiday Deleted.", page.Alerts);
             Assert.Equal(0, Convert.ToInt32(WebFormsClient.Scalar(count, ("@d", "2031-02-14"))));
         }
+            [Fact]
+        public void EmployeeAddedWithWebLoginCanLogInAndIsEditedAndDeleted()
+        {
+            foreach (string table in new[] { "tblEmployee", "tblEmployeeShiftMaster", "tblET", "tblTimeRegister" })
+                WebFormsClient.Execute($"DELETE FROM {table} WHERE Paycode IN ('M0031', 'M0032')");
+            foreach (var (table, code) in new[] { ("tblCompany", "CompanyCode"), ("tblDepartment", "DepartmentCode"), ("tblDivision", "DivisionCode"), ("tblGrade", "GradeCode"), ("tblCatagory", "CAT") })
+            {
+                WebFormsClient.Execute($"DELETE FROM {table} WHERE {code} = 'M31'");
+                WebFormsClient.Execute($"INSERT INTO {table} VALUES ('M31', 'M emp {table}'" + (table == "tblCompany" ? ", '', '', '')" : table == "tblDepartment" ? ", '', '')" : ")"));
+            }
+            WebFormsClient.Execute("DELETE FROM tblShiftMaster WHERE Shift = 'M31'");
+            WebFormsClient.Execute("INSERT INTO tblShiftMaster (Shift, StartTime, EndTime, ShiftDuration) VALUES ('M31', '1899-12-30 09:00:00', '1899-12-30 17:00:00', 480)");
+            string year = DateTime.Now.Year.ToString();
+            var employee = Fields("ddlCompany", "M31 : M emp tblCompany", "ddlDepartment", "M31 : M emp tblDepartment", "ddlSection", "M31 : M emp tblDivision",
+                "ddlGrade", "M31 : M emp tblGrade", "ddlCategory", "M31 : M emp tblCatagory", "ddlShift", "M31", "txtDateofJoin", year + "-12-01");
+            var client = Admin();
+            WebPage page = client.Get("/MasterForm/Employee.aspx");
+
+            page = client.Post(page, "btnSave", new Dictionary<string, string>(employee) { ["txtPaycode"] = "M0031" });
+            Assert.Contains("Present Card No can not be empty.", page.Alerts);
+            page = client.Post(page, "btnSave", new Dictionary<string, string>(employee) { ["txtPresentCardNo"] = "31", ["txtPaycode"] = "M0031", ["txtEmpName"] = "M Emp 31",
+                ["ddlMaritalStatus"] = "Married", ["ddlFirstWeeklyOff"] = "NON", ["chkEmployeeLogin"] = "on" });
+            Assert.Contains("Data Saved Successfully", page.Alerts);
+            page = client.Post(page, "btnSave", new Dictionary<string, string>(employee) { ["txtPresentCardNo"] = "32", ["txtPaycode"] = "M0032", ["txtEmpName"] = "M Emp 32" });
+            page = client.Post(page, "btnSave", new Dictionary<string, string>(employee) { ["txtPresentCardNo"] = "33", ["txtPaycode"] = "M0031", ["txtEmpName"] = "M Emp 33" });
+            Assert.Contains("Paycode already exists.", page.Alerts);
+            Assert.Equal("00000031 M31 NON 31", Value("SELECT e.PresentCardNo + ' ' + s.Shift + ' ' + s.FirstOffDay + ' ' + CAST((SELECT COUNT(*) FROM tblTimeRegister WHERE Paycode = 'M0031') AS nvarchar(5)) FROM tblEmployee e, tblEmployeeShiftMaster s WHERE e.Paycode = s.Paycode AND e.Paycode = 'M0031'"));
+
+            // Only the employee whose web login is ticked logs in, with its paycode as password.
+            Assert.EndsWith("/MainPage/Main.aspx", new WebFormsClient().Login("M0031", "M0031").Url.AbsolutePath);
+            Assert.Contains("Invalid User Name or Password.", new WebFormsClient().Login("M0032", "M0032").Alerts);
+
+            page = client.Post(page, "btn_Search", Fields("txtSearch", "M0032"));
+            Assert.Contains("M Emp 32", page.Text);
+            Assert.DoesNotContain("M Emp 31", page.Text);
+            page = client.Post(page, "btn_Search_All");
+            page = RowCommand(client, page, "M0031", "lnkEdit");
+            Assert.Equal("M Emp 31 Married N/A M31 on", string.Join(" ", page.Value("txtEmpName"), page.Value("ddlMaritalStatus"), page.Value("ddlFirstWeeklyOff"), page.Value("ddlShift"), page.Value("chkEmployeeLogin")));
+            page = client.Post(page, null, Fields("ddlActive", "NO"), eventTarget: "ddlActive");
+            page = client.Post(page, "btnUpdate", Fields("txtEmpName", "M Emp 31b", "chkEmployeeLogin", null,
+                "txtResignDate", year + "-12-10", "txtLastWorkingDate", year + "-12-15", "txtLeavingRemark", "M left"));
+            Assert.Contains("Data Update successfully.", page.Alerts);
+            Assert.Equal("M Emp 31b N M left 15 0", Value("SELECT EmpName + ' ' + Active + ' ' + LeavingReason + ' ' + CAST((SELECT COUNT(*) FROM tblTimeRegister WHERE Paycode = 'M0031') AS nvarchar(5)) + ' ' + CAST((SELECT COUNT(*) FROM tblET WHERE Paycode = 'M0031') AS nvarchar(5)) FROM tblEmployee WHERE Paycode = 'M0031'"));
+
+            page = RowCommand(client, page, "M0032", "lnkDelete");
+            Assert.DoesNotContain("M Emp 32", page.Text);
+            Assert.Equal(0, Convert.ToInt32(WebFormsClient.Scalar("SELECT (SELECT COUNT(*) FROM tblEmployee WHERE Paycode = 'M0032') + (SELECT COUNT(*) FROM tblEmployeeShiftMaster WHERE Paycode = 'M0032') + (SELECT COUNT(*) FROM tblTimeRegister WHERE Paycode = 'M0032')")));
+        }
     }
 }
