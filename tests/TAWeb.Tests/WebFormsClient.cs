@@ -7,6 +7,9 @@ using System.Net.Http;
 using System.Text.RegularExpressions;
 using System.Xml.Linq;
 
+// The tests share one running program and its settings rows, so they run one at a time.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 namespace TAWeb.Tests
 {
     /// <summary>
