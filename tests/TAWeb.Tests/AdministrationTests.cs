@@ -1,0 +1,142 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text.RegularExpressions;
+using Xunit;
+
+namespace TAWeb.Tests
+{
+    /// <summary>Administration pages: user privilege, setup, leave setting, change paycode, employee level head.</summary>
+    public class AdministrationTests
+    {
+        const string UserPage = "/Administration/UserPrivilege.aspx";
+        const string SetupPage = "/Administration/Setup.aspx";
+        const string LeaveSettingPage = "/Administration/LeaveSetting.aspx";
+        const string ChangePaycodePage = "/Administration/ChangePaycode.aspx";
+        const string LevelHeadPage = "/Administration/EmployeeLevelHead.aspx";
+
+        static readonly string[] SetupColumns = { "IsOTOutMinusShiftEndTime", "IsOTWrkgHrsMinusShiftHrs", "PermisLateArr", "PermisEarlyDep", "IsOTAll", "IsHalfDay", "IsOutWork", "Half", "Time", "OTRound", "IsAWA", "IsAHA" };
+        // The columns the leave-setting test changes; the travel approvers 1-3 and flags it leaves as the page shows them.
+        static readonly string[] LeaveSettingColumns = { "IsAutoApproval", "L1AA", "L2AA", "L3AA", "L4AA", "IsAutoReject", "AutoRejectDays", "L1TRA", "L2TRA", "PTPaycode4" };
+
+        static WebFormsClient Admin()
+        {
+            var client = new WebFormsClient();
+            client.Login("admin", "admin");
+            return client;
+        }
+
+        static Dictionary<string, string> Form(params string[] pairs)
+        {
+            var d = new Dictionary<string, string>();
+            for (int i = 0; i < pairs.Length; i += 2) d[pairs[i]] = pairs[i + 1];
+            return d;
+        }
+
+        /// <summary>Departments D1-D3, company D1 and employees D0001-D0005 (D0005 inactive), without approval rows.</summary>
+        static void MakeData()
+        {
+            WebFormsClient.Execute("DELETE FROM tblDepartment WHERE DepartmentCode IN ('D1', 'D2', 'D3')");
+            WebFormsClient.Execute("INSERT INTO tblDepartment (DepartmentCode, DepartmentName) VALUES ('D1', 'D Dept One'), ('D2', 'D Dept Two'), ('D3', 'D Dept Three')");
+            WebFormsClient.Execute("DELETE FROM tblCompany WHERE CompanyCode = 'D1'");
+            WebFormsClient.Execute("INSERT INTO tblCompany (CompanyCode, CompanyName) VALUES ('D1', 'D Company One')");
+            WebFormsClient.Execute("DELETE FROM tblEmployee WHERE Paycode LIKE 'D000_'");
+            string[] names = { "One", "Two", "Three", "Four", "Five" };
+            for (int i = 1; i <= 5; i++)
+            {
+                WebFormsClient.Execute("INSERT INTO tblEmployee (Paycode, PresentCardNo, EmpName, CompanyCode, DepartmentCode, Active, WebPassword) VALUES (@P, @P, @N, 'D1', 'D1', @A, 'x')",
+                    ("@P", "D000" + i), ("@N", "D Emp " + names[i - 1]), ("@A", i == 5 ? "N" : "Y"));
+            }
+            WebFormsClient.Execute("DELETE FROM tblET WHERE Paycode LIKE 'D000_'");
+            WebFormsClient.Execute("DELETE FROM tblAA WHERE Paycode LIKE 'D000_'");
+        }
+
+        /// <summary>The name of a list row's button: the first one with this id after the cell that holds rowText.</summary>
+        static string RowButton(WebPage page, string rowText, string id)
+        {
+            int at = page.Html.IndexOf(">" + rowText + "<", StringComparison.Ordinal);
+            Assert.True(at >= 0, rowText + " is not listed");
+            return Regex.Match(page.Html.Substring(at), @"name=""([^""]*\$" + id + @")""").Groups[1].Value;
+        }
+
+        /// <summary>The field name of a CheckBoxList item by its text (a ticked item posts its text).</summary>
+        static string ItemName(WebPage page, string list, string text)
+        {
+            var m = Regex.Match(page.Html, @"for=""(" + list + @"_\d+)"">" + Regex.Escape(text) + "<");
+            Assert.True(m.Success, text + " is not in " + list);
+            return list + "$" + m.Groups[1].Value.Substring(list.Length + 1);
+        }
+
+        static Dictionary<string, object> ReadRow(string sql, string[] columns)
+        {
+            using (var cn = WebFormsClient.OpenDatabase())
+            using (var cmd = new System.Data.SqlClient.SqlCommand(sql, cn))
+            using (var dr = cmd.ExecuteReader())
+            {
+                Assert.True(dr.Read());
+                return columns.ToDictionary(c => c, c => dr[c]);
+            }
+        }
+
+        static string Row(string sql, params (string Name, object Value)[] parameters)
+        {
+            return Convert.ToString(WebFormsClient.Scalar(sql, parameters));
+        }
+
+        [Fact]
+        public void UserPrivilegeSavesEditsAndDeletesADepartmentHeadWhoCanLogIn()
+        {
+            MakeData();
+            WebFormsClient.Execute("DELETE FROM tblUser WHERE User_R = 'D_head1'");
+            var admin = Admin();
+            WebPage page = admin.Get(UserPage);
+            page = admin.Post(page, "btnSelection");
+            page = admin.Post(page, "btnSave", Form("txtUser_R", "D_head1", "txtPassword", "dpw1", "ddlUserRole", "Department Head",
+                ItemName(page, "chklistDepartment", "D1 : D Dept One"), "D1 : D Dept One", ItemName(page, "chklistDepartment", "D2 : D Dept Two"), "D2 : D Dept Two",
+                ItemName(page, "chklCompany", "D1 : D Company One"), "D1 : D Company One", "chkMaster", "on", "chkReport", "on"));
+            Assert.Contains("Record Saved Successfully.", page.Alerts);
+            Assert.Equal("D|D1,D2|D1|YYN", Row("SELECT UserType + '|' + Auth_Dept + '|' + Auth_Comp + '|' + Main + Reports + Company FROM tblUser WHERE User_R = 'D_head1'"));
+
+            page = admin.Get(UserPage);
+            page = admin.Post(page, RowButton(page, "D_head1", "btnEdit"));
+            Assert.Equal("D_head1", page.Value("txtUser_R"));
+            Assert.Equal("dpw1", page.Value("txtPassword"));
+            Assert.Equal("Department Head", page.Value("ddlUserRole"));
+            Assert.NotNull(page.Value("chkMaster"));
+            Assert.NotNull(page.Value(ItemName(page, "chklistDepartment", "D2 : D Dept Two")));
+            Assert.Null(page.Value(ItemName(page, "chklistDepartment", "D3 : D Dept Three")));
+            page = admin.Post(page, "btnUpdate", Form("txtPassword", "dpw2", "chkMaster", null, "chkEmployee", "on"));
+            Assert.Contains("Record Updated Successfully.", page.Alerts);
+            Assert.Equal("dpw2|D1,D2|NYY", Row("SELECT Password + '|' + Auth_Dept + '|' + Main + Reports + Employee FROM tblUser WHERE User_R = 'D_head1'"));
+
+            // The saved department head logs in and sees only its departments.
+            var head = new WebFormsClient();
+            Assert.EndsWith("/MainPage/Main.aspx", head.Login("D_head1", "dpw2").Url.AbsolutePath);
+            string departments = head.Get("/MasterForm/Department.aspx").Text;
+            Assert.Contains("D Dept Two", departments);
+            Assert.DoesNotContain("D Dept Three", departments);
+
+            page = admin.Get(UserPage);
+            page = admin.Post(page, RowButton(page, "D_head1", "btnDelete"));
+            Assert.Equal(0, Convert.ToInt32(WebFormsClient.Scalar("SELECT COUNT(*) FROM tblUser WHERE User_R = 'D_head1'")));
+            Assert.DoesNotContain("D_head1", page.Text);
+        }
+
+        [Fact]
+        public void UserPrivilegeRefusesToDeleteAdminAndToSaveIncompleteUsers()
+        {
+            MakeData();
+            var admin = Admin();
+            WebPage page = admin.Get(UserPage);
+            page = admin.Post(page, RowButton(page, "admin", "btnDelete"));
+            Assert.Contains("Super Admin can not be deleted.", page.Alerts);
+            Assert.Equal(1, Convert.ToInt32(WebFormsClient.Scalar("SELECT COUNT(*) FROM tblUser WHERE User_R = 'admin'")));
+
+            page = admin.Post(page, "btnSave", Form("txtUser_R", "", "txtPassword", "x", "ddlUserRole", "Admin"));
+            Assert.Contains("Please Enter User Name", page.Alerts);
+            page = admin.Post(page, "btnSave", Form("txtUser_R", "D_head2", "txtPassword", "x", "ddlUserRole", "Department Head"));
+            Assert.Contains("Please Select Department", page.Alerts);
+            Assert.Equal(0, Convert.ToInt32(WebFormsClient.Scalar("SELECT COUNT(*) FROM tblUser WHERE User_R = 'D_head2'")));
+        }
+    }
+}
