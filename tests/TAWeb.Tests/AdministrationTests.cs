@@ -138,5 +138,42 @@ namespace TAWeb.Tests
             Assert.Contains("Please Select Department", page.Alerts);
             Assert.Equal(0, Convert.ToInt32(WebFormsClient.Scalar("SELECT COUNT(*) FROM tblUser WHERE User_R = 'D_head2'")));
         }
+
+        [Fact]
+        public void SetupRefusesNoOvertimeMethodAndSavesTheNewestRowAsProcessingReadsIt()
+        {
+            const string newest = "SELECT * FROM tblSetup WHERE SetupID IN (SELECT TOP 1 SetupID FROM tblSetup ORDER BY CAST(SetupID AS int) DESC)";
+            var original = ReadRow(newest, SetupColumns.Concat(new[] { "SetupID" }).ToArray());
+            var admin = Admin();
+            try
+            {
+                // A new install has no overtime method: saving without one is refused.
+                WebFormsClient.Execute("UPDATE tblSetup SET IsOTOutMinusShiftEndTime = 'N', IsOTWrkgHrsMinusShiftHrs = 'N', PermisLateArr = 5 WHERE SetupID = @S", ("@S", original["SetupID"]));
+                WebPage page = admin.Get(SetupPage);
+                Assert.Null(page.Value("OT"));
+                WebPage refused = admin.Post(page, "btnSaveSetting", Form("txtLateArrival", "00:20"));
+                Assert.Contains("Select One Option for Over Time.", refused.Alerts);
+                Assert.Equal(5, Convert.ToInt32(ReadRow(newest, SetupColumns)["PermisLateArr"]));
+
+                page = admin.Post(page, "btnSaveSetting", Form("OT", "rbtnOTWorkMinusShiftHours", "txtLateArrival", "00:10", "txtEarlyDeparture", "00:15",
+                    "txtHalfDayDuration", "04:00", "txtPresentMarkingDuration", "02:30", "chkOtRound", "on", "chkHalfDayMarking", "on", "chkisAWA", null,
+                    "chkApplySetupToAllEmployee", null));
+                Assert.Contains("Record Updated", page.Alerts);
+
+                page = admin.Get(SetupPage);
+                Assert.Equal("rbtnOTWorkMinusShiftHours", page.Value("OT"));
+                Assert.Equal("00:10", page.Value("txtLateArrival"));
+                Assert.Equal("04:00", page.Value("txtHalfDayDuration"));
+                Assert.NotNull(page.Value("chkOtRound"));
+                // DataProcess.Process takes the overtime method and rounding from this row.
+                var row = ReadRow(newest, SetupColumns);
+                Assert.Equal("Y|N|Y|10|15|240|150", string.Join("|", row["IsOTWrkgHrsMinusShiftHrs"], row["IsOTOutMinusShiftEndTime"], row["OTRound"], row["PermisLateArr"], row["PermisEarlyDep"], row["Half"], row["Time"]));
+            }
+            finally
+            {
+                WebFormsClient.Execute("UPDATE tblSetup SET " + string.Join(", ", SetupColumns.Select(c => c + " = @" + c)) + " WHERE SetupID = @SetupID",
+                    original.Select(kv => ("@" + kv.Key, kv.Value)).ToArray());
+            }
+        }
     }
 }
