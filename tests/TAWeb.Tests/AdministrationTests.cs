@@ -175,5 +175,58 @@ namespace TAWeb.Tests
                     original.Select(kv => ("@" + kv.Key, kv.Value)).ToArray());
             }
         }
+
+        [Fact]
+        public void EmployeeLevelHeadSavesListsEditsResetsAndDeletes()
+        {
+            MakeData();
+            WebFormsClient.Execute("INSERT INTO tblET (Paycode, L1) VALUES ('D0005', 'D0001')");
+            var admin = Admin();
+            WebPage page = admin.Get(LevelHeadPage);
+            // Rows of inactive employees are dropped when the page opens.
+            Assert.Equal(0, Convert.ToInt32(WebFormsClient.Scalar("SELECT COUNT(*) FROM tblET WHERE Paycode = 'D0005'")));
+
+            page = admin.Post(page, "btnAdd", Form("ddlPaycode", "D0001 : D Emp One", "ddlLH1", "D0002 : D Emp Two", "ddlLH2", "D0003 : D Emp Three",
+                "ddlLH3", "", "ddlLH4", "", "chkLevelHead", "on", "chkLeave", "on"));
+            Assert.Contains("Data Addedd successfully.", page.Alerts);
+            Assert.Equal("D0002|D0003||Y|N|Y|N", Row("SELECT L1 + '|' + L2 + '|' + L3 + '|' + IsLevelHead + '|' + IsReport + '|' + IsLeave + '|' + IsTravel FROM tblET WHERE Paycode = 'D0001'"));
+            Assert.Equal("D0001", Row("SELECT WebPassword FROM tblEmployee WHERE Paycode = 'D0001'"));
+            Assert.Contains("D0002-D Emp Two", page.Text);
+            Assert.DoesNotContain(">D0001 : D Emp One<", Regex.Match(page.Html, @"<select[^>]*ddlPaycode.*?</select>", RegexOptions.Singleline).Value);
+
+            page = admin.Get(LevelHeadPage);
+            page = admin.Post(page, RowButton(page, "D0001", "btnEdit"));
+            Assert.Equal("D0001 : D Emp One", page.Value("ddlPaycode"));
+            Assert.Equal("D0003 : D Emp Three", page.Value("ddlLH2"));
+            Assert.NotNull(page.Value("chkLevelHead"));
+
+            WebFormsClient.Execute("UPDATE tblEmployee SET WebPassword = 'x' WHERE Paycode = 'D0001'");
+            page = admin.Post(page, RowButton(page, "D0001", "btnReset"));
+            Assert.Contains("Password Reset Successfully.", page.Alerts);
+            Assert.Equal("D0001", Row("SELECT WebPassword FROM tblEmployee WHERE Paycode = 'D0001'"));
+
+            page = admin.Post(page, RowButton(page, "D0001", "btnDelete"));
+            Assert.Equal(0, Convert.ToInt32(WebFormsClient.Scalar("SELECT COUNT(*) FROM tblET WHERE Paycode = 'D0001'")));
+        }
+
+        [Fact]
+        public void EmployeeLevelHeadRefusesMissingOrSkippedLevels()
+        {
+            MakeData();
+            var admin = Admin();
+            WebPage page = admin.Get(LevelHeadPage);
+            var refused = new Dictionary<string, Dictionary<string, string>>
+            {
+                { "Please select Paycode", Form("ddlPaycode", "", "ddlLH1", "D0002 : D Emp Two") },
+                { "Please Select First level head", Form("ddlPaycode", "D0001 : D Emp One", "ddlLH1", "") },
+                { "Please Select Second level head", Form("ddlPaycode", "D0001 : D Emp One", "ddlLH1", "D0002 : D Emp Two", "ddlLH2", "", "ddlLH3", "D0003 : D Emp Three") },
+                { "Please Select Third level head", Form("ddlPaycode", "D0001 : D Emp One", "ddlLH1", "D0002 : D Emp Two", "ddlLH2", "D0003 : D Emp Three", "ddlLH3", "", "ddlLH4", "D0004 : D Emp Four") },
+            };
+            foreach (var r in refused)
+            {
+                Assert.Contains(r.Key, admin.Post(page, "btnAdd", r.Value).Alerts);
+            }
+            Assert.Equal(0, Convert.ToInt32(WebFormsClient.Scalar("SELECT COUNT(*) FROM tblET WHERE Paycode = 'D0001'")));
+        }
     }
 }
