@@ -177,6 +177,64 @@ namespace TAWeb.Tests
         }
 
         [Fact]
+        public void LeaveSettingIsShownAfterApplyAndItsAutoApprovalForwardsToTheNextLevelHead()
+        {
+            MakeData();
+            var original = ReadRow("SELECT * FROM tblLeaveSetting", LeaveSettingColumns);
+            var admin = Admin();
+            WebPage page = admin.Get(LevelHeadPage);
+            admin.Post(page, "btnAdd", Form("ddlPaycode", "D0001 : D Emp One", "ddlLH1", "D0002 : D Emp Two", "ddlLH2", "D0003 : D Emp Three"));
+            WebFormsClient.Execute("INSERT INTO tblAA (Paycode, VNo, LLevel, IsAllowed, APPaycode, IsAPMail, EntryDate) VALUES ('D0001', 1, 1, 'P', 'D0002', 'N', '1995-01-02')");
+            try
+            {
+                page = admin.Get(LeaveSettingPage);
+                string approver1 = page.Value("txtPTPaycode1");
+                page = admin.Post(page, "btnApply", Form("chkAutoApproval", "on", "chkAutoReject", null, "txtL1AA", "9000", "txtL2AA", "9000", "txtL3AA", "9000",
+                    "txtL4AA", "9000", "txtL1TAR", "5", "txtL2TAR", "6", "txtAutoRejectLeaveDays", "7", "txtPTPaycode4", "D0004"));
+                Assert.EndsWith("/MainPage/Main.aspx", page.Url.AbsolutePath);
+
+                page = admin.Get(LeaveSettingPage);
+                Assert.NotNull(page.Value("chkAutoApproval"));
+                Assert.Null(page.Value("chkAutoReject"));
+                Assert.Equal("9000", page.Value("txtL2AA"));
+                Assert.Equal("6", page.Value("txtL2TAR"));
+                Assert.Equal("7", page.Value("txtAutoRejectLeaveDays"));
+                Assert.Equal("D0004", page.Value("txtPTPaycode4"));
+                Assert.Equal(approver1, page.Value("txtPTPaycode1"));
+                Assert.Equal(1, Convert.ToInt32(WebFormsClient.Scalar("SELECT COUNT(*) FROM tblLeaveSetting")));
+
+                // The next login runs the auto-approval: the old level-1 request goes on to the level-2 head.
+                new WebFormsClient().Login("admin", "admin");
+                Assert.Equal("Y|Auto Forward", Row("SELECT IsAllowed + '|' + APRemark FROM tblAA WHERE Paycode = 'D0001' AND LLevel = 1"));
+                Assert.Equal("D0003|P", Row("SELECT APPaycode + '|' + IsAllowed FROM tblAA WHERE Paycode = 'D0001' AND LLevel = 2"));
+            }
+            finally
+            {
+                WebFormsClient.Execute("UPDATE tblLeaveSetting SET " + string.Join(", ", LeaveSettingColumns.Select(c => c + " = @" + c)),
+                    original.Select(kv => ("@" + kv.Key, kv.Value)).ToArray());
+            }
+        }
+
+        [Fact]
+        public void LeaveSettingRefusesConflictingOrMissingDays()
+        {
+            var admin = Admin();
+            WebPage page = admin.Get(LeaveSettingPage);
+            var refused = new Dictionary<string, Dictionary<string, string>>
+            {
+                { "Auto Approval and Auto Reject can not be selected same time. Please select one option ", Form("chkAutoApproval", "on", "chkAutoReject", "on") },
+                { "Please Enter Level 1 Auto approval Days. ", Form("chkAutoApproval", "on", "chkAutoReject", null, "txtL1AA", "") },
+                { "Please Enter Level 1 Auto Reject Days in travel. ", Form("chkAutoApproval", null, "chkAutoReject", null, "chkTravelModule", "on", "txtL1TAR", "") },
+            };
+            foreach (var r in refused)
+            {
+                WebPage result = admin.Post(page, "btnApply", r.Value);
+                Assert.Contains(r.Key, result.Alerts);
+                Assert.EndsWith(LeaveSettingPage, result.Url.AbsolutePath);
+            }
+        }
+
+        [Fact]
         public void EmployeeLevelHeadSavesListsEditsResetsAndDeletes()
         {
             MakeData();
