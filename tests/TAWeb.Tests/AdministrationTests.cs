@@ -235,6 +235,27 @@ namespace TAWeb.Tests
         }
 
         [Fact]
+        public void ChangePaycodeReplacesTheApproverInLevelsAndPendingApprovals()
+        {
+            MakeData();
+            WebFormsClient.Execute("INSERT INTO tblET VALUES ('D0001', 'D0002', 'D0003', '', '', '', '', '', 'N', 'N', 'N', 'N'), ('D0003', 'D0004', 'D0002', '', '', '', '', '', 'N', 'N', 'N', 'N')");
+            WebFormsClient.Execute("INSERT INTO tblAA (Paycode, VNo, LLevel, IsAllowed, APPaycode, IsAPMail, EntryDate) VALUES ('D0001', 2, 1, 'P', 'D0002', 'N', '2026-01-05')");
+            var admin = Admin();
+            WebPage page = admin.Get(ChangePaycodePage);
+            page = admin.Post(page, "btnChange", Form("txtOldPaycode", "", "txtNewPaycode", "D0004"));
+            Assert.Contains("Please Enter Old Paycode", page.Alerts);
+            page = admin.Post(page, "btnChange", Form("txtOldPaycode", "D0002", "txtNewPaycode", ""));
+            Assert.Contains("Please Enter New Paycode", page.Alerts);
+            Assert.Equal("D0002", Row("SELECT L1 FROM tblET WHERE Paycode = 'D0001'"));
+
+            page = admin.Post(page, "btnChange", Form("txtOldPaycode", "D0002", "txtNewPaycode", "D0004"));
+            Assert.Contains("Record Updated", page.Alerts);
+            Assert.Equal("D0004-D0003", Row("SELECT L1 + '-' + L2 FROM tblET WHERE Paycode = 'D0001'"));
+            Assert.Equal("D0004-D0004", Row("SELECT L1 + '-' + L2 FROM tblET WHERE Paycode = 'D0003'"));
+            Assert.Equal("D0004", Row("SELECT APPaycode FROM tblAA WHERE Paycode = 'D0001'"));
+        }
+
+        [Fact]
         public void EmployeeLevelHeadSavesListsEditsResetsAndDeletes()
         {
             MakeData();
