@@ -461,8 +461,8 @@ public partial class Report_ReportViewer : System.Web.UI.Page
                                 
                                 while (dr1.Read())
                                 {
-                                    DataRow[] dr2 = dt.Select("Paycode = '" + ds.Tables["Employee"].Rows[i]["Paycode"].ToString().Trim() + "' AND DateOffice = '" + cd.ToString("yyyy-MM-dd") + "'");
-                                    foreach (DataRow dr3 in dt.Rows)
+                                    DataRow[] dr2 = dt.Select("Paycode = '" + ds.Tables["Employee"].Rows[i]["Paycode"].ToString().Trim() + "' AND DateOffice = '" + cd.ToString("yyyy-MM-dd") + "' AND MachineID = '" + k.ToString() + "'");
+                                    foreach (DataRow dr3 in dr2)
                                     {
                                         if (DateTime.Parse(cd.ToString("yyyy-MM-dd ") + dr3["In"].ToString() + ":00") < clsFunction.StringToDateddMMyyyy(dr1["OfficePunch"].ToString()))
                                         {

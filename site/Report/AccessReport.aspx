@@ -1,0 +1,38 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="Report_AccessReport" %>
+<!DOCTYPE html>
+<html>
+<head runat="server"><title>Access Report</title></head>
+<body>
+<form id="form1" runat="server">
+<asp:ScriptManager ID="ScriptManager1" runat="server" />
+<p><a href="../MainPage/Main.aspx">Main</a></p>
+<h3>Access Report</h3>
+<table>
+<tr><td>From Date (yyyy-MM-dd)</td><td><asp:TextBox ID="txtFromDate" runat="server" />
+<cc1:CalendarExtender ID="txtFromDate_CalendarExtender" runat="server" TargetControlID="txtFromDate" Format="yyyy-MM-dd" /></td></tr>
+<tr><td>To Date (yyyy-MM-dd)</td><td><asp:TextBox ID="txtToDate" runat="server" />
+<cc1:CalendarExtender ID="txtToDate_CalendarExtender" runat="server" TargetControlID="txtToDate" Format="yyyy-MM-dd" /></td></tr>
+<tr><td>Report</td><td><asp:RadioButton ID="rbtnInOutReport" runat="server" GroupName="Report" Text="In / Out Report" Checked="true" /></td></tr>
+<tr><td></td><td><asp:Button ID="btnSelection" runat="server" Text="Selection >>" OnClick="btnSelection_Click" />
+<asp:Button ID="btnGenerate" runat="server" Text="Generate" OnClick="btnGenerate_Click" /></td></tr>
+</table>
+<asp:Panel ID="pnlSelection" runat="server" Visible="false">
+<table>
+<tr><td><asp:CheckBox ID="chkCompanyALL" runat="server" Text="Company ALL" AutoPostBack="true" OnCheckedChanged="chkCompanyALL_CheckedChanged" /><br />
+<asp:CheckBoxList ID="chklCompany" runat="server" /></td>
+<td><asp:CheckBox ID="chkDepartmentALL" runat="server" Text="Department ALL" AutoPostBack="true" OnCheckedChanged="chkDepartmentALL_CheckedChanged" /><br />
+<asp:CheckBoxList ID="chklDepartment" runat="server" /></td>
+<td><asp:CheckBox ID="chkSectionALL" runat="server" Text="Section ALL" AutoPostBack="true" OnCheckedChanged="chkSectionALL_CheckedChanged" /><br />
+<asp:CheckBoxList ID="chklSection" runat="server" /></td></tr>
+<tr><td><asp:CheckBox ID="chkGradeALL" runat="server" Text="Grade ALL" AutoPostBack="true" OnCheckedChanged="chkGradeALL_CheckedChanged" /><br />
+<asp:CheckBoxList ID="chklGrade" runat="server" /></td>
+<td><asp:CheckBox ID="chkCategoryALL" runat="server" Text="Category ALL" AutoPostBack="true" OnCheckedChanged="chkCategoryALL_CheckedChanged" /><br />
+<asp:CheckBoxList ID="chklCategory" runat="server" /></td>
+<td><asp:CheckBox ID="chkEmployeeALL" runat="server" Text="Employee ALL" AutoPostBack="true" OnCheckedChanged="chkEmployeeALL_CheckedChanged" /><br />
+<asp:TextBox ID="txtSearch" runat="server" /> <asp:Button ID="Button1" runat="server" Text="Search" OnClick="Button1_Click" /><br />
+<asp:CheckBoxList ID="chklEmployee" runat="server" /></td></tr>
+</table>
+</asp:Panel>
+</form>
+</body>
+</html>
