@@ -468,7 +468,7 @@ public partial class Report_LeaveReport : System.Web.UI.Page
         {
             Session["ReportSelectionLeave"] = "";
         }
-        if (rbtnLeaveRegister.Checked)
+        if (rbtnLeaveRegister.Checked || rbtnLeaveRegisterOther.Checked)
         {
             clsFunction.l_FromDate = txtLRFromDate.Text;
             clsFunction.l_ToDate = txtLRToDate.Text;
