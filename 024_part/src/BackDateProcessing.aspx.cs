@@ -283,6 +283,7 @@ public partial class LeaveManagement_ApproveLeave : System.Web.UI.Page
     
     protected void btnReportView_Click(object sender, EventArgs e)
     {
+        Session["Report"] = null;
 
         string sSql="";
        
@@ -302,6 +303,7 @@ public partial class LeaveManagement_ApproveLeave : System.Web.UI.Page
         Session["ReportSelection"] = sSql;
         Session["CallingForm"] = "LeaveManagementReport";
         Session["ReportName"] = "LeaveManage";
+        Session["DateRange"] = "'" + DateTime.Now.ToString("yyyy-MM-dd") + "'";
         Response.Redirect("~/Report/ReportViewer.aspx", false);
 
     }
