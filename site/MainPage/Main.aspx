@@ -12,7 +12,7 @@
 <li>Leave: <a href="../Leave/LeaveMaster.aspx">Leave Master</a> | <a href="../Leave/LeaveApplication.aspx">Leave Application</a> | <a href="../Leave/LeaveDelete.aspx">Leave Delete</a></li>
 <li>Leave Management: <a href="../LeaveManagement/LeaveRequest.aspx">Leave Request</a> | <a href="../LeaveManagement/ApproveLeave.aspx">Approve Leave</a> | <a href="../LeaveManagement/LeaveStatus.aspx">Leave Status</a></li>
 <li>Processing: <a href="../Processing/RosterCreation.aspx">Roster Creation</a> | <a href="../Processing/RosterUpdation.aspx">Roster Updation</a> | <a href="../Processing/BackDateProcess.aspx">Back Date Process</a> | <a href="../Roster/EmployeeRoster.aspx">Employee Roster</a></li>
-<li>Transaction: <a href="../Transaction/Manual Entry.aspx">Manual Entry</a> | <a href="../Transaction/MachineRawData.aspx">Machine Raw Data</a></li>
+<li>Transaction: <a href="../Transaction/Manual Entry.aspx">Manual Entry</a> | <a href="../Transaction/MachineRawData.aspx">Machine Raw Data</a> | <a href="../ExtraForm/SearchEmployee.aspx">Search Employee</a></li>
 <li>Travel: <a href="../Travel/TravelAdvanceReset.aspx">Travel Advance</a> | <a href="../Travel/TravelAdvanceList.aspx">Travel Advance List</a> | <a href="../Travel/TravelAdvanceStatus.aspx">Travel Advance Status</a> | <a href="../Travel/TravelAdvanceSettlement.aspx">Travel Advance Settlement</a></li>
 <li>Reports: <a href="../Report/AccessReport.aspx">Access Report</a> | <a href="../Report/MasterReport.aspx">Master Report</a> | <a href="../Report/LeaveReport.aspx">Leave Report</a></li>
 </ul>
