@@ -19,20 +19,6 @@ namespace TAWeb.Tests
         // The columns the leave-setting test changes; the travel approvers 1-3 and flags it leaves as the page shows them.
         static readonly string[] LeaveSettingColumns = { "IsAutoApproval", "L1AA", "L2AA", "L3AA", "L4AA", "IsAutoReject", "AutoRejectDays", "L1TRA", "L2TRA", "PTPaycode4" };
 
-        static WebFormsClient Admin()
-        {
-            var client = new WebFormsClient();
-            client.Login("admin", "admin");
-            return client;
-        }
-
-        static Dictionary<string, string> Form(params string[] pairs)
-        {
-            var d = new Dictionary<string, string>();
-            for (int i = 0; i < pairs.Length; i += 2) d[pairs[i]] = pairs[i + 1];
-            return d;
-        }
-
         /// <summary>Departments D1-D3, company D1 and employees D0001-D0005 (D0005 inactive), without approval rows.</summary>
         static void MakeData()
         {
@@ -88,10 +74,10 @@ namespace TAWeb.Tests
         {
             MakeData();
             WebFormsClient.Execute("DELETE FROM tblUser WHERE User_R = 'D_head1'");
-            var admin = Admin();
+            var admin = WebFormsClient.Admin();
             WebPage page = admin.Get(UserPage);
             page = admin.Post(page, "btnSelection");
-            page = admin.Post(page, "btnSave", Form("txtUser_R", "D_head1", "txtPassword", "dpw1", "ddlUserRole", "Department Head",
+            page = admin.Post(page, "btnSave", WebFormsClient.Form("txtUser_R", "D_head1", "txtPassword", "dpw1", "ddlUserRole", "Department Head",
                 ItemName(page, "chklistDepartment", "D1 : D Dept One"), "D1 : D Dept One", ItemName(page, "chklistDepartment", "D2 : D Dept Two"), "D2 : D Dept Two",
                 ItemName(page, "chklCompany", "D1 : D Company One"), "D1 : D Company One", "chkMaster", "on", "chkReport", "on"));
             Assert.Contains("Record Saved Successfully.", page.Alerts);
@@ -105,7 +91,7 @@ namespace TAWeb.Tests
             Assert.NotNull(page.Value("chkMaster"));
             Assert.NotNull(page.Value(ItemName(page, "chklistDepartment", "D2 : D Dept Two")));
             Assert.Null(page.Value(ItemName(page, "chklistDepartment", "D3 : D Dept Three")));
-            page = admin.Post(page, "btnUpdate", Form("txtPassword", "dpw2", "chkMaster", null, "chkEmployee", "on"));
+            page = admin.Post(page, "btnUpdate", WebFormsClient.Form("txtPassword", "dpw2", "chkMaster", null, "chkEmployee", "on"));
             Assert.Contains("Record Updated Successfully.", page.Alerts);
             Assert.Equal("dpw2|D1,D2|NYY", Row("SELECT Password + '|' + Auth_Dept + '|' + Main + Reports + Employee FROM tblUser WHERE User_R = 'D_head1'"));
 
@@ -126,15 +112,15 @@ namespace TAWeb.Tests
         public void UserPrivilegeRefusesToDeleteAdminAndToSaveIncompleteUsers()
         {
             MakeData();
-            var admin = Admin();
+            var admin = WebFormsClient.Admin();
             WebPage page = admin.Get(UserPage);
             page = admin.Post(page, RowButton(page, "admin", "btnDelete"));
             Assert.Contains("Super Admin can not be deleted.", page.Alerts);
             Assert.Equal(1, Convert.ToInt32(WebFormsClient.Scalar("SELECT COUNT(*) FROM tblUser WHERE User_R = 'admin'")));
 
-            page = admin.Post(page, "btnSave", Form("txtUser_R", "", "txtPassword", "x", "ddlUserRole", "Admin"));
+            page = admin.Post(page, "btnSave", WebFormsClient.Form("txtUser_R", "", "txtPassword", "x", "ddlUserRole", "Admin"));
             Assert.Contains("Please Enter User Name", page.Alerts);
-            page = admin.Post(page, "btnSave", Form("txtUser_R", "D_head2", "txtPassword", "x", "ddlUserRole", "Department Head"));
+            page = admin.Post(page, "btnSave", WebFormsClient.Form("txtUser_R", "D_head2", "txtPassword", "x", "ddlUserRole", "Department Head"));
             Assert.Contains("Please Select Department", page.Alerts);
             Assert.Equal(0, Convert.ToInt32(WebFormsClient.Scalar("SELECT COUNT(*) FROM tblUser WHERE User_R = 'D_head2'")));
         }
@@ -144,18 +130,18 @@ namespace TAWeb.Tests
         {
             const string newest = "SELECT * FROM tblSetup WHERE SetupID IN (SELECT TOP 1 SetupID FROM tblSetup ORDER BY CAST(SetupID AS int) DESC)";
             var original = ReadRow(newest, SetupColumns.Concat(new[] { "SetupID" }).ToArray());
-            var admin = Admin();
+            var admin = WebFormsClient.Admin();
             try
             {
                 // A new install has no overtime method: saving without one is refused.
                 WebFormsClient.Execute("UPDATE tblSetup SET IsOTOutMinusShiftEndTime = 'N', IsOTWrkgHrsMinusShiftHrs = 'N', PermisLateArr = 5 WHERE SetupID = @S", ("@S", original["SetupID"]));
                 WebPage page = admin.Get(SetupPage);
                 Assert.Null(page.Value("OT"));
-                WebPage refused = admin.Post(page, "btnSaveSetting", Form("txtLateArrival", "00:20"));
+                WebPage refused = admin.Post(page, "btnSaveSetting", WebFormsClient.Form("txtLateArrival", "00:20"));
                 Assert.Contains("Select One Option for Over Time.", refused.Alerts);
                 Assert.Equal(5, Convert.ToInt32(ReadRow(newest, SetupColumns)["PermisLateArr"]));
 
-                page = admin.Post(page, "btnSaveSetting", Form("OT", "rbtnOTWorkMinusShiftHours", "txtLateArrival", "00:10", "txtEarlyDeparture", "00:15",
+                page = admin.Post(page, "btnSaveSetting", WebFormsClient.Form("OT", "rbtnOTWorkMinusShiftHours", "txtLateArrival", "00:10", "txtEarlyDeparture", "00:15",
                     "txtHalfDayDuration", "04:00", "txtPresentMarkingDuration", "02:30", "chkOtRound", "on", "chkHalfDayMarking", "on", "chkisAWA", null,
                     "chkApplySetupToAllEmployee", null));
                 Assert.Contains("Record Updated", page.Alerts);
@@ -181,15 +167,15 @@ namespace TAWeb.Tests
         {
             MakeData();
             var original = ReadRow("SELECT * FROM tblLeaveSetting", LeaveSettingColumns);
-            var admin = Admin();
+            var admin = WebFormsClient.Admin();
             WebPage page = admin.Get(LevelHeadPage);
-            admin.Post(page, "btnAdd", Form("ddlPaycode", "D0001 : D Emp One", "ddlLH1", "D0002 : D Emp Two", "ddlLH2", "D0003 : D Emp Three"));
+            admin.Post(page, "btnAdd", WebFormsClient.Form("ddlPaycode", "D0001 : D Emp One", "ddlLH1", "D0002 : D Emp Two", "ddlLH2", "D0003 : D Emp Three"));
             WebFormsClient.Execute("INSERT INTO tblAA (Paycode, VNo, LLevel, IsAllowed, APPaycode, IsAPMail, EntryDate) VALUES ('D0001', 1, 1, 'P', 'D0002', 'N', '1995-01-02')");
             try
             {
                 page = admin.Get(LeaveSettingPage);
                 string approver1 = page.Value("txtPTPaycode1");
-                page = admin.Post(page, "btnApply", Form("chkAutoApproval", "on", "chkAutoReject", null, "txtL1AA", "9000", "txtL2AA", "9000", "txtL3AA", "9000",
+                page = admin.Post(page, "btnApply", WebFormsClient.Form("chkAutoApproval", "on", "chkAutoReject", null, "txtL1AA", "9000", "txtL2AA", "9000", "txtL3AA", "9000",
                     "txtL4AA", "9000", "txtL1TAR", "5", "txtL2TAR", "6", "txtAutoRejectLeaveDays", "7", "txtPTPaycode4", "D0004"));
                 Assert.EndsWith("/MainPage/Main.aspx", page.Url.AbsolutePath);
 
@@ -218,13 +204,13 @@ namespace TAWeb.Tests
         [Fact]
         public void LeaveSettingRefusesConflictingOrMissingDays()
         {
-            var admin = Admin();
+            var admin = WebFormsClient.Admin();
             WebPage page = admin.Get(LeaveSettingPage);
             var refused = new Dictionary<string, Dictionary<string, string>>
             {
-                { "Auto Approval and Auto Reject can not be selected same time. Please select one option ", Form("chkAutoApproval", "on", "chkAutoReject", "on") },
-                { "Please Enter Level 1 Auto approval Days. ", Form("chkAutoApproval", "on", "chkAutoReject", null, "txtL1AA", "") },
-                { "Please Enter Level 1 Auto Reject Days in travel. ", Form("chkAutoApproval", null, "chkAutoReject", null, "chkTravelModule", "on", "txtL1TAR", "") },
+                { "Auto Approval and Auto Reject can not be selected same time. Please select one option ", WebFormsClient.Form("chkAutoApproval", "on", "chkAutoReject", "on") },
+                { "Please Enter Level 1 Auto approval Days. ", WebFormsClient.Form("chkAutoApproval", "on", "chkAutoReject", null, "txtL1AA", "") },
+                { "Please Enter Level 1 Auto Reject Days in travel. ", WebFormsClient.Form("chkAutoApproval", null, "chkAutoReject", null, "chkTravelModule", "on", "txtL1TAR", "") },
             };
             foreach (var r in refused)
             {
@@ -240,15 +226,15 @@ namespace TAWeb.Tests
             MakeData();
             WebFormsClient.Execute("INSERT INTO tblET VALUES ('D0001', 'D0002', 'D0003', '', '', '', '', '', 'N', 'N', 'N', 'N'), ('D0003', 'D0004', 'D0002', '', '', '', '', '', 'N', 'N', 'N', 'N')");
             WebFormsClient.Execute("INSERT INTO tblAA (Paycode, VNo, LLevel, IsAllowed, APPaycode, IsAPMail, EntryDate) VALUES ('D0001', 2, 1, 'P', 'D0002', 'N', '2026-01-05')");
-            var admin = Admin();
+            var admin = WebFormsClient.Admin();
             WebPage page = admin.Get(ChangePaycodePage);
-            page = admin.Post(page, "btnChange", Form("txtOldPaycode", "", "txtNewPaycode", "D0004"));
+            page = admin.Post(page, "btnChange", WebFormsClient.Form("txtOldPaycode", "", "txtNewPaycode", "D0004"));
             Assert.Contains("Please Enter Old Paycode", page.Alerts);
-            page = admin.Post(page, "btnChange", Form("txtOldPaycode", "D0002", "txtNewPaycode", ""));
+            page = admin.Post(page, "btnChange", WebFormsClient.Form("txtOldPaycode", "D0002", "txtNewPaycode", ""));
             Assert.Contains("Please Enter New Paycode", page.Alerts);
             Assert.Equal("D0002", Row("SELECT L1 FROM tblET WHERE Paycode = 'D0001'"));
 
-            page = admin.Post(page, "btnChange", Form("txtOldPaycode", "D0002", "txtNewPaycode", "D0004"));
+            page = admin.Post(page, "btnChange", WebFormsClient.Form("txtOldPaycode", "D0002", "txtNewPaycode", "D0004"));
             Assert.Contains("Record Updated", page.Alerts);
             Assert.Equal("D0004-D0003", Row("SELECT L1 + '-' + L2 FROM tblET WHERE Paycode = 'D0001'"));
             Assert.Equal("D0004-D0004", Row("SELECT L1 + '-' + L2 FROM tblET WHERE Paycode = 'D0003'"));
@@ -260,12 +246,12 @@ namespace TAWeb.Tests
         {
             MakeData();
             WebFormsClient.Execute("INSERT INTO tblET (Paycode, L1) VALUES ('D0005', 'D0001')");
-            var admin = Admin();
+            var admin = WebFormsClient.Admin();
             WebPage page = admin.Get(LevelHeadPage);
             // Rows of inactive employees are dropped when the page opens.
             Assert.Equal(0, Convert.ToInt32(WebFormsClient.Scalar("SELECT COUNT(*) FROM tblET WHERE Paycode = 'D0005'")));
 
-            page = admin.Post(page, "btnAdd", Form("ddlPaycode", "D0001 : D Emp One", "ddlLH1", "D0002 : D Emp Two", "ddlLH2", "D0003 : D Emp Three",
+            page = admin.Post(page, "btnAdd", WebFormsClient.Form("ddlPaycode", "D0001 : D Emp One", "ddlLH1", "D0002 : D Emp Two", "ddlLH2", "D0003 : D Emp Three",
                 "ddlLH3", "", "ddlLH4", "", "chkLevelHead", "on", "chkLeave", "on"));
             Assert.Contains("Data Addedd successfully.", page.Alerts);
             Assert.Equal("D0002|D0003||Y|N|Y|N", Row("SELECT L1 + '|' + L2 + '|' + L3 + '|' + IsLevelHead + '|' + IsReport + '|' + IsLeave + '|' + IsTravel FROM tblET WHERE Paycode = 'D0001'"));
@@ -292,14 +278,14 @@ namespace TAWeb.Tests
         public void EmployeeLevelHeadRefusesMissingOrSkippedLevels()
         {
             MakeData();
-            var admin = Admin();
+            var admin = WebFormsClient.Admin();
             WebPage page = admin.Get(LevelHeadPage);
             var refused = new Dictionary<string, Dictionary<string, string>>
             {
-                { "Please select Paycode", Form("ddlPaycode", "", "ddlLH1", "D0002 : D Emp Two") },
-                { "Please Select First level head", Form("ddlPaycode", "D0001 : D Emp One", "ddlLH1", "") },
-                { "Please Select Second level head", Form("ddlPaycode", "D0001 : D Emp One", "ddlLH1", "D0002 : D Emp Two", "ddlLH2", "", "ddlLH3", "D0003 : D Emp Three") },
-                { "Please Select Third level head", Form("ddlPaycode", "D0001 : D Emp One", "ddlLH1", "D0002 : D Emp Two", "ddlLH2", "D0003 : D Emp Three", "ddlLH3", "", "ddlLH4", "D0004 : D Emp Four") },
+                { "Please select Paycode", WebFormsClient.Form("ddlPaycode", "", "ddlLH1", "D0002 : D Emp Two") },
+                { "Please Select First level head", WebFormsClient.Form("ddlPaycode", "D0001 : D Emp One", "ddlLH1", "") },
+                { "Please Select Second level head", WebFormsClient.Form("ddlPaycode", "D0001 : D Emp One", "ddlLH1", "D0002 : D Emp Two", "ddlLH2", "", "ddlLH3", "D0003 : D Emp Three") },
+                { "Please Select Third level head", WebFormsClient.Form("ddlPaycode", "D0001 : D Emp One", "ddlLH1", "D0002 : D Emp Two", "ddlLH2", "D0003 : D Emp Three", "ddlLH3", "", "ddlLH4", "D0004 : D Emp Four") },
             };
             foreach (var r in refused)
             {

@@ -86,13 +86,6 @@ namespace TAWeb.Tests
             return Regex.Match(row, @"__doPostBack\((?:&#39;|')([^&']*" + link + ")").Groups[1].Value;
         }
 
-        static Dictionary<string, string> Form(params string[] pairs)
-        {
-            var form = new Dictionary<string, string>();
-            for (int i = 0; i < pairs.Length; i += 2) form[pairs[i]] = pairs[i + 1];
-            return form;
-        }
-
         static double Consumed(string field) => Convert.ToDouble(Scalar($"select [{field}] from tblLeaveLedger where Paycode = @P and LYear = 2030", ("@P", Emp)));
 
         static string Status(string date) => (string)Scalar("select Status from tblTimeRegister where Paycode = @P and DateOffice = @D", ("@P", Emp), ("@D", date));
@@ -107,7 +100,7 @@ namespace TAWeb.Tests
         WebPage AdminLeavePage(WebFormsClient admin, string from, string to)
         {
             WebPage page = admin.Get("/Leave/LeaveApplication.aspx");
-            return admin.Post(page, "btnGetLeave", Form("txtPaycode", Emp, "txtFromDate", from, "txtToDate", to));
+            return admin.Post(page, "btnGetLeave", WebFormsClient.Form("txtPaycode", Emp, "txtFromDate", from, "txtToDate", to));
         }
 
         [Fact]
@@ -118,7 +111,7 @@ namespace TAWeb.Tests
             string item = Option(page, "ddlLeave", "/ LEL /");
             Assert.EndsWith("/ 10", item);
 
-            page = admin.Post(page, "btnProcess", Form("ddlLeave", item, "ddlDuration", "Full Day"));
+            page = admin.Post(page, "btnProcess", WebFormsClient.Form("ddlLeave", item, "ddlDuration", "Full Day"));
             Assert.Contains("Data Saved.", page.Alerts);
             Assert.Equal(3.0, Consumed(el));
             Assert.Equal("LEL", Status("2030-03-08"));
@@ -144,9 +137,9 @@ namespace TAWeb.Tests
             Assert.Contains("Please Select Leave first", admin.Post(page, "btnProcess").Alerts);
 
             string item = Option(page, "ddlLeave", "/ LEL /");
-            Assert.Contains("Data Saved.", admin.Post(page, "btnProcess", Form("ddlLeave", item, "ddlDuration", "Full Day")).Alerts);
+            Assert.Contains("Data Saved.", admin.Post(page, "btnProcess", WebFormsClient.Form("ddlLeave", item, "ddlDuration", "Full Day")).Alerts);
             page = AdminLeavePage(admin, "2030-03-13", "2030-03-13");
-            page = admin.Post(page, "btnProcess", Form("ddlLeave", Option(page, "ddlLeave", "/ LEL /"), "ddlDuration", "First Half"));
+            page = admin.Post(page, "btnProcess", WebFormsClient.Form("ddlLeave", Option(page, "ddlLeave", "/ LEL /"), "ddlDuration", "First Half"));
             Assert.Contains("Some leave already applied for the same date rang and paycode", page.Alerts);
             Assert.Equal(2.0, Consumed(el));
         }
@@ -156,10 +149,10 @@ namespace TAWeb.Tests
         {
             var emp = LoginAs(Emp);
             WebPage page = emp.Get("/LeaveManagement/LeaveRequest.aspx");
-            page = emp.Post(page, "btnGetLeave", Form("txtFromDate", "2030-03-19", "txtToDate", "2030-03-20"));
-            page = emp.Post(page, eventTarget: "ddlLeave", changes: Form("ddlLeave", Option(page, "ddlLeave", "/ LEL /")));
+            page = emp.Post(page, "btnGetLeave", WebFormsClient.Form("txtFromDate", "2030-03-19", "txtToDate", "2030-03-20"));
+            page = emp.Post(page, eventTarget: "ddlLeave", changes: WebFormsClient.Form("ddlLeave", Option(page, "ddlLeave", "/ LEL /")));
             Assert.Equal("10", Regex.Match(page.Html, "id=\"lblBalanceLeave\">([^<]*)<").Groups[1].Value);
-            page = emp.Post(page, "btnProcess", Form("ddlDuration", "Full Day", "txtRemark", "L family"));
+            page = emp.Post(page, "btnProcess", WebFormsClient.Form("ddlDuration", "Full Day", "txtRemark", "L family"));
             Assert.EndsWith("/MainPage/Main.aspx", page.Url.AbsolutePath);
             int vno = Convert.ToInt32(Scalar("select VNO from tblLA where Paycode = @P and IsAllowed = 'P'", ("@P", Emp)));
             Assert.Equal(Head1, Scalar("select APPaycode from tblAA where Paycode = @P and LLevel = 1", ("@P", Emp)));
@@ -171,7 +164,7 @@ namespace TAWeb.Tests
                 page = approver.Post(page, eventTarget: Link(page, "L Employee " + Emp, "lnkEdit"));
                 Assert.EndsWith("/LeaveManagement/LeaveApplicationView.aspx", page.Url.AbsolutePath);
                 Assert.Equal("2", Regex.Match(page.Html, "id=\"lblApplicationDays\">([^<]*)<").Groups[1].Value);
-                page = approver.Post(page, "btnAccept", Form("txtApRemark", "L ok " + head));
+                page = approver.Post(page, "btnAccept", WebFormsClient.Form("txtApRemark", "L ok " + head));
                 Assert.EndsWith("/LeaveManagement/ApproveLeave.aspx", page.Url.AbsolutePath);
                 Assert.Equal("Y", Scalar("select IsAllowed from tblAA where Paycode = @P and APPaycode = @H", ("@P", Emp), ("@H", head)));
             }
@@ -187,9 +180,9 @@ namespace TAWeb.Tests
         public void AdminRequestsLeaveForTypedPaycode()
         {
             var admin = LoginAs("admin");
-            WebPage page = admin.Post(admin.Get("/LeaveManagement/LeaveRequest.aspx"), "btnGetEmployeeDetail", Form("lblPayode", Emp));
-            page = admin.Post(page, "btnGetLeave", Form("txtFromDate", "2030-03-21", "txtToDate", "2030-03-21"));
-            page = admin.Post(page, "btnProcess", Form("ddlLeave", Option(page, "ddlLeave", "/ LEL /"), "ddlDuration", "Second Half"));
+            WebPage page = admin.Post(admin.Get("/LeaveManagement/LeaveRequest.aspx"), "btnGetEmployeeDetail", WebFormsClient.Form("lblPayode", Emp));
+            page = admin.Post(page, "btnGetLeave", WebFormsClient.Form("txtFromDate", "2030-03-21", "txtToDate", "2030-03-21"));
+            page = admin.Post(page, "btnProcess", WebFormsClient.Form("ddlLeave", Option(page, "ddlLeave", "/ LEL /"), "ddlDuration", "Second Half"));
             Assert.EndsWith("/MainPage/Main.aspx", page.Url.AbsolutePath);
             Assert.Equal("S", Scalar("select FSDay from tblLA where Paycode = @P and VNO = 1", ("@P", Emp)));
             Assert.Equal(Head1, Scalar("select APPaycode from tblAA where Paycode = @P and VNo = 1", ("@P", Emp)));
@@ -199,15 +192,15 @@ namespace TAWeb.Tests
         public void RequestRefusedOverBalanceOnPostedDatesAndWithoutLeave()
         {
             var emp = LoginAs(Emp);
-            WebPage page = emp.Post(emp.Get("/LeaveManagement/LeaveRequest.aspx"), "btnGetLeave", Form("txtFromDate", "2030-03-12", "txtToDate", "2030-03-14"));
+            WebPage page = emp.Post(emp.Get("/LeaveManagement/LeaveRequest.aspx"), "btnGetLeave", WebFormsClient.Form("txtFromDate", "2030-03-12", "txtToDate", "2030-03-14"));
             Assert.Contains("Please Select Leave first", emp.Post(page, "btnProcess").Alerts);
             Assert.Contains("Insufficient Balance for the selection date to apply. Please check Pending application and Leave Balance.",
-                            emp.Post(page, "btnProcess", Form("ddlLeave", Option(page, "ddlLeave", "/ LCL /"))).Alerts);
+                            emp.Post(page, "btnProcess", WebFormsClient.Form("ddlLeave", Option(page, "ddlLeave", "/ LCL /"))).Alerts);
 
             Execute("insert into tblLeaveUpdate(Paycode, FromDate, ToDate, LeaveField, LeaveCode, LeaveValue, VoucherNo, FSLeave, IsProcess, EmpRemark) values(@P, '2030-03-12', '2030-03-13', @F, 'LEL', 2, 90, '', 'Y', '')",
                     ("@P", Emp), ("@F", el));
             Assert.Contains("Another Leave already applied within this date range.",
-                            emp.Post(page, "btnProcess", Form("ddlLeave", Option(page, "ddlLeave", "/ LEL /"))).Alerts);
+                            emp.Post(page, "btnProcess", WebFormsClient.Form("ddlLeave", Option(page, "ddlLeave", "/ LEL /"))).Alerts);
             Assert.Null(Scalar("select VNO from tblLA where Paycode = @P", ("@P", Emp)));
         }
 
@@ -218,15 +211,15 @@ namespace TAWeb.Tests
             var head = LoginAs(Head1);
             WebPage page = head.Get("/LeaveManagement/ApproveLeave.aspx");
             page = head.Post(page, eventTarget: Link(page, "L Employee " + Emp, "lnkEdit"));
-            page = head.Post(page, "btnHold", Form("txtApRemark", "L wait", "confirm_value", "Yes"));
+            page = head.Post(page, "btnHold", WebFormsClient.Form("txtApRemark", "L wait", "confirm_value", "Yes"));
             Assert.Equal("H", Scalar("select IsAllowed from tblLA where Paycode = @P", ("@P", Emp)));
 
-            page = head.Post(page, "btnView", Form("Status", "rbtnHold"));
+            page = head.Post(page, "btnView", WebFormsClient.Form("Status", "rbtnHold"));
             page = head.Post(page, eventTarget: Link(page, "L Employee " + Emp, "lnkEdit"));
-            head.Post(page, "btnReject", Form("txtApRemark", "L no"));
+            head.Post(page, "btnReject", WebFormsClient.Form("txtApRemark", "L no"));
             Assert.Equal("N", Scalar("select IsAllowed from tblLA where Paycode = @P", ("@P", Emp)));
             Assert.Equal("N", Scalar("select IsAllowed from tblAA where Paycode = @P", ("@P", Emp)));
-            page = head.Post(head.Get("/LeaveManagement/ApproveLeave.aspx"), "btnView", Form("Status", "rbtnRejected"));
+            page = head.Post(head.Get("/LeaveManagement/ApproveLeave.aspx"), "btnView", WebFormsClient.Form("Status", "rbtnRejected"));
             Assert.Contains("You can\\'t edit this Leave because this leave is processed.", head.Post(page, eventTarget: Link(page, "L Employee " + Emp, "lnkEdit")).Alerts);
 
             Request(2, el, "2030-03-28", "2030-03-28", "2030-01-01");
@@ -234,7 +227,7 @@ namespace TAWeb.Tests
                     ("@P", Emp), ("@H", Head2));
             var admin = LoginAs("admin");
             page = admin.Get("/LeaveManagement/ApproveLeave.aspx");
-            admin.Post(page, eventTarget: Link(page, "L Employee " + Emp, "lnkRefresh"), changes: Form("confirm_value", "Yes"));
+            admin.Post(page, eventTarget: Link(page, "L Employee " + Emp, "lnkRefresh"), changes: WebFormsClient.Form("confirm_value", "Yes"));
             Assert.Equal(1, Convert.ToInt32(Scalar("select count(*) from tblAA where Paycode = @P and VNo = 2", ("@P", Emp))));
             Assert.Equal("P", Scalar("select IsAllowed from tblAA where Paycode = @P and VNo = 2", ("@P", Emp)));
 
@@ -256,7 +249,7 @@ namespace TAWeb.Tests
             Assert.Contains("Leave deleted successfully.", page.Alerts);
             Assert.Equal(0, Convert.ToInt32(Scalar("select count(*) from tblAA where Paycode = @P and VNo = 1", ("@P", Emp))));
 
-            page = emp.Post(page, "btnView", Form("Status", "rbtnAccepted"));
+            page = emp.Post(page, "btnView", WebFormsClient.Form("Status", "rbtnAccepted"));
             page = emp.Post(page, eventTarget: Link(page, "27/03/2030", "lnkDelete"));
             Assert.Contains("You can not delete this Leave because this leave is processed.", page.Alerts);
             Assert.Equal(1, Convert.ToInt32(Scalar("select count(*) from tblLA where Paycode = @P", ("@P", Emp))));

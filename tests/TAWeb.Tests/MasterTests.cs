@@ -9,20 +9,6 @@ namespace TAWeb.Tests
     /// <summary>Master pages: company, department, section, grade, category, shift, reason, holiday, employee, leave types.</summary>
     public class MasterTests
     {
-        static WebFormsClient Admin()
-        {
-            var client = new WebFormsClient();
-            client.Login("admin", "admin");
-            return client;
-        }
-
-        static Dictionary<string, string> Fields(params string[] pairs)
-        {
-            var d = new Dictionary<string, string>();
-            for (int i = 0; i < pairs.Length; i += 2) d[pairs[i]] = pairs[i + 1];
-            return d;
-        }
-
         /// <summary>Clicks the link (lnkEdit / lnkDelete) in the list row that shows the given cell text.</summary>
         static WebPage RowCommand(WebFormsClient client, WebPage page, string cellText, string link)
         {
@@ -56,27 +42,27 @@ namespace TAWeb.Tests
         {
             WebFormsClient.Execute("DELETE FROM tblEmployee WHERE Paycode = 'M0009'");
             WebFormsClient.Execute($"DELETE FROM {table} WHERE {codeCol} IN ('M01', 'M02')");
-            var client = Admin();
+            var client = WebFormsClient.Admin();
             WebPage page = client.Get($"/MasterForm/{url}.aspx");
 
-            page = client.Post(page, "btnSave", Fields(codeBox, " ", nameBox, "M name"));
+            page = client.Post(page, "btnSave", WebFormsClient.Form(codeBox, " ", nameBox, "M name"));
             Assert.Single(page.Alerts, a => a.StartsWith("Please Enter") && a.EndsWith("Code"));
-            page = client.Post(page, "btnSave", Fields(codeBox, "M01", nameBox, "M name one"));
+            page = client.Post(page, "btnSave", WebFormsClient.Form(codeBox, "M01", nameBox, "M name one"));
             Assert.Contains("Record Saved Successfully.", page.Alerts);
-            page = client.Post(page, "btnSave", Fields(codeBox, "M02", nameBox, "M name two"));
+            page = client.Post(page, "btnSave", WebFormsClient.Form(codeBox, "M02", nameBox, "M name two"));
             Assert.Contains("M name one", page.Text);
             Assert.Contains("M name two", page.Text);
-            page = client.Post(page, "btnSave", Fields(codeBox, "M01", nameBox, "M again"));
+            page = client.Post(page, "btnSave", WebFormsClient.Form(codeBox, "M01", nameBox, "M again"));
             Assert.Contains("Code Already Exists.", page.Alerts);
 
-            page = client.Post(page, "btn_Search", Fields("txtSearch", "M name tw"));
+            page = client.Post(page, "btn_Search", WebFormsClient.Form("txtSearch", "M name tw"));
             Assert.Contains("M name two", page.Text);
             Assert.DoesNotContain("M name one", page.Text);
             page = client.Post(page, "btn_Search_All");
 
             page = RowCommand(client, page, "M01", "lnkEdit");
             Assert.Equal("M name one", page.Value(nameBox));
-            page = client.Post(page, "btnUpdate", Fields(nameBox, "M name changed"));
+            page = client.Post(page, "btnUpdate", WebFormsClient.Form(nameBox, "M name changed"));
             Assert.Contains("Record Updated Successfully.", page.Alerts);
             Assert.Equal("M name changed", Value($"SELECT {nameCol} FROM {table} WHERE {codeCol} = 'M01'"));
 
@@ -101,20 +87,20 @@ namespace TAWeb.Tests
         {
             WebFormsClient.Execute("DELETE FROM tblEmployeeShiftMaster WHERE Paycode = 'M0009'");
             WebFormsClient.Execute("DELETE FROM tblShiftMaster WHERE Shift IN ('M02', 'M03')");
-            var client = Admin();
+            var client = WebFormsClient.Admin();
             WebPage page = client.Get("/MasterForm/Shift.aspx");
 
-            page = client.Post(page, "btnSave", Fields("txtShiftCode", ""));
+            page = client.Post(page, "btnSave", WebFormsClient.Form("txtShiftCode", ""));
             Assert.Contains("Please Enter Shift Code", page.Alerts);
-            page = client.Post(page, "btnSave", Fields("txtShiftCode", "M02", "txtStartTime", "09:00", "txtEndTime", "18:00", "txtLStartTime", "13:00", "txtLEndTime", "14:00"));
+            page = client.Post(page, "btnSave", WebFormsClient.Form("txtShiftCode", "M02", "txtStartTime", "09:00", "txtEndTime", "18:00", "txtLStartTime", "13:00", "txtLEndTime", "14:00"));
             Assert.Contains("Record Saved Successfully.", page.Alerts);
-            page = client.Post(page, "btnSave", Fields("txtShiftCode", "M03", "txtStartTime", "08:00", "txtEndTime", "16:00"));
+            page = client.Post(page, "btnSave", WebFormsClient.Form("txtShiftCode", "M03", "txtStartTime", "08:00", "txtEndTime", "16:00"));
             Assert.Equal("480 60 60", Value("SELECT CAST(ShiftDuration AS nvarchar(10)) + ' ' + CAST(LunchDuration AS nvarchar(10)) + ' ' + CAST(LunchDeduction AS nvarchar(10)) FROM tblShiftMaster WHERE Shift = 'M02'"));
             Assert.Equal("480", Value("SELECT ShiftDuration FROM tblShiftMaster WHERE Shift = 'M03'"));
 
             page = RowCommand(client, page, "M02", "lnkEdit");
             Assert.Equal("09:00 18:00 01:00 08:00", string.Join(" ", page.Value("txtStartTime"), page.Value("txtEndTime"), page.Value("txtLDuration"), page.Value("txtShiftDuration")));
-            page = client.Post(page, "btnGetShiftDuration", Fields("txtEndTime", "17:00"));
+            page = client.Post(page, "btnGetShiftDuration", WebFormsClient.Form("txtEndTime", "17:00"));
             Assert.Equal("07:00", page.Value("txtShiftDuration"));
             page = client.Post(page, "btnUpdate");
             Assert.Contains("Record Updated Successfully.", page.Alerts);
@@ -137,13 +123,13 @@ namespace TAWeb.Tests
         public void ReasonAddsListsInOrderAndDeletes()
         {
             WebFormsClient.Execute("DELETE FROM tblRM WHERE Reason LIKE 'M reason%'");
-            var client = Admin();
+            var client = WebFormsClient.Admin();
             WebPage page = client.Get("/MasterForm/Reason.aspx");
 
-            page = client.Post(page, "btnSave", Fields("txtReason", " "));
+            page = client.Post(page, "btnSave", WebFormsClient.Form("txtReason", " "));
             Assert.Single(page.Alerts, a => a.StartsWith("Please Enter"));
-            page = client.Post(page, "btnSave", Fields("txtReason", "M reason b"));
-            page = client.Post(page, "btnSave", Fields("txtReason", "M reason a"));
+            page = client.Post(page, "btnSave", WebFormsClient.Form("txtReason", "M reason b"));
+            page = client.Post(page, "btnSave", WebFormsClient.Form("txtReason", "M reason a"));
             Assert.Equal("", page.Value("txtReason"));
             Assert.True(page.Text.IndexOf("M reason a") < page.Text.IndexOf("M reason b"));
 
@@ -155,17 +141,17 @@ namespace TAWeb.Tests
         public void LeaveMasterGivesNextLeaveFieldAndEditsAccrual()
         {
             WebFormsClient.Execute("DELETE FROM tblLeaveMaster WHERE LeaveCode IN ('MCL', 'MEL')");
-            var client = Admin();
+            var client = WebFormsClient.Admin();
             WebPage page = client.Get("/Leave/LeaveMaster.aspx");
 
-            page = client.Post(page, "btnSave", Fields("txtLeaveCode", ""));
+            page = client.Post(page, "btnSave", WebFormsClient.Form("txtLeaveCode", ""));
             Assert.Contains("Please Enter Leave Code", page.Alerts);
-            page = client.Post(page, null, Fields("chkIsAccural", "on"), eventTarget: "chkIsAccural");
-            page = client.Post(page, "btnSave", Fields("txtLeaveCode", "MCL", "txtDescription", "M casual", "ddlLeaveType", "Leave", "chkIsOffInclude", "on",
+            page = client.Post(page, null, WebFormsClient.Form("chkIsAccural", "on"), eventTarget: "chkIsAccural");
+            page = client.Post(page, "btnSave", WebFormsClient.Form("txtLeaveCode", "MCL", "txtDescription", "M casual", "ddlLeaveType", "Leave", "chkIsOffInclude", "on",
                 "txtMaximumLeave", "012.00", "txtPresent", "020.00", "txtLeaveValue", "001.00", "txtLeaveLimit", "015.00"));
             Assert.Contains("Record Saved", page.Alerts);
-            page = client.Post(page, "btnSave", Fields("txtLeaveCode", "MEL", "txtDescription", "M earned", "ddlLeaveType", "Present"));
-            page = client.Post(page, "btnSave", Fields("txtLeaveCode", "MCL", "txtDescription", "M again"));
+            page = client.Post(page, "btnSave", WebFormsClient.Form("txtLeaveCode", "MEL", "txtDescription", "M earned", "ddlLeaveType", "Present"));
+            page = client.Post(page, "btnSave", WebFormsClient.Form("txtLeaveCode", "MCL", "txtDescription", "M again"));
             Assert.Contains("Code Already Exists.", page.Alerts);
 
             string field = Value("SELECT LeaveField FROM tblLeaveMaster WHERE LeaveCode = 'MCL'");
@@ -175,7 +161,7 @@ namespace TAWeb.Tests
 
             page = RowCommand(client, page, "MCL", "lnkEdit");
             Assert.Equal(field + " M casual Leave 012.00 020.00", string.Join(" ", page.Value("txtLeaveField"), page.Value("txtDescription"), page.Value("ddlLeaveType"), page.Value("txtMaximumLeave"), page.Value("txtPresent")));
-            page = client.Post(page, "btnUpdate", Fields("txtDescription", "M casual leave", "ddlLeaveType", "Absent"));
+            page = client.Post(page, "btnUpdate", WebFormsClient.Form("txtDescription", "M casual leave", "ddlLeaveType", "Absent"));
             Assert.Contains("Record Updated", page.Alerts);
             Assert.Equal("M casual leave A", Value("SELECT LeaveDescription + ' ' + LeaveType FROM tblLeaveMaster WHERE LeaveField = '" + field + "'"));
 
@@ -194,31 +180,31 @@ namespace TAWeb.Tests
             WebFormsClient.Execute("INSERT INTO tblDepartment (DepartmentCode, DepartmentName) VALUES ('M21', 'M holiday dept')");
             WebFormsClient.Execute("INSERT INTO tblEmployee (Paycode, EmpName, CompanyCode, DepartmentCode, Active) VALUES ('M0021', 'M Emp One', 'M21', 'M21', 'Y'), ('M0022', 'M Emp Two', 'M21', 'M21', 'Y')");
             string count = "SELECT COUNT(*) FROM tblHolidayEmp WHERE HDate = @d AND Paycode IN ('M0021', 'M0022')";
-            var client = Admin();
+            var client = WebFormsClient.Admin();
             WebPage page = client.Get("/MasterForm/Holiday.aspx");
 
-            page = client.Post(page, "btnSave", Fields("txtHolidayDate", "", "txtHolidayDescription", "M feast"));
+            page = client.Post(page, "btnSave", WebFormsClient.Form("txtHolidayDate", "", "txtHolidayDescription", "M feast"));
             Assert.Contains("Please Enter Holiday Date", page.Alerts);
-            page = client.Post(page, "btnSave", Tick(Tick(Fields("txtHolidayDate", "2031-02-13", "txtHolidayDescription", "M feast"), page, "M21 : M holiday co"), page, "M21 : M holiday dept"));
+            page = client.Post(page, "btnSave", Tick(Tick(WebFormsClient.Form("txtHolidayDate", "2031-02-13", "txtHolidayDescription", "M feast"), page, "M21 : M holiday co"), page, "M21 : M holiday dept"));
             Assert.Contains("Holiday Saved Successfully.", page.Alerts);
             Assert.Equal(2, Convert.ToInt32(WebFormsClient.Scalar(count, ("@d", "2031-02-13"))));
 
             // Only the ticked employee of the shown list gets the second holiday.
-            page = client.Post(page, "Button1", Tick(Tick(Fields("txtSearch0", "M Emp Two"), page, "M21 : M holiday co"), page, "M21 : M holiday dept"));
-            page = client.Post(page, null, Fields("chkEmployeeALL", null), eventTarget: "chkEmployeeALL");
-            page = client.Post(page, "btnSave", Tick(Fields("txtHolidayDate", "2031-02-14", "txtHolidayDescription", "M fair"), page, "M0022 :"));
+            page = client.Post(page, "Button1", Tick(Tick(WebFormsClient.Form("txtSearch0", "M Emp Two"), page, "M21 : M holiday co"), page, "M21 : M holiday dept"));
+            page = client.Post(page, null, WebFormsClient.Form("chkEmployeeALL", null), eventTarget: "chkEmployeeALL");
+            page = client.Post(page, "btnSave", Tick(WebFormsClient.Form("txtHolidayDate", "2031-02-14", "txtHolidayDescription", "M fair"), page, "M0022 :"));
             Assert.Contains("Holiday Saved Successfully.", page.Alerts);
             Assert.Equal("M0022", Value("SELECT Paycode FROM tblHolidayEmp WHERE HDate = '2031-02-14'"));
-            page = client.Post(page, "btnSave", Fields("txtHolidayDate", "2031-02-13", "txtHolidayDescription", "M again"));
+            page = client.Post(page, "btnSave", WebFormsClient.Form("txtHolidayDate", "2031-02-13", "txtHolidayDescription", "M again"));
             Assert.Contains("Holiday already Exists for the Date.", page.Alerts);
 
-            page = client.Post(page, "btn_Search", Fields("txtSearch", "M fai"));
+            page = client.Post(page, "btn_Search", WebFormsClient.Form("txtSearch", "M fai"));
             Assert.Contains("M fair", page.Text);
             Assert.DoesNotContain("M feast", page.Text);
             page = client.Post(page, "btn_Search_All");
             page = RowCommand(client, page, "2031-02-13", "lnkEdit");
             Assert.Equal("2031-02-13 M feast", page.Value("txtHolidayDate") + " " + page.Value("txtHolidayDescription"));
-            page = client.Post(page, "btnUpdate", Fields("txtHolidayDescription", "M feast day"));
+            page = client.Post(page, "btnUpdate", WebFormsClient.Form("txtHolidayDescription", "M feast day"));
             Assert.Equal(2, Convert.ToInt32(WebFormsClient.Scalar("SELECT COUNT(*) FROM tblHolidayEmp WHERE HDate = '2031-02-13' AND Holiday = 'M feast day'")));
 
             page = RowCommand(client, page, "2031-02-14", "lnkDelete");
@@ -238,9 +224,9 @@ namespace TAWeb.Tests
             WebFormsClient.Execute("DELETE FROM tblShiftMaster WHERE Shift = 'M31'");
             WebFormsClient.Execute("INSERT INTO tblShiftMaster (Shift, StartTime, EndTime, ShiftDuration) VALUES ('M31', '1899-12-30 09:00:00', '1899-12-30 17:00:00', 480)");
             string year = DateTime.Now.Year.ToString();
-            var employee = Fields("ddlCompany", "M31 : M emp tblCompany", "ddlDepartment", "M31 : M emp tblDepartment", "ddlSection", "M31 : M emp tblDivision",
+            var employee = WebFormsClient.Form("ddlCompany", "M31 : M emp tblCompany", "ddlDepartment", "M31 : M emp tblDepartment", "ddlSection", "M31 : M emp tblDivision",
                 "ddlGrade", "M31 : M emp tblGrade", "ddlCategory", "M31 : M emp tblCatagory", "ddlShift", "M31", "txtDateofJoin", year + "-12-01");
-            var client = Admin();
+            var client = WebFormsClient.Admin();
             WebPage page = client.Get("/MasterForm/Employee.aspx");
 
             page = client.Post(page, "btnSave", new Dictionary<string, string>(employee) { ["txtPaycode"] = "M0031" });
@@ -257,14 +243,14 @@ namespace TAWeb.Tests
             Assert.EndsWith("/MainPage/Main.aspx", new WebFormsClient().Login("M0031", "M0031").Url.AbsolutePath);
             Assert.Contains("Invalid User Name or Password.", new WebFormsClient().Login("M0032", "M0032").Alerts);
 
-            page = client.Post(page, "btn_Search", Fields("txtSearch", "M0032"));
+            page = client.Post(page, "btn_Search", WebFormsClient.Form("txtSearch", "M0032"));
             Assert.Contains("M Emp 32", page.Text);
             Assert.DoesNotContain("M Emp 31", page.Text);
             page = client.Post(page, "btn_Search_All");
             page = RowCommand(client, page, "M0031", "lnkEdit");
             Assert.Equal("M Emp 31 Married N/A M31 on", string.Join(" ", page.Value("txtEmpName"), page.Value("ddlMaritalStatus"), page.Value("ddlFirstWeeklyOff"), page.Value("ddlShift"), page.Value("chkEmployeeLogin")));
-            page = client.Post(page, null, Fields("ddlActive", "NO"), eventTarget: "ddlActive");
-            page = client.Post(page, "btnUpdate", Fields("txtEmpName", "M Emp 31b", "chkEmployeeLogin", null,
+            page = client.Post(page, null, WebFormsClient.Form("ddlActive", "NO"), eventTarget: "ddlActive");
+            page = client.Post(page, "btnUpdate", WebFormsClient.Form("txtEmpName", "M Emp 31b", "chkEmployeeLogin", null,
                 "txtResignDate", year + "-12-10", "txtLastWorkingDate", year + "-12-15", "txtLeavingRemark", "M left"));
             Assert.Contains("Data Update successfully.", page.Alerts);
             Assert.Equal("M Emp 31b N M left 15 0", Value("SELECT EmpName + ' ' + Active + ' ' + LeavingReason + ' ' + CAST((SELECT COUNT(*) FROM tblTimeRegister WHERE Paycode = 'M0031') AS nvarchar(5)) + ' ' + CAST((SELECT COUNT(*) FROM tblET WHERE Paycode = 'M0031') AS nvarchar(5)) FROM tblEmployee WHERE Paycode = 'M0031'"));

@@ -89,20 +89,6 @@ namespace TAWeb.Tests
             }
         }
 
-        static WebFormsClient Admin()
-        {
-            var client = new WebFormsClient();
-            client.Login("admin", "admin");
-            return client;
-        }
-
-        static Dictionary<string, string> Form(params string[] pairs)
-        {
-            var form = new Dictionary<string, string>();
-            for (int i = 0; i < pairs.Length; i += 2) form[pairs[i]] = pairs[i + 1];
-            return form;
-        }
-
         /// <summary>The check-list items (of an open selection panel) whose labels start with the given texts, ticked.</summary>
         static Dictionary<string, string> Ticks(WebPage page, params string[] labels)
         {
@@ -134,7 +120,7 @@ namespace TAWeb.Tests
         static WebPage LeaveReport(WebFormsClient client, string radio, Dictionary<string, string> form)
         {
             WebPage page = client.Get("/Report/LeaveReport.aspx");
-            page = client.Post(page, changes: Form("Report", radio), eventTarget: radio);
+            page = client.Post(page, changes: WebFormsClient.Form("Report", radio), eventTarget: radio);
             page = client.Post(page, "btnSelection");
             foreach (var tick in Ticks(page, "R0001 : ", "R0002 : ")) form[tick.Key] = tick.Value;
             form["txtFromDate"] = "2031";
@@ -146,7 +132,7 @@ namespace TAWeb.Tests
         [Fact]
         public void AccessReportShowsEachDoorsInAndOutPerEmployeeAndDay()
         {
-            var client = Admin();
+            var client = WebFormsClient.Admin();
             WebPage page = client.Post(client.Get("/Report/AccessReport.aspx"), "btnSelection");
             var form = Ticks(page, "R1 : R Company One");
             form["txtFromDate"] = "2031-05-05";
@@ -163,7 +149,7 @@ namespace TAWeb.Tests
         [Fact]
         public void MasterReportShowsEmployeeGeneralInformationOfSelectedDepartment()
         {
-            var client = Admin();
+            var client = WebFormsClient.Admin();
             WebPage page = client.Post(client.Get("/Report/MasterReport.aspx"), "btnSelection");
             page = client.Post(page, "btnGenerate", Ticks(page, "R2 : R Dept Two"));
             Assert.Contains("CRMasterEmployee.rpt", page.Text);
@@ -176,8 +162,8 @@ namespace TAWeb.Tests
         [Fact]
         public void LeaveCardShowsLedgerFiguresOfLeaveTypesPerSelectedEmployee()
         {
-            var client = Admin();
-            WebPage page = LeaveReport(client, "rbtnLeaveCard", Form());
+            var client = WebFormsClient.Admin();
+            WebPage page = LeaveReport(client, "rbtnLeaveCard", WebFormsClient.Form());
             Assert.Contains("CRLeaveCard.rpt", page.Text);
             Assert.Equal("2031", TextObject(page, "txtLeaveYear"));
             var rows = Rows(page, "LeaveCard");
@@ -190,17 +176,17 @@ namespace TAWeb.Tests
         [Fact]
         public void LeaveRegistersShowLastYearsBalanceAndPostedLeavesOfTheDates()
         {
-            var client = Admin();
-            WebPage page = client.Post(client.Get("/Report/LeaveReport.aspx"), changes: Form("Report", "rbtnLeaveRegister"), eventTarget: "rbtnLeaveRegister");
-            page = LeaveReport(client, "rbtnLeaveRegister", Form("ddlLeave", Item(page, "RCL"), "txtLRFromDate", "2031-02-01", "txtLRToDate", "2031-02-28"));
+            var client = WebFormsClient.Admin();
+            WebPage page = client.Post(client.Get("/Report/LeaveReport.aspx"), changes: WebFormsClient.Form("Report", "rbtnLeaveRegister"), eventTarget: "rbtnLeaveRegister");
+            page = LeaveReport(client, "rbtnLeaveRegister", WebFormsClient.Form("ddlLeave", Item(page, "RCL"), "txtLRFromDate", "2031-02-01", "txtLRToDate", "2031-02-28"));
             Assert.Contains("CRLeaveRegister.rpt", page.Text);
             Assert.Equal("2030-31", TextObject(page, "txtOldLeaveYear"));
             Assert.Equal(new[] { $"R0001|R Emp 1|R1|R Dept One|RCL|RCL|12|3|1|8|6|2031|{rcl}|R Grade One|01/02/2021|", $"R0002|R Emp 2|R2|R Dept Two|RCL|RCL|8|0.5|0|7.5|8|2031|{rcl}|R Grade One|01/02/2021|" },
                          Rows(page, "LeaveCard"));
             Assert.Equal(new[] { $"R0001|03/02/2031|04/02/2031|{rcl}|RCL|2.00|1||Y|R remark", $"R0002|05/02/2031|05/02/2031|{rcl}|RCL|0.50|1|F|Y|R remark" }, Mine(page, "SubLeaveRegister"));
 
-            page = client.Post(client.Get("/Report/LeaveReport.aspx"), changes: Form("Report", "rbtnLeaveRegisterOther"), eventTarget: "rbtnLeaveRegisterOther");
-            page = LeaveReport(client, "rbtnLeaveRegisterOther", Form("ddlLeave", Item(page, "ROD"), "txtLRFromDate", "2031-04-01", "txtLRToDate", "2031-04-30"));
+            page = client.Post(client.Get("/Report/LeaveReport.aspx"), changes: WebFormsClient.Form("Report", "rbtnLeaveRegisterOther"), eventTarget: "rbtnLeaveRegisterOther");
+            page = LeaveReport(client, "rbtnLeaveRegisterOther", WebFormsClient.Form("ddlLeave", Item(page, "ROD"), "txtLRFromDate", "2031-04-01", "txtLRToDate", "2031-04-30"));
             Assert.Equal(new[] { $"R0001|R Emp 1|R1|R Dept One|ROD|ROD|5|1|0|4|0|2031|{rod}|R Grade One|01/02/2021|", $"R0002|R Emp 2|R2|R Dept Two|ROD|ROD|0|0|0|0|0|2031|{rod}|R Grade One|01/02/2021|" },
                          Rows(page, "LeaveCard"));
             Assert.Equal(new[] { $"R0001|01/04/2031|01/04/2031|{rod}|ROD|1.00|3||Y|R remark" }, Mine(page, "SubLeaveRegister"));
@@ -212,7 +198,7 @@ namespace TAWeb.Tests
         [InlineData("rbtnBalanceLeave", "Balance Leave", "8.00", "4.00")]
         public void LeaveBalanceReportsShowLedgerColumnsPerLeaveField(string radio, string title, string rclValue, string rodValue)
         {
-            WebPage page = LeaveReport(Admin(), radio, Form());
+            WebPage page = LeaveReport(WebFormsClient.Admin(), radio, WebFormsClient.Form());
             Assert.Contains("CRLeaveBalanceDetail.rpt", page.Text);
             Assert.Equal(title, TextObject(page, "txtReportName"));
             int r = int.Parse(rcl.Substring(1)), o = int.Parse(rod.Substring(1));
@@ -226,7 +212,7 @@ namespace TAWeb.Tests
         [Fact]
         public void LeaveManagementReportShowsRequestsOfTheChosenStatus()
         {
-            var client = Admin();
+            var client = WebFormsClient.Admin();
             WebPage page = client.Post(client.Get("/LeaveManagement/ApproveLeave.aspx"), "btnReportView");
             Assert.Contains("CRLeaveManage.rpt", page.Text);
             Assert.Equal("Leave Management Report", TextObject(page, "txtReportName"));
@@ -234,7 +220,7 @@ namespace TAWeb.Tests
 
             page = Back(client, page);
             Assert.EndsWith("/LeaveManagement/ApproveLeave.aspx", page.Url.AbsolutePath);
-            page = client.Post(page, "btnReportView", Form("Status", "rbtnAccepted"));
+            page = client.Post(page, "btnReportView", WebFormsClient.Form("Status", "rbtnAccepted"));
             Assert.Equal(new[] { $"R0002|R Emp 2|ROD|20/05/2031|09/06/2031|09/06/2031|1|Y|1|1||R trip|{rod}|R ok|1" }, Mine(page, "rptLeaveReport"));
         }
 

@@ -47,13 +47,6 @@ namespace TAWeb.Tests
             return client;
         }
 
-        static Dictionary<string, string> Form(params string[] pairs)
-        {
-            var form = new Dictionary<string, string>();
-            for (int i = 0; i < pairs.Length; i += 2) form[pairs[i]] = pairs[i + 1];
-            return form;
-        }
-
         /// <summary>The postback target of a list's link in the row whose voucher cell is vno.</summary>
         static string Link(WebPage page, int vno, string link)
         {
@@ -67,8 +60,8 @@ namespace TAWeb.Tests
             var client = LoginAs(Emp);
             WebPage page = client.Get("/Travel/TravelAdvanceReset.aspx");
             Assert.EndsWith("/Travel/TravelAdvance.aspx", page.Url.AbsolutePath);
-            page = client.Post(page, eventTarget: "ddlMode1", changes: Form("ddlMode1", "By Air"));
-            page = client.Post(page, "btnSave", Form("ddlSection", "TS1 : T Section One", "txtPlaceOfVisit", place, "txtCostOfTicket", ticket, "txtStayExpense", "200.5",
+            page = client.Post(page, eventTarget: "ddlMode1", changes: WebFormsClient.Form("ddlMode1", "By Air"));
+            page = client.Post(page, "btnSave", WebFormsClient.Form("ddlSection", "TS1 : T Section One", "txtPlaceOfVisit", place, "txtCostOfTicket", ticket, "txtStayExpense", "200.5",
                                                    "ddlcurrency", "Euro", "txtFrom1", "Pune", "txtTo1", "Delhi"));
             Assert.EndsWith("/MainPage/Main.aspx", page.Url.AbsolutePath);
             return Convert.ToInt32(Scalar("select max(VNO) from tblTA where Paycode = @P", ("@P", Emp)));
@@ -123,7 +116,7 @@ namespace TAWeb.Tests
             Assert.EndsWith("/Travel/TravelAdvanceList.aspx", Decide("T0002", vno, "btnApprove").Url.AbsolutePath);
             Assert.Equal("T0002:Y,T0003:P", Levels(vno));
             // The first travel approver may change the amounts; the total follows them.
-            Decide("T0003", vno, "btnApprove", Form("txtCostOfTicket", "900"));
+            Decide("T0003", vno, "btnApprove", WebFormsClient.Form("txtCostOfTicket", "900"));
             Assert.Equal(1100.5m, Total(vno));
             Assert.Equal("P", Approve(vno));
             Decide("T0004", vno, "btnApprove");
@@ -134,7 +127,7 @@ namespace TAWeb.Tests
             var viewer = LoginAs("T0005");
             WebPage page = viewer.Get("/Travel/TravelAdvanceList.aspx");
             Assert.DoesNotContain("T Employee 1", page.Text);
-            page = viewer.Post(page, "btnView", Form("Status", "rbtnAccepted"));
+            page = viewer.Post(page, "btnView", WebFormsClient.Form("Status", "rbtnAccepted"));
             Assert.Contains("T Employee 1", page.Text);
         }
 
@@ -154,7 +147,7 @@ namespace TAWeb.Tests
             Decide("T0002", vno, "btnApprove");
             var client = LoginAs("T0002");
             WebPage page = client.Get("/Travel/TravelAdvanceList.aspx");
-            page = client.Post(page, "btnView", Form("Status", "rbtnAccepted"));
+            page = client.Post(page, "btnView", WebFormsClient.Form("Status", "rbtnAccepted"));
             page = client.Post(page, eventTarget: Link(page, vno, "lnkEdit"));
             Assert.Contains("You can not edit this Application because this Application is processed.", page.Alerts);
             Assert.EndsWith("/Travel/TravelAdvanceList.aspx", page.Url.AbsolutePath);
@@ -181,12 +174,12 @@ namespace TAWeb.Tests
             page = client.Post(page, "btnSave");
             Assert.EndsWith("/Travel/TravelAdvanceStatus.aspx", page.Url.AbsolutePath);
 
-            page = client.Post(page, "btnView", Form("Status", "rbtnAccepted"));
+            page = client.Post(page, "btnView", WebFormsClient.Form("Status", "rbtnAccepted"));
             page = client.Post(page, eventTarget: Link(page, approved, "lnkDelete"));
             Assert.Contains("You can not delete this Travel Application because this Application is processed.", page.Alerts);
             Assert.Equal("Y", Approve(approved));
 
-            page = client.Post(page, "btnView", Form("Status", "rbtnPending"));
+            page = client.Post(page, "btnView", WebFormsClient.Form("Status", "rbtnPending"));
             page = client.Post(page, eventTarget: Link(page, pending, "lnkDelete"));
             Assert.Contains("Travel Application deleted successfully.", page.Alerts);
             Assert.Null(Approve(pending));
@@ -204,12 +197,12 @@ namespace TAWeb.Tests
             var vouchers = Regex.Matches(Regex.Match(page.Html, "<select[^>]*ddlVoucherNo.*?</select>", RegexOptions.Singleline).Value, "<option[^>]*>([^<]*)</option>").Select(m => m.Groups[1].Value);
             Assert.Equal(new[] { "Select Voucher", approved.ToString() }, vouchers);
 
-            page = client.Post(page, eventTarget: "ddlVoucherNo", changes: Form("ddlVoucherNo", approved.ToString()));
+            page = client.Post(page, eventTarget: "ddlVoucherNo", changes: WebFormsClient.Form("ddlVoucherNo", approved.ToString()));
             Assert.Equal("Pune", page.Value("txtFrom1"));
             Assert.Equal("1200.50", page.Value("txtAdvance"));
-            page = client.Post(page, "Button1", Form("txt1", "08:00", "txt27", "Hotel", "txtD25", "Taxi"));
+            page = client.Post(page, "Button1", WebFormsClient.Form("txt1", "08:00", "txt27", "Hotel", "txtD25", "Taxi"));
             Assert.Contains("Record Saved Successfully.", page.Alerts);
-            page = client.Post(page, "Button1", Form("txt27", "Hotel 2"));
+            page = client.Post(page, "Button1", WebFormsClient.Form("txt27", "Hotel 2"));
             Assert.Equal("08:00|Hotel 2", (string)Scalar("select D1 + '|' + D27 from tblTAS where Paycode = @P and VNO = @V", ("@P", Emp), ("@V", approved)));
             Assert.Equal(1, Convert.ToInt32(Scalar("select count(*) from tblTAS where Paycode = @P", ("@P", Emp))));
             Assert.Equal("Taxi", (string)Scalar("select D25 from tblTASConv where Paycode = @P and VNO = @V", ("@P", Emp), ("@V", approved)));

@@ -50,6 +50,22 @@ namespace TAWeb.Tests
             return Read(http.PostAsync(page.Action, content).Result);
         }
 
+        /// <summary>A client logged in as the seeded administrator.</summary>
+        public static WebFormsClient Admin()
+        {
+            var client = new WebFormsClient();
+            client.Login("admin", "admin");
+            return client;
+        }
+
+        /// <summary>Form changes from name/value pairs: Form("txtCode", "M1", "txtName", "First").</summary>
+        public static Dictionary<string, string> Form(params string[] pairs)
+        {
+            var form = new Dictionary<string, string>();
+            for (int i = 0; i < pairs.Length; i += 2) form[pairs[i]] = pairs[i + 1];
+            return form;
+        }
+
         public WebPage Login(string user, string password)
         {
             WebPage login = Get("/Default.aspx");
