@@ -82,7 +82,7 @@ namespace TAWeb.Tests
             Assert.DoesNotContain("M name two", page.Text);
             Assert.Equal(0, Convert.ToInt32(WebFormsClient.Scalar($"SELECT COUNT(*) FROM {table} WHERE {codeCol} = 'M02'")));
         }
-            [Fact]
+        [Fact]
         public void ShiftWorksOutDurationsAndIsKeptWhileAnEmployeeUsesIt()
         {
             WebFormsClient.Execute("DELETE FROM tblEmployeeShiftMaster WHERE Paycode = 'M0009'");
@@ -119,7 +119,7 @@ namespace TAWeb.Tests
             page = RowCommand(client, page, "M03", "lnkDelete");
             Assert.Equal("M02", Value("SELECT Shift FROM tblShiftMaster WHERE Shift IN ('M02', 'M03')"));
         }
-            [Fact]
+        [Fact]
         public void ReasonAddsListsInOrderAndDeletes()
         {
             WebFormsClient.Execute("DELETE FROM tblRM WHERE Reason LIKE 'M reason%'");
@@ -137,7 +137,7 @@ namespace TAWeb.Tests
             Assert.DoesNotContain("M reason b", page.Text);
             Assert.Equal("M reason a", Value("SELECT Reason FROM tblRM WHERE Reason LIKE 'M reason%'"));
         }
-            [Fact]
+        [Fact]
         public void LeaveMasterGivesNextLeaveFieldAndEditsAccrual()
         {
             WebFormsClient.Execute("DELETE FROM tblLeaveMaster WHERE LeaveCode IN ('MCL', 'MEL')");
@@ -169,7 +169,7 @@ namespace TAWeb.Tests
             Assert.DoesNotContain("M earned", page.Text);
             Assert.Equal(0, Convert.ToInt32(WebFormsClient.Scalar("SELECT COUNT(*) FROM tblLeaveMaster WHERE LeaveCode = 'MEL'")));
         }
-            [Fact]
+        [Fact]
         public void HolidayGoesToTheChosenEmployeesAndEditsAndDeletes()
         {
             WebFormsClient.Execute("DELETE FROM tblHolidayEmp WHERE Paycode IN ('M0021', 'M0022') OR HDate IN ('2031-02-13', '2031-02-14')");
@@ -211,7 +211,7 @@ namespace TAWeb.Tests
             Assert.Contains("Holiday Deleted.", page.Alerts);
             Assert.Equal(0, Convert.ToInt32(WebFormsClient.Scalar(count, ("@d", "2031-02-14"))));
         }
-            [Fact]
+        [Fact]
         public void EmployeeAddedWithWebLoginCanLogInAndIsEditedAndDeleted()
         {
             foreach (string table in new[] { "tblEmployee", "tblEmployeeShiftMaster", "tblET", "tblTimeRegister" })
