@@ -171,7 +171,7 @@ public class clsLeaveAutoApprove
         {
             clsLeaveProcess.UpdateLeave(strPaycode, strFromDate, strToDate, strLeaveField, clsLeaveProcess.GetLeaveCodeFromLeaveField(strLeaveField), lvDayStatus, intVoucherNo, strRemark);
             // IsUpdate is reset to 'N' after the leave is posted to attendance.
-            strSQL = "Update tblLA Set IsUpdate = 'N',LastAPRemark = 'Auto Approve' where paycode = '" + SqlText(strPaycode) + "' and VNO = '" + intVoucherNo + "'";
+            strSQL = "Update tblLA Set IsAllowed = 'Y',IsUpdate = 'N',LastAPRemark = 'Auto Approve' where paycode = '" + SqlText(strPaycode) + "' and VNO = '" + intVoucherNo + "'";
             DBUtility.DBLayer.ExecuteNonQuery(ConfigurationManager.ConnectionStrings["CustomerDataConnectionString"].ConnectionString, CommandType.Text, strSQL);
 
             // No LLevel filter here, so every tblAA row of the voucher, at any level, is marked

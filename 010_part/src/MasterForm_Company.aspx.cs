@@ -502,7 +502,7 @@ public partial class MasterForm_Employee : System.Web.UI.Page
             this.ddlShift.Focus();
             return false;
         }
-        var PreObj = GetReader("Select * from tblEmployee where PresentCardNo = @PresentCardNo", new SqlParameter("@PresentCardNo", this.txtPresentCardNo.Text));
+        var PreObj = GetReader("Select * from tblEmployee where PresentCardNo = @PresentCardNo", new SqlParameter("@PresentCardNo", this.txtPresentCardNo.Text.PadLeft(8, '0')));
         if (PreObj.HasRows)
         {
             String csname1 = "myalert";
@@ -565,11 +565,11 @@ public partial class MasterForm_Employee : System.Web.UI.Page
         string st = "";
         if (ddlPunchRequiredinaDay.Text == "Ignore")
         {
-            st = "Update tblEMployeeShiftMaster Set isPunchAll = 'N' where Paycode = @Paycode";
+            st = "Update tblEMployeeShiftMaster Set isPunchAll = 'Y' where Paycode = @Paycode";
         }
         else
         {
-            st = "Update tblEMployeeShiftMaster Set isPunchAll = 'Y' where Paycode = @Paycode";
+            st = "Update tblEMployeeShiftMaster Set isPunchAll = 'N' where Paycode = @Paycode";
         }
         RunCommand(st, new SqlParameter("@Paycode", txtPaycode.Text));
 
@@ -672,6 +672,11 @@ public partial class MasterForm_Employee : System.Web.UI.Page
         this.ddlShift.SelectedIndex = 1; 
         this.ddlFirstWeeklyOff.SelectedIndex = 1;
         this.ddlSecondWeeklyOff.SelectedIndex = 0;
+        this.chkSW1.Checked = false;
+        this.chkSW2.Checked = false;
+        this.chkSW3.Checked = false;
+        this.chkSW4.Checked = false;
+        this.chkSW5.Checked = false;
         this.txtPaycode.Enabled = true;
         this.chkEmployeeLogin.Checked = false;
         this.btnSave.Visible = true;

@@ -1,4 +1,5 @@
-<%@ Page Language="C#" AutoEventWireup="true" Inherits="Leave_LeaveMaster" %>
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="Leave_LeaveMaster" EnableEventValidation="false" %>
+<%-- Mono validates the Fixed radio group even when neither is ticked (a leave saved not fixed) and fails the postback. --%>
 <!DOCTYPE html>
 <html>
 <head runat="server"><title>Leave Master</title></head>
@@ -42,7 +43,7 @@
 <tr><td>Present Days</td><td><asp:TextBox ID="txtPresent" runat="server" Text="000.00" /></td></tr>
 <tr><td>Leave Value</td><td><asp:TextBox ID="txtLeaveValue" runat="server" Text="000.00" /></td></tr>
 <tr><td>Leave Limit</td><td><asp:TextBox ID="txtLeaveLimit" runat="server" Text="000.00" /></td></tr>
-<tr><td></td><td><asp:RadioButton ID="rbtnFixed" runat="server" Text="Fixed" Checked="true" /></td></tr>
+<tr><td></td><td><asp:RadioButton ID="rbtnNotFixed" runat="server" GroupName="Fixed" Text="Not Fixed" /> <asp:RadioButton ID="rbtnFixed" runat="server" GroupName="Fixed" Text="Fixed" Checked="true" /></td></tr>
 </table>
 </asp:Panel>
 <p><asp:Button ID="btnSave" runat="server" Text="Save" OnClick="btnSave_Click1" />

@@ -26,10 +26,10 @@
 </asp:ListView>
 <table>
 <tr><td>Shift Code</td><td><asp:TextBox ID="txtShiftCode" runat="server" /></td></tr>
-<tr><td>Start Time (HH:mm)</td><td><asp:TextBox ID="txtStartTime" runat="server" AutoPostBack="true" OnTextChanged="CalculateShiftDuration" /></td></tr>
-<tr><td>End Time (HH:mm)</td><td><asp:TextBox ID="txtEndTime" runat="server" AutoPostBack="true" OnTextChanged="CalculateShiftDuration" /></td></tr>
-<tr><td>Lunch Start (HH:mm)</td><td><asp:TextBox ID="txtLStartTime" runat="server" AutoPostBack="true" OnTextChanged="CalculateLunchDuration" /></td></tr>
-<tr><td>Lunch End (HH:mm)</td><td><asp:TextBox ID="txtLEndTime" runat="server" AutoPostBack="true" OnTextChanged="CalculateLunchDuration" /></td></tr>
+<tr><td>Start Time (HH:mm)</td><td><asp:TextBox ID="txtStartTime" runat="server" /></td></tr>
+<tr><td>End Time (HH:mm)</td><td><asp:TextBox ID="txtEndTime" runat="server" /></td></tr>
+<tr><td>Lunch Start (HH:mm)</td><td><asp:TextBox ID="txtLStartTime" runat="server" /></td></tr>
+<tr><td>Lunch End (HH:mm)</td><td><asp:TextBox ID="txtLEndTime" runat="server" /></td></tr>
 <tr><td>Lunch Duration</td><td><asp:TextBox ID="txtLDuration" runat="server" />
 <asp:Button ID="btnGetLunchDuration" runat="server" Text="Get Lunch Duration" OnClick="btnGetLunchDuration_Click" /></td></tr>
 <tr><td>Shift Duration</td><td><asp:TextBox ID="txtShiftDuration" runat="server" />

@@ -281,6 +281,7 @@ namespace TAWeb.Tests
                 LoginAs(Head1);
                 Assert.Equal(2, Convert.ToInt32(Scalar("select count(*) from tblAA where Paycode = @P and VNo = 1 and APRemark = 'Auto Approve'", ("@P", Emp))));
                 Assert.Equal(1, Convert.ToInt32(Scalar("select VoucherNo from tblLeaveUpdate where Paycode = @P", ("@P", Emp))));
+                Assert.Equal("Y", Scalar("select IsAllowed from tblLA where Paycode = @P and VNO = 1", ("@P", Emp)));
                 Assert.Equal(2.0, Consumed(el));
                 Assert.Equal("LEL", Status("2030-03-26"));
             }

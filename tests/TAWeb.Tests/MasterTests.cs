@@ -92,9 +92,12 @@ namespace TAWeb.Tests
 
             page = client.Post(page, "btnSave", WebFormsClient.Form("txtShiftCode", ""));
             Assert.Contains("Please Enter Shift Code", page.Alerts);
-            page = client.Post(page, "btnSave", WebFormsClient.Form("txtShiftCode", "M02", "txtStartTime", "09:00", "txtEndTime", "18:00", "txtLStartTime", "13:00", "txtLEndTime", "14:00"));
+            page = client.Post(page, "btnGetShiftDuration", WebFormsClient.Form("txtShiftCode", "M02", "txtStartTime", "09:00", "txtEndTime", "18:00"));
+            page = client.Post(page, "btnGetLunchDuration", WebFormsClient.Form("txtLStartTime", "13:00", "txtLEndTime", "14:00"));
+            page = client.Post(page, "btnSave");
             Assert.Contains("Record Saved Successfully.", page.Alerts);
-            page = client.Post(page, "btnSave", WebFormsClient.Form("txtShiftCode", "M03", "txtStartTime", "08:00", "txtEndTime", "16:00"));
+            page = client.Post(page, "btnGetShiftDuration", WebFormsClient.Form("txtShiftCode", "M03", "txtStartTime", "08:00", "txtEndTime", "16:00"));
+            page = client.Post(page, "btnSave");
             Assert.Equal("480 60 60", Value("SELECT CAST(ShiftDuration AS nvarchar(10)) + ' ' + CAST(LunchDuration AS nvarchar(10)) + ' ' + CAST(LunchDeduction AS nvarchar(10)) FROM tblShiftMaster WHERE Shift = 'M02'"));
             Assert.Equal("480", Value("SELECT ShiftDuration FROM tblShiftMaster WHERE Shift = 'M03'"));
 
@@ -148,7 +151,7 @@ namespace TAWeb.Tests
             Assert.Contains("Please Enter Leave Code", page.Alerts);
             page = client.Post(page, null, WebFormsClient.Form("chkIsAccural", "on"), eventTarget: "chkIsAccural");
             page = client.Post(page, "btnSave", WebFormsClient.Form("txtLeaveCode", "MCL", "txtDescription", "M casual", "ddlLeaveType", "Leave", "chkIsOffInclude", "on",
-                "txtMaximumLeave", "012.00", "txtPresent", "020.00", "txtLeaveValue", "001.00", "txtLeaveLimit", "015.00"));
+                "txtMaximumLeave", "012.00", "txtPresent", "020.00", "txtLeaveValue", "001.00", "txtLeaveLimit", "015.00", "Fixed", "rbtnNotFixed"));
             Assert.Contains("Record Saved", page.Alerts);
             page = client.Post(page, "btnSave", WebFormsClient.Form("txtLeaveCode", "MEL", "txtDescription", "M earned", "ddlLeaveType", "Present"));
             page = client.Post(page, "btnSave", WebFormsClient.Form("txtLeaveCode", "MCL", "txtDescription", "M again"));
@@ -156,7 +159,7 @@ namespace TAWeb.Tests
 
             string field = Value("SELECT LeaveField FROM tblLeaveMaster WHERE LeaveCode = 'MCL'");
             Assert.Matches("^L[0-9][0-9]$", field);
-            Assert.Equal("Y Y L 12 20", Value("SELECT IsOffInclude + ' ' + IsLeaveAccrual + ' ' + LeaveType + ' ' + CAST(CAST(SMax AS int) AS nvarchar(5)) + ' ' + CAST(CAST(Present AS int) AS nvarchar(5)) FROM tblLeaveMaster WHERE LeaveCode = 'MCL'"));
+            Assert.Equal("Y Y L 12 20 N", Value("SELECT IsOffInclude + ' ' + IsLeaveAccrual + ' ' + LeaveType + ' ' + CAST(CAST(SMax AS int) AS nvarchar(5)) + ' ' + CAST(CAST(Present AS int) AS nvarchar(5)) + ' ' + Fixed FROM tblLeaveMaster WHERE LeaveCode = 'MCL'"));
             Assert.Equal("P", Value("SELECT LeaveType FROM tblLeaveMaster WHERE LeaveCode = 'MEL'"));
 
             page = RowCommand(client, page, "MCL", "lnkEdit");
@@ -232,11 +235,13 @@ namespace TAWeb.Tests
             page = client.Post(page, "btnSave", new Dictionary<string, string>(employee) { ["txtPaycode"] = "M0031" });
             Assert.Contains("Present Card No can not be empty.", page.Alerts);
             page = client.Post(page, "btnSave", new Dictionary<string, string>(employee) { ["txtPresentCardNo"] = "31", ["txtPaycode"] = "M0031", ["txtEmpName"] = "M Emp 31",
-                ["ddlMaritalStatus"] = "Married", ["ddlFirstWeeklyOff"] = "NON", ["chkEmployeeLogin"] = "on" });
+                ["ddlMaritalStatus"] = "Married", ["ddlFirstWeeklyOff"] = "NON", ["ddlPunchRequiredinaDay"] = "Ignore", ["chkEmployeeLogin"] = "on" });
             Assert.Contains("Data Saved Successfully", page.Alerts);
             page = client.Post(page, "btnSave", new Dictionary<string, string>(employee) { ["txtPresentCardNo"] = "32", ["txtPaycode"] = "M0032", ["txtEmpName"] = "M Emp 32" });
             page = client.Post(page, "btnSave", new Dictionary<string, string>(employee) { ["txtPresentCardNo"] = "33", ["txtPaycode"] = "M0031", ["txtEmpName"] = "M Emp 33" });
             Assert.Contains("Paycode already exists.", page.Alerts);
+            page = client.Post(page, "btnSave", new Dictionary<string, string>(employee) { ["txtPresentCardNo"] = "0031", ["txtPaycode"] = "M0033", ["txtEmpName"] = "M Emp 33" });
+            Assert.Contains("Present Card Number Already Exists.", page.Alerts);
             Assert.Equal("00000031 M31 NON 31", Value("SELECT e.PresentCardNo + ' ' + s.Shift + ' ' + s.FirstOffDay + ' ' + CAST((SELECT COUNT(*) FROM tblTimeRegister WHERE Paycode = 'M0031') AS nvarchar(5)) FROM tblEmployee e, tblEmployeeShiftMaster s WHERE e.Paycode = s.Paycode AND e.Paycode = 'M0031'"));
 
             // Only the employee whose web login is ticked logs in, with its paycode as password.
@@ -248,7 +253,7 @@ namespace TAWeb.Tests
             Assert.DoesNotContain("M Emp 31", page.Text);
             page = client.Post(page, "btn_Search_All");
             page = RowCommand(client, page, "M0031", "lnkEdit");
-            Assert.Equal("M Emp 31 Married N/A M31 on", string.Join(" ", page.Value("txtEmpName"), page.Value("ddlMaritalStatus"), page.Value("ddlFirstWeeklyOff"), page.Value("ddlShift"), page.Value("chkEmployeeLogin")));
+            Assert.Equal("M Emp 31 Married N/A M31 Ignore on", string.Join(" ", page.Value("txtEmpName"), page.Value("ddlMaritalStatus"), page.Value("ddlFirstWeeklyOff"), page.Value("ddlShift"), page.Value("ddlPunchRequiredinaDay"), page.Value("chkEmployeeLogin")));
             page = client.Post(page, null, WebFormsClient.Form("ddlActive", "NO"), eventTarget: "ddlActive");
             page = client.Post(page, "btnUpdate", WebFormsClient.Form("txtEmpName", "M Emp 31b", "chkEmployeeLogin", null,
                 "txtResignDate", year + "-12-10", "txtLastWorkingDate", year + "-12-15", "txtLeavingRemark", "M left"));
