@@ -665,6 +665,3 @@ GO
 
 INSERT INTO [dbo].[tblSystemPolicy] ([LeaveYear]) VALUES (2026);
 GO
-
-INSERT INTO [dbo].[tblGeneralMessage] ([Content]) VALUES (N'Welcome to TAWeb.');
-GO

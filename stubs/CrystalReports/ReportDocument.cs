@@ -4,7 +4,6 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
-using CrystalDecisions.Shared;
 
 namespace CrystalDecisions.CrystalReports.Engine
 {
@@ -90,13 +89,11 @@ namespace CrystalDecisions.CrystalReports.Engine
     {
         protected ReportObject(string name) { Name = name; }
         public string Name { get; private set; }
-        public abstract ReportObjectKind Kind { get; }
     }
 
     public class TextObject : ReportObject
     {
         public TextObject(string name) : base(name) { }
         public string Text { get; set; }
-        public override ReportObjectKind Kind { get { return ReportObjectKind.TextObject; } }
     }
 }

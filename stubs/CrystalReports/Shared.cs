@@ -1,4 +1,4 @@
-// Stand-in for CrystalDecisions.Shared: only the kind of report object the stand-in engine makes.
+// Stand-in for CrystalDecisions.Shared: the report viewer imports this namespace but names none of its types; this enum keeps it present.
 namespace CrystalDecisions.Shared
 {
     public enum ReportObjectKind

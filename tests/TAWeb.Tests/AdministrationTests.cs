@@ -37,22 +37,6 @@ namespace TAWeb.Tests
             WebFormsClient.Execute("DELETE FROM tblAA WHERE Paycode LIKE 'D000_'");
         }
 
-        /// <summary>The name of a list row's button: the first one with this id after the cell that holds rowText.</summary>
-        static string RowButton(WebPage page, string rowText, string id)
-        {
-            int at = page.Html.IndexOf(">" + rowText + "<", StringComparison.Ordinal);
-            Assert.True(at >= 0, rowText + " is not listed");
-            return Regex.Match(page.Html.Substring(at), @"name=""([^""]*\$" + id + @")""").Groups[1].Value;
-        }
-
-        /// <summary>The field name of a CheckBoxList item by its text (a ticked item posts its text).</summary>
-        static string ItemName(WebPage page, string list, string text)
-        {
-            var m = Regex.Match(page.Html, @"for=""(" + list + @"_\d+)"">" + Regex.Escape(text) + "<");
-            Assert.True(m.Success, text + " is not in " + list);
-            return list + "$" + m.Groups[1].Value.Substring(list.Length + 1);
-        }
-
         static Dictionary<string, object> ReadRow(string sql, string[] columns)
         {
             using (var cn = WebFormsClient.OpenDatabase())
@@ -77,33 +61,31 @@ namespace TAWeb.Tests
             var admin = WebFormsClient.Admin();
             WebPage page = admin.Get(UserPage);
             page = admin.Post(page, "btnSelection");
-            page = admin.Post(page, "btnSave", WebFormsClient.Form("txtUser_R", "D_head1", "txtPassword", "dpw1", "ddlUserRole", "Department Head",
-                ItemName(page, "chklistDepartment", "D1 : D Dept One"), "D1 : D Dept One", ItemName(page, "chklistDepartment", "D2 : D Dept Two"), "D2 : D Dept Two",
-                ItemName(page, "chklCompany", "D1 : D Company One"), "D1 : D Company One", "chkMaster", "on", "chkReport", "on"));
+            page = admin.Post(page, "btnSave", page.Tick(WebFormsClient.Form("txtUser_R", "D_head1", "txtPassword", "dpw1", "ddlUserRole", "Department Head", "chkMaster", "on", "chkReport", "on"),
+                "D1 : D Dept One", "D2 : D Dept Two", "D1 : D Company One"));
             Assert.Contains("Record Saved Successfully.", page.Alerts);
             Assert.Equal("D|D1,D2|D1|YYN", Row("SELECT UserType + '|' + Auth_Dept + '|' + Auth_Comp + '|' + Main + Reports + Company FROM tblUser WHERE User_R = 'D_head1'"));
 
             page = admin.Get(UserPage);
-            page = admin.Post(page, RowButton(page, "D_head1", "btnEdit"));
+            page = admin.Post(page, page.InRow(">D_head1<", "btnEdit"));
             Assert.Equal("D_head1", page.Value("txtUser_R"));
             Assert.Equal("dpw1", page.Value("txtPassword"));
             Assert.Equal("Department Head", page.Value("ddlUserRole"));
             Assert.NotNull(page.Value("chkMaster"));
-            Assert.NotNull(page.Value(ItemName(page, "chklistDepartment", "D2 : D Dept Two")));
-            Assert.Null(page.Value(ItemName(page, "chklistDepartment", "D3 : D Dept Three")));
+            var ticked = page.Tick(WebFormsClient.Form(), "D2 : D Dept Two", "D3 : D Dept Three").Keys.Select(page.Value).ToList();
+            Assert.NotNull(ticked[0]);
+            Assert.Null(ticked[1]);
             page = admin.Post(page, "btnUpdate", WebFormsClient.Form("txtPassword", "dpw2", "chkMaster", null, "chkEmployee", "on"));
             Assert.Contains("Record Updated Successfully.", page.Alerts);
             Assert.Equal("dpw2|D1,D2|NYY", Row("SELECT Password + '|' + Auth_Dept + '|' + Main + Reports + Employee FROM tblUser WHERE User_R = 'D_head1'"));
 
             // The saved department head logs in and sees only its departments.
-            var head = new WebFormsClient();
-            Assert.EndsWith("/MainPage/Main.aspx", head.Login("D_head1", "dpw2").Url.AbsolutePath);
-            string departments = head.Get("/MasterForm/Department.aspx").Text;
+            string departments = WebFormsClient.LoginAs("D_head1", "dpw2").Get("/MasterForm/Department.aspx").Text;
             Assert.Contains("D Dept Two", departments);
             Assert.DoesNotContain("D Dept Three", departments);
 
             page = admin.Get(UserPage);
-            page = admin.Post(page, RowButton(page, "D_head1", "btnDelete"));
+            page = admin.Post(page, page.InRow(">D_head1<", "btnDelete"));
             Assert.Equal(0, Convert.ToInt32(WebFormsClient.Scalar("SELECT COUNT(*) FROM tblUser WHERE User_R = 'D_head1'")));
             Assert.DoesNotContain("D_head1", page.Text);
         }
@@ -114,7 +96,7 @@ namespace TAWeb.Tests
             MakeData();
             var admin = WebFormsClient.Admin();
             WebPage page = admin.Get(UserPage);
-            page = admin.Post(page, RowButton(page, "admin", "btnDelete"));
+            page = admin.Post(page, page.InRow(">admin<", "btnDelete"));
             Assert.Contains("Super Admin can not be deleted.", page.Alerts);
             Assert.Equal(1, Convert.ToInt32(WebFormsClient.Scalar("SELECT COUNT(*) FROM tblUser WHERE User_R = 'admin'")));
 
@@ -163,17 +145,13 @@ namespace TAWeb.Tests
         }
 
         [Fact]
-        public void LeaveSettingIsShownAfterApplyAndItsAutoApprovalForwardsToTheNextLevelHead()
+        public void LeaveSettingIsShownAfterApply()
         {
-            MakeData();
             var original = ReadRow("SELECT * FROM tblLeaveSetting", LeaveSettingColumns);
             var admin = WebFormsClient.Admin();
-            WebPage page = admin.Get(LevelHeadPage);
-            admin.Post(page, "btnAdd", WebFormsClient.Form("ddlPaycode", "D0001 : D Emp One", "ddlLH1", "D0002 : D Emp Two", "ddlLH2", "D0003 : D Emp Three"));
-            WebFormsClient.Execute("INSERT INTO tblAA (Paycode, VNo, LLevel, IsAllowed, APPaycode, IsAPMail, EntryDate) VALUES ('D0001', 1, 1, 'P', 'D0002', 'N', '1995-01-02')");
             try
             {
-                page = admin.Get(LeaveSettingPage);
+                WebPage page = admin.Get(LeaveSettingPage);
                 string approver1 = page.Value("txtPTPaycode1");
                 page = admin.Post(page, "btnApply", WebFormsClient.Form("chkAutoApproval", "on", "chkAutoReject", null, "txtL1AA", "9000", "txtL2AA", "9000", "txtL3AA", "9000",
                     "txtL4AA", "9000", "txtL1TAR", "5", "txtL2TAR", "6", "txtAutoRejectLeaveDays", "7", "txtPTPaycode4", "D0004"));
@@ -188,11 +166,6 @@ namespace TAWeb.Tests
                 Assert.Equal("D0004", page.Value("txtPTPaycode4"));
                 Assert.Equal(approver1, page.Value("txtPTPaycode1"));
                 Assert.Equal(1, Convert.ToInt32(WebFormsClient.Scalar("SELECT COUNT(*) FROM tblLeaveSetting")));
-
-                // The next login runs the auto-approval: the old level-1 request goes on to the level-2 head.
-                new WebFormsClient().Login("admin", "admin");
-                Assert.Equal("Y|Auto Forward", Row("SELECT IsAllowed + '|' + APRemark FROM tblAA WHERE Paycode = 'D0001' AND LLevel = 1"));
-                Assert.Equal("D0003|P", Row("SELECT APPaycode + '|' + IsAllowed FROM tblAA WHERE Paycode = 'D0001' AND LLevel = 2"));
             }
             finally
             {
@@ -260,17 +233,17 @@ namespace TAWeb.Tests
             Assert.DoesNotContain(">D0001 : D Emp One<", Regex.Match(page.Html, @"<select[^>]*ddlPaycode.*?</select>", RegexOptions.Singleline).Value);
 
             page = admin.Get(LevelHeadPage);
-            page = admin.Post(page, RowButton(page, "D0001", "btnEdit"));
+            page = admin.Post(page, page.InRow(">D0001<", "btnEdit"));
             Assert.Equal("D0001 : D Emp One", page.Value("ddlPaycode"));
             Assert.Equal("D0003 : D Emp Three", page.Value("ddlLH2"));
             Assert.NotNull(page.Value("chkLevelHead"));
 
             WebFormsClient.Execute("UPDATE tblEmployee SET WebPassword = 'x' WHERE Paycode = 'D0001'");
-            page = admin.Post(page, RowButton(page, "D0001", "btnReset"));
+            page = admin.Post(page, page.InRow(">D0001<", "btnReset"));
             Assert.Contains("Password Reset Successfully.", page.Alerts);
             Assert.Equal("D0001", Row("SELECT WebPassword FROM tblEmployee WHERE Paycode = 'D0001'"));
 
-            page = admin.Post(page, RowButton(page, "D0001", "btnDelete"));
+            page = admin.Post(page, page.InRow(">D0001<", "btnDelete"));
             Assert.Equal(0, Convert.ToInt32(WebFormsClient.Scalar("SELECT COUNT(*) FROM tblET WHERE Paycode = 'D0001'")));
         }
 

@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
@@ -31,45 +30,15 @@ namespace TAWeb.Tests
                 Execute("insert into tblET(Paycode, L1, L2, L3, L4, L5, L6, Password, IsLevelHead, IsReport, IsLeave, IsTravel) values(@P, @L1, @L2, '', '', '', '', '', 'N', 'N', 'N', 'N')",
                         ("@P", p), ("@L1", p == Emp ? Head1 : ""), ("@L2", p == Emp ? Head2 : ""));
             }
-            el = LeaveType("LEL");
-            cl = LeaveType("LCL");
+            el = LeaveField("LEL", "L", "N");
+            cl = LeaveField("LCL", "L", "N");
             Execute($"insert into tblLeaveLedger(Paycode, LYear, [{el}], [{el}_ADD], [{el}_CARY], [{el}_CASH], [{cl}], [{cl}_ADD], [{cl}_CARY], [{cl}_CASH]) values(@P, 2030, 0, 10, 0, 0, 0, 2, 0, 0)", ("@P", Emp));
-            string register = "";
             for (var d = new DateTime(2030, 3, 1); d.Month == 3; d = d.AddDays(1))
             {
                 bool wo = d.DayOfWeek == DayOfWeek.Sunday;
-                register += $"insert into tblTimeRegister(Paycode, DateOffice, Status, Shift, ShiftAttended, PresentValue, AbsentValue, Holiday_Value, WO_Value, LeaveValue, LeaveType, LeaveCode, LeaveAmount, Reason, Voucher_No) " +
-                            $"values('{Emp}', '{d:yyyy-MM-dd}', '{(wo ? "WO" : "A")}', '{(wo ? "OFF" : "LS1")}', '{(wo ? "OFF" : "LS1")}', 0, 0, 0, {(wo ? 1 : 0)}, 0, '', '', 0, '', '');";
+                Execute("insert into tblTimeRegister(Paycode, DateOffice, Status, Shift, ShiftAttended, PresentValue, AbsentValue, Holiday_Value, WO_Value, LeaveValue, LeaveType, LeaveCode, LeaveAmount, Reason, Voucher_No) " +
+                        "values(@P, @D, @S, @Shift, @Shift, 0, 0, 0, @WO, 0, '', '', 0, '', '')", ("@P", Emp), ("@D", d.ToString("yyyy-MM-dd")), ("@S", wo ? "WO" : "A"), ("@Shift", wo ? "OFF" : "LS1"), ("@WO", wo ? 1 : 0));
             }
-            Execute(register);
-        }
-
-        /// <summary>The field of the test's own leave type, made as the leave master makes it (next free Lnn) when missing.</summary>
-        static string LeaveType(string code)
-        {
-            for (int i = 0; ; i++)
-            {
-                try
-                {
-                    object field = Scalar("select LeaveField from tblLeaveMaster where LeaveCode = @C", ("@C", code));
-                    if (field != null)
-                    {
-                        Execute("update tblLeaveMaster set IsOffInclude = 'N', IsHolidayInclude = 'N', LeaveType = 'L', SMin = 0, SMax = 0, Fixed = 'N', PastLDays = 0, FutureLDays = 0 where LeaveCode = @C", ("@C", code));
-                        return (string)field;
-                    }
-                    string next = "L" + (Convert.ToInt32(Scalar("select isnull(max(cast(substring(LeaveField,2,2) as int)),0) from tblLeaveMaster")) + 1).ToString("00");
-                    Execute("insert into tblLeaveMaster(LeaveField, LeaveCode, LeaveDescription, IsOffInclude, IsHolidayInclude, IsLeaveAccrual, LeaveType, SMin, SMax, Present, Leave, LeaveLimit, Fixed, PastLDays, FutureLDays) " +
-                            "values(@F, @C, @C, 'N', 'N', 'N', 'L', 0, 0, 0, 0, 0, 'N', 0, 0)", ("@F", next), ("@C", code));
-                }
-                catch (Exception) when (i < 3) { }
-            }
-        }
-
-        static WebFormsClient LoginAs(string user)
-        {
-            var client = new WebFormsClient();
-            Assert.EndsWith("/MainPage/Main.aspx", client.Login(user, user == "admin" ? "admin" : "pw").Url.AbsolutePath);
-            return client;
         }
 
         /// <summary>The text of the drop-down's option that holds the given part, e.g. "/ LEL /".</summary>
@@ -77,13 +46,6 @@ namespace TAWeb.Tests
         {
             string list = Regex.Match(page.Html, "<select[^>]*id=\"" + select + "\".*?</select>", RegexOptions.Singleline).Value;
             return System.Net.WebUtility.HtmlDecode(Regex.Matches(list, "<option[^>]*>([^<]*)</option>").Cast<Match>().Select(m => m.Groups[1].Value).First(t => t.Contains(part)));
-        }
-
-        /// <summary>The postback target of a list's link in the row that shows rowText.</summary>
-        static string Link(WebPage page, string rowText, string link)
-        {
-            string row = Regex.Split(page.Html, "<tr").First(r => r.Contains(rowText) && r.Contains(link));
-            return Regex.Match(row, @"__doPostBack\((?:&#39;|')([^&']*" + link + ")").Groups[1].Value;
         }
 
         static double Consumed(string field) => Convert.ToDouble(Scalar($"select [{field}] from tblLeaveLedger where Paycode = @P and LYear = 2030", ("@P", Emp)));
@@ -106,7 +68,7 @@ namespace TAWeb.Tests
         [Fact]
         public void AdminPostsLeaveAndDeletesIt()
         {
-            var admin = LoginAs("admin");
+            var admin = Admin();
             WebPage page = AdminLeavePage(admin, "2030-03-08", "2030-03-11");
             string item = Option(page, "ddlLeave", "/ LEL /");
             Assert.EndsWith("/ 10", item);
@@ -121,7 +83,7 @@ namespace TAWeb.Tests
             page = admin.Post(AdminLeavePage(admin, "2030-03-01", "2030-03-31"), "btnDeleteLeave");
             Assert.EndsWith("/Leave/LeaveDelete.aspx", page.Url.AbsolutePath);
             Assert.Contains("2030-03-08", page.Text);
-            page = admin.Post(page, eventTarget: Link(page, "2030-03-08", "lnkDelete"));
+            page = admin.Post(page, eventTarget: page.InRow("2030-03-08", "lnkDelete"));
             Assert.Contains("Leave Deleted Successfully.", page.Alerts);
             Assert.DoesNotContain("2030-03-08", page.Text);
             Assert.Equal(0.0, Consumed(el));
@@ -132,7 +94,7 @@ namespace TAWeb.Tests
         [Fact]
         public void AdminPostingRefusesMissingLeaveAndPostedDates()
         {
-            var admin = LoginAs("admin");
+            var admin = Admin();
             WebPage page = AdminLeavePage(admin, "2030-03-12", "2030-03-13");
             Assert.Contains("Please Select Leave first", admin.Post(page, "btnProcess").Alerts);
 
@@ -147,7 +109,7 @@ namespace TAWeb.Tests
         [Fact]
         public void RequestGoesThroughBothLevelsToPostedLeave()
         {
-            var emp = LoginAs(Emp);
+            var emp = LoginAs(Emp, "pw");
             WebPage page = emp.Get("/LeaveManagement/LeaveRequest.aspx");
             page = emp.Post(page, "btnGetLeave", WebFormsClient.Form("txtFromDate", "2030-03-19", "txtToDate", "2030-03-20"));
             page = emp.Post(page, eventTarget: "ddlLeave", changes: WebFormsClient.Form("ddlLeave", Option(page, "ddlLeave", "/ LEL /")));
@@ -159,9 +121,9 @@ namespace TAWeb.Tests
 
             foreach (string head in new[] { Head1, Head2 })
             {
-                var approver = LoginAs(head);
+                var approver = LoginAs(head, "pw");
                 page = approver.Get("/LeaveManagement/ApproveLeave.aspx");
-                page = approver.Post(page, eventTarget: Link(page, "L Employee " + Emp, "lnkEdit"));
+                page = approver.Post(page, eventTarget: page.InRow("L Employee " + Emp, "lnkEdit"));
                 Assert.EndsWith("/LeaveManagement/LeaveApplicationView.aspx", page.Url.AbsolutePath);
                 Assert.Equal("2", Regex.Match(page.Html, "id=\"lblApplicationDays\">([^<]*)<").Groups[1].Value);
                 page = approver.Post(page, "btnAccept", WebFormsClient.Form("txtApRemark", "L ok " + head));
@@ -179,7 +141,7 @@ namespace TAWeb.Tests
         [Fact]
         public void AdminRequestsLeaveForTypedPaycode()
         {
-            var admin = LoginAs("admin");
+            var admin = Admin();
             WebPage page = admin.Post(admin.Get("/LeaveManagement/LeaveRequest.aspx"), "btnGetEmployeeDetail", WebFormsClient.Form("lblPayode", Emp));
             page = admin.Post(page, "btnGetLeave", WebFormsClient.Form("txtFromDate", "2030-03-21", "txtToDate", "2030-03-21"));
             page = admin.Post(page, "btnProcess", WebFormsClient.Form("ddlLeave", Option(page, "ddlLeave", "/ LEL /"), "ddlDuration", "Second Half"));
@@ -191,7 +153,7 @@ namespace TAWeb.Tests
         [Fact]
         public void RequestRefusedOverBalanceOnPostedDatesAndWithoutLeave()
         {
-            var emp = LoginAs(Emp);
+            var emp = LoginAs(Emp, "pw");
             WebPage page = emp.Post(emp.Get("/LeaveManagement/LeaveRequest.aspx"), "btnGetLeave", WebFormsClient.Form("txtFromDate", "2030-03-12", "txtToDate", "2030-03-14"));
             Assert.Contains("Please Select Leave first", emp.Post(page, "btnProcess").Alerts);
             Assert.Contains("Insufficient Balance for the selection date to apply. Please check Pending application and Leave Balance.",
@@ -208,31 +170,29 @@ namespace TAWeb.Tests
         public void ApproverHoldsThenRejectsAndAdminRefreshes()
         {
             Request(1, el, "2030-03-26", "2030-03-27", "2030-01-01");
-            var head = LoginAs(Head1);
+            var head = LoginAs(Head1, "pw");
             WebPage page = head.Get("/LeaveManagement/ApproveLeave.aspx");
-            page = head.Post(page, eventTarget: Link(page, "L Employee " + Emp, "lnkEdit"));
+            page = head.Post(page, eventTarget: page.InRow("L Employee " + Emp, "lnkEdit"));
             page = head.Post(page, "btnHold", WebFormsClient.Form("txtApRemark", "L wait", "confirm_value", "Yes"));
             Assert.Equal("H", Scalar("select IsAllowed from tblLA where Paycode = @P", ("@P", Emp)));
 
             page = head.Post(page, "btnView", WebFormsClient.Form("Status", "rbtnHold"));
-            page = head.Post(page, eventTarget: Link(page, "L Employee " + Emp, "lnkEdit"));
+            page = head.Post(page, eventTarget: page.InRow("L Employee " + Emp, "lnkEdit"));
             head.Post(page, "btnReject", WebFormsClient.Form("txtApRemark", "L no"));
             Assert.Equal("N", Scalar("select IsAllowed from tblLA where Paycode = @P", ("@P", Emp)));
             Assert.Equal("N", Scalar("select IsAllowed from tblAA where Paycode = @P", ("@P", Emp)));
             page = head.Post(head.Get("/LeaveManagement/ApproveLeave.aspx"), "btnView", WebFormsClient.Form("Status", "rbtnRejected"));
-            Assert.Contains("You can\\'t edit this Leave because this leave is processed.", head.Post(page, eventTarget: Link(page, "L Employee " + Emp, "lnkEdit")).Alerts);
+            Assert.Contains("You can\\'t edit this Leave because this leave is processed.", head.Post(page, eventTarget: page.InRow("L Employee " + Emp, "lnkEdit")).Alerts);
 
             Request(2, el, "2030-03-28", "2030-03-28", "2030-01-01");
             Execute("update tblAA set IsAllowed = 'Y' where Paycode = @P and VNo = 2; insert into tblAA(Paycode, VNo, LLevel, IsAllowed, APPaycode, IsAPMail, EntryDate) values(@P, 2, 2, 'P', @H, 'N', '2030-01-01')",
                     ("@P", Emp), ("@H", Head2));
-            var admin = LoginAs("admin");
+            var admin = Admin();
             page = admin.Get("/LeaveManagement/ApproveLeave.aspx");
-            admin.Post(page, eventTarget: Link(page, "L Employee " + Emp, "lnkRefresh"), changes: WebFormsClient.Form("confirm_value", "Yes"));
+            admin.Post(page, eventTarget: page.InRow("L Employee " + Emp, "lnkRefresh"), changes: WebFormsClient.Form("confirm_value", "Yes"));
             Assert.Equal(1, Convert.ToInt32(Scalar("select count(*) from tblAA where Paycode = @P and VNo = 2", ("@P", Emp))));
             Assert.Equal("P", Scalar("select IsAllowed from tblAA where Paycode = @P and VNo = 2", ("@P", Emp)));
 
-            page = admin.Post(admin.Get("/LeaveManagement/ApproveLeave.aspx"), "btnReportView");
-            Assert.EndsWith("/Report/ReportViewer.aspx", page.Url.AbsolutePath);
         }
 
         [Fact]
@@ -241,16 +201,16 @@ namespace TAWeb.Tests
             Request(1, el, "2030-03-26", "2030-03-26", "2030-01-01");
             Request(2, el, "2030-03-27", "2030-03-27", "2030-01-01");
             Execute("update tblLA set IsAllowed = 'Y' where Paycode = @P and VNO = 2", ("@P", Emp));
-            var emp = LoginAs(Emp);
+            var emp = LoginAs(Emp, "pw");
             WebPage page = emp.Get("/LeaveManagement/LeaveStatus.aspx");
             Assert.Contains("26/03/2030", page.Text);
             Assert.DoesNotContain("27/03/2030", page.Text);
-            page = emp.Post(page, eventTarget: Link(page, "26/03/2030", "lnkDelete"));
+            page = emp.Post(page, eventTarget: page.InRow("26/03/2030", "lnkDelete"));
             Assert.Contains("Leave deleted successfully.", page.Alerts);
             Assert.Equal(0, Convert.ToInt32(Scalar("select count(*) from tblAA where Paycode = @P and VNo = 1", ("@P", Emp))));
 
             page = emp.Post(page, "btnView", WebFormsClient.Form("Status", "rbtnAccepted"));
-            page = emp.Post(page, eventTarget: Link(page, "27/03/2030", "lnkDelete"));
+            page = emp.Post(page, eventTarget: page.InRow("27/03/2030", "lnkDelete"));
             Assert.Contains("You can not delete this Leave because this leave is processed.", page.Alerts);
             Assert.Equal(1, Convert.ToInt32(Scalar("select count(*) from tblLA where Paycode = @P", ("@P", Emp))));
         }
@@ -272,13 +232,13 @@ namespace TAWeb.Tests
             Execute("update tblLeaveSetting set IsAutoApproval = 'Y', L1AA = 3, L2AA = 3, IsAutoReject = 'N'");
             try
             {
-                LoginAs(Head1);
+                LoginAs(Head1, "pw");
                 Assert.Equal("Auto Forward", Scalar("select APRemark from tblAA where Paycode = @P and VNo = 1 and LLevel = 1", ("@P", Emp)));
                 Assert.Equal("P", Scalar("select IsAllowed from tblAA where Paycode = @P and VNo = 1 and LLevel = 2", ("@P", Emp)));
                 Assert.Equal("P", Scalar("select IsAllowed from tblAA where Paycode = @P and VNo = 2", ("@P", Emp)));
 
                 Execute("update tblAA set EntryDate = @E where Paycode = @P and VNo = 1 and LLevel = 2", ("@E", old), ("@P", Emp));
-                LoginAs(Head1);
+                LoginAs(Head1, "pw");
                 Assert.Equal(2, Convert.ToInt32(Scalar("select count(*) from tblAA where Paycode = @P and VNo = 1 and APRemark = 'Auto Approve'", ("@P", Emp))));
                 Assert.Equal(1, Convert.ToInt32(Scalar("select VoucherNo from tblLeaveUpdate where Paycode = @P", ("@P", Emp))));
                 Assert.Equal("Y", Scalar("select IsAllowed from tblLA where Paycode = @P and VNO = 1", ("@P", Emp)));

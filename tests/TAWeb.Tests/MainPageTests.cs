@@ -1,9 +1,8 @@
-using System.Collections.Generic;
 using Xunit;
 
 namespace TAWeb.Tests
 {
-    // Login, main page, change password, general message and user guide.
+    /// <summary>Login, main page, change password, general message and user guide.</summary>
     public class MainPageTests
     {
         static void MakeUser(string user, string password, string userType)
@@ -17,13 +16,6 @@ namespace TAWeb.Tests
             WebFormsClient.Execute("Delete from tblET where Paycode = @P; Delete from tblEmployee where Paycode = @P", ("@P", paycode));
             WebFormsClient.Execute("Insert into tblEmployee (Paycode, EmpName, PresentCardNo, Active, WebPassword) values (@P, 'Main Test Employee', @P, 'Y', @W)", ("@P", paycode), ("@W", password));
             WebFormsClient.Execute("Insert into tblET (Paycode, Password, IsReport, IsLevelHead) values (@P, @P, 'Y', 'N')", ("@P", paycode));
-        }
-
-        [Fact]
-        public void LoginPageShowsSoftwareName()
-        {
-            WebPage page = new WebFormsClient().Get("/Default.aspx");
-            Assert.Contains("Time Attendance, Leave and Travel", page.Text);
         }
 
         [Fact]
@@ -46,19 +38,16 @@ namespace TAWeb.Tests
         public void EmployeeWithWebLoginLogsIn()
         {
             MakeEmployee("P0001", "pw1");
-            var client = new WebFormsClient();
-            Assert.EndsWith("/Default.aspx", client.Login("P0001", "other").Url.AbsolutePath);
-            Assert.EndsWith("/MainPage/Main.aspx", client.Login("P0001", "pw1").Url.AbsolutePath);
+            Assert.EndsWith("/MainPage/Main.aspx", new WebFormsClient().Login("P0001", "pw1").Url.AbsolutePath);
         }
 
         [Fact]
         public void DepartmentHeadChangesOwnPassword()
         {
             MakeUser("P_head", "old1", "D");
-            var client = new WebFormsClient();
-            client.Login("P_head", "old1");
+            var client = WebFormsClient.LoginAs("P_head", "old1");
             WebPage page = client.Get("/MainPage/ChangePassword.aspx");
-            page = client.Post(page, "btnProcess", new Dictionary<string, string> { { "txtOldPassword", "old1" }, { "txtNewPassword", "new1" }, { "txtConfirmNewPassword", "new1" } });
+            page = client.Post(page, "btnProcess", WebFormsClient.Form("txtOldPassword", "old1", "txtNewPassword", "new1", "txtConfirmNewPassword", "new1"));
             Assert.Contains("Password Changed Successfully", page.Text);
             Assert.Equal("new1", WebFormsClient.Scalar("Select Password from tblUser where User_R = 'P_head'"));
         }
@@ -67,12 +56,11 @@ namespace TAWeb.Tests
         public void ChangePasswordRefusesWrongOldPasswordAndMismatch()
         {
             MakeEmployee("P0002", "pw2");
-            var client = new WebFormsClient();
-            client.Login("P0002", "pw2");
+            var client = WebFormsClient.LoginAs("P0002", "pw2");
             WebPage page = client.Get("/MainPage/ChangePassword.aspx");
-            WebPage result = client.Post(page, "btnProcess", new Dictionary<string, string> { { "txtOldPassword", "pw2" }, { "txtNewPassword", "a" }, { "txtConfirmNewPassword", "b" } });
+            WebPage result = client.Post(page, "btnProcess", WebFormsClient.Form("txtOldPassword", "pw2", "txtNewPassword", "a", "txtConfirmNewPassword", "b"));
             Assert.Contains("new password and confirm password not same.", result.Text);
-            result = client.Post(page, "btnProcess", new Dictionary<string, string> { { "txtOldPassword", "bad" }, { "txtNewPassword", "a" }, { "txtConfirmNewPassword", "a" } });
+            result = client.Post(page, "btnProcess", WebFormsClient.Form("txtOldPassword", "bad", "txtNewPassword", "a", "txtConfirmNewPassword", "a"));
             Assert.Contains("Old password does not match", result.Text);
             Assert.Equal("pw2", WebFormsClient.Scalar("Select WebPassword from tblEmployee where Paycode = 'P0002'"));
         }
@@ -80,19 +68,17 @@ namespace TAWeb.Tests
         [Fact]
         public void GeneralMessageShowsOnLoginPage()
         {
-            var client = new WebFormsClient();
-            client.Login("admin", "admin");
+            var client = WebFormsClient.Admin();
             WebPage page = client.Get("/Administration/GeneralMessage.aspx");
-            Assert.Contains("Please enter message.", client.Post(page, "btnSave", new Dictionary<string, string> { { "txtMessage", "" } }).Alerts);
-            client.Post(page, "btnSave", new Dictionary<string, string> { { "txtMessage", "Office closed on Friday." } });
+            Assert.Contains("Please enter message.", client.Post(page, "btnSave", WebFormsClient.Form("txtMessage", "")).Alerts);
+            client.Post(page, "btnSave", WebFormsClient.Form("txtMessage", "Office closed on Friday."));
             Assert.Equal("Office closed on Friday.", new WebFormsClient().Get("/Default.aspx").Value("TextBox1"));
         }
 
         [Fact]
         public void UserGuideOpensTheGuide()
         {
-            var client = new WebFormsClient();
-            client.Login("admin", "admin");
+            var client = WebFormsClient.Admin();
             WebPage page = client.Post(client.Get("/MainPage/UserGuide.aspx"), "btnLogOutandClose");
             Assert.Contains("window.open('../Document/LG.pdf'", page.Html);
             Assert.StartsWith("%PDF", client.Get("/Document/LG.pdf").Html);

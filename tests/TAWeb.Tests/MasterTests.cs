@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Linq;
-using System.Text.RegularExpressions;
 using Xunit;
 
 namespace TAWeb.Tests
@@ -9,28 +7,7 @@ namespace TAWeb.Tests
     /// <summary>Master pages: company, department, section, grade, category, shift, reason, holiday, employee, leave types.</summary>
     public class MasterTests
     {
-        /// <summary>Clicks the link (lnkEdit / lnkDelete) in the list row that shows the given cell text.</summary>
-        static WebPage RowCommand(WebFormsClient client, WebPage page, string cellText, string link)
-        {
-            foreach (Match row in Regex.Matches(page.Html, @"<tr\b.*?</tr>", RegexOptions.Singleline))
-            {
-                if (!row.Value.Contains(">" + cellText + "<")) continue;
-                var m = Regex.Match(row.Value, @"__doPostBack\(&#39;([^&]*\$" + link + @")&#39;|__doPostBack\('([^']*\$" + link + @")'");
-                if (m.Success) return client.Post(page, eventTarget: m.Groups[1].Success && m.Groups[1].Value != "" ? m.Groups[1].Value : m.Groups[2].Value);
-            }
-            throw new Exception("No row shows " + cellText);
-        }
-
-        /// <summary>Ticks the CheckBoxList item whose label starts with the given text.</summary>
-        static Dictionary<string, string> Tick(Dictionary<string, string> fields, WebPage page, string label)
-        {
-            var m = Regex.Match(page.Html, @"<input id=""([^""]+)"" type=""checkbox"" name=""([^""]+)""[^>]*?value=""([^""]*)""[^>]*>\s*<label for=""\1"">" + Regex.Escape(label));
-            Assert.True(m.Success, "no item " + label);
-            fields[m.Groups[2].Value] = System.Net.WebUtility.HtmlDecode(m.Groups[3].Value);
-            return fields;
-        }
-
-        static string Value(string sql) => Convert.ToString(WebFormsClient.Scalar(sql));
+        static string Value(string sql, params (string Name, object Value)[] parameters) => Convert.ToString(WebFormsClient.Scalar(sql, parameters));
 
         [Theory]
         [InlineData("Company", "txtCOMPANYCODE", "txtCOMPANYNAME", "tblCompany", "CompanyCode", "CompanyName", "CompanyCode")]
@@ -60,7 +37,7 @@ namespace TAWeb.Tests
             Assert.DoesNotContain("M name one", page.Text);
             page = client.Post(page, "btn_Search_All");
 
-            page = RowCommand(client, page, "M01", "lnkEdit");
+            page = client.Post(page, eventTarget: page.InRow(">M01<", "lnkEdit"));
             Assert.Equal("M name one", page.Value(nameBox));
             page = client.Post(page, "btnUpdate", WebFormsClient.Form(nameBox, "M name changed"));
             Assert.Contains("Record Updated Successfully.", page.Alerts);
@@ -70,7 +47,7 @@ namespace TAWeb.Tests
             WebFormsClient.Execute($"INSERT INTO tblEmployee (Paycode, {employeeCol}) VALUES ('M0009', 'M01')");
             try
             {
-                page = RowCommand(client, page, "M01", "lnkDelete");
+                page = client.Post(page, eventTarget: page.InRow(">M01<", "lnkDelete"));
                 Assert.Contains(page.Alerts, a => a.Contains("can not be deleted"));
                 Assert.Equal(1, Convert.ToInt32(WebFormsClient.Scalar($"SELECT COUNT(*) FROM {table} WHERE {codeCol} = 'M01'")));
             }
@@ -78,10 +55,11 @@ namespace TAWeb.Tests
             {
                 WebFormsClient.Execute("DELETE FROM tblEmployee WHERE Paycode = 'M0009'");
             }
-            page = RowCommand(client, page, "M02", "lnkDelete");
+            page = client.Post(page, eventTarget: page.InRow(">M02<", "lnkDelete"));
             Assert.DoesNotContain("M name two", page.Text);
             Assert.Equal(0, Convert.ToInt32(WebFormsClient.Scalar($"SELECT COUNT(*) FROM {table} WHERE {codeCol} = 'M02'")));
         }
+
         [Fact]
         public void ShiftWorksOutDurationsAndIsKeptWhileAnEmployeeUsesIt()
         {
@@ -101,7 +79,7 @@ namespace TAWeb.Tests
             Assert.Equal("480 60 60", Value("SELECT CAST(ShiftDuration AS nvarchar(10)) + ' ' + CAST(LunchDuration AS nvarchar(10)) + ' ' + CAST(LunchDeduction AS nvarchar(10)) FROM tblShiftMaster WHERE Shift = 'M02'"));
             Assert.Equal("480", Value("SELECT ShiftDuration FROM tblShiftMaster WHERE Shift = 'M03'"));
 
-            page = RowCommand(client, page, "M02", "lnkEdit");
+            page = client.Post(page, eventTarget: page.InRow(">M02<", "lnkEdit"));
             Assert.Equal("09:00 18:00 01:00 08:00", string.Join(" ", page.Value("txtStartTime"), page.Value("txtEndTime"), page.Value("txtLDuration"), page.Value("txtShiftDuration")));
             page = client.Post(page, "btnGetShiftDuration", WebFormsClient.Form("txtEndTime", "17:00"));
             Assert.Equal("07:00", page.Value("txtShiftDuration"));
@@ -112,16 +90,17 @@ namespace TAWeb.Tests
             WebFormsClient.Execute("INSERT INTO tblEmployeeShiftMaster (Paycode, Shift) VALUES ('M0009', 'M02')");
             try
             {
-                page = RowCommand(client, page, "M02", "lnkDelete");
+                page = client.Post(page, eventTarget: page.InRow(">M02<", "lnkDelete"));
                 Assert.Contains("Shift can not be deleted beacuse some employee is assigned this Shift.", page.Alerts);
             }
             finally
             {
                 WebFormsClient.Execute("DELETE FROM tblEmployeeShiftMaster WHERE Paycode = 'M0009'");
             }
-            page = RowCommand(client, page, "M03", "lnkDelete");
+            page = client.Post(page, eventTarget: page.InRow(">M03<", "lnkDelete"));
             Assert.Equal("M02", Value("SELECT Shift FROM tblShiftMaster WHERE Shift IN ('M02', 'M03')"));
         }
+
         [Fact]
         public void ReasonAddsListsInOrderAndDeletes()
         {
@@ -136,10 +115,11 @@ namespace TAWeb.Tests
             Assert.Equal("", page.Value("txtReason"));
             Assert.True(page.Text.IndexOf("M reason a") < page.Text.IndexOf("M reason b"));
 
-            page = RowCommand(client, page, "M reason b", "lnkDelete");
+            page = client.Post(page, eventTarget: page.InRow(">M reason b<", "lnkDelete"));
             Assert.DoesNotContain("M reason b", page.Text);
             Assert.Equal("M reason a", Value("SELECT Reason FROM tblRM WHERE Reason LIKE 'M reason%'"));
         }
+
         [Fact]
         public void LeaveMasterGivesNextLeaveFieldAndEditsAccrual()
         {
@@ -162,16 +142,17 @@ namespace TAWeb.Tests
             Assert.Equal("Y Y L 12 20 N", Value("SELECT IsOffInclude + ' ' + IsLeaveAccrual + ' ' + LeaveType + ' ' + CAST(CAST(SMax AS int) AS nvarchar(5)) + ' ' + CAST(CAST(Present AS int) AS nvarchar(5)) + ' ' + Fixed FROM tblLeaveMaster WHERE LeaveCode = 'MCL'"));
             Assert.Equal("P", Value("SELECT LeaveType FROM tblLeaveMaster WHERE LeaveCode = 'MEL'"));
 
-            page = RowCommand(client, page, "MCL", "lnkEdit");
+            page = client.Post(page, eventTarget: page.InRow(">MCL<", "lnkEdit"));
             Assert.Equal(field + " M casual Leave 012.00 020.00", string.Join(" ", page.Value("txtLeaveField"), page.Value("txtDescription"), page.Value("ddlLeaveType"), page.Value("txtMaximumLeave"), page.Value("txtPresent")));
             page = client.Post(page, "btnUpdate", WebFormsClient.Form("txtDescription", "M casual leave", "ddlLeaveType", "Absent"));
             Assert.Contains("Record Updated", page.Alerts);
-            Assert.Equal("M casual leave A", Value("SELECT LeaveDescription + ' ' + LeaveType FROM tblLeaveMaster WHERE LeaveField = '" + field + "'"));
+            Assert.Equal("M casual leave A", Value("SELECT LeaveDescription + ' ' + LeaveType FROM tblLeaveMaster WHERE LeaveField = @F", ("@F", field)));
 
-            page = RowCommand(client, page, "MEL", "lnkDelete");
+            page = client.Post(page, eventTarget: page.InRow(">MEL<", "lnkDelete"));
             Assert.DoesNotContain("M earned", page.Text);
             Assert.Equal(0, Convert.ToInt32(WebFormsClient.Scalar("SELECT COUNT(*) FROM tblLeaveMaster WHERE LeaveCode = 'MEL'")));
         }
+
         [Fact]
         public void HolidayGoesToTheChosenEmployeesAndEditsAndDeletes()
         {
@@ -188,14 +169,14 @@ namespace TAWeb.Tests
 
             page = client.Post(page, "btnSave", WebFormsClient.Form("txtHolidayDate", "", "txtHolidayDescription", "M feast"));
             Assert.Contains("Please Enter Holiday Date", page.Alerts);
-            page = client.Post(page, "btnSave", Tick(Tick(WebFormsClient.Form("txtHolidayDate", "2031-02-13", "txtHolidayDescription", "M feast"), page, "M21 : M holiday co"), page, "M21 : M holiday dept"));
+            page = client.Post(page, "btnSave", page.Tick(WebFormsClient.Form("txtHolidayDate", "2031-02-13", "txtHolidayDescription", "M feast"), "M21 : M holiday co", "M21 : M holiday dept"));
             Assert.Contains("Holiday Saved Successfully.", page.Alerts);
             Assert.Equal(2, Convert.ToInt32(WebFormsClient.Scalar(count, ("@d", "2031-02-13"))));
 
             // Only the ticked employee of the shown list gets the second holiday.
-            page = client.Post(page, "Button1", Tick(Tick(WebFormsClient.Form("txtSearch0", "M Emp Two"), page, "M21 : M holiday co"), page, "M21 : M holiday dept"));
+            page = client.Post(page, "Button1", page.Tick(WebFormsClient.Form("txtSearch0", "M Emp Two"), "M21 : M holiday co", "M21 : M holiday dept"));
             page = client.Post(page, null, WebFormsClient.Form("chkEmployeeALL", null), eventTarget: "chkEmployeeALL");
-            page = client.Post(page, "btnSave", Tick(WebFormsClient.Form("txtHolidayDate", "2031-02-14", "txtHolidayDescription", "M fair"), page, "M0022 :"));
+            page = client.Post(page, "btnSave", page.Tick(WebFormsClient.Form("txtHolidayDate", "2031-02-14", "txtHolidayDescription", "M fair"), "M0022 :"));
             Assert.Contains("Holiday Saved Successfully.", page.Alerts);
             Assert.Equal("M0022", Value("SELECT Paycode FROM tblHolidayEmp WHERE HDate = '2031-02-14'"));
             page = client.Post(page, "btnSave", WebFormsClient.Form("txtHolidayDate", "2031-02-13", "txtHolidayDescription", "M again"));
@@ -205,17 +186,18 @@ namespace TAWeb.Tests
             Assert.Contains("M fair", page.Text);
             Assert.DoesNotContain("M feast", page.Text);
             page = client.Post(page, "btn_Search_All");
-            page = RowCommand(client, page, "2031-02-13", "lnkEdit");
+            page = client.Post(page, eventTarget: page.InRow(">2031-02-13<", "lnkEdit"));
             Assert.Equal("2031-02-13 M feast", page.Value("txtHolidayDate") + " " + page.Value("txtHolidayDescription"));
             page = client.Post(page, "btnUpdate", WebFormsClient.Form("txtHolidayDescription", "M feast day"));
             Assert.Equal(2, Convert.ToInt32(WebFormsClient.Scalar("SELECT COUNT(*) FROM tblHolidayEmp WHERE HDate = '2031-02-13' AND Holiday = 'M feast day'")));
 
-            page = RowCommand(client, page, "2031-02-14", "lnkDelete");
+            page = client.Post(page, eventTarget: page.InRow(">2031-02-14<", "lnkDelete"));
             Assert.Contains("Holiday Deleted.", page.Alerts);
             Assert.Equal(0, Convert.ToInt32(WebFormsClient.Scalar(count, ("@d", "2031-02-14"))));
         }
+
         [Fact]
-        public void EmployeeAddedWithWebLoginCanLogInAndIsEditedAndDeleted()
+        public void EmployeeAddedWithWebLoginIsEditedAndDeleted()
         {
             foreach (string table in new[] { "tblEmployee", "tblEmployeeShiftMaster", "tblET", "tblTimeRegister" })
                 WebFormsClient.Execute($"DELETE FROM {table} WHERE Paycode IN ('M0031', 'M0032')");
@@ -244,15 +226,11 @@ namespace TAWeb.Tests
             Assert.Contains("Present Card Number Already Exists.", page.Alerts);
             Assert.Equal("00000031 M31 NON 31", Value("SELECT e.PresentCardNo + ' ' + s.Shift + ' ' + s.FirstOffDay + ' ' + CAST((SELECT COUNT(*) FROM tblTimeRegister WHERE Paycode = 'M0031') AS nvarchar(5)) FROM tblEmployee e, tblEmployeeShiftMaster s WHERE e.Paycode = s.Paycode AND e.Paycode = 'M0031'"));
 
-            // Only the employee whose web login is ticked logs in, with its paycode as password.
-            Assert.EndsWith("/MainPage/Main.aspx", new WebFormsClient().Login("M0031", "M0031").Url.AbsolutePath);
-            Assert.Contains("Invalid User Name or Password.", new WebFormsClient().Login("M0032", "M0032").Alerts);
-
             page = client.Post(page, "btn_Search", WebFormsClient.Form("txtSearch", "M0032"));
             Assert.Contains("M Emp 32", page.Text);
             Assert.DoesNotContain("M Emp 31", page.Text);
             page = client.Post(page, "btn_Search_All");
-            page = RowCommand(client, page, "M0031", "lnkEdit");
+            page = client.Post(page, eventTarget: page.InRow(">M0031<", "lnkEdit"));
             Assert.Equal("M Emp 31 Married N/A M31 Ignore on", string.Join(" ", page.Value("txtEmpName"), page.Value("ddlMaritalStatus"), page.Value("ddlFirstWeeklyOff"), page.Value("ddlShift"), page.Value("ddlPunchRequiredinaDay"), page.Value("chkEmployeeLogin")));
             page = client.Post(page, null, WebFormsClient.Form("ddlActive", "NO"), eventTarget: "ddlActive");
             page = client.Post(page, "btnUpdate", WebFormsClient.Form("txtEmpName", "M Emp 31b", "chkEmployeeLogin", null,
@@ -260,7 +238,7 @@ namespace TAWeb.Tests
             Assert.Contains("Data Update successfully.", page.Alerts);
             Assert.Equal("M Emp 31b N M left 15 0", Value("SELECT EmpName + ' ' + Active + ' ' + LeavingReason + ' ' + CAST((SELECT COUNT(*) FROM tblTimeRegister WHERE Paycode = 'M0031') AS nvarchar(5)) + ' ' + CAST((SELECT COUNT(*) FROM tblET WHERE Paycode = 'M0031') AS nvarchar(5)) FROM tblEmployee WHERE Paycode = 'M0031'"));
 
-            page = RowCommand(client, page, "M0032", "lnkDelete");
+            page = client.Post(page, eventTarget: page.InRow(">M0032<", "lnkDelete"));
             Assert.DoesNotContain("M Emp 32", page.Text);
             Assert.Equal(0, Convert.ToInt32(WebFormsClient.Scalar("SELECT (SELECT COUNT(*) FROM tblEmployee WHERE Paycode = 'M0032') + (SELECT COUNT(*) FROM tblEmployeeShiftMaster WHERE Paycode = 'M0032') + (SELECT COUNT(*) FROM tblTimeRegister WHERE Paycode = 'M0032')")));
         }

@@ -68,40 +68,6 @@ namespace TAWeb.Tests
                         ("@P", a.Item1), ("@L", a.Item2), ("@F", a.Item3), ("@T", a.Item4), ("@S", a.Item5), ("@H", a.Item6), ("@R", a.Item5 == "Y" ? "R ok" : ""));
         }
 
-        /// <summary>The field of the test's own leave type, made as the leave master makes it (next free Lnn) when missing.</summary>
-        static string LeaveField(string code, string type, string isFixed)
-        {
-            for (int i = 0; ; i++)
-            {
-                try
-                {
-                    object field = Scalar("select LeaveField from tblLeaveMaster where LeaveCode = @C", ("@C", code));
-                    if (field != null)
-                    {
-                        Execute("update tblLeaveMaster set LeaveType = @T, Fixed = @X where LeaveCode = @C", ("@C", code), ("@T", type), ("@X", isFixed));
-                        return (string)field;
-                    }
-                    string next = "L" + (Convert.ToInt32(Scalar("select isnull(max(cast(substring(LeaveField,2,2) as int)),0) from tblLeaveMaster")) + 1).ToString("00");
-                    Execute("insert into tblLeaveMaster(LeaveField, LeaveCode, LeaveDescription, IsOffInclude, IsHolidayInclude, IsLeaveAccrual, LeaveType, SMin, SMax, Present, Leave, LeaveLimit, Fixed, PastLDays, FutureLDays) " +
-                            "values(@F, @C, @C, 'N', 'N', 'N', @T, 0, 0, 0, 0, 0, @X, 0, 0)", ("@F", next), ("@C", code), ("@T", type), ("@X", isFixed));
-                }
-                catch (Exception) when (i < 3) { }
-            }
-        }
-
-        /// <summary>The check-list items (of an open selection panel) whose labels start with the given texts, ticked.</summary>
-        static Dictionary<string, string> Ticks(WebPage page, params string[] labels)
-        {
-            var ticks = new Dictionary<string, string>();
-            foreach (string label in labels)
-            {
-                var m = Regex.Match(page.Html, @"<input id=""([^""]+)"" type=""checkbox"" name=""([^""]+)"" value=""([^""]*)"" />\s*<label for=""\1"">" + Regex.Escape(label));
-                Assert.True(m.Success, "no item " + label);
-                ticks[m.Groups[2].Value] = WebUtility.HtmlDecode(m.Groups[3].Value);
-            }
-            return ticks;
-        }
-
         /// <summary>The rows of a report table the viewer shows, each as its cells joined by '|'.</summary>
         static List<string> Rows(WebPage page, string table)
         {
@@ -122,7 +88,7 @@ namespace TAWeb.Tests
             WebPage page = client.Get("/Report/LeaveReport.aspx");
             page = client.Post(page, changes: WebFormsClient.Form("Report", radio), eventTarget: radio);
             page = client.Post(page, "btnSelection");
-            foreach (var tick in Ticks(page, "R0001 : ", "R0002 : ")) form[tick.Key] = tick.Value;
+            page.Tick(form, "R0001 : ", "R0002 : ");
             form["txtFromDate"] = "2031";
             return client.Post(page, "btnGenerate", form);
         }
@@ -134,7 +100,7 @@ namespace TAWeb.Tests
         {
             var client = WebFormsClient.Admin();
             WebPage page = client.Post(client.Get("/Report/AccessReport.aspx"), "btnSelection");
-            var form = Ticks(page, "R1 : R Company One");
+            var form = page.Tick(WebFormsClient.Form(), "R1 : R Company One");
             form["txtFromDate"] = "2031-05-05";
             form["txtToDate"] = "2031-05-06";
             page = client.Post(page, "btnGenerate", form);
@@ -151,7 +117,7 @@ namespace TAWeb.Tests
         {
             var client = WebFormsClient.Admin();
             WebPage page = client.Post(client.Get("/Report/MasterReport.aspx"), "btnSelection");
-            page = client.Post(page, "btnGenerate", Ticks(page, "R2 : R Dept Two"));
+            page = client.Post(page, "btnGenerate", page.Tick(WebFormsClient.Form(), "R2 : R Dept Two"));
             Assert.Contains("CRMasterEmployee.rpt", page.Text);
             Assert.Equal(new[] { "R0002|0000R002|R Emp 2||01/02/2021|R Cat One|R Dept Two|R Grade One|Y|||R Section One|r2@example.com|10/10/1990|F|R Guardian 2|R Street 2|R Home 2|R Degree||R1|F|Y|SUN|NON|Y",
                                  "R0003|0000R003|R Emp 3||01/02/2021|R Cat One|R Dept Two|R Grade One|Y|||R Section One|r3@example.com|10/10/1990|F|R Guardian 3|R Street 3|R Home 3|R Degree||R1|F|Y|SUN|NON|Y" },
@@ -227,8 +193,7 @@ namespace TAWeb.Tests
         [Fact]
         public void EmployeeLoginGetsNoSelectionAndOnlyOwnRow()
         {
-            var client = new WebFormsClient();
-            Assert.EndsWith("/MainPage/Main.aspx", client.Login("R0001", "R0001").Url.AbsolutePath);
+            var client = LoginAs("R0001", "R0001");
             WebPage page = client.Get("/Report/MasterReport.aspx");
             Assert.Equal("", page.ButtonText("btnSelection"));
             page = client.Post(page, "btnGenerate");

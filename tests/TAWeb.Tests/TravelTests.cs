@@ -40,24 +40,10 @@ namespace TAWeb.Tests
                     SettingColumns.Select((c, i) => ("@" + c, setting[i] ?? DBNull.Value)).ToArray());
         }
 
-        static WebFormsClient LoginAs(string user)
-        {
-            var client = new WebFormsClient();
-            Assert.EndsWith("/MainPage/Main.aspx", client.Login(user, user == "admin" ? "admin" : "pw").Url.AbsolutePath);
-            return client;
-        }
-
-        /// <summary>The postback target of a list's link in the row whose voucher cell is vno.</summary>
-        static string Link(WebPage page, int vno, string link)
-        {
-            string row = Regex.Split(page.Html, "<tr").First(r => r.Contains("<td>" + vno + "</td>") && r.Contains(link));
-            return Regex.Match(row, @"__doPostBack\((?:&#39;|')([^&']*" + link + ")").Groups[1].Value;
-        }
-
         /// <summary>T0001 applies through the form (one leg by air, ticket + 200.5 stay, in Euro) and gets the voucher number.</summary>
         static int Apply(string place, string ticket)
         {
-            var client = LoginAs(Emp);
+            var client = LoginAs(Emp, "pw");
             WebPage page = client.Get("/Travel/TravelAdvanceReset.aspx");
             Assert.EndsWith("/Travel/TravelAdvance.aspx", page.Url.AbsolutePath);
             page = client.Post(page, eventTarget: "ddlMode1", changes: WebFormsClient.Form("ddlMode1", "By Air"));
@@ -70,9 +56,9 @@ namespace TAWeb.Tests
         /// <summary>The approver opens the application from the list with Edit and clicks approve or reject.</summary>
         static WebPage Decide(string approver, int vno, string button, Dictionary<string, string> changes = null)
         {
-            var client = LoginAs(approver);
+            var client = LoginAs(approver, "pw");
             WebPage page = client.Get("/Travel/TravelAdvanceList.aspx");
-            page = client.Post(page, eventTarget: Link(page, vno, "lnkEdit"));
+            page = client.Post(page, eventTarget: page.InRow("<td>" + vno + "</td>", "lnkEdit"));
             Assert.EndsWith("/Travel/TravelAdvance.aspx", page.Url.AbsolutePath);
             return client.Post(page, button, changes);
         }
@@ -86,7 +72,7 @@ namespace TAWeb.Tests
         [Fact]
         public void EmployeeAppliesAndTheLevelHeadIsAsked()
         {
-            var client = LoginAs(Emp);
+            var client = LoginAs(Emp, "pw");
             WebPage page = client.Get("/Travel/TravelAdvanceReset.aspx");
             Assert.Contains("T Employee 1", page.Text);
             page = client.Post(page, "btnSave");
@@ -124,7 +110,7 @@ namespace TAWeb.Tests
             Assert.Equal("Y", Approve(vno));
 
             // PTPaycode3 lists what level 3 has approved.
-            var viewer = LoginAs("T0005");
+            var viewer = LoginAs("T0005", "pw");
             WebPage page = viewer.Get("/Travel/TravelAdvanceList.aspx");
             Assert.DoesNotContain("T Employee 1", page.Text);
             page = viewer.Post(page, "btnView", WebFormsClient.Form("Status", "rbtnAccepted"));
@@ -145,14 +131,14 @@ namespace TAWeb.Tests
         {
             int vno = Apply("Delhi", "1000");
             Decide("T0002", vno, "btnApprove");
-            var client = LoginAs("T0002");
+            var client = LoginAs("T0002", "pw");
             WebPage page = client.Get("/Travel/TravelAdvanceList.aspx");
             page = client.Post(page, "btnView", WebFormsClient.Form("Status", "rbtnAccepted"));
-            page = client.Post(page, eventTarget: Link(page, vno, "lnkEdit"));
+            page = client.Post(page, eventTarget: page.InRow("<td>" + vno + "</td>", "lnkEdit"));
             Assert.Contains("You can not edit this Application because this Application is processed.", page.Alerts);
             Assert.EndsWith("/Travel/TravelAdvanceList.aspx", page.Url.AbsolutePath);
 
-            page = client.Post(page, eventTarget: Link(page, vno, "lnkView"));
+            page = client.Post(page, eventTarget: page.InRow("<td>" + vno + "</td>", "lnkView"));
             Assert.Equal("Delhi", page.Value("txtPlaceOfVisit"));
             Assert.Equal("Back", page.ButtonText("btnSave"));
             Assert.Equal("", page.ButtonText("btnApprove"));
@@ -164,23 +150,23 @@ namespace TAWeb.Tests
         {
             int approved = Apply("Delhi", "1000"), pending = Apply("Mumbai", "300");
             Execute("update tblTA set IsApprove = 'Y' where Paycode = @P and VNO = @V", ("@P", Emp), ("@V", approved));
-            var client = LoginAs(Emp);
+            var client = LoginAs(Emp, "pw");
             WebPage page = client.Get("/Travel/TravelAdvanceStatus.aspx");
             Assert.Contains("Mumbai", page.Text);
             Assert.DoesNotContain("Delhi", page.Text);
 
-            page = client.Post(page, eventTarget: Link(page, pending, "lnkView"));
+            page = client.Post(page, eventTarget: page.InRow("<td>" + pending + "</td>", "lnkView"));
             Assert.Equal("Mumbai", page.Value("txtPlaceOfVisit"));
             page = client.Post(page, "btnSave");
             Assert.EndsWith("/Travel/TravelAdvanceStatus.aspx", page.Url.AbsolutePath);
 
             page = client.Post(page, "btnView", WebFormsClient.Form("Status", "rbtnAccepted"));
-            page = client.Post(page, eventTarget: Link(page, approved, "lnkDelete"));
+            page = client.Post(page, eventTarget: page.InRow("<td>" + approved + "</td>", "lnkDelete"));
             Assert.Contains("You can not delete this Travel Application because this Application is processed.", page.Alerts);
             Assert.Equal("Y", Approve(approved));
 
             page = client.Post(page, "btnView", WebFormsClient.Form("Status", "rbtnPending"));
-            page = client.Post(page, eventTarget: Link(page, pending, "lnkDelete"));
+            page = client.Post(page, eventTarget: page.InRow("<td>" + pending + "</td>", "lnkDelete"));
             Assert.Contains("Travel Application deleted successfully.", page.Alerts);
             Assert.Null(Approve(pending));
             Assert.Equal("", Levels(pending));
@@ -192,7 +178,7 @@ namespace TAWeb.Tests
             int approved = Apply("Delhi", "1000");
             Apply("Mumbai", "300");
             Execute("update tblTA set IsApprove = 'Y' where Paycode = @P and VNO = @V", ("@P", Emp), ("@V", approved));
-            var client = LoginAs(Emp);
+            var client = LoginAs(Emp, "pw");
             WebPage page = client.Get("/Travel/TravelAdvanceSettlement.aspx");
             var vouchers = Regex.Matches(Regex.Match(page.Html, "<select[^>]*ddlVoucherNo.*?</select>", RegexOptions.Singleline).Value, "<option[^>]*>([^<]*)</option>").Select(m => m.Groups[1].Value);
             Assert.Equal(new[] { "Select Voucher", approved.ToString() }, vouchers);

@@ -6,6 +6,7 @@ using System.Net;
 using System.Net.Http;
 using System.Text.RegularExpressions;
 using System.Xml.Linq;
+using Xunit;
 
 // The tests share one running program and its settings rows, so they run one at a time.
 [assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
@@ -53,8 +54,14 @@ namespace TAWeb.Tests
         /// <summary>A client logged in as the seeded administrator.</summary>
         public static WebFormsClient Admin()
         {
+            return LoginAs("admin", "admin");
+        }
+
+        /// <summary>A new client logged in as the user; the login lands on the main page.</summary>
+        public static WebFormsClient LoginAs(string user, string password)
+        {
             var client = new WebFormsClient();
-            client.Login("admin", "admin");
+            Assert.EndsWith("/MainPage/Main.aspx", client.Login(user, password).Url.AbsolutePath);
             return client;
         }
 
@@ -103,6 +110,28 @@ namespace TAWeb.Tests
             {
                 foreach (var p in parameters) cmd.Parameters.AddWithValue(p.Name, p.Value);
                 return cmd.ExecuteNonQuery();
+            }
+        }
+
+        /// <summary>The field of a test's own leave type, made as the leave master makes it (next free Lnn) when missing.</summary>
+        public static string LeaveField(string code, string type, string isFixed)
+        {
+            for (int i = 0; ; i++)
+            {
+                try
+                {
+                    object field = Scalar("select LeaveField from tblLeaveMaster where LeaveCode = @C", ("@C", code));
+                    if (field != null)
+                    {
+                        Execute("update tblLeaveMaster set IsOffInclude = 'N', IsHolidayInclude = 'N', LeaveType = @T, SMin = 0, SMax = 0, Fixed = @X, PastLDays = 0, FutureLDays = 0 where LeaveCode = @C",
+                                ("@C", code), ("@T", type), ("@X", isFixed));
+                        return (string)field;
+                    }
+                    string next = "L" + (Convert.ToInt32(Scalar("select isnull(max(cast(substring(LeaveField,2,2) as int)),0) from tblLeaveMaster")) + 1).ToString("00");
+                    Execute("insert into tblLeaveMaster(LeaveField, LeaveCode, LeaveDescription, IsOffInclude, IsHolidayInclude, IsLeaveAccrual, LeaveType, SMin, SMax, Present, Leave, LeaveLimit, Fixed, PastLDays, FutureLDays) " +
+                            "values(@F, @C, @C, 'N', 'N', 'N', @T, 0, 0, 0, 0, 0, @X, 0, 0)", ("@F", next), ("@C", code), ("@T", type), ("@X", isFixed));
+                }
+                catch (Exception) when (i < 3) { }
             }
         }
 
@@ -171,6 +200,30 @@ namespace TAWeb.Tests
             if (Fields.ContainsKey(idOrName) || buttons.ContainsKey(idOrName)) return idOrName;
             var names = Fields.Keys.Concat(buttons.Keys).Concat(Regex.Matches(Html, @"\bname=""([^""]+)""").Cast<Match>().Select(m => m.Groups[1].Value));
             return names.FirstOrDefault(n => n.EndsWith("$" + idOrName)) ?? idOrName;
+        }
+
+        /// <summary>The postback name (button) or __doPostBack target (link) of control id in the first table row that shows rowText.</summary>
+        public string InRow(string rowText, string id)
+        {
+            foreach (string row in Regex.Split(Html, @"<tr\b"))
+            {
+                if (!row.Contains(rowText)) continue;
+                Match m = Regex.Match(row, @"(?:name=""|__doPostBack\(&#39;|__doPostBack\(')([^""&']*\$" + id + ")");
+                if (m.Success) return m.Groups[1].Value;
+            }
+            throw new Exception(id + " not found in the row of " + rowText);
+        }
+
+        /// <summary>The form with the check-list items whose labels start with the given texts ticked.</summary>
+        public Dictionary<string, string> Tick(Dictionary<string, string> form, params string[] labels)
+        {
+            foreach (string label in labels)
+            {
+                var m = Regex.Match(Html, @"<input id=""([^""]+)"" type=""checkbox"" name=""([^""]+)""[^>]*?value=""([^""]*)""[^>]*>\s*<label for=""\1"">" + Regex.Escape(label));
+                Assert.True(m.Success, "no item " + label);
+                form[m.Groups[2].Value] = WebUtility.HtmlDecode(m.Groups[3].Value);
+            }
+            return form;
         }
 
         public string ButtonText(string id)
