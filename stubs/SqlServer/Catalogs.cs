@@ -1,6 +1,6 @@
 // Stand-in for Microsoft SQL Server, used because SQL Server cannot be had on this machine.
 // Catalogs.cs: one SQLite file per catalog; a session opens its login catalog as main, attaches the others,
-// and runs T-SQL batches (statements, IF/ELSE, BEGIN/END, variables, scalar functions) through SQLite.
+// and runs T-SQL batches (statements, IF/ELSE, BEGIN/END, @-parameters, scalar functions) through SQLite.
 using System.Text;
 using Microsoft.Data.Sqlite;
 using SQLitePCL;
@@ -80,9 +80,6 @@ public sealed class Session : IDisposable
     readonly sqlite3 db;
     readonly Dictionary<string, string> attached = new(StringComparer.OrdinalIgnoreCase);
     Dictionary<string, object> vars = new();
-    Dictionary<string, SqlType> varTypes = new();
-    public bool NoCount;
-    public Action<string> Log;
 
     public Session(Catalogs c, string catalog, string fileOverride = null)
     {
@@ -115,13 +112,6 @@ public sealed class Session : IDisposable
 
     public void Dispose() { Conn.Dispose(); }
 
-    /// <summary>A pooled connection taken again: session options back to their defaults, an open transaction rolled back.</summary>
-    public void Reset()
-    {
-        NoCount = false;
-        if (raw.sqlite3_get_autocommit(db) == 0) Exec1("ROLLBACK");
-    }
-
     // ---------- catalog names ----------
 
     public string SchemaOf(string catalog)
@@ -150,12 +140,11 @@ public sealed class Session : IDisposable
 
     void Exec1(string sql) { Query(sql, null, false); }
 
-    TsqlError Fail(string sql)
+    TsqlError Fail()
     {
         var fe = TsqlError.LastInFunction;
         if (fe != null) return fe;
         string m = raw.sqlite3_errmsg(db).utf8_to_string() ?? "error";
-        Log?.Invoke("  sqlite: " + m + "\n  in: " + sql);
         string Tail(string prefix) => m.Substring(prefix.Length).Trim();
         if (m.StartsWith("no such table:")) return new TsqlError(208, $"Invalid object name '{Tail("no such table:")}'.");
         if (m.StartsWith("no such column:")) return new TsqlError(207, $"Invalid column name '{Tail("no such column:")}'.");
@@ -195,7 +184,7 @@ public sealed class Session : IDisposable
         TsqlError.LastInFunction = null;
         if (raw.sqlite3_prepare_v2(db, sql, out sqlite3_stmt st, out string tail) != raw.SQLITE_OK)
         {
-            var e = Fail(sql);
+            var e = Fail();
             if (quiet) return (Array.Empty<(string, string)>(), new List<object[]>());
             throw e;
         }
@@ -217,7 +206,7 @@ public sealed class Session : IDisposable
             {
                 int rc = raw.sqlite3_step(st);
                 if (rc == raw.SQLITE_DONE) break;
-                if (rc != raw.SQLITE_ROW) throw Fail(sql);
+                if (rc != raw.SQLITE_ROW) throw Fail();
                 var row = new object[nc];
                 for (int i = 0; i < nc; i++)
                     row[i] = raw.sqlite3_column_type(st, i) switch
@@ -250,7 +239,7 @@ public sealed class Session : IDisposable
 
     public void RunBatch(string sql, Dictionary<string, object> prms, ISink sink)
     {
-        vars = new Dictionary<string, object>(prms); varTypes = new();
+        vars = new Dictionary<string, object>(prms);
         var nodes = Lexer.Tree(Lexer.Lex(sql));
         if (nodes.Count > 1 && (nodes[0].Is("CREATE") || nodes[0].Is("ALTER")) &&
             (nodes[1].Is("FUNCTION") || (nodes.Count > 3 && nodes[1].Is("OR") && nodes[3].Is("FUNCTION"))))
@@ -279,14 +268,11 @@ public sealed class Session : IDisposable
 
     void Simple(List<Node> q, ISink sink)
     {
-        Log?.Invoke("  stmt: " + string.Join(" ", q));
         var kw = q[0].IsGroup ? "SELECT" : q[0].T.S.ToUpperInvariant();
         var tr = new Translator(this);
         switch (kw)
         {
-            case "SELECT": case "WITH":
-                if (q.Count > 2 && q[0].Is("SELECT") && q[1].T?.K == TK.Param && q[2].IsOp("=")) { AssignSelect(q); return; }
-                Select(q, sink); return;
+            case "SELECT": case "WITH": Select(q, sink); return;
             case "INSERT": NonQuery(Dml.Insert(this, tr, q), tr, 0xC3, sink); return;
             case "UPDATE": NonQuery(Dml.Update(this, tr, q), tr, 0xC5, sink); return;
             case "DELETE":
@@ -296,38 +282,10 @@ public sealed class Session : IDisposable
                     NonQuery("DELETE FROM " + tr.RenderName(parts) + " " + tr.Render(q.GetRange(i, q.Count - i)), tr, 0xC4, sink);
                     return;
                 }
-            case "TRUNCATE":
-                {
-                    int i = 2; var parts = Translator.Chain(q, ref i) ?? throw Syntax(q[0]);
-                    NonQuery("DELETE FROM " + tr.RenderName(parts), tr, 0, sink, false); return;
-                }
-            case "CREATE": case "DROP": case "ALTER":
+            case "CREATE": case "DROP":
                 foreach (var sql in Dml.Ddl(this, tr, q)) Query(sql, tr.Params);
                 sink.Done(0, 0, false); return;
-            case "DECLARE":
-                foreach (var d in Split(q.GetRange(1, q.Count - 1)))
-                {
-                    if (d.Count < 2 || d[0].T?.K != TK.Param) throw Syntax(q[0]);
-                    int eq = d.FindIndex(x => x.IsOp("="));
-                    var type = SqlType.Parse(TypeOf(d.GetRange(1, (eq < 0 ? d.Count : eq) - 1))) ?? throw new TsqlError(2715, $"Cannot find data type {d[1]}.");
-                    varTypes[d[0].T.S] = type;
-                    vars[d[0].T.S] = eq < 0 ? null : Conv.To(type, Eval(d.GetRange(eq + 1, d.Count - eq - 1)));
-                }
-                return;
-            case "SET":
-                if (q.Count > 2 && q[1].T?.K == TK.Param && q[2].IsOp("=")) { Assign(q[1].T.S, Eval(q.GetRange(3, q.Count - 3))); return; }
-                if (q.Count > 2 && q[1].Is("NOCOUNT")) NoCount = q[2].Is("ON");
-                return;
             case "RETURN": throw new ReturnSignal(q.Count > 1 ? Eval(q.GetRange(1, q.Count - 1)) : null);
-            case "PRINT": return;
-            case "USE":
-                if (q.Count == 2 && q[1].IsName && q[1].T.S.Equals(Catalog, StringComparison.OrdinalIgnoreCase)) return;
-                throw new TsqlError(40508, "USE statement is not supported to switch between databases. Use a new connection to connect to a different database.");
-            case "BEGIN": Query("BEGIN", null); return;
-            case "COMMIT": Query("COMMIT", null); return;
-            case "ROLLBACK": Query("ROLLBACK", null); return;
-            case "EXEC": case "EXECUTE":
-                throw new TsqlError(2812, $"Could not find stored procedure '{(q.Count > 1 ? q[1].ToString() : "")}'.");
         }
         throw Syntax(q[0]);
     }
@@ -343,40 +301,10 @@ public sealed class Session : IDisposable
 
     object Eval(List<Node> e) { var tr = new Translator(this); return Scalar(tr.Render(e), tr.Params); }
 
-    void Assign(string name, object v)
-    {
-        if (!varTypes.TryGetValue(name, out var t)) throw new TsqlError(137, $"Must declare the scalar variable \"{name}\".");
-        vars[name] = Conv.To(t, v);
-    }
-
-    void NonQuery(string sql, Translator tr, ushort cmd, ISink sink, bool count = true)
+    void NonQuery(string sql, Translator tr, ushort cmd, ISink sink)
     {
         Query(sql, tr.Params);
-        sink.Done(cmd, raw.sqlite3_changes(db), count && !NoCount);
-    }
-
-    /// <summary>SELECT @a = x, @b = y FROM ...: each row assigns, the last one stays.</summary>
-    void AssignSelect(List<Node> q)
-    {
-        var items = new List<(string var, List<Node> e)>(); var cur = new List<Node>(); int i = 1, depth = 0;
-        for (; i <= q.Count; i++)
-        {
-            bool end = i == q.Count || (depth == 0 && (q[i].Is("FROM") || q[i].Is("WHERE") || q[i].Is("ORDER") || q[i].Is("GROUP")));
-            if (!end && q[i].Is("CASE")) depth++;
-            if (!end && q[i].Is("END")) depth--;
-            if (end || (depth == 0 && q[i].IsOp(",")))
-            {
-                if (cur.Count < 3 || cur[0].T?.K != TK.Param || !cur[1].IsOp("=")) throw new TsqlError(141, "A SELECT statement that assigns a value to a variable must not be combined with data-retrieval operations.");
-                items.Add((cur[0].T.S, cur.GetRange(2, cur.Count - 2))); cur = new List<Node>();
-                if (end) break;
-                continue;
-            }
-            cur.Add(q[i]);
-        }
-        var tr = new Translator(this);
-        var sql = "SELECT " + string.Join(", ", items.Select(x => tr.Render(x.e))) + " " + tr.Render(q.GetRange(i, q.Count - i));
-        var (_, rows) = Query(sql, tr.Params);
-        foreach (var r in rows) for (int k = 0; k < items.Count; k++) Assign(items[k].var, r[k]);
+        sink.Done(cmd, raw.sqlite3_changes(db), true);
     }
 
     void Select(List<Node> q, ISink sink)
@@ -395,7 +323,7 @@ public sealed class Session : IDisposable
             foreach (var r in rows) r[c] = Out(type, r[c]);
         }
         sink.Rows(outCols, rows);
-        sink.Done(0xC1, rows.Count, !NoCount);
+        sink.Done(0xC1, rows.Count, true);
     }
 
     /// <summary>A computed column takes the type of its values.</summary>
@@ -475,20 +403,17 @@ public sealed class Session : IDisposable
     {
         if (args.Length != f.Params.Count)
             throw TsqlError.Raise(313, $"An insufficient number of arguments were supplied for the procedure or function {f.Name}.");
-        var (sv, st) = (vars, varTypes);
-        vars = new(); varTypes = new();
+        var sv = vars;
+        vars = new();
         try
         {
             for (int k = 0; k < args.Length; k++)
-            {
-                varTypes[f.Params[k].name] = f.Params[k].type;
                 vars[f.Params[k].name] = Conv.To(f.Params[k].type, args[k] is DBNull ? null : args[k]);
-            }
             try { foreach (var s in f.Body) Exec(s, new NullSink()); }
             catch (ReturnSignal r) { return Conv.To(f.Returns, r.Value); }
             return null;
         }
         catch (TsqlError e) { TsqlError.LastInFunction = e; throw; }
-        finally { vars = sv; varTypes = st; }
+        finally { vars = sv; }
     }
 }

@@ -1,5 +1,5 @@
 // Stand-in for Microsoft SQL Server, used because SQL Server cannot be had on this machine.
-// Dml.cs: INSERT / UPDATE with SQL Server's conversion to the column's type, and CREATE / DROP / ALTER.
+// Dml.cs: INSERT / UPDATE with SQL Server's conversion to the column's type, and CREATE TABLE / DROP TABLE.
 namespace SqlServerStandIn;
 
 public static class Dml
@@ -36,7 +36,7 @@ public static class Dml
         if (i < q.Count && q[i].Is("VALUES") && cols.Count > 0)
         {
             i++;
-            var target_cols = names ?? cols.Where(c => !c.type.Identity).Select(c => c.name).ToList();
+            var target_cols = names ?? cols.Select(c => c.name).ToList();
             foreach (var n in target_cols)
                 if (TypeOf(cols, n) == null) throw new TsqlError(207, $"Invalid column name '{n}'.");
             var rows = new List<string>();
@@ -56,7 +56,7 @@ public static class Dml
         }
         var sel = q.GetRange(i, q.Count - i);
         var (items, from) = Translator.SelectItems(sel);
-        var into = names ?? cols.Where(c => !c.type.Identity).Select(c => c.name).ToList();
+        var into = names ?? cols.Select(c => c.name).ToList();
         if (sel.Count > 1 && sel[0].Is("SELECT") && !sel[1].Is("TOP") && cols.Count > 0 && items.Count == into.Count &&
             !sel.Skip(from < 0 ? sel.Count : from).Any(x => x.Is("UNION") || x.Is("EXCEPT") || x.Is("INTERSECT")))
         {
@@ -111,94 +111,47 @@ public static class Dml
         int i = 1;
         if (q[0].Is("DROP"))
         {
+            // DROP TABLE [IF EXISTS] t [, t ...]
             if (q.Count < 3) throw Syntax(q[0]);
-            var what = q[1].T?.S.ToUpperInvariant();
+            if (!q[1].Is("TABLE")) throw Syntax(q[1]);
             i = 2; bool ifExists = false;
             if (i + 1 < q.Count && q[i].Is("IF") && q[i + 1].Is("EXISTS")) { ifExists = true; i += 2; }
             var r = new List<string>();
             while (i < q.Count)
             {
                 var parts = Translator.Chain(q, ref i) ?? throw Syntax(q[i]);
-                if (what == "FUNCTION") r.Add($"DELETE FROM _standin_functions WHERE name = '{parts[^1].S.Replace("'", "''")}'");
-                else if (what is "TABLE" or "VIEW" or "INDEX") r.Add($"DROP {what} {(ifExists ? "IF EXISTS " : "")}{tr.RenderName(parts)}");
-                else throw Syntax(q[1]);
+                r.Add($"DROP TABLE {(ifExists ? "IF EXISTS " : "")}{tr.RenderName(parts)}");
                 if (i < q.Count && q[i].IsOp(",")) i++;
-                else if (i < q.Count && what == "INDEX" && q[i].Is("ON")) break;
                 else if (i < q.Count) throw Syntax(q[i]);
             }
             return r;
         }
-        if (q[0].Is("ALTER"))
-        {
-            // ALTER TABLE t ADD col type ... [, col type ...]
-            if (q.Count < 5 || !q[1].Is("TABLE")) throw Syntax(q[0]);
-            i = 2; var parts = Translator.Chain(q, ref i) ?? throw Syntax(q[2]);
-            if (i >= q.Count || !q[i].Is("ADD")) throw new TsqlError(102, "Only ALTER TABLE ... ADD column is supported by this stand-in.");
-            var (schema, table) = Target(tr, parts);
-            var r = new List<string>();
-            foreach (var el in Session.Split(q.GetRange(i + 1, q.Count - i - 1)))
-            {
-                var c = ColumnDef(s, tr, el, out _, out _);
-                r.Add($"ALTER TABLE {tr.RenderName(parts)} ADD COLUMN {c.sql}");
-                if (c.type.Identity) r.Add(IdentityTrigger(schema, table, c.name));
-            }
-            return r;
-        }
-        bool unique = false;
-        while (i < q.Count && (q[i].Is("UNIQUE") || q[i].Is("CLUSTERED") || q[i].Is("NONCLUSTERED"))) { unique |= q[i].Is("UNIQUE"); i++; }
-        if (i < q.Count && q[i].Is("INDEX"))
-        {
-            i++;
-            var name = q[i++].T?.S ?? throw Syntax(q[i - 1]);
-            if (i >= q.Count || !q[i].Is("ON")) throw Syntax(q[Math.Min(i, q.Count - 1)]);
-            i++;
-            var parts = Translator.Chain(q, ref i) ?? throw Syntax(q[i]);
-            var (schema, table) = Target(tr, parts);
-            if (i >= q.Count || !q[i].IsGroup) throw Syntax(q[Math.Min(i, q.Count - 1)]);
-            return new[] { $"CREATE {(unique ? "UNIQUE " : "")}INDEX {Translator.Q(schema)}.{Translator.Q(name)} ON {Translator.Q(table)} ({string.Join(", ", NameList(q[i]).Select(Translator.Q))})" };
-        }
-        if (i < q.Count && q[i].Is("DATABASE")) throw new TsqlError(1801, $"Database '{(i + 1 < q.Count ? q[i + 1].ToString() : "")}' cannot be created here: start the stand-in with --init name=file.sql.");
         if (i >= q.Count || !q[i].Is("TABLE")) throw Syntax(q[Math.Min(i, q.Count - 1)]);
         i++;
         var tparts = Translator.Chain(q, ref i) ?? throw Syntax(q[i]);
-        var (tschema, tname) = Target(tr, tparts);
         if (i >= q.Count || !q[i].IsGroup) throw Syntax(q[Math.Min(i, q.Count - 1)]);
-        var defs = new List<string>(); List<string> pk = null; var uniques = new List<List<string>>(); var idents = new List<string>();
+        var defs = new List<string>(); List<string> pk = null;
         foreach (var el0 in Session.Split(q[i].G))
         {
             var el = el0;
             if (el.Count == 0) continue;
             if (el[0].Is("CONSTRAINT")) el = el.GetRange(2, el.Count - 2);
-            if (el[0].Is("PRIMARY") || el[0].Is("UNIQUE"))
+            if (el[0].Is("PRIMARY"))
             {
-                var g = el.FirstOrDefault(x => x.IsGroup) ?? throw Syntax(el[0]);
-                if (el[0].Is("PRIMARY")) pk = NameList(g); else uniques.Add(NameList(g));
+                pk = NameList(el.FirstOrDefault(x => x.IsGroup) ?? throw Syntax(el[0]));
                 continue;
             }
-            if (el[0].Is("FOREIGN") || el[0].Is("CHECK") || el[0].Is("INDEX")) continue;
-            var c = ColumnDef(s, tr, el, out var colPk, out var colUnique);
-            defs.Add(c.sql);
+            defs.Add(ColumnDef(s, tr, el, out var colPk));
             if (colPk != null) pk = colPk;
-            if (colUnique) uniques.Add(new List<string> { c.name });
-            if (c.type.Identity) idents.Add(c.name);
         }
         if (pk != null) defs.Add("PRIMARY KEY (" + string.Join(", ", pk.Select(Translator.Q)) + ")");
-        foreach (var u in uniques) defs.Add("UNIQUE (" + string.Join(", ", u.Select(Translator.Q)) + ")");
-        var res = new List<string> { $"CREATE TABLE {tr.RenderName(tparts)} ({string.Join(", ", defs)})" };
-        foreach (var c in idents) res.Add(IdentityTrigger(tschema, tname, c));
-        return res;
+        return new[] { $"CREATE TABLE {tr.RenderName(tparts)} ({string.Join(", ", defs)})" };
     }
 
-    /// <summary>IDENTITY: a column left NULL by an INSERT gets the next number.</summary>
-    static string IdentityTrigger(string schema, string table, string col) =>
-        $"CREATE TRIGGER {Translator.Q(schema)}.{Translator.Q("_standin_identity_" + table + "_" + col)} AFTER INSERT ON {Translator.Q(table)} " +
-        $"FOR EACH ROW WHEN NEW.{Translator.Q(col)} IS NULL BEGIN UPDATE {Translator.Q(table)} SET {Translator.Q(col)} = " +
-        $"(SELECT IFNULL(MAX({Translator.Q(col)}), 0) + 1 FROM {Translator.Q(table)}) WHERE rowid = NEW.rowid; END";
-
-    /// <summary>One column definition: name, type, [NOT] NULL, IDENTITY, DEFAULT, PRIMARY KEY [(cols)], UNIQUE, COLLATE.</summary>
-    static (string sql, string name, SqlType type) ColumnDef(Session s, Translator tr, List<Node> el, out List<string> pk, out bool unique)
+    /// <summary>One column definition: name, type, [NOT] NULL, DEFAULT, PRIMARY KEY [(cols)], COLLATE.</summary>
+    static string ColumnDef(Session s, Translator tr, List<Node> el, out List<string> pk)
     {
-        pk = null; unique = false;
+        pk = null;
         if (!el[0].IsName || el.Count < 2) throw Syntax(el[0]);
         var name = el[0].T.S; int j = 1;
         var typeNodes = new List<Node> { el[j++] };
@@ -210,7 +163,6 @@ public static class Dml
             var x = el[j];
             if (x.Is("NOT") && j + 1 < el.Count && el[j + 1].Is("NULL")) { notNull = true; j += 2; }
             else if (x.Is("NULL") || x.Is("ROWGUIDCOL") || x.Is("SPARSE") || x.Is("CLUSTERED") || x.Is("NONCLUSTERED")) j++;
-            else if (x.Is("IDENTITY")) { type.Identity = true; j++; if (j < el.Count && el[j].IsGroup) j++; }
             else if (x.Is("CONSTRAINT") || x.Is("COLLATE")) j += 2;
             else if (x.Is("DEFAULT"))
             {
@@ -225,23 +177,16 @@ public static class Dml
                 while (j < el.Count && (el[j].Is("CLUSTERED") || el[j].Is("NONCLUSTERED"))) j++;
                 if (j < el.Count && el[j].IsGroup) pk = NameList(el[j++]); else pk = new List<string> { name };
             }
-            else if (x.Is("UNIQUE")) { unique = true; j++; }
-            else if (x.Is("REFERENCES")) { j += 2; if (j < el.Count && el[j].IsGroup) j++; }
-            else if (x.Is("CHECK")) j += 2;
             else throw Syntax(x);
         }
-        var sql = Translator.Q(name) + " " + type.Decl + (type.Identity ? " identity" : "") +
-                  (type.IsDate ? " COLLATE DT" : type.IsText ? " COLLATE CI" : "") +
-                  (notNull && !type.Identity ? " NOT NULL" : "") + (dflt != null ? " DEFAULT " + dflt : "");
-        return (sql, name, type);
+        return Translator.Q(name) + " " + type.Decl +
+               (type.IsDate ? " COLLATE DT" : type.IsText ? " COLLATE CI" : "") +
+               (notNull ? " NOT NULL" : "") + (dflt != null ? " DEFAULT " + dflt : "");
     }
 
-    /// <summary>A DEFAULT: getdate() stays a clock reading; anything else is computed now and stored in the column's type.</summary>
+    /// <summary>A DEFAULT: computed now and stored in the column's type.</summary>
     static string Default(Session s, Translator tr, SqlType type, List<Node> e)
     {
-        var text = string.Join(" ", e).ToLowerInvariant();
-        if (text.Contains("getdate") || text.Contains("current_timestamp") || text.Contains("sysdatetime"))
-            return "(strftime('%Y-%m-%d %H:%M:%f', 'now', 'localtime'))";
         var t2 = new Translator(s);
         var (_, rows) = s.Query("SELECT " + t2.Render(e), null);
         var v = SqlServerStandIn.Conv.To(type, rows[0][0]);

@@ -19,7 +19,7 @@ public sealed class TsqlError : Exception
 /// <summary>A SQL Server type name such as nvarchar(50), decimal(10,2), datetime.</summary>
 public sealed class SqlType
 {
-    public string Base = "nvarchar"; public int Len = -1, Prec = 18, Scale = 0; public bool Identity;
+    public string Base = "nvarchar"; public int Len = -1, Prec = 18, Scale = 0;
     public bool IsInt => Base is "int" or "bigint" or "smallint" or "tinyint";
     public bool IsFloat => Base is "float" or "real";
     public bool IsDecimal => Base is "decimal" or "numeric" or "money" or "smallmoney";
@@ -33,13 +33,13 @@ public sealed class SqlType
         "datetime","smalldatetime","date","datetime2","char","varchar","nchar","nvarchar","text","ntext",
         "sysname","uniqueidentifier","time","varbinary","binary","image","xml" };
 
-    /// <summary>Parses "nvarchar(50)", "decimal(10, 2)", "varchar(max)", "int identity"; null if unknown.</summary>
+    /// <summary>Parses "nvarchar(50)", "decimal(10, 2)", "varchar(max)"; null if unknown.</summary>
     public static SqlType Parse(string s)
     {
         if (string.IsNullOrWhiteSpace(s)) return null;
-        var m = Regex.Match(s.Trim(), @"^\[?(\w+)\]?\s*(?:\(\s*(\w+)\s*(?:,\s*(\d+)\s*)?\))?\s*(identity)?", RegexOptions.IgnoreCase);
+        var m = Regex.Match(s.Trim(), @"^\[?(\w+)\]?\s*(?:\(\s*(\w+)\s*(?:,\s*(\d+)\s*)?\))?", RegexOptions.IgnoreCase);
         if (!m.Success || !Known.Contains(m.Groups[1].Value)) return null;
-        var t = new SqlType { Base = m.Groups[1].Value.ToLowerInvariant(), Identity = m.Groups[4].Success };
+        var t = new SqlType { Base = m.Groups[1].Value.ToLowerInvariant() };
         if (t.Base == "sysname") { t.Base = "nvarchar"; t.Len = 128; }
         if (t.Base == "money") { t.Prec = 19; t.Scale = 4; }
         if (t.Base == "smallmoney") { t.Prec = 10; t.Scale = 4; }
@@ -128,7 +128,7 @@ public static class Conv
         return true;
     }
 
-    /// <summary>Reads a date as SQL Server does (language us_english: m/d/y), or with style 103/104/105 as d/m/y.</summary>
+    /// <summary>Reads a date as SQL Server does (language us_english: m/d/y), or with style 103 as d/m/y.</summary>
     public static bool TryDate(string s, int style, out DateTime dt)
     {
         dt = Zero;
@@ -142,7 +142,7 @@ public static class Conv
         if ((m = ReNum.Match(s)).Success)
         {
             int a = int.Parse(m.Groups[1].Value), b = int.Parse(m.Groups[3].Value), y = int.Parse(m.Groups[4].Value);
-            bool dmy = style is 103 or 104 or 105 or 3 or 4 or 5;
+            bool dmy = style == 103;
             return Make(y, dmy ? b : a, dmy ? a : b, m.Groups[5].Value, out dt);
         }
         if ((m = ReMonFirst.Match(s)).Success && Month(m.Groups[1].Value) > 0)
@@ -253,9 +253,7 @@ public static class Conv
         string t12() => Pad2(d.Hour % 12 == 0 ? 12 : d.Hour % 12) + d.ToString(":mm", Inv) + (d.Hour < 12 ? "AM" : "PM");
         return style switch
         {
-            101 => d.ToString("MM/dd/yyyy", Inv), 103 => d.ToString("dd/MM/yyyy", Inv), 105 => d.ToString("dd-MM-yyyy", Inv),
-            108 => d.ToString("HH:mm:ss", Inv), 112 => d.ToString("yyyyMMdd", Inv), 120 => d.ToString("yyyy-MM-dd HH:mm:ss", Inv),
-            121 => d.ToString(DtFormat, Inv), 23 => d.ToString("yyyy-MM-dd", Inv),
+            103 => d.ToString("dd/MM/yyyy", Inv),
             126 => d.ToString(d.Millisecond == 0 ? "yyyy-MM-ddTHH:mm:ss" : "yyyy-MM-ddTHH:mm:ss.fff", Inv),
             _ => d.ToString("MMM", Inv) + " " + Pad2(d.Day) + " " + d.ToString("yyyy", Inv) + " " + t12(),
         };
@@ -318,76 +316,53 @@ public static class Conv
         return ToFloat(a) + ToFloat(b);
     }
 
-    static string Part(object p)
+    /// <summary>DATEDIFF / DATEADD: the date part day (dd), the only one the application uses.</summary>
+    static void Day(object p)
     {
         var s = (Convert.ToString(p, Inv) ?? "").ToLowerInvariant();
-        return s switch
-        {
-            "yy" or "yyyy" or "year" => "year", "mm" or "m" or "month" => "month", "dd" or "d" or "day" => "day",
-            "dy" or "y" or "dayofyear" => "dayofyear", "wk" or "ww" or "week" => "week", "dw" or "weekday" => "weekday",
-            "hh" or "hour" => "hour", "mi" or "n" or "minute" => "minute", "ss" or "s" or "second" => "second",
-            "ms" or "millisecond" => "millisecond", "qq" or "q" or "quarter" => "quarter",
-            _ => throw TsqlError.Raise(155, $"'{s}' is not a recognized datediff option."),
-        };
+        if (s is not ("dd" or "day")) throw TsqlError.Raise(155, $"'{s}' is not a recognized datediff option.");
     }
 
     public static object DateDiff(object p, object a, object b)
     {
         a = N(a); b = N(b);
         if (a == null || b == null) return null;
-        DateTime x = ToDate(a), y = ToDate(b);
-        long r = Part(p) switch
-        {
-            "year" => y.Year - x.Year,
-            "quarter" => (y.Year - x.Year) * 4 + (y.Month - 1) / 3 - (x.Month - 1) / 3,
-            "month" => (y.Year - x.Year) * 12 + y.Month - x.Month,
-            "day" or "dayofyear" or "weekday" => (long)(y.Date - x.Date).TotalDays,
-            "week" => ((long)(y.Date - x.Date).TotalDays + (int)x.DayOfWeek - (int)y.DayOfWeek) / 7,
-            "hour" => (long)Math.Floor((y - Zero).TotalHours) - (long)Math.Floor((x - Zero).TotalHours),
-            "minute" => (long)Math.Floor((y - Zero).TotalMinutes) - (long)Math.Floor((x - Zero).TotalMinutes),
-            "second" => (long)Math.Floor((y - Zero).TotalSeconds) - (long)Math.Floor((x - Zero).TotalSeconds),
-            _ => (long)(y - x).TotalMilliseconds,
-        };
-        return r;
+        Day(p);
+        return (long)(ToDate(b).Date - ToDate(a).Date).TotalDays;
     }
 
     public static object DateAdd(object p, object n, object d)
     {
         n = N(n); d = N(d);
         if (n == null || d == null) return null;
-        var x = ToDate(d); int k = (int)ToInt(n);
-        var r = Part(p) switch
-        {
-            "year" => x.AddYears(k), "quarter" => x.AddMonths(3 * k), "month" => x.AddMonths(k), "week" => x.AddDays(7 * k),
-            "hour" => x.AddHours(k), "minute" => x.AddMinutes(k), "second" => x.AddSeconds(k),
-            "millisecond" => x.AddMilliseconds(k), _ => x.AddDays(k),
-        };
-        return Fmt(r);
+        Day(p);
+        return Fmt(ToDate(d).AddDays((int)ToInt(n)));
     }
 
+    /// <summary>YEAR(d), MONTH(d), DAY(d).</summary>
     public static object DatePart(object p, object d)
     {
         d = N(d);
         if (d == null) return null;
         var x = ToDate(d);
-        return (long)(Part(p) switch
-        {
-            "year" => x.Year, "quarter" => (x.Month - 1) / 3 + 1, "month" => x.Month, "dayofyear" => x.DayOfYear,
-            "day" => x.Day, "weekday" => (int)x.DayOfWeek + 1, "week" => (x.DayOfYear + (int)new DateTime(x.Year, 1, 1).DayOfWeek - 1) / 7 + 1,
-            "hour" => x.Hour, "minute" => x.Minute, "second" => x.Second, _ => x.Millisecond,
-        });
+        return (long)((string)p switch { "year" => x.Year, "month" => x.Month, _ => x.Day });
+    }
+
+    /// <summary>CONVERT's style: 103 (dd/mm/yyyy) and 126 (ISO 8601), the ones the application uses.</summary>
+    static int Style(object s)
+    {
+        int style = N(s) == null ? 0 : (int)ToInt(s);
+        return style is 103 or 126 ? style : throw TsqlError.Raise(9809, $"The style {style} is not supported by this stand-in.");
     }
 
     public static void Register(SqliteConnection c)
     {
         c.CreateFunction("tsql_add", (object a, object b) => Add(a, b), true);
         c.CreateFunction("tsql_convert", (object t, object v) => To(TypeArg(t), N(v)), true);
-        c.CreateFunction("tsql_convert", (object t, object v, object s) => To(TypeArg(t), N(v), N(s) == null ? 0 : (int)ToInt(s)), true);
-        c.CreateFunction("tsql_getdate", () => Fmt(DateTime.Now), false);
+        c.CreateFunction("tsql_convert", (object t, object v, object s) => To(TypeArg(t), N(v), Style(s)), true);
         c.CreateFunction("tsql_datediff", (object p, object a, object b) => DateDiff(p, a, b), true);
         c.CreateFunction("tsql_dateadd", (object p, object n, object d) => DateAdd(p, n, d), true);
         c.CreateFunction("tsql_datepart", (object p, object d) => DatePart(p, d), true);
-        c.CreateFunction("tsql_len", (object s) => N(s) == null ? null : (object)(long)ToText(s).TrimEnd(' ').Length, true);
         c.CreateCollation("CI", (x, y) => string.Compare(x.TrimEnd(' '), y.TrimEnd(' '), StringComparison.OrdinalIgnoreCase));
         c.CreateCollation("DT", (x, y) => string.CompareOrdinal(DtKey(x), DtKey(y)));
     }

@@ -8,11 +8,11 @@ namespace SqlServerStandIn;
 
 public static class Program
 {
-    const string Usage = "usage: dotnet SqlServer.dll --port 14330 --data <folder> [--init <catalog>=<file.sql> ...] [--log]";
+    const string Usage = "usage: dotnet SqlServer.dll --port 14330 --data <folder> [--init <catalog>=<file.sql> ...]";
 
     public static int Main(string[] args)
     {
-        int port = 14330; string data = null; bool log = false; var inits = new List<(string, string)>();
+        int port = 14330; string data = null; var inits = new List<(string, string)>();
         for (int i = 0; i < args.Length; i++)
         {
             string Next() => i + 1 < args.Length ? args[++i] : throw new ArgumentException(args[i] + " needs a value");
@@ -22,7 +22,6 @@ public static class Program
                 {
                     case "--port": port = int.Parse(Next()); break;
                     case "--data": data = Next(); break;
-                    case "--log": log = true; break;
                     case "--init":
                         var v = Next(); int eq = v.IndexOf('=');
                         if (eq <= 0) throw new ArgumentException("--init takes <catalog>=<file.sql>");
@@ -51,7 +50,7 @@ public static class Program
         {
             var client = listener.AcceptTcpClient();
             client.NoDelay = true;
-            var conn = new TdsConnection(client, cats, Interlocked.Increment(ref next), log);
+            var conn = new TdsConnection(client, cats, Interlocked.Increment(ref next));
             new Thread(conn.Run) { IsBackground = true }.Start();
         }
     }

@@ -29,31 +29,29 @@ public sealed class TdsConnection : ISink
     static readonly byte[] Collation = { 0x09, 0x04, 0xD0, 0x00, 0x34 };
     const ushort DoneMore = 0x1, DoneError = 0x2, DoneCount = 0x10, DoneAttn = 0x20;
 
-    readonly NetworkStream net; readonly Catalogs cats; readonly int spid; readonly bool log;
+    readonly NetworkStream net; readonly Catalogs cats; readonly int spid;
     int packetSize = 4096; Session session;
     Buf outBuf; bool rpc; (ushort status, ushort cmd, long count)? pendingDone;
 
-    public TdsConnection(TcpClient client, Catalogs catalogs, int id, bool logging)
+    public TdsConnection(TcpClient client, Catalogs catalogs, int id)
     {
-        net = client.GetStream(); cats = catalogs; spid = id; log = logging;
+        net = client.GetStream(); cats = catalogs; spid = id;
     }
-
-    void Log(string s) { if (log) Console.WriteLine($"[{spid}] {s}"); }
 
     // ---------- packets ----------
 
-    (byte type, byte status, byte[] data)? ReadMessage()
+    (byte type, byte[] data)? ReadMessage()
     {
-        var hdr = new byte[8]; var body = new MemoryStream(); byte type = 0, status0 = 0; bool first = true;
+        var hdr = new byte[8]; var body = new MemoryStream(); byte type = 0; bool first = true;
         while (true)
         {
             if (!ReadExactly(hdr)) return null;
             int len = BinaryPrimitives.ReadUInt16BigEndian(hdr.AsSpan(2));
-            if (first) { type = hdr[0]; status0 = hdr[1]; first = false; }
+            if (first) { type = hdr[0]; first = false; }
             var part = new byte[Math.Max(0, len - 8)];
             if (!ReadExactly(part)) return null;
             body.Write(part);
-            if ((hdr[1] & 1) != 0) return (type, status0, body.ToArray());
+            if ((hdr[1] & 1) != 0) return (type, body.ToArray());
         }
     }
 
@@ -91,14 +89,13 @@ public sealed class TdsConnection : ISink
             {
                 var m = ReadMessage();
                 if (m == null) break;
-                var (type, status, data) = m.Value;
+                var (type, data) = m.Value;
                 switch (type)
                 {
                     case 0x12: PreLogin(); break;
                     case 0x10: if (!Login(data)) return; break;
                     case 0x01: case 0x03:
                         if (session == null) return;
-                        if ((status & 0x18) != 0) session.Reset();   // RESETCONNECTION of a pooled connection
                         Request(type, data);
                         break;
                     case 0x06:
@@ -142,11 +139,10 @@ public sealed class TdsConnection : ISink
     {
         uint tdsVersion = BinaryPrimitives.ReadUInt32LittleEndian(d.AsSpan(4));
         int requested = BinaryPrimitives.ReadInt32LittleEndian(d.AsSpan(8));
-        string user = Str(d, 40), app = Str(d, 48), dbName = Str(d, 68);
+        string user = Str(d, 40), dbName = Str(d, 68);
         if (dbName == "") dbName = "master";
         var b = new Buf();
         var found = cats.Find(dbName);
-        Log($"login user={user} app={app} database={dbName}");
         string why = null;
         if (found != null)
             try { session = new Session(cats, found); }
@@ -159,7 +155,6 @@ public sealed class TdsConnection : ISink
             Send(4, b.ToArray());
             return false;
         }
-        if (log) session.Log = Log;
         // ENVCHANGE database, collation, LOGINACK, packet size, DONE
         EnvChange(b, 1, w => w.BVar(found), w => w.BVar("master"));
         EnvChange(b, 7, w => { w.B(5); w.Bytes(Collation); }, w => w.B(0));
@@ -207,7 +202,6 @@ public sealed class TdsConnection : ISink
             if (type == 0x01)
             {
                 var sql = Encoding.Unicode.GetString(d, pos, d.Length - pos);
-                Log("batch: " + sql);
                 session.RunBatch(sql, new Dictionary<string, object>(), this);
             }
             else
@@ -218,7 +212,6 @@ public sealed class TdsConnection : ISink
                 if (prms.Count == 0 || prms[0].value is not string sql) throw new TsqlError(214, "Procedure expects parameter '@statement' of type 'ntext/nchar/nvarchar'.");
                 var dict = new Dictionary<string, object>();
                 foreach (var (pn, pv) in prms.Skip(2)) dict[pn] = pv;
-                Log("rpc: " + sql + "  " + string.Join(", ", dict.Select(kv => kv.Key + "=" + (kv.Value ?? "NULL"))));
                 session.RunBatch(sql, dict, this);
             }
         }
@@ -242,7 +235,6 @@ public sealed class TdsConnection : ISink
 
     void Error(TsqlError e)
     {
-        Log("error " + e.Number + ": " + e.Message);
         ErrorToken(outBuf, e);
         if (rpc) { outBuf.B(0x79); outBuf.I32(0); }
         Done(outBuf, rpc ? 0xFE : 0xFD, DoneError, 0, 0);

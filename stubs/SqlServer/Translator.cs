@@ -121,8 +121,7 @@ public sealed class StmtParser
     public StmtParser(List<Node> nodes) { n = nodes; }
 
     static readonly HashSet<string> Starters = new(StringComparer.OrdinalIgnoreCase) {
-        "SELECT","INSERT","UPDATE","DELETE","CREATE","DROP","IF","BEGIN","DECLARE","SET","TRUNCATE","ALTER",
-        "EXEC","EXECUTE","PRINT","RETURN","USE","COMMIT","ROLLBACK","WHILE" };
+        "SELECT","INSERT","UPDATE","DELETE","CREATE","DROP","IF","BEGIN","RETURN","WHILE" };
 
     bool At(string kw) => p < n.Count && n[p].Is(kw);
 
@@ -140,7 +139,7 @@ public sealed class StmtParser
 
     Stmt One()
     {
-        if (At("BEGIN") && !(p + 1 < n.Count && (n[p + 1].Is("TRAN") || n[p + 1].Is("TRANSACTION"))))
+        if (At("BEGIN"))
         {
             p++; var b = new BlockStmt();
             while (true)
@@ -175,15 +174,9 @@ public sealed class StmtParser
             else if (x.Is("ELSE") && caseDepth == 0) break;
             else if (x.T != null && x.T.K == TK.Ident && Starters.Contains(x.T.S))
             {
-                var kw = x.T.S.ToUpperInvariant(); var prev = st.N[^1];
-                bool cont = kw switch
-                {
-                    "SELECT" => prev.Is("UNION") || prev.Is("ALL") || prev.Is("EXCEPT") || prev.Is("INTERSECT") || (first == "INSERT" && !valuesOrSelect),
-                    "SET" => first == "UPDATE" || prev.Is("ON"),
-                    "DROP" => first == "ALTER",
-                    "DELETE" or "UPDATE" => prev.Is("ON"),
-                    _ => false,
-                };
+                var prev = st.N[^1];
+                bool cont = x.Is("SELECT") &&
+                    (prev.Is("UNION") || prev.Is("ALL") || prev.Is("EXCEPT") || prev.Is("INTERSECT") || (first == "INSERT" && !valuesOrSelect));
                 if (!cont) break;
             }
             if (x.Is("VALUES") || x.Is("SELECT")) valuesOrSelect = true;
@@ -209,8 +202,7 @@ public sealed class Translator
         "fetch","next","only","case","nocount","go","truncate","alter","index","function","procedure","proc","print","use" };
 
     static readonly Dictionary<string, string> Renames = new(StringComparer.OrdinalIgnoreCase) {
-        ["isnull"] = "ifnull", ["len"] = "tsql_len", ["substring"] = "substr", ["getdate"] = "tsql_getdate",
-        ["sysdatetime"] = "tsql_getdate" };
+        ["isnull"] = "ifnull", ["substring"] = "substr" };
 
     public static string Q(string name) => "`" + name.Replace("`", "``") + "`";
     static string Lit(string s) => "'" + s.Replace("'", "''") + "'";
@@ -293,13 +285,9 @@ public sealed class Translator
                     i++;
                     if (i >= q.Count) throw new TsqlError(102, "Incorrect syntax near 'TOP'.");
                     limit = q[i].IsGroup ? "(" + Render(q[i].G) + ")" : q[i].T.S; i++;
-                    if (i < q.Count && q[i].Is("PERCENT")) throw new TsqlError(102, "TOP ... PERCENT is not supported by this stand-in.");
                 }
                 continue;
             }
-            if (x.Is("WITH") && i + 1 < q.Count && q[i + 1].IsGroup && q[i + 1].G.Count > 0 && q[i + 1].G.All(g => g.Is("NOLOCK") || g.IsOp(",") || g.Is("READUNCOMMITTED")))
-            { i += 2; continue; }
-            if (x.Is("CURRENT_TIMESTAMP")) { sb.Append("tsql_getdate() "); i++; continue; }
             if (StartsExpr(q, i)) sb.Append(Additive(q, ref i));
             else { sb.Append(x.IsGroup ? "(" + Render(x.G) + ")" : Atom(x.T)); i++; }
             sb.Append(' ');
@@ -318,12 +306,7 @@ public sealed class Translator
 
     string Param(string name)
     {
-        if (name.StartsWith("@@"))
-        {
-            if (name == "@@rowcount") return "changes()";
-            if (name == "@@identity") return "last_insert_rowid()";
-            throw new TsqlError(137, $"Must declare the scalar variable \"{name}\".");
-        }
+        if (name.StartsWith("@@")) throw new TsqlError(137, $"Must declare the scalar variable \"{name}\".");
         Params.Add(name); return name;
     }
 
@@ -377,6 +360,8 @@ public sealed class Translator
             i = j + 1;
             return "CASE " + Render(inner) + " END";
         }
+        // SQLite has a CURRENT_TIMESTAMP of its own (UTC, another format): not passed through
+        if (x.Is("CURRENT_TIMESTAMP")) throw new TsqlError(102, "CURRENT_TIMESTAMP is not supported by this stand-in.");
         var parts = Chain(q, ref i);
         if (i < q.Count && q[i].IsGroup && parts[^1].K == TK.Ident)
         {
@@ -413,8 +398,8 @@ public sealed class Translator
             case "convert":
                 if (a.Count < 2) throw new TsqlError(174, "The convert function requires 2 to 3 arguments.");
                 return $"tsql_convert({Lit(TypeText(a[0]))}, {R(a[1])}" + (a.Count > 2 ? ", " + R(a[2]) : "") + ")";
-            case "datediff": case "dateadd": case "datepart":
-                if (a.Count < 2 || a[0].Count != 1 || a[0][0].T == null) throw new TsqlError(174, $"The {lname} function requires {(lname == "datepart" ? 2 : 3)} arguments.");
+            case "datediff": case "dateadd":
+                if (a.Count < 2 || a[0].Count != 1 || a[0][0].T == null) throw new TsqlError(174, $"The {lname} function requires 3 arguments.");
                 return $"tsql_{lname}({Lit(a[0][0].T.S)}, {string.Join(", ", a.Skip(1).Select(R))})";
         }
         if (lname is "year" or "month" or "day") return $"tsql_datepart('{lname}', {R(g)})";
@@ -497,7 +482,7 @@ public sealed class Typer
     }
 
     static bool IsClause(Node x) => x.Is("WHERE") || x.Is("GROUP") || x.Is("ORDER") || x.Is("HAVING") || x.Is("UNION") ||
-        x.Is("JOIN") || x.Is("INNER") || x.Is("LEFT") || x.Is("RIGHT") || x.Is("CROSS") || x.Is("FULL") || x.Is("ON") || x.Is("WITH");
+        x.Is("JOIN") || x.Is("INNER") || x.Is("LEFT") || x.Is("RIGHT") || x.Is("CROSS") || x.Is("FULL") || x.Is("ON");
 
     static SqlType T(string s) => SqlType.Parse(s);
 
@@ -605,8 +590,8 @@ public sealed class Typer
             case "min": case "max": case "abs": case "round": case "floor": case "ceiling": return Arg(0);
             case "sum": { var t = Arg(0); return t == null ? null : t.IsDecimal ? new SqlType { Base = "decimal", Prec = 38, Scale = t.Scale } : t.IsInt ? T(t.Base == "bigint" ? "bigint" : "int") : t.IsFloat ? T("float") : null; }
             case "avg": { var t = Arg(0); return t == null ? null : t.IsDecimal ? new SqlType { Base = "decimal", Prec = 38, Scale = Math.Max(6, t.Scale) } : t.IsInt ? T("int") : t.IsFloat ? T("float") : null; }
-            case "datediff": case "datepart": case "year": case "month": case "day": case "len": return T("int");
-            case "dateadd": case "getdate": return T("datetime");
+            case "datediff": case "year": case "month": case "day": return T("int");
+            case "dateadd": return T("datetime");
             case "substring": case "ltrim": case "rtrim": case "upper": case "lower": case "replace": return T("nvarchar(4000)");
         }
         return s.FunctionType(f);
