@@ -28,34 +28,35 @@ public class clsFunction
     public static string g_FinencialYear;
     
     public static string g_IsHold;
-    public static string g_SearchPaycode;
-    public static string g_SearchCallingForm;
-    public static string g_DLPaycode;
-    public static string g_DLFromDate;
-    public static string g_DLToDate;
+    // What one user picks on one page for the next: kept in that user's session, not shared by all users.
+    public static string g_SearchPaycode { get { return (string)HttpContext.Current.Session["g_SearchPaycode"]; } set { HttpContext.Current.Session["g_SearchPaycode"] = value; } }
+    public static string g_SearchCallingForm { get { return (string)HttpContext.Current.Session["g_SearchCallingForm"]; } set { HttpContext.Current.Session["g_SearchCallingForm"] = value; } }
+    public static string g_DLPaycode { get { return (string)HttpContext.Current.Session["g_DLPaycode"]; } set { HttpContext.Current.Session["g_DLPaycode"] = value; } }
+    public static string g_DLFromDate { get { return (string)HttpContext.Current.Session["g_DLFromDate"]; } set { HttpContext.Current.Session["g_DLFromDate"] = value; } }
+    public static string g_DLToDate { get { return (string)HttpContext.Current.Session["g_DLToDate"]; } set { HttpContext.Current.Session["g_DLToDate"] = value; } }
     
-    public static int g_intcallingddl = 0;
-    public static string g_EmpRoster_strPaycode = "";
-    public static int g_intcallingRow = 0;
+    public static int g_intcallingddl { get { return Convert.ToInt32(HttpContext.Current.Session["g_intcallingddl"]); } set { HttpContext.Current.Session["g_intcallingddl"] = value; } }
+    public static string g_EmpRoster_strPaycode { get { return (string)HttpContext.Current.Session["g_EmpRoster_strPaycode"]; } set { HttpContext.Current.Session["g_EmpRoster_strPaycode"] = value; } }
+    public static int g_intcallingRow { get { return Convert.ToInt32(HttpContext.Current.Session["g_intcallingRow"]); } set { HttpContext.Current.Session["g_intcallingRow"] = value; } }
     
     //Settings for Leave Register Report
-    public static string L_Paycode;
-    public static string L_EmpName;
-    public static string L_DepartmentName;
-    public static string L_VoucherNo;
-    public static string L_Field;
-    public static string L_Level;
-    public static string l_PrintYear;
-    public static string l_FromDate;
-    public static string l_ToDate;
+    public static string L_Paycode { get { return (string)HttpContext.Current.Session["L_Paycode"]; } set { HttpContext.Current.Session["L_Paycode"] = value; } }
+    public static string L_EmpName { get { return (string)HttpContext.Current.Session["L_EmpName"]; } set { HttpContext.Current.Session["L_EmpName"] = value; } }
+    public static string L_DepartmentName { get { return (string)HttpContext.Current.Session["L_DepartmentName"]; } set { HttpContext.Current.Session["L_DepartmentName"] = value; } }
+    public static string L_VoucherNo { get { return (string)HttpContext.Current.Session["L_VoucherNo"]; } set { HttpContext.Current.Session["L_VoucherNo"] = value; } }
+    public static string L_Field { get { return (string)HttpContext.Current.Session["L_Field"]; } set { HttpContext.Current.Session["L_Field"] = value; } }
+    public static string L_Level { get { return (string)HttpContext.Current.Session["L_Level"]; } set { HttpContext.Current.Session["L_Level"] = value; } }
+    public static string l_PrintYear { get { return (string)HttpContext.Current.Session["l_PrintYear"]; } set { HttpContext.Current.Session["l_PrintYear"] = value; } }
+    public static string l_FromDate { get { return (string)HttpContext.Current.Session["l_FromDate"]; } set { HttpContext.Current.Session["l_FromDate"] = value; } }
+    public static string l_ToDate { get { return (string)HttpContext.Current.Session["l_ToDate"]; } set { HttpContext.Current.Session["l_ToDate"] = value; } }
    
     //Leave Request/Leave Status
-    public static string T_Paycode;
-    public static string T_EmpName;
-    public static string T_DepartmentName;
-    public static string T_VoucherNo;
-    public static string T_Level;
-    public static string T_IsEdit;
+    public static string T_Paycode { get { return (string)HttpContext.Current.Session["T_Paycode"]; } set { HttpContext.Current.Session["T_Paycode"] = value; } }
+    public static string T_EmpName { get { return (string)HttpContext.Current.Session["T_EmpName"]; } set { HttpContext.Current.Session["T_EmpName"] = value; } }
+    public static string T_DepartmentName { get { return (string)HttpContext.Current.Session["T_DepartmentName"]; } set { HttpContext.Current.Session["T_DepartmentName"] = value; } }
+    public static string T_VoucherNo { get { return (string)HttpContext.Current.Session["T_VoucherNo"]; } set { HttpContext.Current.Session["T_VoucherNo"] = value; } }
+    public static string T_Level { get { return (string)HttpContext.Current.Session["T_Level"]; } set { HttpContext.Current.Session["T_Level"] = value; } }
+    public static string T_IsEdit { get { return (string)HttpContext.Current.Session["T_IsEdit"]; } set { HttpContext.Current.Session["T_IsEdit"] = value; } }
     public static string T_PPaycode1;
     public static string T_PPaycode2;
     public static string T_PPaycode3;

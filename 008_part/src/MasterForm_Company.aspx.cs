@@ -22,21 +22,14 @@ public partial class MasterForm_Shift : System.Web.UI.Page
         // Page_Load runs on every request, so the code box is re-enabled each time. The lock set
         // for editing lasts only for the response that loads the record.
         txtShiftCode.Enabled = true;
+        if (Session["UserPaycode"] == null)
+        {
+            Response.Redirect("~/Default.aspx");
+            return;
+        }
         if (!Page.IsPostBack)
         {
-            // The session is checked only on the first load. Postbacks reach the handlers without
-            // this check.
-            if (Session["UserPaycode"] == null)
-            {
-                Response.Redirect("~/Default.aspx",false);
-                return;
-            }
-            else
-            {
-                   
-                bindEmployeeDetailsToListView();
-            }
-
+            bindEmployeeDetailsToListView();
         }
     }
 

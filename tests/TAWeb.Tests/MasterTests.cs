@@ -97,6 +97,10 @@ namespace TAWeb.Tests
             {
                 WebFormsClient.Execute("DELETE FROM tblEmployeeShiftMaster WHERE Paycode = 'M0009'");
             }
+            // The same delete posted without a logged-in session goes to the login and deletes nothing.
+            WebPage login = new WebFormsClient().Post(page, eventTarget: page.InRow(">M03<", "lnkDelete"));
+            Assert.EndsWith("/Default.aspx", login.Url.AbsolutePath);
+            Assert.Equal("2", Value("SELECT COUNT(*) FROM tblShiftMaster WHERE Shift IN ('M02', 'M03')"));
             page = client.Post(page, eventTarget: page.InRow(">M03<", "lnkDelete"));
             Assert.Equal("M02", Value("SELECT Shift FROM tblShiftMaster WHERE Shift IN ('M02', 'M03')"));
         }
