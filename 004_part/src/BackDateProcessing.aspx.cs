@@ -95,8 +95,10 @@ public partial class Leave_LeaveApplication : System.Web.UI.Page
             lblCardNo.Text = "";
             ClientScript.RegisterStartupScript(this.GetType(), "myalert", "alert('Paycode does not exists.');", true);
             txtPaycode.Focus();
+            sdr.Close();
             return;
         }
+        sdr.Close();
     }
 
     private bool isLeaveLedgerDataExist(string Paycode, string LYear)
@@ -181,11 +183,15 @@ public partial class Leave_LeaveApplication : System.Web.UI.Page
                         if (sdrHW["HoliDay_Value"].ToString() == "1" && sdr["IsHolidayInclude"].ToString() == "N")
                         {
                             ClientScript.RegisterStartupScript(this.GetType(), "myalert", "alert('You can not apply leave for this date beacuse Holiday found on this date.');", true);
+                            sdrHW.Close();
+                            sdr.Close();
                             return false;
                         }
                         if (sdrHW["WO_Value"].ToString() == "1" && sdr["IsOFFInclude"].ToString() == "N")
                         {
                             ClientScript.RegisterStartupScript(this.GetType(), "myalert", "alert('You can not apply leave for this date beacuse Weekly Off found on this date.');", true);
+                            sdrHW.Close();
+                            sdr.Close();
                             return false;
                         }
                     }
@@ -200,11 +206,13 @@ public partial class Leave_LeaveApplication : System.Web.UI.Page
                         if (CheckLeaveDays(txtPaycode.Text, ddlLeave.Text.Split('/')[0].Trim(), txtFromDate.Text, txtToDate.Text) > double.Parse(sdr["sMax"].ToString()))
                         {
                             ClientScript.RegisterStartupScript(this.GetType(), "myalert", "alert('Leave Days are Greater than The Maximum Leave Limit. Please check in Leave Acrrual setting.');", true);
+                            sdr.Close();
                             return false;
                         }
                         if (CheckLeaveDays(txtPaycode.Text, ddlLeave.Text.Split('/')[0].Trim(), txtFromDate.Text, txtToDate.Text) < double.Parse(sdr["sMin"].ToString()))
                         {
                             ClientScript.RegisterStartupScript(this.GetType(), "myalert", "alert('Leave Days are Less than The Minimum Leave Limit. Please check in Leave Acrrual setting.');", true);
+                            sdr.Close();
                             return false;
                         }
                     }
@@ -222,6 +230,8 @@ public partial class Leave_LeaveApplication : System.Web.UI.Page
         {
 
         }
+        sdr1.Close();
+        sdr1.Dispose();
 
         return true;
     }
@@ -246,7 +256,7 @@ public partial class Leave_LeaveApplication : System.Web.UI.Page
                     if (sdr1["WO_Value"].ToString().Trim() == "1" && sdr["IsOffInclude"].ToString() == "Y")
                         leaveDays++;
 
-                    if (sdr1["Holiday_Value"].ToString().Trim() == "1" && sdr["IsOffInclude"].ToString() == "Y")
+                    if (sdr1["Holiday_Value"].ToString().Trim() == "1" && sdr["IsHolidayInclude"].ToString() == "Y")
                         leaveDays++;
 
                     if (sdr1["Holiday_Value"].ToString().Trim() == "0" && sdr1["WO_Value"].ToString().Trim() == "0")
@@ -256,11 +266,13 @@ public partial class Leave_LeaveApplication : System.Web.UI.Page
             else
             {
                 TimeSpan totalDays = Convert.ToDateTime(LEndDate) - Convert.ToDateTime(LStartdate);
-                leaveDays = totalDays.Days;
+                leaveDays = totalDays.Days + 1;
             }
         }
+        sdr.Close();
+        sdr1.Close();
 
-        if (ddlDuration.Text == "Half Day")
+        if (ddlDuration.SelectedIndex > 1)
         {
             leaveDays = 0.5;
         }
@@ -288,6 +300,7 @@ public partial class Leave_LeaveApplication : System.Web.UI.Page
             if (sdr.HasRows == false)
             {
                 ClientScript.RegisterStartupScript(this.GetType(), "myalert", "alert('Leave not found in leave Master.');", true);
+                sdr.Close();
                 return;
             }
             else
@@ -298,6 +311,7 @@ public partial class Leave_LeaveApplication : System.Web.UI.Page
                 {
                     ddlLeave.Items.Add(sdr["LeaveField"].ToString() + " / " + sdr["LeaveCode"].ToString() + " / " + sdr["LeaveDescription"].ToString() + " / " + sdr["LeaveType"].ToString() + " / " + clsLeaveProcess.GetBalanceLeave(txtPaycode.Text, sdr["LeaveField"].ToString(), clsFunction.CheckLeaveForHindiYear(txtFromDate.Text)));
                 }
+                sdr.Close();
             }
         }
         else

@@ -69,7 +69,12 @@ namespace TAWeb.Tests
         public void AdminPostsLeaveAndDeletesIt()
         {
             var admin = Admin();
-            WebPage page = AdminLeavePage(admin, "2030-03-08", "2030-03-11");
+            // The paycode picked in the search comes back to its user while another user opens the page.
+            WebPage page = admin.Post(admin.Get("/Leave/LeaveApplication.aspx"), "btnSearch");
+            Admin().Get("/Leave/LeaveApplication.aspx");
+            Assert.Equal(Emp, admin.Post(page, eventTarget: page.InRow(">" + Emp + "<", "lnkSelect")).Value("txtPaycode"));
+
+            page = AdminLeavePage(admin, "2030-03-08", "2030-03-11");
             string item = Option(page, "ddlLeave", "/ LEL /");
             Assert.EndsWith("/ 10", item);
 
@@ -82,6 +87,10 @@ namespace TAWeb.Tests
 
             page = admin.Post(AdminLeavePage(admin, "2030-03-01", "2030-03-31"), "btnDeleteLeave");
             Assert.EndsWith("/Leave/LeaveDelete.aspx", page.Url.AbsolutePath);
+            // Another user sending another paycode to the delete page leaves this user's list as it is.
+            var other = Admin();
+            other.Post(other.Get("/Leave/LeaveApplication.aspx"), "btnDeleteLeave", WebFormsClient.Form("txtPaycode", Head1));
+            page = admin.Get("/Leave/LeaveDelete.aspx");
             Assert.Contains("2030-03-08", page.Text);
             page = admin.Post(page, eventTarget: page.InRow("2030-03-08", "lnkDelete"));
             Assert.Contains("Leave Deleted Successfully.", page.Alerts);
@@ -104,6 +113,17 @@ namespace TAWeb.Tests
             page = admin.Post(page, "btnProcess", WebFormsClient.Form("ddlLeave", Option(page, "ddlLeave", "/ LEL /"), "ddlDuration", "First Half"));
             Assert.Contains("Some leave already applied for the same date rang and paycode", page.Alerts);
             Assert.Equal(2.0, Consumed(el));
+
+            // Limits of 1 to 2 days: a holiday counts by the holiday setting, a day without register rows counts
+            // as one, a half day as a half.
+            Execute("update tblLeaveMaster set SMin = 1, SMax = 2, IsOffInclude = 'Y' where LeaveField = @F; update tblTimeRegister set Holiday_Value = 1 where Paycode = @P and DateOffice = '2030-03-05'",
+                    ("@F", el), ("@P", Emp));
+            foreach (var c in new[] { ("2030-03-04", "2030-03-06", "Full Day", "Data Saved."), ("2030-04-02", "2030-04-02", "Full Day", "Data Saved."),
+                                      ("2030-03-07", "2030-03-07", "First Half", "Leave Days are Less than The Minimum Leave Limit. Please check in Leave Acrrual setting.") })
+            {
+                page = AdminLeavePage(admin, c.Item1, c.Item2);
+                Assert.Contains(c.Item4, admin.Post(page, "btnProcess", WebFormsClient.Form("ddlLeave", Option(page, "ddlLeave", "/ LEL /"), "ddlDuration", c.Item3)).Alerts);
+            }
         }
 
         [Fact]
