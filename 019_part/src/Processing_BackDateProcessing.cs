@@ -54,43 +54,39 @@ public class LeaveManagement_LeaveApplicationView : System.Web.UI.Page, System.W
     #region Events
     protected void Page_Load(object sender, EventArgs e)
     {
+        // The session is checked on every request, so a postback without one changes nothing.
+        if (Session["UserPaycode"] == null)
+        {
+            Response.Redirect("~/Default.aspx");
+            return;
+        }
         if (IsPostBack == false)
         {
             // Accept and Reject ask for confirmation on the client; a false return cancels the
             // postback.
             btnAccept.Attributes["onclick"] = "javascript:return ConfirmSave();";
             btnReject.Attributes["onclick"] = "javascript:return ConfirmCancel();";
-            if (Session["UserPaycode"] == null)
+            // Order matters: LoadLeaveBalance reads the leave field and from date set by
+            // LoadLeaveDetails.
+            LoadReason();
+            LoadBasicDetail();
+            LoadLeaveDetails();
+            LoadLeaveBalance();
+
+            // Dates, duration and reason are shown read-only; the approver decides on the
+            // application as submitted.
+            ddlDuration.Enabled = ddlReason.Enabled = false;
+            txtFromDate.Enabled = txtToDate.Enabled = false;
+            // Admin cannot hold or forward but can restart the chain; other users get the
+            // reverse.
+            if (Session["UserPaycode"].ToString().ToUpper() == "ADMIN")
             {
-                // Passing false skips the thread abort; the return stops the page from loading
-                // data without a session.
-                Response.Redirect("~/Default.aspx", false);
-                return;
+                btnHold.Visible = false;
+                btnForward.Visible = false;
             }
             else
             {
-                // Order matters: LoadLeaveBalance reads the leave field and from date set by
-                // LoadLeaveDetails.
-                LoadReason();
-                LoadBasicDetail();
-                LoadLeaveDetails();
-                LoadLeaveBalance();
-
-                // Dates, duration and reason are shown read-only; the approver decides on the
-                // application as submitted.
-                ddlDuration.Enabled = ddlReason.Enabled = false;
-                txtFromDate.Enabled = txtToDate.Enabled = false;
-                // Admin cannot hold or forward but can restart the chain; other users get the
-                // reverse.
-                if (Session["UserPaycode"].ToString().ToUpper() == "ADMIN")
-                {
-                    btnHold.Visible = false;
-                    btnForward.Visible = false;
-                }
-                else
-                {
-                    btnRefresh.Visible = false;
-                }
+                btnRefresh.Visible = false;
             }
         }
     }
@@ -190,6 +186,8 @@ public class LeaveManagement_LeaveApplicationView : System.Web.UI.Page, System.W
                 btnUnHold.Visible = false;
             }
         }
+        dr.Close();
+        dr.Dispose();
     }
     private void LoadLeaveBalance()
     {
@@ -211,6 +209,8 @@ public class LeaveManagement_LeaveApplicationView : System.Web.UI.Page, System.W
             Balance = double.Parse(lblAccured.Text) - double.Parse(lblConsumed.Text);
             lblBalance.Text = Balance.ToString();
         }
+        dr.Close();
+        dr.Dispose();
     }
     private bool CheckAndUpdateForNextLevel()
     {
@@ -228,8 +228,9 @@ public class LeaveManagement_LeaveApplicationView : System.Web.UI.Page, System.W
                 //Check for Level - Next Data whether Admin has given to send for Approval or Not
                 if (dr[0].ToString().Trim() == "")
                 {
-                    DBUtility.DBLayer.ExecuteNonQuery(WebConfigurationManager.ConnectionStrings["CustomerDataConnectionString"].ConnectionString, CommandType.Text, "Update tblLA Set IsAllowed = 'Y',LastAPRemark = '" + SqlText(txtApRemark.Text) + "' where paycode = '" + SqlText(lblPaycode.Text) + "' and VNO = '" + SqlText(lblVoucherNo.Text) + "'");
-                    // False here means the chain is finished and the caller should post the leave.
+                    // False here means the chain is finished and the caller should post the leave;
+                    // the caller marks the application approved once the leave is posted.
+                    dr.Close();
                     return false;
                 }
                 else
@@ -238,6 +239,7 @@ public class LeaveManagement_LeaveApplicationView : System.Web.UI.Page, System.W
                     // flag 'N'. It returns true so the caller does not post the leave yet.
                     DBUtility.DBLayer.ExecuteNonQuery(WebConfigurationManager.ConnectionStrings["CustomerDataConnectionString"].ConnectionString, CommandType.Text, "Insert into tblAA(Paycode,VNo,LLevel,IsAllowed,APPaycode,IsAPMail,EntryDate) " +
                                                                                         "values('" + SqlText(lblPaycode.Text) + "'," + int.Parse(lblVoucherNo.Text) + "," + LL_.ToString() + ",'P','" + SqlText(dr[0].ToString()) + "','N','" + System.DateTime.Now.ToString("yyyy-MM-dd") + "')");
+                    dr.Close();
                     return true;
                 }
             }
@@ -245,8 +247,10 @@ public class LeaveManagement_LeaveApplicationView : System.Web.UI.Page, System.W
         else
         {
             // No tblET row for the employee is treated the same as the end of the chain.
+            dr.Close();
             return false;
         }
+        dr.Close();
         return false;
     }
     private void UpdateStatus(string i_CallingButton)
@@ -271,7 +275,7 @@ public class LeaveManagement_LeaveApplicationView : System.Web.UI.Page, System.W
                         Page.ClientScript.RegisterStartupScript(this.GetType(), "myalert", "alert('Leave Already exist.');", true);
                         return;
                     }
-                    Source = "Update tblLA Set IsUpdate = 'N',LastAPRemark = '" + SqlText(txtApRemark.Text) + "' where paycode = '" + SqlText(lblPaycode.Text) + "' and VNO = '" + SqlText(lblVoucherNo.Text) + "'";
+                    Source = "Update tblLA Set IsUpdate = 'N',IsAllowed = 'Y',LastAPRemark = '" + SqlText(txtApRemark.Text) + "' where paycode = '" + SqlText(lblPaycode.Text) + "' and VNO = '" + SqlText(lblVoucherNo.Text) + "'";
                     DBUtility.DBLayer.ExecuteNonQuery(WebConfigurationManager.ConnectionStrings["CustomerDataConnectionString"].ConnectionString, CommandType.Text, Source);
 
 
@@ -289,9 +293,12 @@ public class LeaveManagement_LeaveApplicationView : System.Web.UI.Page, System.W
                 }
                 else
                 {
-                    // Forwarded: this level's row is closed as accepted.
+                    // Forwarded: this level's row is closed as accepted, and its remark becomes the
+                    // latest remark on the application.
                     DBUtility.DBLayer.ExecuteNonQuery(WebConfigurationManager.ConnectionStrings["CustomerDataConnectionString"].ConnectionString, CommandType.Text, "Update tblAA Set IsAllowed = 'Y',APRemark = @APRemark where paycode = @Paycode and VNO = @VNo and LLevel = @LLevel",
                         new SqlParameter("@APRemark", txtApRemark.Text), new SqlParameter("@Paycode", lblPaycode.Text), new SqlParameter("@VNo", int.Parse(lblVoucherNo.Text)), new SqlParameter("@LLevel", int.Parse(lblLL.Text)));
+                    DBUtility.DBLayer.ExecuteNonQuery(WebConfigurationManager.ConnectionStrings["CustomerDataConnectionString"].ConnectionString, CommandType.Text, "Update tblLA Set LastAPRemark = @APRemark where paycode = @Paycode and VNO = @VNo",
+                        new SqlParameter("@APRemark", txtApRemark.Text), new SqlParameter("@Paycode", lblPaycode.Text), new SqlParameter("@VNo", int.Parse(lblVoucherNo.Text)));
                 }
             }
             else
@@ -312,6 +319,12 @@ public class LeaveManagement_LeaveApplicationView : System.Web.UI.Page, System.W
                 if (IsAPOnly == "Y")
                 {
                     int ReturnValue = clsLeaveProcess.UpdateLeave(lblPaycode.Text, txtFromDate.Text, txtToDate.Text, lblLeaveField.Text, lblLeaveType.Text, ddlDuration.Text, int.Parse(lblVoucherNo.Text), txtRemark.Text);
+                    // A leave already posted for these dates leaves the application pending.
+                    if (ReturnValue == 1)
+                    {
+                        Page.ClientScript.RegisterStartupScript(this.GetType(), "myalert", "alert('Leave Already exist.');", true);
+                        return;
+                    }
                     Source = "Update tblLA Set IsAllowed = 'Y',LastAPRemark = '" + SqlText(txtApRemark.Text) + "' where paycode = '" + SqlText(lblPaycode.Text) + "' and VNO = '" + SqlText(lblVoucherNo.Text) + "'";
                     DBUtility.DBLayer.ExecuteNonQuery(WebConfigurationManager.ConnectionStrings["CustomerDataConnectionString"].ConnectionString, CommandType.Text, Source);
                 }
@@ -389,6 +402,8 @@ public class LeaveManagement_LeaveApplicationView : System.Web.UI.Page, System.W
         {
             ddlReason.Items.Add(dr[0].ToString());
         }
+        dr.Close();
+        dr.Dispose();
     }
     /// <summary>
     /// Sums the days of every pending ('P') application of this employee for one leave field. It
@@ -409,6 +424,7 @@ public class LeaveManagement_LeaveApplicationView : System.Web.UI.Page, System.W
                 LeaveValue = LeaveValue + clsLeaveProcess.CheckLeaveDays(Paycode, LeaveCode, dr["fromDate"].ToString(), dr["ToDate"].ToString());
             }
         }
+        dr.Close();
         return LeaveValue;
     }
     #endregion

@@ -149,6 +149,7 @@ namespace TAWeb.Tests
                 page = approver.Post(page, "btnAccept", WebFormsClient.Form("txtApRemark", "L ok " + head));
                 Assert.EndsWith("/LeaveManagement/ApproveLeave.aspx", page.Url.AbsolutePath);
                 Assert.Equal("Y", Scalar("select IsAllowed from tblAA where Paycode = @P and APPaycode = @H", ("@P", Emp), ("@H", head)));
+                Assert.Equal("L ok " + head, Scalar("select LastAPRemark from tblLA where Paycode = @P", ("@P", Emp)));
             }
 
             Assert.Equal("Y", Scalar("select IsAllowed from tblLA where Paycode = @P", ("@P", Emp)));
@@ -198,6 +199,9 @@ namespace TAWeb.Tests
 
             page = head.Post(page, "btnView", WebFormsClient.Form("Status", "rbtnHold"));
             page = head.Post(page, eventTarget: page.InRow("L Employee " + Emp, "lnkEdit"));
+            // The same reject posted without a logged-in session goes to the login and changes nothing.
+            Assert.EndsWith("/Default.aspx", new WebFormsClient().Post(page, "btnReject", WebFormsClient.Form("txtApRemark", "L no")).Url.AbsolutePath);
+            Assert.Equal("H", Scalar("select IsAllowed from tblLA where Paycode = @P", ("@P", Emp)));
             head.Post(page, "btnReject", WebFormsClient.Form("txtApRemark", "L no"));
             Assert.Equal("N", Scalar("select IsAllowed from tblLA where Paycode = @P", ("@P", Emp)));
             Assert.Equal("N", Scalar("select IsAllowed from tblAA where Paycode = @P", ("@P", Emp)));
@@ -213,6 +217,26 @@ namespace TAWeb.Tests
             Assert.Equal(1, Convert.ToInt32(Scalar("select count(*) from tblAA where Paycode = @P and VNo = 2", ("@P", Emp))));
             Assert.Equal("P", Scalar("select IsAllowed from tblAA where Paycode = @P and VNo = 2", ("@P", Emp)));
 
+            // Accept on the last level, or with first manual approval, of a leave whose dates are already posted
+            // leaves the request pending.
+            Request(3, el, "2030-03-12", "2030-03-12", "2030-01-01");
+            Execute("update tblET set L2 = '' where Paycode = @P; insert into tblLeaveUpdate(Paycode, FromDate, ToDate, LeaveField, LeaveCode, LeaveValue, VoucherNo, FSLeave, IsProcess, EmpRemark) " +
+                    "values(@P, '2030-03-12', '2030-03-12', @F, 'LEL', 1, 90, '', 'Y', '')", ("@P", Emp), ("@F", el));
+            object fma = Scalar("select IsFMA from tblLeaveSetting");
+            try
+            {
+                foreach (string f in new[] { "N", "Y" })
+                {
+                    Execute("update tblLeaveSetting set IsFMA = @F", ("@F", f));
+                    page = head.Get("/LeaveManagement/ApproveLeave.aspx");
+                    head.Post(head.Post(page, eventTarget: page.InRow("12/03/2030", "lnkEdit")), "btnAccept", WebFormsClient.Form("txtApRemark", "L ok"));
+                    Assert.Equal("P", Scalar("select IsAllowed from tblLA where Paycode = @P and VNO = 3", ("@P", Emp)));
+                }
+            }
+            finally
+            {
+                Execute("update tblLeaveSetting set IsFMA = @F", ("@F", fma));
+            }
         }
 
         [Fact]
