@@ -17,36 +17,34 @@ public partial class Report_MasterReport : System.Web.UI.Page
     
     protected void Page_Load(object sender, EventArgs e)
     {
+        if (Session["UserPaycode"] == null)
+        {
+            Response.Redirect("~/Default.aspx");
+            return;
+        }
         if (!IsPostBack)
         {
-            if (Session["UserPaycode"] == null)
+            LoadCompany();
+            CheckCompanyALL(chkCompanyALL.Checked);
+
+            LoadDepartment();
+            CheckDepartmentALL(chkDepartmentALL.Checked);
+
+            LoadSection();
+            CheckSectionALL(chkSectionALL.Checked);
+
+            LoadGrade();
+            CheckGradeALL(chkGradeALL.Checked);
+
+            LoadCategory();
+            CheckCategoryALL(chkCategoryALL.Checked);
+
+            LoadEmployee("");
+            CheckEmployeeALL(chkEmployeeALL.Checked);
+
+            if (Session["LoginType"].ToString() == "Employee")
             {
-                Response.Redirect("~/Default.aspx", false);
-            } 
-            else
-            {
-                LoadCompany();
-                CheckCompanyALL(chkCompanyALL.Checked);
-
-                LoadDepartment();
-                CheckDepartmentALL(chkDepartmentALL.Checked);
-
-                LoadSection();
-                CheckSectionALL(chkSectionALL.Checked);
-
-                LoadGrade();
-                CheckGradeALL(chkGradeALL.Checked);
-
-                LoadCategory();
-                CheckCategoryALL(chkCategoryALL.Checked);
-
-                LoadEmployee("");
-                CheckEmployeeALL(chkEmployeeALL.Checked);
-
-                if (Session["LoginType"].ToString() == "Employee")
-                {
-                    btnSelection.Visible = false;
-                }
+                btnSelection.Visible = false;
             }
         }
     }
@@ -73,6 +71,9 @@ public partial class Report_MasterReport : System.Web.UI.Page
         {
             chklCompany.Items.Add(reader[0].ToString().Trim() + " : " + reader[1].ToString().Trim());
         }
+
+        reader.Close();
+        reader.Dispose();
     }
 
     private void LoadDepartment()
@@ -92,6 +93,9 @@ public partial class Report_MasterReport : System.Web.UI.Page
         {
             chklDepartment.Items.Add(reader[0].ToString().Trim() + " : " + reader[1].ToString().Trim());
         }
+
+        reader.Close();
+        reader.Dispose();
     }
 
     private void LoadSection()
@@ -102,6 +106,9 @@ public partial class Report_MasterReport : System.Web.UI.Page
         {
             chklSection.Items.Add(reader[0].ToString().Trim() + " : " + reader[1].ToString().Trim());
         }
+
+        reader.Close();
+        reader.Dispose();
     }
 
     private void LoadGrade()
@@ -112,6 +119,9 @@ public partial class Report_MasterReport : System.Web.UI.Page
         {
             chklGrade.Items.Add(reader[0].ToString().Trim() + " : " + reader[1].ToString().Trim());
         }
+
+        reader.Close();
+        reader.Dispose();
     }
 
     private void LoadCategory()
@@ -122,6 +132,9 @@ public partial class Report_MasterReport : System.Web.UI.Page
         {
             chklCategory.Items.Add(reader[0].ToString().Trim() + " : " + reader[1].ToString().Trim());
         }
+
+        reader.Close();
+        reader.Dispose();
     }
 
     private void LoadEmployee(String strSearch)
@@ -362,7 +375,7 @@ public partial class Report_MasterReport : System.Web.UI.Page
             strSelection = strSelection + " and " + (employee == "" ? " 1 = 1 " : employee);
         }
 
-        if (Session["IsLevelHead"] == "Y" && Session["LevelHeadUnderPaycode"] != "")
+        if (Session["IsLevelHead"].ToString() == "Y" && Session["LevelHeadUnderPaycode"].ToString() != "")
         {
             other = "tblEmployee.Paycode in " + Session["LevelHeadUnderPaycode"];
         }

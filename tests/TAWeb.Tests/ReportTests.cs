@@ -117,6 +117,9 @@ namespace TAWeb.Tests
         {
             var client = WebFormsClient.Admin();
             WebPage page = client.Post(client.Get("/Report/MasterReport.aspx"), "btnSelection");
+            // Opened or searched without a logged-in session, the page goes to the login.
+            Assert.EndsWith("/Default.aspx", new WebFormsClient().Get("/Report/MasterReport.aspx").Url.AbsolutePath);
+            Assert.EndsWith("/Default.aspx", new WebFormsClient().Post(page, "Button1", WebFormsClient.Form("txtSearch", "R Emp")).Url.AbsolutePath);
             page = client.Post(page, "btnGenerate", page.Tick(WebFormsClient.Form(), "R2 : R Dept Two"));
             Assert.Contains("CRMasterEmployee.rpt", page.Text);
             Assert.Equal(new[] { "R0002|0000R002|R Emp 2||01/02/2021|R Cat One|R Dept Two|R Grade One|Y|||R Section One|r2@example.com|10/10/1990|F|R Guardian 2|R Street 2|R Home 2|R Degree||R1|F|Y|SUN|NON|Y",
