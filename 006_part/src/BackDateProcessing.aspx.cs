@@ -40,6 +40,8 @@ public partial class Administration_GeneralMessage : System.Web.UI.Page
                 txtMessage.Text = DR[0].ToString();
             }
         }
+        DR.Close();
+        DR.Dispose();
     }
     protected void btnSave_Click(object sender, EventArgs e)
     {

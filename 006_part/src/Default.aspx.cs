@@ -92,6 +92,8 @@ public partial class Administration_Setup : System.Web.UI.Page
             chkisAWA.Checked = DR["IsAWA"].ToString() == "Y" ? true : false;
             chkIsAHA.Checked = DR["IsAHA"].ToString() == "Y" ? true : false;
         }
+        DR.Close();
+        DR.Dispose();
     }
     protected void btnSaveSetting_Click(object sender, EventArgs e)
     {

@@ -73,6 +73,8 @@ public partial class Administration_LeaveSetting : System.Web.UI.Page
             txtPTPaycode4.Text = DR["PTPaycode4"].ToString();
             chkTravelSendtoHOD.Checked = DR["IsTravelToHOD"].ToString() == "Y" ? true : false;
         }
+        DR.Close();
+        DR.Dispose();
     }
     private bool ValidateForm()
     {
