@@ -14,11 +14,13 @@ using DBUtility;
 
 /// <summary>
 /// Resolves the reporting tree under a head paycode by using a scratch table named after that
-/// paycode. The table name lives in a static field that every method here reads.
+/// paycode and the request's thread. The table name lives in a per-thread static field that every
+/// method here reads, so two requests building trees at once each keep their own.
 /// </summary>
 public class clsPaycodeTree
 {
     public static int intCallProcess = 0;
+    [ThreadStatic]
     public static string strTableName = "";
 
     private static string SqlQuote(string value)
@@ -34,8 +36,8 @@ public class clsPaycodeTree
     public static string  GetPaycodeTree (string iPaycode )
 	{
         
-        // For example, paycode E01 gives the table tblTempE01.
-        strTableName = "tblTemp" + iPaycode;
+        // For example, paycode E01 on thread 12 gives the table tblTempE01_12.
+        strTableName = "tblTemp" + iPaycode + "_" + System.Threading.Thread.CurrentThread.ManagedThreadId;
 
         string strQuery = "";
         string strReturnValue = "";
@@ -65,7 +67,7 @@ public class clsPaycodeTree
         dr = DBLayer.ExecuteReader(System.Configuration.ConfigurationManager.ConnectionStrings["CustomerDataConnectionString"].ConnectionString, CommandType.Text, strQuery);
         while (dr.Read())
         {
-            strReturnValue = strReturnValue + "'" + dr[0].ToString() + "',";
+            strReturnValue = strReturnValue + "'" + SqlQuote(dr[0].ToString()) + "',";
         }
         dr.Close();
         dr.Dispose();
@@ -175,8 +177,11 @@ public class clsPaycodeTree
         dr = DBLayer.ExecuteReader(System.Configuration.ConfigurationManager.ConnectionStrings["CustomerDataConnectionString"].ConnectionString, CommandType.Text, strQuery);
         while (dr.Read())
         {
-            //Insert Paycode is not Process
-            InsertPaycode(dr[0].ToString().Trim(), "N");
+            //Insert Paycode is not Process; an empty level column names no one
+            if (dr[0].ToString().Trim() != "")
+            {
+                InsertPaycode(dr[0].ToString().Trim(), "N");
+            }
         }
         dr.Close();
         dr.Dispose();
@@ -230,11 +235,11 @@ public class clsPaycodeTree
         dr = DBLayer.ExecuteReader(System.Configuration.ConfigurationManager.ConnectionStrings["CustomerDataConnectionString"].ConnectionString, CommandType.Text, strQuery);
         while (dr.Read())
         {
-            strResult = strResult + "'" + dr[0].ToString() + "',";
+            strResult = strResult + "'" + SqlQuote(dr[0].ToString()) + "',";
         }
         dr.Close();
         dr.Dispose();
-        strResult = strResult + "'" + iPaycode + "'";
+        strResult = strResult + "'" + SqlQuote(iPaycode) + "'";
         strResult += ")";
 
         return strResult ;
