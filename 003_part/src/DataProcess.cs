@@ -95,7 +95,7 @@ public class DataProcess
             }
         }
 
-        //***************loading all rawdata in temp table machinerawpunch and delete all from rawdata*************//
+        //***************loading rawdata of the dates in temp table machinerawpunch and delete them from rawdata*************//
         strSql = "Select * from rawdata where Officepunch between '" + Quote(FromDate) + " 00:00:00' and '" + Quote(ToDate) + " 23:59:59' ";
 
         SqlDataReader readEmp = DBLayer.ExecuteReader(ConfigurationManager.ConnectionStrings["CustomerDataConnectionString"].ConnectionString, CommandType.Text, strSql);
@@ -118,15 +118,17 @@ public class DataProcess
 
                     DBLayer.ExecuteNonQuery(ConfigurationManager.ConnectionStrings["CustomerDataConnectionString"].ConnectionString, CommandType.Text, strSql);
                 }
+                readExists.Close();
             }
         }
+        readEmp.Close();
 
-        strSql = "Delete from rawdata";
-        DBLayer.ExecuteReader(ConfigurationManager.ConnectionStrings["CustomerDataConnectionString"].ConnectionString, CommandType.Text, strSql);
+        strSql = "Delete from rawdata where Officepunch between @FromDate and @ToDate";
+        DBLayer.ExecuteNonQuery(ConfigurationManager.ConnectionStrings["CustomerDataConnectionString"].ConnectionString, CommandType.Text, strSql, new SqlParameter("@FromDate", FromDate + " 00:00:00"), new SqlParameter("@ToDate", ToDate + " 23:59:59"));
 
         strSql = "Update Machinerawpunch set P_Day = 'N' where Officepunch between '" + Quote(FromDate) + " 00:00:00' and '" + Quote(ToDate) + " 23:59:59' ";
         DBLayer.ExecuteNonQuery(ConfigurationManager.ConnectionStrings["CustomerDataConnectionString"].ConnectionString, CommandType.Text, strSql);
-        //****************loading all rawdata in temp table machinerawpunch and delete all from rawdata*************//
+        //****************loading rawdata of the dates in temp table machinerawpunch and delete them from rawdata*************//
 
         DateTime CurDate;
         CurDate = new DateTime(int.Parse(FromDate.Split('-')[0].Trim()), int.Parse(FromDate.Split('-')[1].Trim()), int.Parse(FromDate.Split('-')[2].Trim()));
@@ -136,14 +138,14 @@ public class DataProcess
 
         strSql = "Select A.Active,B.* from tblEmployee A,tblEmployeeShiftMaster B where A.Paycode = B.Paycode ";
 
-        if (HttpContext.Current.Session["LoginType"]!= "Employee")
+        if (HttpContext.Current.Session["LoginType"].ToString() != "Employee")
         {
-            if (HttpContext.Current.Session["AuthDept"] != "ALL" && HttpContext.Current.Session["AuthDept"] != "")
+            if (HttpContext.Current.Session["AuthDept"].ToString() != "ALL" && HttpContext.Current.Session["AuthDept"].ToString() != "")
             {
                 strSql += " and A.DepartmentCode in (" + HttpContext.Current.Session["AuthDept"] + ")";
             }
 
-            if (HttpContext.Current.Session["AuthComp"] != "ALL" && HttpContext.Current.Session["AuthComp"] != "")
+            if (HttpContext.Current.Session["AuthComp"].ToString() != "ALL" && HttpContext.Current.Session["AuthComp"].ToString() != "")
             {
                 strSql += " and CompanyCode in (" + HttpContext.Current.Session["AuthComp"] + ")";
             }
@@ -261,6 +263,7 @@ public class DataProcess
                 {
                     LeaveReason = "";
                 }
+                readLeaveUpdateApprove1.Close();
 
                 //*******************raw data for one day*************//
                 strSql = "Select * from MachineRawpunch where Paycode = '" + readEmp1["Paycode"].ToString() + "' and OfficePunch Between '" + CurDate.ToString("yyyy-MM-dd 00:00:00") + "' and '" + CurDate.ToString("yyyy-MM-dd 23:59:59") + "'";
@@ -302,6 +305,10 @@ public class DataProcess
                     else if (readEmp1["IsPunchALL"].ToString() == "Y")
                     {
                         PunchRequired = "Ignore";
+                    }
+                    else if (readEmp1["PunchRequired"].ToString().Trim() == "Four Punch")
+                    {
+                        PunchRequired = "Four Punch";
                     }
 
                     switch (PunchRequired)
@@ -374,6 +381,7 @@ public class DataProcess
                         DBLayer.ExecuteNonQuery(ConfigurationManager.ConnectionStrings["CustomerDataConnectionString"].ConnectionString, CommandType.Text, strSql);
                     }
                 }
+                readAtt1.Close();
 
                 if (InTime != DateTime.MinValue)
                 {
@@ -658,6 +666,7 @@ public class DataProcess
                 System.GC.Collect();
             }
         }
+        readEmp1.Close();
 
         return true;
     }
@@ -674,6 +683,7 @@ public class DataProcess
         {
             strCardno = readCard[0].ToString();
         }
+        readCard.Close();
 
         return strCardno;
 
@@ -691,9 +701,11 @@ public class DataProcess
         {
             if (int.Parse(readTime["WO_Value"].ToString()) > 0)
             {
+                readTime.Close();
                 return true;
             }
         }
+        readTime.Close();
 
         return false;
     }
@@ -709,9 +721,11 @@ public class DataProcess
         {
             if (int.Parse(readerHolidayDay["Holiday_Value"].ToString()) > 0)
             {
+                readerHolidayDay.Close();
                 return true;
             }
         }
+        readerHolidayDay.Close();
 
         return false;
     }
@@ -735,13 +749,17 @@ public class DataProcess
         {
             if (readOfficePunch[0].ToString() == "")
             {
+                readOfficePunch.Close();
                 return "";
             }
             else
             {
-                return clsFunction.StringToDateddMMyyyy(readOfficePunch[0].ToString()).ToString("yyyy-MM-dd HH:mm:ss");
+                string strPunch = clsFunction.StringToDateddMMyyyy(readOfficePunch[0].ToString()).ToString("yyyy-MM-dd HH:mm:ss");
+                readOfficePunch.Close();
+                return strPunch;
             }
         }
+        readOfficePunch.Close();
 
         return "";
     }
@@ -759,13 +777,17 @@ public class DataProcess
         {
             if (readOfficePunch[0].ToString() == "")
             {
+                readOfficePunch.Close();
                 return "";
             }
             else
             {
-                return clsFunction.StringToDateddMMyyyy(readOfficePunch[0].ToString()).ToString("yyyy-MM-dd HH:mm:ss");
+                string strPunch = clsFunction.StringToDateddMMyyyy(readOfficePunch[0].ToString()).ToString("yyyy-MM-dd HH:mm:ss");
+                readOfficePunch.Close();
+                return strPunch;
             }
         }
+        readOfficePunch.Close();
 
         return "";
     }
@@ -776,8 +798,11 @@ public class DataProcess
 
         while (readerReordCount.Read())
         {
-            return int.Parse(readerReordCount[0].ToString());
+            int iRecordCount = int.Parse(readerReordCount[0].ToString());
+            readerReordCount.Close();
+            return iRecordCount;
         }
+        readerReordCount.Close();
 
         return 0;
     }
@@ -811,7 +836,7 @@ public class DataProcess
                     {
                         strOffDay = "Y";
                     }
-                    else if ((CurDate.DayOfWeek).ToString().Substring(0, 3) == readEmp["SecondOffDay"].ToString().Trim().Substring(0, 3))
+                    else if ((CurDate.DayOfWeek).ToString().Substring(0, 3).ToUpper() == readEmp["SecondOffDay"].ToString().Trim().Substring(0, 3).ToUpper())
                     {
                         for (int i = 0; i < readEmp["Alternate_Off_Days"].ToString().Trim().Length; i++)
                         {
@@ -1012,6 +1037,7 @@ public class DataProcess
 
             CurDate = new DateTime(int.Parse(FromDate.Split('-')[0].Trim()), int.Parse(FromDate.Split('-')[1].Trim()), int.Parse(FromDate.Split('-')[2].Trim()));
         }
+        readEmp.Close();
 
         return true;
     }
@@ -1027,12 +1053,12 @@ public class DataProcess
             strSql += " and A.Paycode = '" + Quote(paycode) + "'";
         }
 
-        if (HttpContext.Current.Session["AuthDept"] != "ALL" && HttpContext.Current.Session["AuthDept"] != "")
+        if (HttpContext.Current.Session["AuthDept"].ToString() != "ALL" && HttpContext.Current.Session["AuthDept"].ToString() != "")
         {
             strSql += " and A.DepartmentCode in (" + HttpContext.Current.Session["AuthDept"] + ")";
         }
 
-        if (HttpContext.Current.Session["AuthComp"] != "ALL" && HttpContext.Current.Session["AuthComp"] != "")
+        if (HttpContext.Current.Session["AuthComp"].ToString() != "ALL" && HttpContext.Current.Session["AuthComp"].ToString() != "")
         {
             strSql += " and CompanyCode in (" + HttpContext.Current.Session["AuthComp"] + ")";
         }
@@ -1052,6 +1078,7 @@ public class DataProcess
             DataProcess.CreateRegister("N", readEmp["Paycode"].ToString(), FromDate, ToDate);
             DataProcess.Process("N", readEmp["Paycode"].ToString(), FromDate, ToDate);
         }
+        readEmp.Close();
 
         return true;
     }
@@ -1069,8 +1096,10 @@ public class DataProcess
 
         if (readerCheckShift.HasRows)
         {
+            readerCheckShift.Close();
             return true;
         }
+        readerCheckShift.Close();
 
         return false;
     }
@@ -1122,9 +1151,9 @@ public class DataProcess
 
             while (readEmp.Read())
             {
-                strSql = "Select * from tblTimeRegister Where Paycode = '" + Quote(readEmp["Paycode"].ToString()) + "' and (( month(DateOffice) = " + int.Parse(FromDate.Split('-')[0].Trim()) + " and Year(DateOffice) = " + int.Parse(FromDate.Split('-')[1].Trim()) + ") ";
+                strSql = "Select * from tblTimeRegister Where Paycode = '" + Quote(readEmp["Paycode"].ToString()) + "' and (( month(DateOffice) = " + int.Parse(FromDate.Split('-')[1].Trim()) + " and Year(DateOffice) = " + int.Parse(FromDate.Split('-')[0].Trim()) + ") ";
                 strSql = strSql + " or DateOffice = '" + DateTime.Parse(FromDate.Split('-')[0] + "-" + FromDate.Split('-')[1] + "-01").AddDays(-2).ToString("yyyy-MM-dd") + "' ";
-                strSql = strSql + " or DateOffice = '" + DateTime.Parse(FromDate.Split('-')[0] + "-" + FromDate.Split('-')[1] + "-01").AddDays(-1).ToString("yyyy-MM-dd") + "' ) ";
+                strSql = strSql + " or DateOffice = '" + DateTime.Parse(FromDate.Split('-')[0] + "-" + FromDate.Split('-')[1] + "-01").AddDays(-1).ToString("yyyy-MM-dd") + "' ) Order by DateOffice ";
 
                 SqlDataReader readAbsentWeekOff = DBLayer.ExecuteReader(ConfigurationManager.ConnectionStrings["CustomerDataConnectionString"].ConnectionString, CommandType.Text, strSql);
 
@@ -1157,6 +1186,7 @@ public class DataProcess
 
                     System.GC.Collect();
                 }
+                readAbsentWeekOff.Close();
             }
         }
 
@@ -1177,9 +1207,9 @@ public class DataProcess
 
             while (readEmp.Read())
             {
-                strSql = "Select * from tblTimeRegister Where Paycode = '" + Quote(readEmp["Paycode"].ToString()) + "' and (( month(DateOffice) = " + int.Parse(FromDate.Split('-')[0].Trim()) + " and Year(DateOffice) = " + int.Parse(FromDate.Split('-')[1].Trim()) + ") ";
+                strSql = "Select * from tblTimeRegister Where Paycode = '" + Quote(readEmp["Paycode"].ToString()) + "' and (( month(DateOffice) = " + int.Parse(FromDate.Split('-')[1].Trim()) + " and Year(DateOffice) = " + int.Parse(FromDate.Split('-')[0].Trim()) + ") ";
                 strSql = strSql + " or DateOffice = '" + DateTime.Parse(FromDate.Split('-')[0] + "-" + FromDate.Split('-')[1] + "-01").AddDays(-2).ToString("yyyy-MM-dd") + "' ";
-                strSql = strSql + " or DateOffice = '" + DateTime.Parse(FromDate.Split('-')[0] + "-" + FromDate.Split('-')[1] + "-01").AddDays(-1).ToString("yyyy-MM-dd") + "' ) ";
+                strSql = strSql + " or DateOffice = '" + DateTime.Parse(FromDate.Split('-')[0] + "-" + FromDate.Split('-')[1] + "-01").AddDays(-1).ToString("yyyy-MM-dd") + "' ) Order by DateOffice ";
 
                 SqlDataReader readAbsentHoliday = DBLayer.ExecuteReader(ConfigurationManager.ConnectionStrings["CustomerDataConnectionString"].ConnectionString, CommandType.Text, strSql);
 
@@ -1212,7 +1242,9 @@ public class DataProcess
                     }
                     System.GC.Collect();
                 }
+                readAbsentHoliday.Close();
             }
+            readEmp.Close();
         }
     }
 

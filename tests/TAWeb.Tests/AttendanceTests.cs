@@ -98,6 +98,11 @@ Insert into tblUser(User_R,Password,UserType,Auth_Dept,Auth_Comp) values('A_head
                 Assert.Equal(1.0, Reg("A0002", off, "WO_Value"));
             }
             Assert.Equal("A2", Reg("A0002", "2026-11-07", "Shift"));
+            // A second off day stored in capitals is matched as the first one is.
+            Exec("Update tblEmployeeShiftMaster set SecondOffDay = 'SAT', Alternate_Off_Days = '2' where Paycode = 'A0001'");
+            CreateRegister(client, "A0001", "2026-11-01");
+            Assert.Equal("WO", Reg("A0001", "2026-11-14", "Status"));
+            Assert.Equal("A1", Reg("A0001", "2026-11-07", "Shift"));
             // A second run adds no rows.
             CreateRegister(client, "A0002", "2026-11-01");
             Assert.Equal(61, Convert.ToInt32(WebFormsClient.Scalar("Select Count(*) from tblTimeRegister where Paycode = 'A0002'")));
@@ -155,6 +160,14 @@ Insert into tblUser(User_R,Password,UserType,Auth_Dept,Auth_Comp) values('A_head
             Assert.Equal(0.5, Reg("A0002", "2026-11-02", "PresentValue"));
             // A day with no punch stays absent.
             Assert.Equal("A", Reg("A0002", "2026-11-03", "Status"));
+
+            // Four punches: the lunch out and in are read too, and lunch over its 60 minutes is a loss.
+            Exec("Update tblEmployeeShiftMaster Set isPunchAll = 'N', TWO = 'N', PunchRequired = 'Four Punch' where Paycode = 'A0001'");
+            foreach (string punch in new[] { "09:00", "13:00", "14:10", "18:00" })
+                page = AddPunch(client, page, "A0001", "2026-11-05", punch);
+            Assert.Equal("P", Reg("A0001", "2026-11-05", "Status"));
+            Assert.Equal("2026-11-05 13:00 2026-11-05 14:10 2026-11-05 18:00", Time(Reg("A0001", "2026-11-05", "Out1")) + " " + Time(Reg("A0001", "2026-11-05", "In2")) + " " + Time(Reg("A0001", "2026-11-05", "Out2")));
+            Assert.Equal(70, Reg("A0001", "2026-11-05", "ExcLunchHours"));
         }
 
         [Fact]
@@ -195,12 +208,15 @@ Insert into tblUser(User_R,Password,UserType,Auth_Dept,Auth_Comp) values('A_head
             WebPage page = client.Get("/Processing/BackDateProcess.aspx");
             Exec("Insert into rawdata(CardNo,OfficePunch,ID_No) values('09000001','2026-11-04 08:50:00','A1');" +
                  "Insert into rawdata(CardNo,OfficePunch,ID_No) values('09000001','2026-11-04 17:30:00','A1');" +
-                 "Insert into rawdata(CardNo,OfficePunch,ID_No) values('09000002','2026-11-04 07:12:00','A1')");
+                 "Insert into rawdata(CardNo,OfficePunch,ID_No) values('09000002','2026-11-04 07:12:00','A1');" +
+                 "Insert into rawdata(CardNo,OfficePunch,ID_No) values('09000002','2026-11-03 07:02:00','A1')");
             page = client.Post(page, "btnProcess", WebFormsClient.Form("txtFromDate", "2026-11-04"));
             Assert.Contains("Processing completed successfully", page.Text);
 
             Assert.Equal(2, Convert.ToInt32(WebFormsClient.Scalar("Select Count(*) from MachineRawPunch where Paycode = 'A0001' and IsManual = 'N' and MC_NO = 'A1'")));
             Assert.Equal(0, Convert.ToInt32(WebFormsClient.Scalar("Select Count(*) from rawdata where CardNo = '09000001'")));
+            // A punch before the processed dates stays in rawdata for a later run.
+            Assert.Equal(1, Convert.ToInt32(WebFormsClient.Scalar("Select Count(*) from rawdata where CardNo = '09000002'")));
         }
 
         [Fact]
