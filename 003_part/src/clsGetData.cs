@@ -87,8 +87,11 @@ public class clsGetData
         System.Data.SqlClient.SqlDataReader dr = DBUtility.DBLayer.ExecuteReader(ConfigurationManager.ConnectionStrings["CustomerDataConnectionString"].ConnectionString, CommandType.Text, _string);
         while (dr.Read())
         {
-            return dr[0].ToString();
+            _string = dr[0].ToString();
+            dr.Close();
+            return _string;
         }
+        dr.Close();
         return "";
     }
 
@@ -101,6 +104,7 @@ public class clsGetData
         {
             _results = dr.GetInt32(0);
         }
+        dr.Close();
         return _results;
     }
 
@@ -137,7 +141,7 @@ public class clsGetData
         DateTime intTime = DateTime.Now;
         double intDuration=0;
         int intVar = 1;
-        _string = "Select * from MachineRawPunch where Paycode = '" + SqlText(strPaycode) + "' and OfficePunch Between '" + clsFunction.StringToDateddMMyyyy(strDate).ToString("yyyy-MM-dd 00:00:00") + "' and '" + clsFunction.StringToDateddMMyyyy(strDate).ToString("yyyy-MM-dd 23:59:59") + "'";
+        _string = "Select * from MachineRawPunch where Paycode = '" + SqlText(strPaycode) + "' and OfficePunch Between '" + clsFunction.StringToDateddMMyyyy(strDate).ToString("yyyy-MM-dd 00:00:00") + "' and '" + clsFunction.StringToDateddMMyyyy(strDate).ToString("yyyy-MM-dd 23:59:59") + "' Order by OfficePunch";
         SqlDataReader dr = DBUtility.DBLayer.ExecuteReader(ConfigurationManager.ConnectionStrings["CustomerDataConnectionString"].ConnectionString, CommandType.Text, _string);
         while (dr.Read())
         {
@@ -172,7 +176,7 @@ public class clsGetData
         DateTime intTime = DateTime.Now;
         double intDuration = 0;
         int intVar = 1;
-        _string = "Select * from MachineRawPunch where Paycode = '" + SqlText(strPaycode) + "' and OfficePunch Between '" + clsFunction.StringToDateddMMyyyy(strDate).ToString("yyyy-MM-dd 00:00:00") + "' and '" + clsFunction.StringToDateddMMyyyy(strDate).ToString("yyyy-MM-dd 23:59:59") + "'";
+        _string = "Select * from MachineRawPunch where Paycode = '" + SqlText(strPaycode) + "' and OfficePunch Between '" + clsFunction.StringToDateddMMyyyy(strDate).ToString("yyyy-MM-dd 00:00:00") + "' and '" + clsFunction.StringToDateddMMyyyy(strDate).ToString("yyyy-MM-dd 23:59:59") + "' Order by OfficePunch";
         SqlDataReader dr = DBUtility.DBLayer.ExecuteReader(ConfigurationManager.ConnectionStrings["CustomerDataConnectionString"].ConnectionString, CommandType.Text, _string);
         while (dr.Read())
         {

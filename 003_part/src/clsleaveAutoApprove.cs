@@ -83,6 +83,7 @@ public class clsLeaveAutoApprove
                 {
                     UpdateAALeave(dr1["Paycode"].ToString(), Int32.Parse(dr1["VNO"].ToString()), Int32.Parse(dr1["LLevel"].ToString()));
                 }
+                dr1.Close();
             }
         }
 
@@ -102,6 +103,7 @@ public class clsLeaveAutoApprove
                 {
                     UpdateARLeave(dr1["Paycode"].ToString(), Int32.Parse(dr1["VNO"].ToString()), Int32.Parse(dr1["LLevel"].ToString()));
                 }
+                dr1.Close();
             }
         }
     }
@@ -153,6 +155,7 @@ public class clsLeaveAutoApprove
             }
             strRemark = dr["Remark"].ToString();
         }
+        dr.Close();
 
         int counter = CheckAndUpdateForNextLevel(strPaycode, L_Level, intVoucherNo);
 
@@ -217,6 +220,7 @@ public class clsLeaveAutoApprove
                 lvDayStatus = "Full Day";
             }
         }
+        dr.Close();
 
         // Rejection clears both the request (tblLA) and every approval row of the voucher,
         // regardless of level.
@@ -246,17 +250,20 @@ public class clsLeaveAutoApprove
         {
             while (dr.Read())
             {
-                if (dr[0].ToString().Trim() == "") return 5;
+                if (dr[0].ToString().Trim() == "") { dr.Close(); return 5; }
                 string connStr_SQL = ConfigurationManager.ConnectionStrings["CustomerDataConnectionString"].ConnectionString;
                 DBUtility.DBLayer.ExecuteNonQuery(connStr_SQL, CommandType.Text, "Insert into tblAA(Paycode,VNo,LLevel,IsAllowed,APPaycode,IsAPMail,EntryDate) values('" + SqlText(strPaycode) + "'," + VNO + "," + intL_Level.ToString() + ",'P','" + SqlText(dr[0].ToString()) + "','N','" + System.DateTime.Now.ToString("yyyy-MM-dd") + "')");
+                dr.Close();
                 return 0;
             }
         }
         else
         {
+            dr.Close();
             return 2;
         }
 
+        dr.Close();
         return 1;
     }
 
