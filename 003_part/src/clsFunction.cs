@@ -138,6 +138,11 @@ public class clsFunction
         DateTime dtStartTime = new DateTime(1900, 12, 31, Int32.Parse(StartTime.Split(new char[] { ':' })[0].Trim()), Int32.Parse(StartTime.Split(new char[] { ':' })[1].Trim()), 0);
         DateTime dtEndTime = new DateTime(1900, 12, 31, Int32.Parse(EndTime.Split(new char[] { ':' })[0].Trim()), Int32.Parse(EndTime.Split(new char[] { ':' })[1].Trim()), 0);
         TimeSpan tsDuration = dtEndTime - dtStartTime;
+        if (tsDuration < TimeSpan.Zero)
+        {
+            // A night shift ends the next day.
+            tsDuration = tsDuration.Add(TimeSpan.FromDays(1));
+        }
         String Duration = tsDuration.ToString("hh\\:mm\\:ss");
         return Duration;
     }

@@ -86,6 +86,9 @@ namespace TAWeb.Tests
             page = client.Post(page, "btnUpdate");
             Assert.Contains("Record Updated Successfully.", page.Alerts);
             Assert.Equal("420", Value("SELECT ShiftDuration FROM tblShiftMaster WHERE Shift = 'M02'"));
+            // A night shift ends the next day: 22:00 to 06:00 is eight hours.
+            page = client.Post(page, "btnGetShiftDuration", WebFormsClient.Form("txtShiftCode", "M04", "txtStartTime", "22:00", "txtEndTime", "06:00", "txtLDuration", ""));
+            Assert.Equal("08:00", page.Value("txtShiftDuration"));
 
             WebFormsClient.Execute("INSERT INTO tblEmployeeShiftMaster (Paycode, Shift) VALUES ('M0009', 'M02')");
             try
