@@ -14,16 +14,15 @@ public partial class MasterForm_Department : System.Web.UI.Page
     protected void Page_Load(object sender, EventArgs e)
     {
         txtDEPARTMENTCODE.Enabled = true;
+        if (Session["UserPaycode"] == null)
+        {
+            Response.Redirect("~/Default.aspx");
+            return;
+        }
 
         // Is this the first time the form is displayed?
         if (!this.Page.IsPostBack)
         {
-            if (Session["UserPaycode"] == null)
-            {
-                Response.Redirect("~/Default.aspx", false);
-                return;
-            }
-
             bindEmployeeDetailsToListView(); // Bind ListView with Employee Details
         }
     }
@@ -42,6 +41,7 @@ public partial class MasterForm_Department : System.Web.UI.Page
             }
             lstViewEmployeeDetails.DataSource = myCommand.ExecuteReader();
             lstViewEmployeeDetails.DataBind();
+            myCommand.Connection.Close();
         }
     }
     protected void btn_Search_All_Click(object sender, EventArgs e)
@@ -70,6 +70,7 @@ public partial class MasterForm_Department : System.Web.UI.Page
         }
         lstViewEmployeeDetails.DataSource = myCommand.ExecuteReader();
         lstViewEmployeeDetails.DataBind();
+        myCommand.Connection.Close();
     }
     private void clearInputControls()
     {

@@ -61,6 +61,16 @@ namespace TAWeb.Tests
         }
 
         [Fact]
+        public void DepartmentPostedWithoutSessionGoesToLoginAndSavesNothing()
+        {
+            WebFormsClient.Execute("DELETE FROM tblDepartment WHERE DepartmentCode = 'M05'");
+            WebPage page = WebFormsClient.Admin().Get("/MasterForm/Department.aspx");
+            WebPage login = new WebFormsClient().Post(page, "btnSave", WebFormsClient.Form("txtDEPARTMENTCODE", "M05", "txtDEPARTMENTNAME", "M name five"));
+            Assert.EndsWith("/Default.aspx", login.Url.AbsolutePath);
+            Assert.Equal(0, Convert.ToInt32(WebFormsClient.Scalar("SELECT COUNT(*) FROM tblDepartment WHERE DepartmentCode = 'M05'")));
+        }
+
+        [Fact]
         public void ShiftWorksOutDurationsAndIsKeptWhileAnEmployeeUsesIt()
         {
             WebFormsClient.Execute("DELETE FROM tblEmployeeShiftMaster WHERE Paycode = 'M0009'");
