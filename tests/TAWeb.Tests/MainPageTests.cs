@@ -1,3 +1,4 @@
+using System.Threading.Tasks;
 using Xunit;
 
 namespace TAWeb.Tests
@@ -42,20 +43,20 @@ namespace TAWeb.Tests
         }
 
         [Fact]
-        public void LevelHeadsLogInTogetherAndWithAnEmptyLevelUnderThem()
+        public async Task LevelHeadsLogInTogetherAndWithAnEmptyLevelUnderThem()
         {
             MakeEmployee("P0003", "pw3");
             MakeEmployee("P0004", "pw4");
             WebFormsClient.Execute("Update tblET set IsLevelHead = 'Y', L1 = '', L2 = '' where Paycode in ('P0003', 'P0004')");
             // Heads logging in at the same time each walk a tree of their own.
-            var logins = new System.Threading.Tasks.Task<WebPage>[6];
+            var logins = new Task<WebPage>[6];
             for (int i = 0; i < logins.Length; i++)
             {
                 string head = i % 2 == 0 ? "P0003" : "P0004";
-                logins[i] = System.Threading.Tasks.Task.Run(() => new WebFormsClient().Login(head, head == "P0003" ? "pw3" : "pw4"));
+                logins[i] = Task.Run(() => new WebFormsClient().Login(head, head == "P0003" ? "pw3" : "pw4"));
             }
-            foreach (var login in logins) Assert.EndsWith("/MainPage/Main.aspx", login.Result.Url.AbsolutePath);
-            // A row with P0004 at level 2 and no level-1 head puts an empty code in P0003's tree.
+            foreach (WebPage login in await Task.WhenAll(logins)) Assert.EndsWith("/MainPage/Main.aspx", login.Url.AbsolutePath);
+            // P0004 with P0003 as level-2 head and no level-1 head: the walk meets an empty code.
             WebFormsClient.Execute("Update tblET set L2 = 'P0003' where Paycode = 'P0004'");
             Assert.EndsWith("/MainPage/Main.aspx", new WebFormsClient().Login("P0003", "pw3").Url.AbsolutePath);
         }
