@@ -55,8 +55,8 @@ public class Transaction_Manual_Entry : System.Web.UI.Page, System.Web.SessionSt
                 // first-load setup.
                 Response.Redirect("~/Default.aspx", false); return;
             }
-            // The search page returns a paycode through shared static fields. They are cleared
-            // after use so a later visit does not pick up a stale paycode.
+            // The search page returns a paycode through the user's session (clsFunction). It is
+            // cleared after use so a later visit does not pick up a stale paycode.
             if (clsFunction.g_SearchCallingForm == "ManualPunch")
             {
                 txtPaycode.Text = clsFunction.g_SearchPaycode;
@@ -132,13 +132,18 @@ public class Transaction_Manual_Entry : System.Web.UI.Page, System.Web.SessionSt
         String strSql = "Select A.PresentcardNo,A.EmpName,B.DepartmentName from tblEmployee A,tblDepartment B where A.DepartmentCode = B.DepartmentCode and A.Paycode = @Paycode";
         SqlDataReader oSql = null;
         oSql = ExecuteSqlReader(strSql, new SqlParameter("@Paycode", txtPaycode.Text));
-        // If the paycode matches no employee, the labels keep whatever values they held before.
+        // The labels are cleared first, so a paycode that matches no employee keeps none of the
+        // values shown before.
+        lblName.Text = "";
+        lblDeparment.Text = "";
+        lblCardNo.Text = "";
         while (oSql.Read())
         {
             lblName.Text = oSql["EmpName"].ToString();
             lblDeparment.Text = oSql["DepartmentName"].ToString();
             lblCardNo.Text = oSql["PresentcardNo"].ToString();
         }
+        oSql.Close();
     }
 
     protected void btnGetPunch_Click(object sender, EventArgs e)
@@ -188,14 +193,13 @@ public class Transaction_Manual_Entry : System.Web.UI.Page, System.Web.SessionSt
         if (clsFunction.g_ValidationFrom == "Server" && clsFunction.g_isZK == "Y" && clsFunction.g_ZKSerialNumber != "")
         {
 
-            strSql1 = "  Delete from wdms_db.dbo.checkinout where checkTime between '" + clsFunction.StringToDateddMMyyyy(OfficePunch).ToString("yyyy-MM-dd HH:mm:00") + "' and '" + clsFunction.StringToDateddMMyyyy(OfficePunch).ToString("yyyy-MM-dd HH:mm:59") + "'  ";
+            strSql1 = "  Delete from wdms_db.dbo.checkinout where checkTime between @FromPunch and @ToPunch  ";
 
             strSql1 = strSql1 + "  and wdms_db.dbo.checkinout.UserID in ( Select wdms_db.dbo.checkinout.UserID from wdms_db.dbo.checkinout, wdms_db.dbo.userinfo " +
-                        "  and wdms_db.dbo.checkinout.UserID in ( Select wdms_db.dbo.checkinout.UserID from wdms_db.dbo.checkinout, wdms_db.dbo.userinfo " + 
                         " where wdms_db.dbo.userinfo.UserID =  wdms_db.dbo.checkinout.USerID " +
-                        " and substring(wdms_db.dbo.userinfo.badgenumber,2,8) =  '" + lblCardNo.Text + "') ";
+                        " and substring(wdms_db.dbo.userinfo.badgenumber,2,8) =  @CardNo) ";
 
-            ExecuteSqlNonQuery(strSql, punchParameters());
+            ExecuteSqlNonQuery(strSql1, punchParameters());
         }
 
         // Recalculation restarts from the day of the deleted punch, so that day and the days after
@@ -229,6 +233,7 @@ public class Transaction_Manual_Entry : System.Web.UI.Page, System.Web.SessionSt
         }
         lstViewEmployeeDetails.DataSource = mySqlCommand.ExecuteReader();
         lstViewEmployeeDetails.DataBind();
+        mySqlCommand.Connection.Close();
     }
 
     private void bindMachinerawpunchDetailsToListView()
@@ -253,6 +258,7 @@ public class Transaction_Manual_Entry : System.Web.UI.Page, System.Web.SessionSt
         }
         lsMachineRawPunchDetails.DataSource = mySqlCommand.ExecuteReader();
         lsMachineRawPunchDetails.DataBind();
+        mySqlCommand.Connection.Close();
     }
 
     #region Validate
@@ -296,8 +302,10 @@ public class Transaction_Manual_Entry : System.Web.UI.Page, System.Web.SessionSt
             ClientScript.RegisterStartupScript(this.GetType(), "myalert", "alert('Punch Datetime already exists.');", true);
 
             txtPunchTime.Focus();
+            myData1.Close();
             return false;
         }
+        myData1.Close();
 
         return true;
 

@@ -15,7 +15,7 @@ namespace TAWeb.Tests
     {
         const string Setup = @"
 Delete from tblTimeRegister where Paycode in ('A0001','A0002');
-Delete from MachineRawPunch where Paycode in ('A0001','A0002');
+Delete from MachineRawPunch where Paycode in ('A0001','A0002','A0003');
 Delete from rawdata where CardNo in ('09000001','09000002');
 Delete from tblShiftRoster where Paycode in ('A0001','A0002');
 Delete from tblET where Paycode in ('A0001','A0002');
@@ -196,6 +196,10 @@ Insert into tblUser(User_R,Password,UserType,Auth_Dept,Auth_Comp) values('A_head
             Assert.Equal(1, Convert.ToInt32(WebFormsClient.Scalar("Select Count(*) from MachineRawPunch where Paycode = 'A0001'")));
             Assert.Equal("MIS", Reg("A0001", "2026-11-03", "Status"));
             Assert.Null(Reg("A0001", "2026-11-03", "Out2") as DateTime?);
+
+            // A paycode that matches no employee does not take the card shown before.
+            page = AddPunch(client, page, "A0003", "2026-11-03", "09:00");
+            Assert.Equal("", WebFormsClient.Scalar("Select CardNo from MachineRawPunch where Paycode = 'A0003'"));
         }
 
         [Fact]
