@@ -13,7 +13,7 @@ using System.Text;
 
 public partial class Roster_EmployeeRoster : System.Web.UI.Page
 {
-    static Hashtable hashtable = new Hashtable();
+    Hashtable hashtable = new Hashtable();
     protected string isChangeShift = "N";
     private string IsConfirm = "";
     protected void Page_Load(object sender, EventArgs e)
@@ -496,6 +496,7 @@ public partial class Roster_EmployeeRoster : System.Web.UI.Page
 
             i += 1;
         }
+        dr.Close();
     }
 
     protected void ChangeNextWeek(object sender, EventArgs e)
@@ -599,7 +600,7 @@ public partial class Roster_EmployeeRoster : System.Web.UI.Page
             DropDownList ddlDrop;
             ddlDrop = (DropDownList)(gr.Cells[0].FindControl("ddlCountries" + clsFunction.g_intcallingddl.ToString()));
 
-            ddlDrop.Text = GetOriginalShift();
+            ddlDrop.SelectedIndex = ddlDrop.Items.IndexOf(ddlDrop.Items.FindByValue(GetOriginalShift()));
         }
         clsFunction.g_EmpRoster_strPaycode = "";
         clsFunction.g_intcallingddl = 0;
@@ -986,12 +987,15 @@ public partial class Roster_EmployeeRoster : System.Web.UI.Page
             }
 
             string strQuery = "Delete from tblShiftRoster Where Paycode = @Paycode";
-            using (SqlConnection con = new SqlConnection(conString))
-            using (SqlCommand cmd = new SqlCommand(strQuery, con))
+            if (chkUpdateAllFutureShifts.Checked)
             {
-                cmd.Parameters.AddWithValue("@Paycode", row.Cells[0].Text.ToString());
-                con.Open();
-                cmd.ExecuteNonQuery();
+                using (SqlConnection con = new SqlConnection(conString))
+                using (SqlCommand cmd = new SqlCommand(strQuery, con))
+                {
+                    cmd.Parameters.AddWithValue("@Paycode", row.Cells[0].Text.ToString());
+                    con.Open();
+                    cmd.ExecuteNonQuery();
+                }
             }
 
             if (chkUpdateAllFutureShifts.Checked)

@@ -267,6 +267,28 @@ Insert into tblUser(User_R,Password,UserType,Auth_Dept,Auth_Comp) values('A_head
             Assert.Equal("A2", Reg("A0001", "2026-12-29", "Shift"));
             Assert.Equal("A1", WebFormsClient.Scalar("Select Shift from tblShiftRoster where Paycode = 'A0002' and ShiftDay = 'Monday'"));
             Assert.Equal(7, Convert.ToInt32(WebFormsClient.Scalar("Select Count(*) from tblShiftRoster where Paycode = 'A0001'")));
+
+            // Without the box the weekly pattern is kept.
+            page = client.Post(page, "btnUpdate");
+            Assert.Equal(7, Convert.ToInt32(WebFormsClient.Scalar("Select Count(*) from tblShiftRoster where Paycode = 'A0001'")));
+        }
+
+        [Fact]
+        public void EmployeeRosterCancelledOffDayGoesBackToTheUsersOwnShift()
+        {
+            WebFormsClient client = Admin(), other = WebFormsClient.Admin();
+            CreateRegister(client, "A0001", "2026-11-01");
+            CreateRegister(client, "A0002", "2026-11-01");
+            var week = WebFormsClient.Form("txtFromDate", "2026-11-02", "txtToDate", "2026-11-08");
+
+            // A second off day asks to confirm; meanwhile another user changes another row.
+            WebPage page = client.Post(client.Get("/Roster/EmployeeRoster.aspx"), "btnGetData", week);
+            page = client.Post(page, changes: WebFormsClient.Form(page.InRow("A0001", "ddlCountries1"), "OFF"), eventTarget: page.InRow("A0001", "ddlCountries1"));
+            Assert.Contains("__doPostBack('UserConfirmationPostBack', userConfirmation)", page.Html);
+            WebPage seen = other.Post(other.Get("/Roster/EmployeeRoster.aspx"), "btnGetData", week);
+            other.Post(seen, changes: WebFormsClient.Form(seen.InRow("A0002", "ddlCountries2"), "OFF"), eventTarget: seen.InRow("A0002", "ddlCountries2"));
+            page = client.Post(page, eventTarget: "UserConfirmationPostBack", eventArgument: "false");
+            Assert.Equal("A1", page.Value(page.InRow("A0001", "ddlCountries1")));
         }
 
         [Fact]
