@@ -49,6 +49,7 @@ public partial class MasterForm_Holiday : System.Web.UI.Page
 
             lstViewEmployeeDetails.DataSource = cmd.ExecuteReader();
             lstViewEmployeeDetails.DataBind();
+            cmd.Connection.Close();
         }
     }
     protected void btn_Search_All_Click(object sender, EventArgs e)
@@ -130,6 +131,7 @@ public partial class MasterForm_Holiday : System.Web.UI.Page
 
         lstViewEmployeeDetails.DataSource = cmd.ExecuteReader();
         lstViewEmployeeDetails.DataBind();
+        cmd.Connection.Close();
     }
 
     void clearInputControls()
@@ -144,7 +146,7 @@ public partial class MasterForm_Holiday : System.Web.UI.Page
     {
         StringBuilder sb = new StringBuilder();
         sb.Append("Delete from tblHolidayEmp where HDate = '" + clsFunction.StringToDateddMMyyyy(DEPARTMENTCODE).ToString("yyyy-MM-dd") + "' ");
-        DBLayer.ExecuteReader(ConfigurationManager.ConnectionStrings["CustomerDataConnectionString"].ConnectionString, CommandType.Text, sb.ToString());
+        DBLayer.ExecuteNonQuery(ConfigurationManager.ConnectionStrings["CustomerDataConnectionString"].ConnectionString, CommandType.Text, sb.ToString());
         DataProcess.Process("Y", "", clsFunction.StringToDateddMMyyyy(DEPARTMENTCODE).ToString("yyyy-MM-dd"), clsFunction.StringToDateddMMyyyy(DEPARTMENTCODE).ToString("yyyy-MM-dd"));
         ClientScript.RegisterStartupScript(this.GetType(), "myalert", "alert('Holiday Deleted.');", true);
         bindEmployeeDetailsToListView();
@@ -250,8 +252,10 @@ public partial class MasterForm_Holiday : System.Web.UI.Page
         if (dr_Type.HasRows)
         {
             ClientScript.RegisterStartupScript(this.GetType(), "myalert", "alert('Holiday already Exists for the Date.');", true);
+            dr_Type.Close();
             return false;
         }
+        dr_Type.Close();
         return true;
     }
 
@@ -387,6 +391,7 @@ public partial class MasterForm_Holiday : System.Web.UI.Page
                 }
                 
             }
+            dr_Type.Close();
 
         }
         else
@@ -542,6 +547,7 @@ public partial class MasterForm_Holiday : System.Web.UI.Page
         {
             chklEmployee.Items.Add(dr_Type[0].ToString().Trim() + " : " + dr_Type[1].ToString().Trim());
         }
+        dr_Type.Close();
 
         chkEmployeeALL.Checked = true;
         CheckEmployeeALL(true);
