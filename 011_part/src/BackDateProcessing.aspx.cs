@@ -63,23 +63,23 @@ public partial class Administration_EmployeeLevelHead : System.Web.UI.Page
         SqlDataReader myReader1 = objCmd.ExecuteReader(CommandBehavior.CloseConnection);
         while (myReader1.Read())
         {
-            ddlPaycode.Items.Add(myReader1["Paycode"].ToString().Trim() + " : " + clsGetData.getName(myReader1["Paycode"].ToString().Trim(), "Employee"));
-            ddlPaycode.Text = myReader1["Paycode"].ToString().Trim() + " : " + clsGetData.getName(myReader1["Paycode"].ToString().Trim(), "Employee");
+            ddlPaycode.Items.Add(ComboText(myReader1["Paycode"].ToString().Trim(), clsGetData.getName(myReader1["Paycode"].ToString().Trim(), "Employee")));
+            ddlPaycode.Text = ComboText(myReader1["Paycode"].ToString().Trim(), clsGetData.getName(myReader1["Paycode"].ToString().Trim(), "Employee"));
             if (myReader1["L1"].ToString().Trim() != "")
             {
-                ddlLH1.Text = myReader1["L1"].ToString().Trim() + " : " + clsGetData.getName(myReader1["L1"].ToString().Trim(), "Employee").Trim();
+                ddlLH1.Text = ComboText(myReader1["L1"].ToString().Trim(), clsGetData.getName(myReader1["L1"].ToString().Trim(), "Employee").Trim());
             }
             if (myReader1["L2"].ToString().Trim() != "")
             {
-                ddlLH2.Text = myReader1["L2"].ToString().Trim() + " : " + clsGetData.getName(myReader1["L2"].ToString().Trim(), "Employee").Trim();
+                ddlLH2.Text = ComboText(myReader1["L2"].ToString().Trim(), clsGetData.getName(myReader1["L2"].ToString().Trim(), "Employee").Trim());
             }
             if (myReader1["L3"].ToString().Trim() != "")
             {
-                ddlLH3.Text = myReader1["L3"].ToString().Trim() + " : " + clsGetData.getName(myReader1["L3"].ToString().Trim(), "Employee").Trim();
+                ddlLH3.Text = ComboText(myReader1["L3"].ToString().Trim(), clsGetData.getName(myReader1["L3"].ToString().Trim(), "Employee").Trim());
             }
             if (myReader1["L4"].ToString().Trim() != "")
             {
-                ddlLH4.Text = myReader1["L4"].ToString().Trim() + " : " + clsGetData.getName(myReader1["L4"].ToString().Trim(), "Employee").Trim();
+                ddlLH4.Text = ComboText(myReader1["L4"].ToString().Trim(), clsGetData.getName(myReader1["L4"].ToString().Trim(), "Employee").Trim());
             }
             chkLevelHead.Checked = myReader1["IsLevelHead"].ToString() == "Y" ? true : false;
             chkReport.Checked = myReader1["IsReport"].ToString() == "Y" ? true : false;
@@ -87,6 +87,11 @@ public partial class Administration_EmployeeLevelHead : System.Web.UI.Page
             chkTravel.Checked = myReader1["IsTravel"].ToString() == "Y" ? true : false;
         }
         myReader1.Close();
+    }
+    // An employee's text as the combos list it: paycode first, or name first when the Name order is chosen.
+    private string ComboText(string strPaycode, string strName)
+    {
+        return this.rbtnPaycode.Checked ? strPaycode + " : " + strName : strName + " : " + strPaycode;
     }
     private void deleteEmployee(string Paycode)
     {
@@ -123,6 +128,7 @@ public partial class Administration_EmployeeLevelHead : System.Web.UI.Page
 
         lstViewEmployeeDetails.DataSource = objCmd.ExecuteReader();
         lstViewEmployeeDetails.DataBind();
+        objCmd.Connection.Close();
     }
     protected void LoadEmployeeinComboEmployee(string strSort)
     {
@@ -143,6 +149,7 @@ public partial class Administration_EmployeeLevelHead : System.Web.UI.Page
                 ddlPaycode.Items.Add(objRdr[1].ToString() + " : " + objRdr[0].ToString());
             }
         }
+        objRdr.Close();
     }
     protected void LoadEmployeeinComboLeveHead(string strSort)
     {
@@ -177,6 +184,7 @@ public partial class Administration_EmployeeLevelHead : System.Web.UI.Page
                 ddlLH4.Items.Add(objRdr[1].ToString().Trim() + " : " + objRdr[0].ToString().Trim());
             }
         }
+        objRdr.Close();
     }
     protected void lstViewEmployeeDetails_ItemCommand(object sender, ListViewCommandEventArgs e)
     {
