@@ -97,6 +97,7 @@ public partial class Travel_TravelAdvanceList : System.Web.UI.Page
         }
         lstViewEmployeeDetails.DataSource = myCommand.ExecuteReader();
         lstViewEmployeeDetails.DataBind();
+        myCommand.Connection.Close();
     }
     private void LoadReason()
     {
@@ -109,6 +110,7 @@ public partial class Travel_TravelAdvanceList : System.Web.UI.Page
         {
             ddlReason.Items.Add(objreader[0].ToString());
         }
+        objreader.Close();
 
     }
     protected void lstViewEmployeeDetails_ItemCommand(object sender, ListViewCommandEventArgs e)
