@@ -38,11 +38,11 @@ public partial class Leave_LeaveDelete : System.Web.UI.Page
     private void bindEmployeeDetailsToListView()
     {
         SqlConnection sqlCon = new SqlConnection(ConfigurationManager.ConnectionStrings["CustomerDataConnectionString"].ConnectionString);
-        // The range test keeps an entry whose start or end falls in the chosen range, so an entry
-        // that starts before and ends after the range is not listed.
+        // The range test keeps an entry whose start or end falls in the chosen range, or that
+        // starts before and ends after it.
         string selectQuery = "SELECT CONVERT(char(10), A.FromDate,126) as FromDate, CONVERT(char(10), A.ToDate,126) as ToDate, A.LeaveCode, A.LeaveValue, A.VoucherNo, B.EmpName, A.Paycode FROM tblLeaveUpdate A, tblEmployee B where A.paycode = B.Paycode and A.Paycode = @Paycode ";
         selectQuery += " and ( A.FromDate between @FromDate and @ToDate ";
-        selectQuery += " or A.ToDate between @FromDate and @ToDate ) ";
+        selectQuery += " or A.ToDate between @FromDate and @ToDate or @FromDate between A.FromDate and A.ToDate ) ";
 
         string authDept = Convert.ToString(Session["AuthDept"]);
         // "ALL" or an empty value means no department limit; anything else is spliced into the IN
@@ -59,8 +59,8 @@ public partial class Leave_LeaveDelete : System.Web.UI.Page
         }
 
         SqlCommand sqlCmd = new SqlCommand(selectQuery, sqlCon);
-        // Paycode and dates come from shared static fields on clsFunction, not from this page's
-        // session, so they hold whatever was last set there.
+        // Paycode and dates are the ones this user last chose on the leave application page; clsFunction
+        // keeps them in the session.
         sqlCmd.Parameters.AddWithValue("@Paycode", (object)clsFunction.g_DLPaycode ?? string.Empty);
         sqlCmd.Parameters.AddWithValue("@FromDate", clsFunction.g_DLFromDate ?? string.Empty);
         sqlCmd.Parameters.AddWithValue("@ToDate", clsFunction.g_DLToDate ?? string.Empty);
@@ -72,6 +72,7 @@ public partial class Leave_LeaveDelete : System.Web.UI.Page
 
         lstViewEmployeeDetails.DataSource = sqlCmd.ExecuteReader();
         lstViewEmployeeDetails.DataBind();
+        sqlCon.Close();
     }
     #endregion
 

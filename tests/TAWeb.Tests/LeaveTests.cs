@@ -85,6 +85,8 @@ namespace TAWeb.Tests
             Assert.Equal("WO", Status("2030-03-10"));
             Assert.EndsWith("/ 7", Option(AdminLeavePage(admin, "2030-03-08", "2030-03-11"), "ddlLeave", "/ LEL /"));
 
+            // A leave that starts before the chosen dates and ends after them is listed too.
+            Assert.Contains("2030-03-08", admin.Post(AdminLeavePage(admin, "2030-03-09", "2030-03-10"), "btnDeleteLeave").Text);
             page = admin.Post(AdminLeavePage(admin, "2030-03-01", "2030-03-31"), "btnDeleteLeave");
             Assert.EndsWith("/Leave/LeaveDelete.aspx", page.Url.AbsolutePath);
             // Another user sending another paycode to the delete page leaves this user's list as it is.
@@ -92,6 +94,9 @@ namespace TAWeb.Tests
             other.Post(other.Get("/Leave/LeaveApplication.aspx"), "btnDeleteLeave", WebFormsClient.Form("txtPaycode", Head1));
             page = admin.Get("/Leave/LeaveDelete.aspx");
             Assert.Contains("2030-03-08", page.Text);
+            // Another user opening the delete list of another paycode meanwhile leaves this user's paycode alone.
+            var other = Admin();
+            other.Post(other.Get("/Leave/LeaveApplication.aspx"), "btnDeleteLeave", WebFormsClient.Form("txtPaycode", Head1, "txtFromDate", "2030-03-01", "txtToDate", "2030-03-31"));
             page = admin.Post(page, eventTarget: page.InRow("2030-03-08", "lnkDelete"));
             Assert.Contains("Leave Deleted Successfully.", page.Alerts);
             Assert.DoesNotContain("2030-03-08", page.Text);
