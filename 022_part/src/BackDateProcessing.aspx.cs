@@ -24,7 +24,7 @@ public partial class Processing_RosterCreation : System.Web.UI.Page
             txtFromDate.Text = DateTime.Now.ToString("yyyy-MM-dd");
         }
         // This runs on every load, including postbacks, so a paycode picked on the search page is
-        // restored here. The shared values are cleared afterwards so they are used only once.
+        // restored here. The session's values are cleared afterwards so they are used only once.
         if (clsFunction.g_SearchCallingForm == "RosterCreation")
         {
             if (clsFunction.g_SearchPaycode != "") { rbtnSelectivePaycode.Checked = true; txtPaycode.Visible = btnSearch.Visible = true; }

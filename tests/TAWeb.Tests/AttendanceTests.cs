@@ -307,6 +307,8 @@ Insert into tblUser(User_R,Password,UserType,Auth_Dept,Auth_Comp) values('A_head
 
             page = Selective(client, "/Processing/RosterCreation.aspx");
             page = client.Post(page, "btnSearch");
+            // Another user opening the page meanwhile leaves this user's search to come back here.
+            WebFormsClient.Admin().Get("/Processing/RosterCreation.aspx");
             page = client.Post(page, eventTarget: page.InRow("A0001", "lnkSelect"));
             Assert.EndsWith("/Processing/RosterCreation.aspx", page.Url.AbsolutePath);
             Assert.Equal("A0001", page.Value("txtPaycode"));
