@@ -95,7 +95,7 @@ public class Transaction_MachineRawData : System.Web.UI.Page, System.Web.Session
             l_SQLCmd = "Select ROW_NUMBER() OVER(ORDER BY badgenumber) AS Sr,substring(badgenumber,2,8) as CardNo , CheckTime as PunchDate, wdms_db.dbo.checkinout.SN as MachineNo, wdms_db.dbo.checkinout.SN as SrNo    ";
             l_SQLCmd += " from wdms_db.dbo.checkinout, wdms_db.dbo.userinfo ";
             l_SQLCmd += " where wdms_db.dbo.userinfo.UserID =  wdms_db.dbo.checkinout.USerID ";
-            l_SQLCmd = l_SQLCmd + " and  checkTime Between @FromDate and @ToDate ";
+            l_SQLCmd = l_SQLCmd + " and  checkTime Between @FromDate and @ToDate + ' 23:59:59' ";
             l_SQLCmd = l_SQLCmd + " and  wdms_db.dbo.checkinout.SN in " + clsFunction.g_ZKSerialNumber + " ";
             if (txtCardNumber.Text != "")
             {
@@ -110,9 +110,9 @@ public class Transaction_MachineRawData : System.Web.UI.Page, System.Web.Session
             l_SQLCmd = l_SQLCmd + " and  OfficePunch Between @FromDate + ' 00:00:00' and @ToDate + '  23:59:59' ";
             if (clsFunction.g_DTK402SerialNumber != "")
             {
-                l_SQLCmd = l_SQLCmd + " and  ( TAWebData.dbo.tblData.SrNo in " + clsFunction.g_DTK402SerialNumber + ")  ";
+                l_SQLCmd = l_SQLCmd + " and  ( TAWebData.dbo.tblData.SrNo in " + clsFunction.g_DTK402SerialNumber + (clsFunction.g_DTK404SerialNumber != "" ? " or TAWebData.dbo.tblData.SrNo in " + clsFunction.g_DTK404SerialNumber : "") + ")  ";
             }
-            if (clsFunction.g_DTK404SerialNumber != "")
+            if (clsFunction.g_DTK404SerialNumber != "" && clsFunction.g_DTK402SerialNumber == "")
             {
                 l_SQLCmd = l_SQLCmd + " and  ( TAWebData.dbo.tblData.SrNo in " + clsFunction.g_DTK404SerialNumber + ")  ";
             }
@@ -134,6 +134,7 @@ public class Transaction_MachineRawData : System.Web.UI.Page, System.Web.Session
             }
             lstViewEmployeeDetails.DataSource = l_sqlCommand.ExecuteReader();
             lstViewEmployeeDetails.DataBind();
+            l_sqlCommand.Connection.Close();
         }
  
     }
