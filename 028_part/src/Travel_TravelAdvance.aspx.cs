@@ -27,7 +27,7 @@ public partial class Travel_TravelAdvance : System.Web.UI.Page
             
             lblPaycode.Text = Session["UserPaycode"].ToString();
             //To check whether it is an employee login or admin
-            if (Session["LoginType"] == "Employee" || Session["LoginType"] == "Admin")
+            if (Session["LoginType"].ToString() == "Employee" || Session["LoginType"].ToString() == "Admin")
             {
                 LoadSection();
                 LoadMode();
@@ -116,6 +116,7 @@ public partial class Travel_TravelAdvance : System.Web.UI.Page
 
         lstViewEmployeeDetails.DataSource = cmd.ExecuteReader();
         lstViewEmployeeDetails.DataBind();
+        cmd.Connection.Close();
     }
 
     private void LoadBasicSetting()
@@ -234,6 +235,7 @@ public partial class Travel_TravelAdvance : System.Web.UI.Page
             }
 
         }
+        dr.Close();
     }
 
     private void LoadBasicDetail(string strPaycode)
@@ -292,6 +294,7 @@ public partial class Travel_TravelAdvance : System.Web.UI.Page
                 ddlSection.Items.Add(dr[0].ToString().Trim() + " : " + dr[1].ToString().Trim());
             }
         }
+        dr.Close();
 
     }
     private void LoadMode()
@@ -356,8 +359,10 @@ public partial class Travel_TravelAdvance : System.Web.UI.Page
         while (dr.Read())
         {
             VNO = int.Parse(dr[0].ToString());
+            dr.Close();
             return VNO;
         }
+        dr.Close();
         return 1;
 
     }
@@ -384,6 +389,7 @@ public partial class Travel_TravelAdvance : System.Web.UI.Page
                     Param("@EntryDate", System.DateTime.Now.ToString("yyyy-MM-dd")));
 
             }
+            dr.Close();
 
         }
     }

@@ -84,6 +84,14 @@ namespace TAWeb.Tests
             Assert.Equal(1200.5m, Total(vno));
             Assert.Equal("T0002:P", Levels(vno));
             Assert.Equal(vno + 1, Apply("Mumbai", "300"));
+
+            // The level head opening the first application meanwhile leaves the employee's next form a new application.
+            page = client.Get("/Travel/TravelAdvanceReset.aspx");
+            var head = LoginAs("T0002", "pw");
+            WebPage list = head.Get("/Travel/TravelAdvanceList.aspx");
+            head.Post(list, eventTarget: list.InRow("<td>" + vno + "</td>", "lnkEdit"));
+            client.Post(page, "btnSave", WebFormsClient.Form("ddlSection", "TS1 : T Section One", "txtPlaceOfVisit", "Pune"));
+            Assert.Equal("Pune", Scalar("select PlaceOfVisit from tblTA where Paycode = @P and VNO = @V", ("@P", Emp), ("@V", vno + 2)));
         }
 
         [Fact]
