@@ -55,6 +55,7 @@ public partial class Leave_LeaveMaster : System.Web.UI.Page
 
             lstViewEmployeeDetails.DataSource = sqlCmd.ExecuteReader();
             lstViewEmployeeDetails.DataBind();
+            sqlCon.Close();
         }
     }
     #endregion
@@ -97,6 +98,7 @@ public partial class Leave_LeaveMaster : System.Web.UI.Page
 
         lstViewEmployeeDetails.DataSource = sqlCmd.ExecuteReader();
         lstViewEmployeeDetails.DataBind();
+        sqlCon.Close();
 
     }
     #endregion

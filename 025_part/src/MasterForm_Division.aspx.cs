@@ -50,6 +50,7 @@ public partial class MasterForm_Division : System.Web.UI.Page
         }
         lstViewEmployeeDetails.DataSource = sCmd.ExecuteReader();
         lstViewEmployeeDetails.DataBind();
+        sCmd.Connection.Close();
         }
     }
     protected void btn_Search_All_Click(object sender, EventArgs e)
@@ -73,6 +74,7 @@ public partial class MasterForm_Division : System.Web.UI.Page
         }
         lstViewEmployeeDetails.DataSource = sCmd.ExecuteReader();
         lstViewEmployeeDetails.DataBind();
+        sCmd.Connection.Close();
     }
 
     private void clearInputControls()

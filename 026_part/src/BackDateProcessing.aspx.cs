@@ -100,6 +100,7 @@ public partial class LeaveManagement_LeaveStatus : System.Web.UI.Page
         }
         lstViewEmployeeDetails.DataSource = cmd.ExecuteReader();
         lstViewEmployeeDetails.DataBind();
+        cmd.Connection.Close();
     }
     private void LoadEmployeeDetail()
     {

@@ -44,11 +44,11 @@ public partial class ExtraForm_SearchEmployee : System.Web.UI.Page
         // The always-true 1=1 lets each optional filter below be appended with a leading "and"
         // whether or not any filter came before it.
         string SSQL = "SELECT * FROM tblEmployee where 1=1 ";
-        if (Session["AuthDept"] != (object)"ALL" && Session["AuthDept"] != (object)"")
+        if (Session["AuthDept"].ToString() != "ALL" && Session["AuthDept"].ToString() != "")
         {
             SSQL = SSQL + " and DepartmentCode in (" + Session["AuthDept"] + ")";
         }
-        if (Session["AuthComp"] != (object)"ALL" && Session["AuthComp"] != (object)"")
+        if (Session["AuthComp"].ToString() != "ALL" && Session["AuthComp"].ToString() != "")
         {
             SSQL = SSQL + " and CompanyCode in (" + Session["AuthComp"] + ")";
         }
@@ -59,6 +59,7 @@ public partial class ExtraForm_SearchEmployee : System.Web.UI.Page
         }
         lstViewEmployeeDetails.DataSource = cmd.ExecuteReader();
         lstViewEmployeeDetails.DataBind();
+        cmd.Connection.Close();
     }
     protected void lstViewEmployeeDetails_SelectedIndexChanging(object sender, ListViewSelectEventArgs e)
     {
@@ -125,11 +126,11 @@ public partial class ExtraForm_SearchEmployee : System.Web.UI.Page
             string SSQL = "SELECT * FROM tblEmployee";
             SSQL = SSQL + " WHERE (PAYCODE like @Search";
             SSQL = SSQL + " or EmpName Like @Search)";
-            if (Session["AuthDept"] != (object)"ALL" && Session["AuthDept"] != (object)"")
+            if (Session["AuthDept"].ToString() != "ALL" && Session["AuthDept"].ToString() != "")
             {
                 SSQL = SSQL + " and DepartmentCode in (" + Session["AuthDept"] + ")";
             }
-            if (Session["AuthComp"] != (object)"ALL" && Session["AuthComp"] != (object)"")
+            if (Session["AuthComp"].ToString() != "ALL" && Session["AuthComp"].ToString() != "")
             {
                 SSQL = SSQL + " and CompanyCode in (" + Session["AuthComp"] + ")";
             }
@@ -144,6 +145,7 @@ public partial class ExtraForm_SearchEmployee : System.Web.UI.Page
             }
             lstViewEmployeeDetails.DataSource = cmd.ExecuteReader();
             lstViewEmployeeDetails.DataBind();
+            cmd.Connection.Close();
         }
     }
     /// <summary>
