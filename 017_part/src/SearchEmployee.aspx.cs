@@ -59,8 +59,8 @@ public partial class Leave_LeaveDelete : System.Web.UI.Page
         }
 
         SqlCommand sqlCmd = new SqlCommand(selectQuery, sqlCon);
-        // Paycode and dates are the ones this user last chose on the leave application page; clsFunction
-        // keeps them in the session.
+        // Paycode and dates are the ones this user last chose on the leave application page, kept
+        // in the session by clsFunction.
         sqlCmd.Parameters.AddWithValue("@Paycode", (object)clsFunction.g_DLPaycode ?? string.Empty);
         sqlCmd.Parameters.AddWithValue("@FromDate", clsFunction.g_DLFromDate ?? string.Empty);
         sqlCmd.Parameters.AddWithValue("@ToDate", clsFunction.g_DLToDate ?? string.Empty);
