@@ -13,13 +13,13 @@ public partial class Administration_UserPrivilege : System.Web.UI.Page
     protected void Page_Load(object sender, EventArgs e)
     {
         txtUser_R.Enabled = true;
+        if (Session["UserPaycode"] == null)
+        {
+            Response.Redirect("~/Default.aspx");
+            return;
+        }
         if (!Page.IsPostBack)
         {
-            if (Session["UserPaycode"] == null)
-            {
-                Response.Redirect("~/Default.aspx", false);
-                return;
-            }
             txtPassword.Attributes["type"] = "password";
             LoadUserType();
             LoadDepartment();
@@ -42,6 +42,7 @@ public partial class Administration_UserPrivilege : System.Web.UI.Page
             }
             lstViewEmployeeDetails.DataSource = cmd.ExecuteReader();
             lstViewEmployeeDetails.DataBind();
+            cmd.Connection.Close();
         }
     }
 
@@ -79,6 +80,7 @@ public partial class Administration_UserPrivilege : System.Web.UI.Page
         {
             chklCompany.Items.Add(rdr[0].ToString().Trim() + " : " + rdr[1].ToString().Trim());
         }
+        rdr.Close();
     }
 
     private void bindEmployeeDetailsToListView()
@@ -92,6 +94,7 @@ public partial class Administration_UserPrivilege : System.Web.UI.Page
         }
         lstViewEmployeeDetails.DataSource = cmd.ExecuteReader();
         lstViewEmployeeDetails.DataBind();
+        cmd.Connection.Close();
     }
 
     private void clearInputControls()
@@ -105,6 +108,7 @@ public partial class Administration_UserPrivilege : System.Web.UI.Page
         {
             item.Selected = false;
         }
+        CheckCompanyALL(false);
         
         chkMaster.Checked = false;
         chkCompany.Checked = false;
@@ -186,12 +190,14 @@ public partial class Administration_UserPrivilege : System.Web.UI.Page
         if (dr.HasRows)
         {
             dr.Read();
-            txtPassword.Attributes["value"] =dr["Password"].ToString().Trim();
+            // The stored password is not written into the page; an empty box on Update keeps it.
+            txtPassword.Attributes["value"] = string.Empty;
             txtUser_R.Text = dr["User_R"].ToString();
             ddlUserRole.Text = dr["UserType"].ToString() == "A" ? "Admin" : "Department Head";
-        
+            CheckDepartmentALL(false);
+            CheckCompanyALL(false);
 
-            if (dr["Auth_Dept"].ToString() != "")
+            if (dr["Auth_Dept"].ToString() != "" || dr["Auth_Comp"].ToString() != "")
             {
                 btnSelection.Text = "Hide Selection";
                 pnlDepartment.Visible = Panel25.Visible = true;
@@ -290,7 +296,8 @@ public partial class Administration_UserPrivilege : System.Web.UI.Page
             txtUser_R.Focus();
             return false;
         }
-        if (txtPassword.Text.Trim() == "")
+        // A new user needs a password; on Update (Save hidden) an empty box keeps the stored one.
+        if (txtPassword.Text.Trim() == "" && btnSave.Visible)
         {
             ClientScript.RegisterStartupScript(this.GetType(), "myalert", "alert('Please Enter User Password');", true); 
             txtPassword.Focus();
@@ -451,7 +458,10 @@ public partial class Administration_UserPrivilege : System.Web.UI.Page
 
     protected void btnUpdate_Click1(object sender, EventArgs e)
     {
-        
+        //Check all Vaildations; an empty password keeps the stored one.
+        if (!ValidateForm())
+        	return;
+
         string dept = "";
         foreach (ListItem item in chklistDepartment.Items)
         {
@@ -484,8 +494,8 @@ public partial class Administration_UserPrivilege : System.Web.UI.Page
             dept1 = dept1.Substring(0, dept1.Length - 1);
         }
 
-        string strSaveQry = "Update tblUser Set Password = @Password";
-        strSaveQry = strSaveQry + ",UserType = @UserType";
+        string strSaveQry = "Update tblUser Set UserType = @UserType";
+        strSaveQry = strSaveQry + (txtPassword.Text.Trim() == "" ? "" : ",Password = @Password");
         strSaveQry = strSaveQry + ",Auth_Dept = @Auth_Dept";
         strSaveQry = strSaveQry + ",Auth_Comp = @Auth_Comp";
         strSaveQry = strSaveQry + (chkMaster.Checked ? ",Main = 'Y'" : ",Main = 'N'"); ;

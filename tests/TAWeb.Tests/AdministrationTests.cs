@@ -57,7 +57,7 @@ namespace TAWeb.Tests
         public void UserPrivilegeSavesEditsAndDeletesADepartmentHeadWhoCanLogIn()
         {
             MakeData();
-            WebFormsClient.Execute("DELETE FROM tblUser WHERE User_R = 'D_head1'");
+            WebFormsClient.Execute("DELETE FROM tblUser WHERE User_R IN ('D_head1', 'D_head3', 'D_head4')");
             var admin = WebFormsClient.Admin();
             WebPage page = admin.Get(UserPage);
             page = admin.Post(page, "btnSelection");
@@ -65,16 +65,24 @@ namespace TAWeb.Tests
                 "D1 : D Dept One", "D2 : D Dept Two", "D1 : D Company One"));
             Assert.Contains("Record Saved Successfully.", page.Alerts);
             Assert.Equal("D|D1,D2|D1|YYN", Row("SELECT UserType + '|' + Auth_Dept + '|' + Auth_Comp + '|' + Main + Reports + Company FROM tblUser WHERE User_R = 'D_head1'"));
+            // The next new user does not take over the companies ticked for the last one.
+            page = admin.Post(page, "btnSave", WebFormsClient.Form("txtUser_R", "D_head3", "txtPassword", "apw3", "ddlUserRole", "Admin"));
+            Assert.Equal("A||", Row("SELECT UserType + '|' + Auth_Dept + '|' + Auth_Comp FROM tblUser WHERE User_R = 'D_head3'"));
 
             page = admin.Get(UserPage);
             page = admin.Post(page, page.InRow(">D_head1<", "btnEdit"));
             Assert.Equal("D_head1", page.Value("txtUser_R"));
-            Assert.Equal("dpw1", page.Value("txtPassword"));
+            Assert.Equal("", page.Value("txtPassword"));
+            Assert.DoesNotContain("dpw1", page.Html);
             Assert.Equal("Department Head", page.Value("ddlUserRole"));
             Assert.NotNull(page.Value("chkMaster"));
             var ticked = page.Tick(WebFormsClient.Form(), "D2 : D Dept Two", "D3 : D Dept Three").Keys.Select(page.Value).ToList();
             Assert.NotNull(ticked[0]);
             Assert.Null(ticked[1]);
+            // Update checks the role as Save does; with the password box left empty it keeps the stored password.
+            Assert.Contains("Please Select UserRole", admin.Post(page, "btnUpdate", WebFormsClient.Form("ddlUserRole", "Select Role")).Alerts);
+            Assert.Contains("Record Updated Successfully.", admin.Post(page, "btnUpdate", WebFormsClient.Form("chkEmployee", "on")).Alerts);
+            Assert.Equal("dpw1|D|Y", Row("SELECT Password + '|' + UserType + '|' + Employee FROM tblUser WHERE User_R = 'D_head1'"));
             page = admin.Post(page, "btnUpdate", WebFormsClient.Form("txtPassword", "dpw2", "chkMaster", null, "chkEmployee", "on"));
             Assert.Contains("Record Updated Successfully.", page.Alerts);
             Assert.Equal("dpw2|D1,D2|NYY", Row("SELECT Password + '|' + Auth_Dept + '|' + Main + Reports + Employee FROM tblUser WHERE User_R = 'D_head1'"));
@@ -84,7 +92,20 @@ namespace TAWeb.Tests
             Assert.Contains("D Dept Two", departments);
             Assert.DoesNotContain("D Dept Three", departments);
 
+            // Editing the next user shows only its own ticks: an admin with a company and no departments keeps them on Update.
+            WebFormsClient.Execute("INSERT INTO tblUser (User_R, Password, UserType, Auth_Dept, Auth_Comp) VALUES ('D_head4', 'apw4', 'A', '', 'D1')");
             page = admin.Get(UserPage);
+            page = admin.Post(page, page.InRow(">D_head1<", "btnEdit"));
+            page = admin.Post(page, page.InRow(">D_head4<", "btnEdit"));
+            ticked = page.Tick(WebFormsClient.Form(), "D1 : D Dept One", "D1 : D Company One").Keys.Select(page.Value).ToList();
+            Assert.Null(ticked[0]);
+            Assert.NotNull(ticked[1]);
+            page = admin.Post(page, "btnUpdate");
+            Assert.Equal("apw4||D1", Row("SELECT Password + '|' + Auth_Dept + '|' + Auth_Comp FROM tblUser WHERE User_R = 'D_head4'"));
+
+            // A delete posted without a logged-in session goes to the login and deletes nothing.
+            Assert.EndsWith("/Default.aspx", new WebFormsClient().Post(page, page.InRow(">D_head1<", "btnDelete")).Url.AbsolutePath);
+            Assert.Equal(1, Convert.ToInt32(WebFormsClient.Scalar("SELECT COUNT(*) FROM tblUser WHERE User_R = 'D_head1'")));
             page = admin.Post(page, page.InRow(">D_head1<", "btnDelete"));
             Assert.Equal(0, Convert.ToInt32(WebFormsClient.Scalar("SELECT COUNT(*) FROM tblUser WHERE User_R = 'D_head1'")));
             Assert.DoesNotContain("D_head1", page.Text);
