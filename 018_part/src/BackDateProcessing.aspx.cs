@@ -14,17 +14,15 @@ public partial class Travel_TravelAdvanceStatus : System.Web.UI.Page
     string LS = " and 1 = 1";
     protected void Page_Load(object sender, EventArgs e)
     {
+        if (Session["UserPaycode"] == null)
+        {
+            Response.Redirect("~/Default.aspx");
+            return;
+        }
         if (!IsPostBack)
         {
-            if (Session["UserPaycode"] == null)
-            {
-                Response.Redirect("~/Default.aspx", false);
-            }
-            else
-            {
-                LoadEmployeeDetail();
-                bindEmployeeDetailsToListView();
-            }
+            LoadEmployeeDetail();
+            bindEmployeeDetailsToListView();
         }
     }
     private void deleteEmployee(string Argument)
@@ -86,6 +84,7 @@ public partial class Travel_TravelAdvanceStatus : System.Web.UI.Page
         }
         lstViewEmployeeDetails.DataSource = cmd.ExecuteReader();
         lstViewEmployeeDetails.DataBind();
+        cmd.Connection.Close();
     }
     private void LoadEmployeeDetail()
     {

@@ -15,21 +15,18 @@ public partial class Travel_TravelAdvanceSettlement : System.Web.UI.Page
 {
     protected void Page_Load(object sender, EventArgs e)
     {
+        if (Session["UserPaycode"] == null)
+        {
+            Response.Redirect("~/Default.aspx");
+            return;
+        }
         if (!IsPostBack)
         {
-            if (Session["UserPaycode"] == null)
+            lblPaycode.Text = Session["UserPaycode"].ToString();
+            if (Session["LoginType"].ToString() == "Employee")
             {
-                Response.Redirect("~/Default.aspx", false);
-            }
-            else
-            {
-
-                lblPaycode.Text = Session["UserPaycode"].ToString();
-                if (Session["LoginType"] == "Employee")
-                {
-                    LoadBasicDetail(Session["UserPaycode"].ToString());
-                    LoadVoucher();
-                }
+                LoadBasicDetail(Session["UserPaycode"].ToString());
+                LoadVoucher();
             }
         }
     }
@@ -78,6 +75,7 @@ public partial class Travel_TravelAdvanceSettlement : System.Web.UI.Page
             txt27.Text = dr["D27"].ToString();
             
         }
+        dr.Close();
     }
  private void LoadSetData2()
     {
@@ -111,6 +109,7 @@ public partial class Travel_TravelAdvanceSettlement : System.Web.UI.Page
             txtD24.Text = dr["D24"].ToString();
             txtD25.Text = dr["D25"].ToString();
         }
+        dr.Close();
     }
     private void LoadApplicationDetail()
     {
@@ -138,6 +137,7 @@ public partial class Travel_TravelAdvanceSettlement : System.Web.UI.Page
             txtTo3.Text = dr["T3"].ToString();
             txtAdvance.Text = dr["TotalAdvRequired"].ToString();
         }
+        dr.Close();
     }
     private void LoadVoucher()
     {
@@ -150,6 +150,7 @@ public partial class Travel_TravelAdvanceSettlement : System.Web.UI.Page
         {
             ddlVoucherNo.Items.Add(dr[0].ToString());
         }
+        dr.Close();
     }
 
     private void LoadBasicSetting()
@@ -195,8 +196,11 @@ public partial class Travel_TravelAdvanceSettlement : System.Web.UI.Page
 
         while (dr.Read())
         {
-            return int.Parse(dr[0].ToString());
+            int intVNo = int.Parse(dr[0].ToString());
+            dr.Close();
+            return intVNo;
         }
+        dr.Close();
         return 1;
     }
 
@@ -216,6 +220,7 @@ public partial class Travel_TravelAdvanceSettlement : System.Web.UI.Page
             insertParam[3] = new SqlParameter("@EntryDate", DateTime.Now.ToString("yyyy-MM-dd"));
             DBUtility.DBLayer.ExecuteNonQuery(ConfigurationManager.ConnectionStrings["CustomerDataConnectionString"].ConnectionString, System.Data.CommandType.Text, strCmd, insertParam);
         }
+        dr.Close();
 
     }
 

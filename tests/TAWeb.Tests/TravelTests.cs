@@ -174,6 +174,9 @@ namespace TAWeb.Tests
             Assert.Equal("Y", Approve(approved));
 
             page = client.Post(page, "btnView", WebFormsClient.Form("Status", "rbtnPending"));
+            // A delete posted without a logged-in session goes to the login and deletes nothing.
+            Assert.EndsWith("/Default.aspx", new WebFormsClient().Post(page, eventTarget: page.InRow("<td>" + pending + "</td>", "lnkDelete")).Url.AbsolutePath);
+            Assert.Equal("P", Approve(pending));
             page = client.Post(page, eventTarget: page.InRow("<td>" + pending + "</td>", "lnkDelete"));
             Assert.Contains("Travel Application deleted successfully.", page.Alerts);
             Assert.Null(Approve(pending));
@@ -194,6 +197,9 @@ namespace TAWeb.Tests
             page = client.Post(page, eventTarget: "ddlVoucherNo", changes: WebFormsClient.Form("ddlVoucherNo", approved.ToString()));
             Assert.Equal("Pune", page.Value("txtFrom1"));
             Assert.Equal("1200.50", page.Value("txtAdvance"));
+            // A save posted without a logged-in session goes to the login and saves nothing.
+            Assert.EndsWith("/Default.aspx", new WebFormsClient().Post(page, "Button1", WebFormsClient.Form("txt1", "07:00")).Url.AbsolutePath);
+            Assert.Equal(0, Convert.ToInt32(Scalar("select count(*) from tblTAS where Paycode = @P", ("@P", Emp))));
             page = client.Post(page, "Button1", WebFormsClient.Form("txt1", "08:00", "txt27", "Hotel", "txtD25", "Taxi"));
             Assert.Contains("Record Saved Successfully.", page.Alerts);
             page = client.Post(page, "Button1", WebFormsClient.Form("txt27", "Hotel 2"));
