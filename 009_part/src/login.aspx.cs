@@ -44,6 +44,7 @@ public partial class MainPage_Login : System.Web.UI.Page
                 TextBox1.Text = reader[0].ToString();
             }
         }
+        reader.Close();
 
     }
 

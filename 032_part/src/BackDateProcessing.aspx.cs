@@ -15,12 +15,10 @@ public partial class MainPage_ChangePassword : System.Web.UI.Page
 
     protected void Page_Load(object sender, EventArgs e)
     {
-        if (!IsPostBack)
+        if (Session["UserPaycode"] == null)
         {
-            if (Session["UserPaycode"] == null)
-            {
-                Response.Redirect("~/Default.aspx", false);
-            }
+            Response.Redirect("~/Default.aspx");
+            return;
         }
     }
 

@@ -44,6 +44,7 @@ public partial class MainPage_Main : System.Web.UI.Page
         {
             clsFunction.g_FinencialYear = (dr["LeaveYear"].ToString());
         }
+        dr.Close();
         sql = "Select * from tblLeaveSetting";
         dr = DBUtility.DBLayer.ExecuteReader(System.Configuration.ConfigurationManager.ConnectionStrings["CustomerDataConnectionString"].ConnectionString, CommandType.Text, sql);
         while (dr.Read())
@@ -53,5 +54,6 @@ public partial class MainPage_Main : System.Web.UI.Page
             clsFunction.T_PPaycode3 = (dr["PTPaycode3"].ToString());
             clsFunction.T_PPaycode4 = (dr["PTPaycode4"].ToString());
         }
+        dr.Close();
     }
 }

@@ -67,6 +67,9 @@ namespace TAWeb.Tests
             MakeUser("P_head", "old1", "D");
             var client = WebFormsClient.LoginAs("P_head", "old1");
             WebPage page = client.Get("/MainPage/ChangePassword.aspx");
+            // Posted without a logged-in session (an expired one), the change goes to the login.
+            WebPage login = new WebFormsClient().Post(page, "btnProcess", WebFormsClient.Form("txtOldPassword", "old1", "txtNewPassword", "new1", "txtConfirmNewPassword", "new1"));
+            Assert.EndsWith("/Default.aspx", login.Url.AbsolutePath);
             page = client.Post(page, "btnProcess", WebFormsClient.Form("txtOldPassword", "old1", "txtNewPassword", "new1", "txtConfirmNewPassword", "new1"));
             Assert.Contains("Password Changed Successfully", page.Text);
             Assert.Equal("new1", WebFormsClient.Scalar("Select Password from tblUser where User_R = 'P_head'"));
