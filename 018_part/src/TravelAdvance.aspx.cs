@@ -282,6 +282,11 @@ public partial class Travel_TravelAdvanceSettlement : System.Web.UI.Page
 
     protected void Button1_Click(object sender, EventArgs e)
     {
+        if (ddlVoucherNo.SelectedIndex <= 0)
+        {
+            ClientScript.RegisterStartupScript(this.GetType(), "myalert", "alert('Please Select Voucher');", true);
+            return;
+        }
         StringBuilder strCmd = new StringBuilder();
         //Save To Travel advance set 1
         strCmd.Append("Delete from tblTAS where Paycode = @Paycode and VNO = @VNO");

@@ -193,6 +193,8 @@ namespace TAWeb.Tests
             WebPage page = client.Get("/Travel/TravelAdvanceSettlement.aspx");
             var vouchers = Regex.Matches(Regex.Match(page.Html, "<select[^>]*ddlVoucherNo.*?</select>", RegexOptions.Singleline).Value, "<option[^>]*>([^<]*)</option>").Select(m => m.Groups[1].Value);
             Assert.Equal(new[] { "Select Voucher", approved.ToString() }, vouchers);
+            // Saving before a voucher is chosen is refused instead of failing.
+            Assert.Contains("Please Select Voucher", client.Post(page, "Button1", WebFormsClient.Form("txt1", "07:00")).Alerts);
 
             page = client.Post(page, eventTarget: "ddlVoucherNo", changes: WebFormsClient.Form("ddlVoucherNo", approved.ToString()));
             Assert.Equal("Pune", page.Value("txtFrom1"));
