@@ -372,6 +372,16 @@ public partial class Administration_UserPrivilege : System.Web.UI.Page
         }
 
         SqlConnection cnn = new SqlConnection(ConfigurationManager.ConnectionStrings["CustomerDataConnectionString"].ConnectionString);
+        SqlCommand cmdUser = new SqlCommand("SELECT User_R FROM tblUser WHERE User_R=@User_R", cnn);
+        cmdUser.Parameters.AddWithValue("@User_R", txtUser_R.Text);
+        cnn.Open();
+        bool exists = cmdUser.ExecuteScalar() != null;
+        cnn.Close();
+        if (exists)
+        {
+            ClientScript.RegisterStartupScript(this.GetType(), "myalert", "alert('User Already Exists.');", true);
+            return;
+        }
         string strSaveQry;
 
         strSaveQry = "INSERT INTO tblUser (";

@@ -125,6 +125,10 @@ namespace TAWeb.Tests
             Assert.Contains("Please Enter User Name", page.Alerts);
             page = admin.Post(page, "btnSave", WebFormsClient.Form("txtUser_R", "D_head2", "txtPassword", "x", "ddlUserRole", "Department Head"));
             Assert.Contains("Please Select Department", page.Alerts);
+            // A user name that exists is refused instead of failing on the key.
+            page = admin.Post(page, "btnSave", WebFormsClient.Form("txtUser_R", "admin", "txtPassword", "x", "ddlUserRole", "Admin"));
+            Assert.Contains("User Already Exists.", page.Alerts);
+            Assert.Equal("admin", WebFormsClient.Scalar("SELECT Password FROM tblUser WHERE User_R = 'admin'"));
             Assert.Equal(0, Convert.ToInt32(WebFormsClient.Scalar("SELECT COUNT(*) FROM tblUser WHERE User_R = 'D_head2'")));
         }
 
