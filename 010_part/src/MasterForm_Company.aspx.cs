@@ -15,12 +15,12 @@ public partial class MasterForm_Employee : System.Web.UI.Page
     protected void Page_Load(object sender, EventArgs e)
     {
         txtPresentCardNo.Enabled = true;
+        if (Session["UserPaycode"] == null)
+        {
+            Response.Redirect("~/Default.aspx"); return;
+        }
         if (!Page.IsPostBack)
         {
-            if (Session["UserPaycode"] == null)
-            {
-                Response.Redirect("~/Default.aspx", false); return;
-            }
             this.bindEmployeeDetailsToListView();
             this.LoadActive();
             this.LoadCompany();

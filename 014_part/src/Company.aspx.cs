@@ -15,16 +15,13 @@ public partial class MasterForm_Company : System.Web.UI.Page
     protected void Page_Load(object sender, EventArgs e)
     {
         txtCOMPANYCODE.Enabled = true;
+        if (Session["UserPaycode"] == null)
+        {
+            Response.Redirect("~/Default.aspx");
+            return;
+        }
         if (!Page.IsPostBack)
         {
-            
-
-            if (Session["UserPaycode"] == null)
-            {
-                Response.Redirect("~/Default.aspx", false);
-                return;
-            }
-
             bindEmployeeDetailsToListView();
             
         }

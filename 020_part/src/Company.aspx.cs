@@ -16,21 +16,14 @@ public partial class MasterForm_Category : System.Web.UI.Page
         // Re-enabled on every request because the "Edt" command disables it for the edit postback
         // only; without this the code box would stay locked after cancel or update.
         txtCategoryCode.Enabled = true;
+        if (Session["UserPaycode"] == null)
+        {
+            Response.Redirect("~/Default.aspx");
+            return;
+        }
         if (!this.Page.IsPostBack)
         {
-            // Only checked on the first request; postbacks from this page run without looking at
-            // the session again.
-            if (Session["UserPaycode"] == null)
-            {
-                // Passing false lets the page finish its life cycle instead of aborting the
-                // thread; the return stops the list from being bound for a user with no session.
-                Response.Redirect("~/Default.aspx", false);
-                return;
-            }
-            else
-            {
-                bindEmployeeDetailsToListView();
-            }
+            bindEmployeeDetailsToListView();
         }
     }
 

@@ -26,18 +26,16 @@ public partial class LeaveManagement_ApproveLeave : System.Web.UI.Page
 
     protected void Page_Load(object sender, EventArgs e)
     {
+        if (Session["UserPaycode"] == null)
+        {
+            Response.Redirect("~/Default.aspx");
+            return;
+        }
+
         // Lists and the grid are filled only on the first request; on postback view state keeps
         // them, and a reload would reset the user's selections.
         if (!IsPostBack)
         {
-            if (Session["UserPaycode"] == null)
-            {
-                // Passing false lets the request finish without a ThreadAbortException, so the
-                // return is what stops the page from loading data.
-                Response.Redirect("~/Default.aspx", false);
-                return;
-            }
-
             LoadLeave();
             LoadReason();
             bindEmployeeDetailsToListView();
@@ -106,7 +104,6 @@ public partial class LeaveManagement_ApproveLeave : System.Web.UI.Page
     {
         string lastApproveStatus, newCnfm, SqlString;
 
-        // Throws if the session has expired, since UserPaycode is read without a null check.
         if (Session["UserPaycode"].ToString().ToUpper() != "ADMIN")
         {
             ClientScript.RegisterStartupScript(this.GetType(), "myalert", "alert('Leave Can be Refresh by Admin only.');", true);

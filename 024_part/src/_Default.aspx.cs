@@ -10,15 +10,10 @@ public partial class MainPage_UserGuide : System.Web.UI.Page
 {
     protected void Page_Load(object sender, EventArgs e)
     {
-        if (!IsPostBack)
+        if (Session["UserPaycode"] == null)
         {
-            // Redirects to Default.aspx, which is this page itself when run at the site root.
-            if (Session["UserPaycode"] == null)
-            {
-                Response.Redirect("~/Default.aspx", false);
-                return;
-            }
-
+            Response.Redirect("~/Default.aspx");
+            return;
         }
     }
 

@@ -218,6 +218,8 @@ namespace TAWeb.Tests
                     ("@P", Emp), ("@H", Head2));
             var admin = Admin();
             page = admin.Get("/LeaveManagement/ApproveLeave.aspx");
+            // The same refresh posted without a logged-in session goes to the login.
+            Assert.EndsWith("/Default.aspx", new WebFormsClient().Post(page, eventTarget: page.InRow("L Employee " + Emp, "lnkRefresh"), changes: WebFormsClient.Form("confirm_value", "Yes")).Url.AbsolutePath);
             admin.Post(page, eventTarget: page.InRow("L Employee " + Emp, "lnkRefresh"), changes: WebFormsClient.Form("confirm_value", "Yes"));
             Assert.Equal(1, Convert.ToInt32(Scalar("select count(*) from tblAA where Paycode = @P and VNo = 2", ("@P", Emp))));
             Assert.Equal("P", Scalar("select IsAllowed from tblAA where Paycode = @P and VNo = 2", ("@P", Emp)));

@@ -103,6 +103,7 @@ namespace TAWeb.Tests
         {
             var client = WebFormsClient.Admin();
             WebPage page = client.Post(client.Get("/MainPage/UserGuide.aspx"), "btnLogOutandClose");
+            Assert.EndsWith("/Default.aspx", new WebFormsClient().Post(page, "btnLogOutandClose").Url.AbsolutePath);
             Assert.Contains("window.open('../Document/LG.pdf'", page.Html);
             Assert.StartsWith("%PDF", client.Get("/Document/LG.pdf").Html);
         }

@@ -60,6 +60,20 @@ namespace TAWeb.Tests
             Assert.Equal(0, Convert.ToInt32(WebFormsClient.Scalar($"SELECT COUNT(*) FROM {table} WHERE {codeCol} = 'M02'")));
         }
 
+        [Theory]
+        [InlineData("Company", "tblCompany", "CompanyCode")]
+        [InlineData("Category", "tblCatagory", "CAT")]
+        public void CodeMasterPostedWithoutSessionGoesToLoginAndDeletesNothing(string url, string table, string codeCol)
+        {
+            WebFormsClient.Execute($"DELETE FROM {table} WHERE {codeCol} = 'M03'");
+            WebFormsClient.Execute($"INSERT INTO {table} ({codeCol}) VALUES ('M03')");
+            WebPage page = WebFormsClient.Admin().Get($"/MasterForm/{url}.aspx");
+            WebPage login = new WebFormsClient().Post(page, eventTarget: page.InRow(">M03<", "lnkDelete"));
+            Assert.EndsWith("/Default.aspx", login.Url.AbsolutePath);
+            Assert.Equal("1", Value($"SELECT COUNT(*) FROM {table} WHERE {codeCol} = 'M03'"));
+            WebFormsClient.Execute($"DELETE FROM {table} WHERE {codeCol} = 'M03'");
+        }
+
         [Fact]
         public void DepartmentPostedWithoutSessionGoesToLoginAndSavesNothing()
         {
@@ -255,6 +269,8 @@ namespace TAWeb.Tests
             Assert.Contains("Data Update successfully.", page.Alerts);
             Assert.Equal("M Emp 31b N M left 15 0", Value("SELECT EmpName + ' ' + Active + ' ' + LeavingReason + ' ' + CAST((SELECT COUNT(*) FROM tblTimeRegister WHERE Paycode = 'M0031') AS nvarchar(5)) + ' ' + CAST((SELECT COUNT(*) FROM tblET WHERE Paycode = 'M0031') AS nvarchar(5)) FROM tblEmployee WHERE Paycode = 'M0031'"));
 
+            Assert.EndsWith("/Default.aspx", new WebFormsClient().Post(page, eventTarget: page.InRow(">M0032<", "lnkDelete")).Url.AbsolutePath);
+            Assert.Equal("1", Value("SELECT COUNT(*) FROM tblEmployee WHERE Paycode = 'M0032'"));
             page = client.Post(page, eventTarget: page.InRow(">M0032<", "lnkDelete"));
             Assert.DoesNotContain("M Emp 32", page.Text);
             Assert.Equal(0, Convert.ToInt32(WebFormsClient.Scalar("SELECT (SELECT COUNT(*) FROM tblEmployee WHERE Paycode = 'M0032') + (SELECT COUNT(*) FROM tblEmployeeShiftMaster WHERE Paycode = 'M0032') + (SELECT COUNT(*) FROM tblTimeRegister WHERE Paycode = 'M0032')")));
