@@ -45,10 +45,9 @@ public partial class MasterForm_Grade : System.Web.UI.Page
             {
                 cmd.Connection.Open();
             }
-            // The reader is bound without being closed; the connection is released only when the
-            // page and reader are collected.
             lstViewEmployeeDetails.DataSource = cmd.ExecuteReader();
             lstViewEmployeeDetails.DataBind();
+            cmd.Connection.Close();
         }
     }
     protected void btn_Search_All_Click(object sender, EventArgs e)
@@ -70,6 +69,7 @@ public partial class MasterForm_Grade : System.Web.UI.Page
         }
         lstViewEmployeeDetails.DataSource = cmd.ExecuteReader();
         lstViewEmployeeDetails.DataBind();
+        cmd.Connection.Close();
     }
 
     private void clearInputControls()

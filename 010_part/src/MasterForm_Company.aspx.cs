@@ -57,6 +57,7 @@ public partial class MasterForm_Employee : System.Web.UI.Page
             }
             lstViewEmployeeDetails.DataSource = MyCmd1.ExecuteReader();
             lstViewEmployeeDetails.DataBind();
+            MyCmd1.Connection.Close();
         }
     }
 
@@ -70,7 +71,7 @@ public partial class MasterForm_Employee : System.Web.UI.Page
         this.ddlCompany.Items.Clear();
         ddlCompany.Items.Add("Select Company");
         string st = "SELECT * FROM tblCompany where 1 = 1 ";
-        if (Session["AuthComp"] != "ALL" & Session["AuthComp"] != "")
+        if (Session["AuthComp"].ToString() != "ALL" & Session["AuthComp"].ToString() != "")
         {
             st = st + " and CompanyCode in (" + Session["AuthComp"] + ")";
         }
@@ -79,6 +80,7 @@ public partial class MasterForm_Employee : System.Web.UI.Page
         {
             this.ddlCompany.Items.Add(PreObj[0].ToString().Trim() + " : " + PreObj[1].ToString().Trim());
         }
+        PreObj.Close();
         this.ddlCompany.SelectedIndex = 0;
     }
 
@@ -91,6 +93,7 @@ public partial class MasterForm_Employee : System.Web.UI.Page
         {
             this.ddlDepartment.Items.Add(PreObj[0].ToString().Trim() + " : " + PreObj[1].ToString().Trim());
         }
+        PreObj.Close();
         this.ddlDepartment.SelectedIndex = 0;
     }
 
@@ -103,6 +106,7 @@ public partial class MasterForm_Employee : System.Web.UI.Page
         {
             this.ddlSection.Items.Add(PreObj[0].ToString().Trim() + " : " + PreObj[1].ToString().Trim());
         }
+        PreObj.Close();
         this.ddlSection.SelectedIndex = 0;
     }
 
@@ -115,6 +119,7 @@ public partial class MasterForm_Employee : System.Web.UI.Page
         {
             this.ddlGrade.Items.Add(PreObj[0].ToString().Trim() + " : " + PreObj[1].ToString().Trim());
         }
+        PreObj.Close();
         this.ddlGrade.SelectedIndex = 0;
     }
 
@@ -127,6 +132,7 @@ public partial class MasterForm_Employee : System.Web.UI.Page
         {
             this.ddlCategory.Items.Add(PreObj[0].ToString().Trim() + " : " + PreObj[1].ToString().Trim());
         }
+        PreObj.Close();
         this.ddlCategory.SelectedIndex = 0;
     }
 
@@ -200,6 +206,7 @@ public partial class MasterForm_Employee : System.Web.UI.Page
         {
             this.ddlShift.Items.Add(PreObj[0].ToString().Trim());
         }
+        PreObj.Close();
         this.ddlShift.SelectedIndex = 1;
     }
 
@@ -516,6 +523,7 @@ public partial class MasterForm_Employee : System.Web.UI.Page
                 cs.RegisterStartupScript(cstype, csname1, cstext1, true);
             }
             this.txtPresentCardNo.Focus();
+            PreObj.Close();
             return false;
         }
         PreObj.Close();
@@ -533,8 +541,10 @@ public partial class MasterForm_Employee : System.Web.UI.Page
                 cs.RegisterStartupScript(cstype, csname1, cstext1, true);
             }
             this.txtPresentCardNo.Focus();
+            PreObj.Close();
             return false;
         }
+        PreObj.Close();
 
         PreObj = DBUtility.DBLayer.ExecuteReader(ConfigurationManager.ConnectionStrings["CustomerDataConnectionString"].ConnectionString, CommandType.Text, "Select Count(*) from tblEmployee");
         while (PreObj.Read())
@@ -554,6 +564,7 @@ public partial class MasterForm_Employee : System.Web.UI.Page
                 return false;
             }
         }
+        PreObj.Close();
 
 
 
@@ -612,11 +623,11 @@ public partial class MasterForm_Employee : System.Web.UI.Page
         string st = "SELECT ROW_NUMBER() OVER(ORDER BY PresentCardNo) AS Sr,Active,PresentCardNo, Paycode, EmpName, GuardianName, Convert(varchar(10),DateOfJoin,103) as DateOfJoin, CompanyName, DepartmentName";
         st += " FROM tblEmployee, tblCompany, tblDepartment";
         st += " where tblEmployee.CompanyCode = tblCompany.CompanyCode and tblEmployee.departmentCode = tblDepartment.DepartmentCode ";
-        if (Session["AuthDept"] != "ALL" & Session["AuthDept"] != "")
+        if (Session["AuthDept"].ToString() != "ALL" & Session["AuthDept"].ToString() != "")
         {
             st = st + " and tblEmployee.DepartmentCode in (" + Session["AuthDept"] + ")";
         }
-        if (Session["AuthComp"] != "ALL" & Session["AuthComp"] != "")
+        if (Session["AuthComp"].ToString() != "ALL" & Session["AuthComp"].ToString() != "")
         {
             st = st + " and tblEmployee.CompanyCode in (" + Session["AuthComp"] + ")";
         }
@@ -629,6 +640,7 @@ public partial class MasterForm_Employee : System.Web.UI.Page
         }
         lstViewEmployeeDetails.DataSource = MyCmd1.ExecuteReader();
         lstViewEmployeeDetails.DataBind();
+        MyCmd1.Connection.Close();
     }
 
     private void clearInputControls()
@@ -765,6 +777,7 @@ public partial class MasterForm_Employee : System.Web.UI.Page
             this.txtPermanentPhoneNumber.Text = PreObj1["TELEPHONE2"].ToString().Trim();
             txtWebPassword.Text = PreObj1["WebPassword"].ToString().Trim();
         }
+        PreObj1.Close();
 
         PreObj1 = GetReader("Select * from tblEmployeeShiftMaster where Paycode = @Paycode", new SqlParameter("@Paycode", PAYCODE1));
         if (PreObj1.HasRows)
@@ -947,6 +960,10 @@ public partial class MasterForm_Employee : System.Web.UI.Page
 
                 st = " Update tblEmployee Set WebPassword = @Paycode where Paycode = @Paycode ";
                 RunCommand(st, new SqlParameter("@Paycode", txtPaycode.Text));
+            }
+            else
+            {
+                PreObj12.Close();
             }
         }
         else

@@ -41,6 +41,7 @@ public partial class MasterForm_Company : System.Web.UI.Page
             }
             lstViewEmployeeDetails.DataSource = cmd.ExecuteReader();
             lstViewEmployeeDetails.DataBind();
+            cmd.Connection.Close();
         }
     }
 
@@ -54,7 +55,7 @@ public partial class MasterForm_Company : System.Web.UI.Page
         SqlConnection myConnection = new SqlConnection(ConfigurationManager.ConnectionStrings["CustomerDataConnectionString"].ConnectionString);
         string myQuery = "SELECT * FROM tblCompany where 1 = 1 ";
         
-        if (Session["AuthComp"] != "ALL" && Session["AuthComp"] != "")
+        if (Session["AuthComp"].ToString() != "ALL" && Session["AuthComp"].ToString() != "")
         {
             myQuery = myQuery + " and CompanyCode in (" + Session["AuthComp"] + ")";
         }
@@ -66,6 +67,7 @@ public partial class MasterForm_Company : System.Web.UI.Page
         }
         lstViewEmployeeDetails.DataSource = cmd.ExecuteReader();
         lstViewEmployeeDetails.DataBind();
+        cmd.Connection.Close();
     }
 
     private void clearInputControls()

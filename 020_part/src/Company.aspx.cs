@@ -43,10 +43,9 @@ public partial class MasterForm_Category : System.Web.UI.Page
             {
                 comm.Connection.Open();
             }
-            // The reader and its connection are left open after binding, as in
-            // bindEmployeeDetailsToListView.
             lstViewEmployeeDetails.DataSource = comm.ExecuteReader();
             lstViewEmployeeDetails.DataBind();
+            comm.Connection.Close();
         }
     }
 
@@ -67,6 +66,7 @@ public partial class MasterForm_Category : System.Web.UI.Page
         }
         lstViewEmployeeDetails.DataSource = comm.ExecuteReader();
         lstViewEmployeeDetails.DataBind();
+        comm.Connection.Close();
     }
 
     // this function is used clear all input controls

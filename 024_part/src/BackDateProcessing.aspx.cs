@@ -67,6 +67,7 @@ public partial class LeaveManagement_ApproveLeave : System.Web.UI.Page
             // part by splitting on '/', so a '/' inside LeaveCode would shift it.
             ddlLeave.Items.Add(DR["LeaveCode"].ToString() + " / " + DR["LeaveField"].ToString() + " / " + DR["LeaveDescription"].ToString());
         }
+        DR.Close();
 
         ddlLeave.SelectedIndex = 0;
     }
@@ -220,10 +221,9 @@ public partial class LeaveManagement_ApproveLeave : System.Web.UI.Page
 
         if (sqlcmd.Connection.State == ConnectionState.Closed) { sqlcmd.Connection.Open(); }
 
-        // The reader and connection are not closed here; the connection is released only when it
-        // is collected.
         lstViewEmployeeDetails.DataSource = sqlcmd.ExecuteReader();
         lstViewEmployeeDetails.DataBind();
+        sqlConnection.Close();
     }
 
     private void LoadReason()
@@ -243,6 +243,7 @@ public partial class LeaveManagement_ApproveLeave : System.Web.UI.Page
         {
             ddlReason.Items.Add(DR[0].ToString());
         }
+        DR.Close();
     }
 
 
