@@ -48,6 +48,14 @@ public partial class MasterForm_Employee : System.Web.UI.Page
             st += " FROM tblEmployee, tblCompany, tblDepartment";
             st += " where tblEmployee.CompanyCode = tblCompany.CompanyCode and tblEmployee.departmentCode = tblDepartment.DepartmentCode ";
             st = st + " and (PAYCODE like @Search or EmpName Like @Search) ";
+            if (Session["AuthDept"].ToString() != "ALL" & Session["AuthDept"].ToString() != "")
+            {
+                st = st + " and tblEmployee.DepartmentCode in (" + Session["AuthDept"] + ")";
+            }
+            if (Session["AuthComp"].ToString() != "ALL" & Session["AuthComp"].ToString() != "")
+            {
+                st = st + " and tblEmployee.CompanyCode in (" + Session["AuthComp"] + ")";
+            }
             st = st + " Order by Active DESC";
             SqlCommand MyCmd1 = new SqlCommand(st, MyConn1);
             MyCmd1.Parameters.AddWithValue("@Search", "%" + txtSearch.Text + "%");
@@ -887,6 +895,11 @@ public partial class MasterForm_Employee : System.Web.UI.Page
                 default:
                     break;
             }
+            this.chkSW1.Checked = false;
+            this.chkSW2.Checked = false;
+            this.chkSW3.Checked = false;
+            this.chkSW4.Checked = false;
+            this.chkSW5.Checked = false;
             for (int j = 0; j < PreObj1["Alternate_Off_Days"].ToString().Length; j++)
             {
                 switch (PreObj1["Alternate_Off_Days"].ToString().Substring(j, 1))
@@ -1087,7 +1100,7 @@ public partial class MasterForm_Employee : System.Web.UI.Page
             new SqlParameter("@Email", this.txtEmail.Text),
             new SqlParameter("@Qualification", this.txtQualification.Text),
             new SqlParameter("@DateOfJoin", this.txtDateofJoin.Text.Trim() == "" ? DateTime.Now.ToString("yyyy-MM-01") : this.txtDateofJoin.Text.Trim()),
-            new SqlParameter("@DateOfBirth", this.txtDateOfBirth.Text.Trim()),
+            new SqlParameter("@DateOfBirth", this.txtDateOfBirth.Text.Trim() == "" ? (object)DBNull.Value : this.txtDateOfBirth.Text.Trim()),
             new SqlParameter("@BloodGroup", this.ddlBllodGroup.Text),
             new SqlParameter("@IsMarried", this.ddlMaritalStatus.Text.Substring(0, 1)),
             new SqlParameter("@Sex", this.ddlSex.Text.Substring(0, 1)),
@@ -1172,6 +1185,21 @@ public partial class MasterForm_Employee : System.Web.UI.Page
 
     protected void btnUpdate_Click1(object sender, EventArgs e)
     {
+        if (txtPresentCardNo.Text.Trim() == "")
+        {
+            Page.ClientScript.RegisterStartupScript(this.GetType(), "myalert", "alert('Present Card No can not be empty.');", true);
+            this.txtPresentCardNo.Focus();
+            return;
+        }
+        var PreObj = GetReader("Select * from tblEmployee where PresentCardNo = @PresentCardNo and Paycode <> @Paycode", new SqlParameter("@PresentCardNo", this.txtPresentCardNo.Text.PadLeft(8, '0')), new SqlParameter("@Paycode", this.txtPaycode.Text));
+        if (PreObj.HasRows)
+        {
+            PreObj.Close();
+            Page.ClientScript.RegisterStartupScript(this.GetType(), "myalert", "alert('Present Card Number Already Exists.');", true);
+            this.txtPresentCardNo.Focus();
+            return;
+        }
+        PreObj.Close();
         string sql = "Update tblEmployee Set ";
         sql = sql + "ACTIVE = @Active ";
         sql = sql + ",PRESENTCARDNO = @PresentCardNo ";
@@ -1199,7 +1227,7 @@ public partial class MasterForm_Employee : System.Web.UI.Page
         sql = sql + " where Paycode = @Paycode";
         RunCommand(sql,
             new SqlParameter("@Active", this.ddlActive.Text.Substring(0, 1)),
-            new SqlParameter("@PresentCardNo", this.txtPresentCardNo.Text),
+            new SqlParameter("@PresentCardNo", this.txtPresentCardNo.Text.PadLeft(8, '0')),
             new SqlParameter("@EmpName", this.txtEmpName.Text),
             new SqlParameter("@GuardianName", this.txtGuardianName.Text),
             new SqlParameter("@CompanyCode", this.ddlCompany.Text.Split(':')[0].Trim()),
@@ -1210,7 +1238,7 @@ public partial class MasterForm_Employee : System.Web.UI.Page
             new SqlParameter("@Email", this.txtEmail.Text),
             new SqlParameter("@Qualification", this.txtQualification.Text),
             new SqlParameter("@DateOfJoin", this.txtDateofJoin.Text.Trim() == "" ? DateTime.Now.ToString("yyyy-MM-01") : this.txtDateofJoin.Text.Trim()),
-            new SqlParameter("@DateOfBirth", this.txtDateOfBirth.Text.Trim()),
+            new SqlParameter("@DateOfBirth", this.txtDateOfBirth.Text.Trim() == "" ? (object)DBNull.Value : this.txtDateOfBirth.Text.Trim()),
             new SqlParameter("@BloodGroup", this.ddlBllodGroup.Text),
             new SqlParameter("@IsMarried", this.ddlMaritalStatus.Text.Substring(0, 1)),
             new SqlParameter("@Sex", this.ddlSex.Text.Substring(0, 1)),

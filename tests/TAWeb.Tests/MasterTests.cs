@@ -238,6 +238,8 @@ namespace TAWeb.Tests
                 WebFormsClient.Execute($"INSERT INTO {table} VALUES ('M31', 'M emp {table}'" + (table == "tblCompany" ? ", '', '', '')" : table == "tblDepartment" ? ", '', '')" : ")"));
             }
             WebFormsClient.Execute("DELETE FROM tblShiftMaster WHERE Shift = 'M31'");
+            WebFormsClient.Execute("DELETE FROM tblUser WHERE User_R = 'M_head'");
+            WebFormsClient.Execute("INSERT INTO tblUser (User_R, Password, UserType, Auth_Dept, Auth_Comp) VALUES ('M_head', 'M_head', 'D', 'M32', 'M31')");
             WebFormsClient.Execute("INSERT INTO tblShiftMaster (Shift, StartTime, EndTime, ShiftDuration) VALUES ('M31', '1899-12-30 09:00:00', '1899-12-30 17:00:00', 480)");
             string year = DateTime.Now.Year.ToString();
             var employee = WebFormsClient.Form("ddlCompany", "M31 : M emp tblCompany", "ddlDepartment", "M31 : M emp tblDepartment", "ddlSection", "M31 : M emp tblDivision",
@@ -250,23 +252,33 @@ namespace TAWeb.Tests
             page = client.Post(page, "btnSave", new Dictionary<string, string>(employee) { ["txtPresentCardNo"] = "31", ["txtPaycode"] = "M0031", ["txtEmpName"] = "M Emp 31",
                 ["ddlMaritalStatus"] = "Married", ["ddlFirstWeeklyOff"] = "NON", ["ddlPunchRequiredinaDay"] = "Ignore", ["chkEmployeeLogin"] = "on" });
             Assert.Contains("Data Saved Successfully", page.Alerts);
-            page = client.Post(page, "btnSave", new Dictionary<string, string>(employee) { ["txtPresentCardNo"] = "32", ["txtPaycode"] = "M0032", ["txtEmpName"] = "M Emp 32" });
+            page = client.Post(page, "btnSave", new Dictionary<string, string>(employee) { ["txtPresentCardNo"] = "32", ["txtPaycode"] = "M0032", ["txtEmpName"] = "M Emp 32", ["chkSW2"] = "on" });
             page = client.Post(page, "btnSave", new Dictionary<string, string>(employee) { ["txtPresentCardNo"] = "33", ["txtPaycode"] = "M0031", ["txtEmpName"] = "M Emp 33" });
             Assert.Contains("Paycode already exists.", page.Alerts);
             page = client.Post(page, "btnSave", new Dictionary<string, string>(employee) { ["txtPresentCardNo"] = "0031", ["txtPaycode"] = "M0033", ["txtEmpName"] = "M Emp 33" });
             Assert.Contains("Present Card Number Already Exists.", page.Alerts);
+            Assert.Equal("1", Value("SELECT COUNT(*) FROM tblEmployee WHERE Paycode = 'M0031' AND DateOfBirth IS NULL"));
             Assert.Equal("00000031 M31 NON 31", Value("SELECT e.PresentCardNo + ' ' + s.Shift + ' ' + s.FirstOffDay + ' ' + CAST((SELECT COUNT(*) FROM tblTimeRegister WHERE Paycode = 'M0031') AS nvarchar(5)) FROM tblEmployee e, tblEmployeeShiftMaster s WHERE e.Paycode = s.Paycode AND e.Paycode = 'M0031'"));
 
             page = client.Post(page, "btn_Search", WebFormsClient.Form("txtSearch", "M0032"));
             Assert.Contains("M Emp 32", page.Text);
             Assert.DoesNotContain("M Emp 31", page.Text);
+            // A department head of other departments does not find the employee by search either.
+            var head = WebFormsClient.LoginAs("M_head", "M_head");
+            Assert.DoesNotContain("M Emp 32", head.Post(head.Get("/MasterForm/Employee.aspx"), "btn_Search", WebFormsClient.Form("txtSearch", "M0032")).Text);
             page = client.Post(page, "btn_Search_All");
+            // The second-off weeks of the employee edited before do not stay ticked.
+            page = client.Post(page, eventTarget: page.InRow(">M0032<", "lnkEdit"));
+            Assert.Equal("on", page.Value("chkSW2"));
             page = client.Post(page, eventTarget: page.InRow(">M0031<", "lnkEdit"));
+            Assert.Null(page.Value("chkSW2"));
             Assert.Equal("M Emp 31 Married N/A M31 Ignore on", string.Join(" ", page.Value("txtEmpName"), page.Value("ddlMaritalStatus"), page.Value("ddlFirstWeeklyOff"), page.Value("ddlShift"), page.Value("ddlPunchRequiredinaDay"), page.Value("chkEmployeeLogin")));
             page = client.Post(page, null, WebFormsClient.Form("ddlActive", "NO"), eventTarget: "ddlActive");
-            page = client.Post(page, "btnUpdate", WebFormsClient.Form("txtEmpName", "M Emp 31b", "chkEmployeeLogin", null,
+            Assert.Contains("Present Card Number Already Exists.", client.Post(page, "btnUpdate", WebFormsClient.Form("txtPresentCardNo", "32")).Alerts);
+            page = client.Post(page, "btnUpdate", WebFormsClient.Form("txtPresentCardNo", "31", "txtEmpName", "M Emp 31b", "chkEmployeeLogin", null,
                 "txtResignDate", year + "-12-10", "txtLastWorkingDate", year + "-12-15", "txtLeavingRemark", "M left"));
             Assert.Contains("Data Update successfully.", page.Alerts);
+            Assert.Equal("00000031", Value("SELECT PresentCardNo FROM tblEmployee WHERE Paycode = 'M0031'"));
             Assert.Equal("M Emp 31b N M left 15 0", Value("SELECT EmpName + ' ' + Active + ' ' + LeavingReason + ' ' + CAST((SELECT COUNT(*) FROM tblTimeRegister WHERE Paycode = 'M0031') AS nvarchar(5)) + ' ' + CAST((SELECT COUNT(*) FROM tblET WHERE Paycode = 'M0031') AS nvarchar(5)) FROM tblEmployee WHERE Paycode = 'M0031'"));
 
             Assert.EndsWith("/Default.aspx", new WebFormsClient().Post(page, eventTarget: page.InRow(">M0032<", "lnkDelete")).Url.AbsolutePath);
