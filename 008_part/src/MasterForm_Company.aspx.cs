@@ -51,6 +51,7 @@ public partial class MasterForm_Shift : System.Web.UI.Page
             }
             lstViewEmployeeDetails.DataSource = cmd.ExecuteReader();
             lstViewEmployeeDetails.DataBind();
+            cmd.Connection.Close();
         }
     }
 
@@ -71,6 +72,7 @@ public partial class MasterForm_Shift : System.Web.UI.Page
         }
         lstViewEmployeeDetails.DataSource = cmd.ExecuteReader();
         lstViewEmployeeDetails.DataBind();
+        cmd.Connection.Close();
     }
     private void clearInputControls()
     {
@@ -292,10 +294,27 @@ public partial class MasterForm_Shift : System.Web.UI.Page
     }
     protected void btnUpdate_Click1(object sender, EventArgs e)
     {
+        // Blank times become "00:00" as on save, so the datetime strings stay well formed.
+        if (txtLStartTime.Text == "")
+        {
+            txtLStartTime.Text = "00:00";
+        }
+        if (txtLEndTime.Text == "")
+        {
+            txtLEndTime.Text = "00:00";
+        }
+        if (txtStartTime.Text == "")
+        {
+            txtStartTime.Text = "00:00";
+        }
+        if (txtEndTime.Text == "")
+        {
+            txtEndTime.Text = "00:00";
+        }
         SqlConnection sqlConnection1 = new SqlConnection(ConfigurationManager.ConnectionStrings["CustomerDataConnectionString"].ConnectionString);
         string cmdText = "UPDATE tblShiftMaster SET STARTTIME=@STARTTIME,ENDTIME=@ENDTIME,ShiftDuration=@ShiftDuration,LUNCHTIME=@LUNCHTIME,LUNCHENDTIME=@LUNCHENDTIME,LUNCHDURATION=@LUNCHDURATION WHERE Shift=@Shift";
         SqlCommand cmd = new SqlCommand(cmdText, sqlConnection1);
-        cmd.Parameters.AddWithValue("@Shift", txtShiftCode.Text);
+        cmd.Parameters.AddWithValue("@Shift", hfSelectedRecord.Value);
         cmd.Parameters.AddWithValue("@STARTTIME", "1899-12-30 " + txtStartTime.Text + ":00");
         cmd.Parameters.AddWithValue("@ENDTIME", "1899-12-30 " + txtEndTime.Text + ":00");
         cmd.Parameters.AddWithValue("@ShiftDuration", clsFunction.HourToMinute(txtShiftDuration.Text));

@@ -113,6 +113,14 @@ namespace TAWeb.Tests
             // A night shift ends the next day: 22:00 to 06:00 is eight hours.
             page = client.Post(page, "btnGetShiftDuration", WebFormsClient.Form("txtShiftCode", "M04", "txtStartTime", "22:00", "txtEndTime", "06:00", "txtLDuration", ""));
             Assert.Equal("08:00", page.Value("txtShiftDuration"));
+            // A code typed into the box after a postback re-enabled it does not move the update to another shift.
+            page = client.Post(page, eventTarget: page.InRow(">M02<", "lnkEdit"));
+            page = client.Post(page, "btnGetShiftDuration", WebFormsClient.Form("txtEndTime", "16:30"));
+            page = client.Post(page, "btnUpdate", WebFormsClient.Form("txtShiftCode", "M03"));
+            Assert.Equal("390 480", Value("SELECT (SELECT CAST(ShiftDuration AS nvarchar(10)) FROM tblShiftMaster WHERE Shift = 'M02') + ' ' + (SELECT CAST(ShiftDuration AS nvarchar(10)) FROM tblShiftMaster WHERE Shift = 'M03')"));
+            // A time box cleared while editing is saved as 00:00, as on save.
+            page = client.Post(page, eventTarget: page.InRow(">M02<", "lnkEdit"));
+            Assert.Contains("Record Updated Successfully.", client.Post(page, "btnUpdate", WebFormsClient.Form("txtLStartTime", "")).Alerts);
 
             WebFormsClient.Execute("INSERT INTO tblEmployeeShiftMaster (Paycode, Shift) VALUES ('M0009', 'M02')");
             try
