@@ -13,16 +13,16 @@ public partial class LeaveManagement_LeaveRequest : System.Web.UI.Page
 {
     protected void Page_Load(object sender, EventArgs e)
     {
+        if (Session["UserPaycode"] == null)
+        {
+            Response.Redirect("~/Default.aspx");
+            return;
+        }
         if (!IsPostBack)
         {
-            if (Session["UserPaycode"] == null)
-            {
-                Response.Redirect("~/Default.aspx", false);
-                return;
-            }
             txtFromDate.Text = txtToDate.Text = System.DateTime.Now.ToString("yyyy-MM-dd");
             LoadReason();
-            if(Session["LoginType"]=="Employee")
+            if(Session["LoginType"].ToString()=="Employee")
             {
                 lblPayode.Text = Session["UserPaycode"].ToString();
                 btnGetEmployeeDetail_Click(btnGetEmployeeDetail, null);
@@ -45,8 +45,8 @@ public partial class LeaveManagement_LeaveRequest : System.Web.UI.Page
         string strSQL = ddlLeave.Text;
         if (strSQL.Split('/')[1].Trim() == "COM")
         {
-            strSQL = "Select Status from tblTimeRegister where Paycode = '" + lblPayode.Text + "' and dateOffice = '" + System.DateTime.Parse(txtCOFDate.Text).ToString("yyyy-MM-dd") + "' ";
-            SqlDataReader dr = DBLayer.ExecuteReader(System.Configuration.ConfigurationManager.ConnectionStrings["CustomerDataConnectionString"].ConnectionString, CommandType.Text, strSQL);
+            strSQL = "Select Status from tblTimeRegister where Paycode = @Paycode and dateOffice = '" + System.DateTime.Parse(txtCOFDate.Text).ToString("yyyy-MM-dd") + "' ";
+            SqlDataReader dr = DBLayer.ExecuteReader(System.Configuration.ConfigurationManager.ConnectionStrings["CustomerDataConnectionString"].ConnectionString, CommandType.Text, strSQL, new SqlParameter("@Paycode", lblPayode.Text));
             while (dr.Read())
             {
                 txtRemark.Text = txtRemark.Text + " - " + dr["Status"].ToString() + " - " + System.DateTime.Parse(txtCOFDate.Text).ToString("dd/MM/yyyy");
@@ -70,8 +70,7 @@ public partial class LeaveManagement_LeaveRequest : System.Web.UI.Page
             value = 0.5;
         }
         strSQL = "Insert Into tblLA(VNO,Paycode,LeaveField,FromDate,ToDate,ApplyDate,LeaveValue,FSDay,IsAllowed,Remark,IsMail,Reason) values("
-                + lblVoucherNo.Text + ",'"
-                + lblPayode.Text + "','"
+                + lblVoucherNo.Text + ",@Paycode,'"
                 + ddlLeave.Text.Split('/')[0].Trim() + "','"
                 + Convert.ToDateTime(txtFromDate.Text).ToString("yyyy-MM-dd") + "','"
                 + Convert.ToDateTime(txtToDate.Text).ToString("yyyy-MM-dd") + "','"
@@ -81,12 +80,12 @@ public partial class LeaveManagement_LeaveRequest : System.Web.UI.Page
                 + txtRemark.Text.Replace("'", "''") + "','N','"
                 + ddlReason.Text.Replace("'", "''") + "')";
 
-        DBLayer.ExecuteNonQuery(System.Configuration.ConfigurationManager.ConnectionStrings["CustomerDataConnectionString"].ConnectionString, CommandType.Text, strSQL);
+        DBLayer.ExecuteNonQuery(System.Configuration.ConfigurationManager.ConnectionStrings["CustomerDataConnectionString"].ConnectionString, CommandType.Text, strSQL, new SqlParameter("@Paycode", lblPayode.Text));
         InsertForLevel1();
         if (ddlLeave.Text.Split('/')[1].Trim() == "COM")
         {
-            strSQL = "Insert Into tblCOMDetail(Paycode,Vno,ComDate, ApplyDate) Values('" + lblPayode.Text + "', " + lblVoucherNo.Text + " , '" + System.DateTime.Parse(txtCOFDate.Text).ToString("yyyy-MM-dd") + "', '" + System.DateTime.Parse(txtFromDate.Text).ToString("yyyy-MM-dd") + "')";
-            DBLayer.ExecuteNonQuery(System.Configuration.ConfigurationManager.ConnectionStrings["CustomerDataConnectionString"].ConnectionString, CommandType.Text,strSQL);
+            strSQL = "Insert Into tblCOMDetail(Paycode,Vno,ComDate, ApplyDate) Values(@Paycode, " + lblVoucherNo.Text + " , '" + System.DateTime.Parse(txtCOFDate.Text).ToString("yyyy-MM-dd") + "', '" + System.DateTime.Parse(txtFromDate.Text).ToString("yyyy-MM-dd") + "')";
+            DBLayer.ExecuteNonQuery(System.Configuration.ConfigurationManager.ConnectionStrings["CustomerDataConnectionString"].ConnectionString, CommandType.Text, strSQL, new SqlParameter("@Paycode", lblPayode.Text));
         }
         ClientScript.RegisterStartupScript(this.GetType(), "myalert", "alert('Leave Applied successully.');", true);
         Response.Redirect("~/MainPage/Main.aspx", false);
@@ -100,8 +99,8 @@ public partial class LeaveManagement_LeaveRequest : System.Web.UI.Page
             return;
         }
         string strsql;
-        strsql = "Select A.PresentcardNo,A.EmpName,B.DepartmentName from tblEmployee A,tblDepartment B where A.DepartmentCode = B.DepartmentCode and A.Paycode = '" + this.lblPayode.Text + "'";
-        SqlDataReader dr = DBLayer.ExecuteReader(System.Configuration.ConfigurationManager.ConnectionStrings["CustomerDataConnectionString"].ConnectionString, CommandType.Text, strsql);
+        strsql = "Select A.PresentcardNo,A.EmpName,B.DepartmentName from tblEmployee A,tblDepartment B where A.DepartmentCode = B.DepartmentCode and A.Paycode = @Paycode";
+        SqlDataReader dr = DBLayer.ExecuteReader(System.Configuration.ConfigurationManager.ConnectionStrings["CustomerDataConnectionString"].ConnectionString, CommandType.Text, strsql, new SqlParameter("@Paycode", lblPayode.Text));
         if (dr.HasRows)
         {
             while (dr.Read())
@@ -109,10 +108,12 @@ public partial class LeaveManagement_LeaveRequest : System.Web.UI.Page
                 this.lblName.Text = dr["EmpName"].ToString().Trim();
                 this.lblDepartment.Text = dr["DepartmentName"].ToString().Trim();
             }
+            dr.Close();
             LoadVoucherNo();
         }
         else
         {
+            dr.Close();
             lblName.Text = "";
             ClientScript.RegisterStartupScript(this.GetType(), "myalert", "alert('Paycode does not exists.');", true);
             lblPayode.Focus();
@@ -121,8 +122,8 @@ public partial class LeaveManagement_LeaveRequest : System.Web.UI.Page
     protected void LoadVoucherNo()
     {
         int oldVNo = 1, newVNo = 1;
-        string strSQL = "Select isnull(max(VNO),0) + 1 from TblLA where paycode = '" + lblPayode.Text + "'";
-        SqlDataReader dr = DBLayer.ExecuteReader(System.Configuration.ConfigurationManager.ConnectionStrings["CustomerDataConnectionString"].ConnectionString, CommandType.Text, strSQL);
+        string strSQL = "Select isnull(max(VNO),0) + 1 from TblLA where paycode = @Paycode";
+        SqlDataReader dr = DBLayer.ExecuteReader(System.Configuration.ConfigurationManager.ConnectionStrings["CustomerDataConnectionString"].ConnectionString, CommandType.Text, strSQL, new SqlParameter("@Paycode", lblPayode.Text));
         while (dr.Read())
         {
             oldVNo = int.Parse(dr[0].ToString());
@@ -140,23 +141,26 @@ public partial class LeaveManagement_LeaveRequest : System.Web.UI.Page
     }
     private void InsertForLevel1()
     {
-        string strSQL = "Select L1 from tblET where Paycode = '" + lblPayode.Text + "'";
-        SqlDataReader dr = DBLayer.ExecuteReader(System.Configuration.ConfigurationManager.ConnectionStrings["CustomerDataConnectionString"].ConnectionString, CommandType.Text, strSQL);
+        string strSQL = "Select L1 from tblET where Paycode = @Paycode";
+        SqlDataReader dr = DBLayer.ExecuteReader(System.Configuration.ConfigurationManager.ConnectionStrings["CustomerDataConnectionString"].ConnectionString, CommandType.Text, strSQL, new SqlParameter("@Paycode", lblPayode.Text));
         while (dr.Read())
         {
-            strSQL = "Insert into tblAA(Paycode,VNo,LLevel,IsAllowed,APPaycode,IsAPMail, EntryDate) values('" + lblPayode.Text + "'," + lblVoucherNo.Text + ",1,'P','" + dr[0].ToString() + "','N', '" + System.DateTime.Now.ToString("yyyy-MM-dd") + "')";
-            DBLayer.ExecuteNonQuery(System.Configuration.ConfigurationManager.ConnectionStrings["CustomerDataConnectionString"].ConnectionString, CommandType.Text, strSQL);
+            strSQL = "Insert into tblAA(Paycode,VNo,LLevel,IsAllowed,APPaycode,IsAPMail, EntryDate) values(@Paycode," + lblVoucherNo.Text + ",1,'P','" + dr[0].ToString() + "','N', '" + System.DateTime.Now.ToString("yyyy-MM-dd") + "')";
+            DBLayer.ExecuteNonQuery(System.Configuration.ConfigurationManager.ConnectionStrings["CustomerDataConnectionString"].ConnectionString, CommandType.Text, strSQL, new SqlParameter("@Paycode", lblPayode.Text));
         }
+        dr.Close();
     }
     private bool isLeaveLedgerDataExist(string Paycode, string LYear)
     {
         string strsql;
-        strsql = "Select * from tblLeaveLedger where Paycode = '" + Paycode + "' and LYear = '" + LYear + "'";
-        SqlDataReader dr = DBLayer.ExecuteReader(System.Configuration.ConfigurationManager.ConnectionStrings["CustomerDataConnectionString"].ConnectionString, CommandType.Text, strsql);
+        strsql = "Select * from tblLeaveLedger where Paycode = @Paycode and LYear = '" + LYear + "'";
+        SqlDataReader dr = DBLayer.ExecuteReader(System.Configuration.ConfigurationManager.ConnectionStrings["CustomerDataConnectionString"].ConnectionString, CommandType.Text, strsql, new SqlParameter("@Paycode", Paycode));
         if (dr.HasRows)
         {
+            dr.Close();
             return true;
         }
+        dr.Close();
         return false;
     }
     private void ClearForm()
@@ -227,21 +231,22 @@ public partial class LeaveManagement_LeaveRequest : System.Web.UI.Page
         int iResult = 0;
         if (ddlLeave.Text.Split('/')[1].Trim() == "CL")
         {
-            strSql = "Select * from tblLA Where Paycode = '" + lblPayode.Text + "' ";
+            strSql = "Select * from tblLA Where Paycode = @Paycode ";
             strSql = strSql + " and (( ToDate = '" + System.DateTime.Parse(txtFromDate.Text).AddDays(-1).ToString("yyyy-MM-dd") + "' and (LeaveField = '" + clsLeaveProcess.GetLeaveFieldFromLeaveCOde("EL") + "' or LeaveField = '" + clsLeaveProcess.GetLeaveFieldFromLeaveCOde("PL") + "' or LeaveField = '" + clsLeaveProcess.GetLeaveFieldFromLeaveCOde("ML") + "' ) ) or ( ToDate = '" + System.DateTime.Parse(txtFromDate.Text).AddDays(1).ToString("yyyy-MM-dd") + "' and (LeaveField = '" + clsLeaveProcess.GetLeaveFieldFromLeaveCOde("EL") + "' or LeaveField = '" + clsLeaveProcess.GetLeaveFieldFromLeaveCOde("PL") + "' or LeaveField = '" + clsLeaveProcess.GetLeaveFieldFromLeaveCOde("ML") + "' ))) ";
-            SqlDataReader dr = DBLayer.ExecuteReader(System.Configuration.ConfigurationManager.ConnectionStrings["CustomerDataConnectionString"].ConnectionString, CommandType.Text, strSql);
+            SqlDataReader dr = DBLayer.ExecuteReader(System.Configuration.ConfigurationManager.ConnectionStrings["CustomerDataConnectionString"].ConnectionString, CommandType.Text, strSql, new SqlParameter("@Paycode", lblPayode.Text));
             if (dr.HasRows)
             {
                 ClientScript.RegisterStartupScript(this.GetType(), "myalert", "alert('CL can not be merged with EL / PL / ML.');", true);
+                dr.Close();
                 return false;
             }
             else
             {
                 dr.Close(); dr.Dispose();
-                strSql = "Select * from tblLA Where Paycode = '" + lblPayode.Text + "' ";
+                strSql = "Select * from tblLA Where Paycode = @Paycode ";
                 strSql = strSql + " and ( ToDate = '" + System.DateTime.Parse(txtFromDate.Text).AddDays(-1).ToString("yyyy-MM-dd") + "' or ToDate = '" + System.DateTime.Parse(txtFromDate.Text).AddDays(-2).ToString("yyyy-MM-dd") + "')";
                 strSql = strSql + " and (LeaveField = '" + clsLeaveProcess.GetLeaveFieldFromLeaveCOde("CL") + "' or LeaveField = '" + clsLeaveProcess.GetLeaveFieldFromLeaveCOde("CL") + "' ) ";
-                dr = DBLayer.ExecuteReader(System.Configuration.ConfigurationManager.ConnectionStrings["CustomerDataConnectionString"].ConnectionString, CommandType.Text, strSql);
+                dr = DBLayer.ExecuteReader(System.Configuration.ConfigurationManager.ConnectionStrings["CustomerDataConnectionString"].ConnectionString, CommandType.Text, strSql, new SqlParameter("@Paycode", lblPayode.Text));
                 if (dr.HasRows)
                 {
                     while (dr.Read())
@@ -251,15 +256,16 @@ public partial class LeaveManagement_LeaveRequest : System.Web.UI.Page
                     if (iResult == 2)
                     {
                         ClientScript.RegisterStartupScript(this.GetType(), "myalert", "alert('2 Continue CL found in Past Days');", true);
+                        dr.Close();
                         return false;
                     }
                 }
                 dr.Close();
                 iResult = 0;
-                strSql = "Select * from tblLA Where Paycode = '" + lblPayode.Text + "' ";
+                strSql = "Select * from tblLA Where Paycode = @Paycode ";
                 strSql = strSql + " and ( FromDate = '" + System.DateTime.Parse(txtFromDate.Text).AddDays(1).ToString("yyyy-MM-dd") + "' or FromDate = '" + System.DateTime.Parse(txtFromDate.Text).AddDays(2).ToString("yyyy-MM-dd") + "') ";
                 strSql = strSql + " and (LeaveField = '" + clsLeaveProcess.GetLeaveFieldFromLeaveCOde("CL") + "' or LeaveField = '" + clsLeaveProcess.GetLeaveFieldFromLeaveCOde("CL") + "' ) ";
-                dr = DBLayer.ExecuteReader(System.Configuration.ConfigurationManager.ConnectionStrings["CustomerDataConnectionString"].ConnectionString, CommandType.Text, strSql);
+                dr = DBLayer.ExecuteReader(System.Configuration.ConfigurationManager.ConnectionStrings["CustomerDataConnectionString"].ConnectionString, CommandType.Text, strSql, new SqlParameter("@Paycode", lblPayode.Text));
                 if (dr.HasRows)
                 {
                     while (dr.Read())
@@ -269,46 +275,51 @@ public partial class LeaveManagement_LeaveRequest : System.Web.UI.Page
                     if (iResult == 2)
                     {
                         ClientScript.RegisterStartupScript(this.GetType(), "myalert", "alert('2 Continue CL found in Future Days');", true);
+                        dr.Close();
                         return false;
                     }
                 }
                 dr.Close();
-                strSql = "Select * from tblLA Where Paycode = '" + lblPayode.Text + "' ";
+                strSql = "Select * from tblLA Where Paycode = @Paycode ";
                 strSql = strSql + "  and ('" + System.DateTime.Parse(txtFromDate.Text).AddDays(-1).ToString("yyyy-MM-dd") + "' Between FromDate and ToDate)";
                 strSql = strSql + " and (LeaveField = '" + clsLeaveProcess.GetLeaveFieldFromLeaveCOde("SL") + "' or LeaveField = '" + clsLeaveProcess.GetLeaveFieldFromLeaveCOde("COM") + "' ) ";
-                dr = DBLayer.ExecuteReader(System.Configuration.ConfigurationManager.ConnectionStrings["CustomerDataConnectionString"].ConnectionString, CommandType.Text, strSql);
+                dr = DBLayer.ExecuteReader(System.Configuration.ConfigurationManager.ConnectionStrings["CustomerDataConnectionString"].ConnectionString, CommandType.Text, strSql, new SqlParameter("@Paycode", lblPayode.Text));
                 if (dr.HasRows)
                 {
                     while (dr.Read())
                     {
-                        strSql = "Select * from tblLA Where Paycode = '" + lblPayode.Text + "' ";
+                        strSql = "Select * from tblLA Where Paycode = @Paycode ";
                         strSql = strSql + " and ToDate = '" + clsFunction.StringToDateddMMyyyy(dr["FromDate"].ToString()).AddDays(-1).ToString("yyyy-MM-dd") + "' ";
                         strSql = strSql + " and (LeaveField = '" + clsLeaveProcess.GetLeaveFieldFromLeaveCOde("CL") + "')   ";
-                        SqlDataReader dr1 = DBLayer.ExecuteReader(System.Configuration.ConfigurationManager.ConnectionStrings["CustomerDataConnectionString"].ConnectionString, CommandType.Text, strSql);
+                        SqlDataReader dr1 = DBLayer.ExecuteReader(System.Configuration.ConfigurationManager.ConnectionStrings["CustomerDataConnectionString"].ConnectionString, CommandType.Text, strSql, new SqlParameter("@Paycode", lblPayode.Text));
                         if (dr1.HasRows)
                         {
                             ClientScript.RegisterStartupScript(this.GetType(), "myalert", "alert('CL can not be suffix with SL and COM Leave');", true);
+                            dr1.Close();
+                            dr.Close();
                             return false;
                         }
                         dr1.Close();
                     }
                 }
                 dr.Close();
-                strSql = "Select * from tblLA Where Paycode = '" + lblPayode.Text + "' ";
+                strSql = "Select * from tblLA Where Paycode = @Paycode ";
                 strSql = strSql + "  and ('" + System.DateTime.Parse(txtFromDate.Text).AddDays(1).ToString("yyyy-MM-dd") + "' Between FromDate and ToDate)";
                 strSql = strSql + " and (LeaveField = '" + clsLeaveProcess.GetLeaveFieldFromLeaveCOde("SL") + "' or LeaveField = '" + clsLeaveProcess.GetLeaveFieldFromLeaveCOde("COM") + "' ) ";
-                dr = DBLayer.ExecuteReader(System.Configuration.ConfigurationManager.ConnectionStrings["CustomerDataConnectionString"].ConnectionString, CommandType.Text, strSql);
+                dr = DBLayer.ExecuteReader(System.Configuration.ConfigurationManager.ConnectionStrings["CustomerDataConnectionString"].ConnectionString, CommandType.Text, strSql, new SqlParameter("@Paycode", lblPayode.Text));
                 if (dr.HasRows)
                 {
                     while (dr.Read())
                     {
-                        strSql = "Select * from tblLA Where Paycode = '" + lblPayode.Text + "' ";
+                        strSql = "Select * from tblLA Where Paycode = @Paycode ";
                         strSql = strSql + " and FromDate = '" + clsFunction.StringToDateddMMyyyy(dr["ToDate"].ToString()).AddDays(1).ToString("yyyy-MM-dd") + "' ";
                         strSql = strSql + " and (LeaveField = '" + clsLeaveProcess.GetLeaveFieldFromLeaveCOde("CL") + "')   ";
-                        SqlDataReader dr1 = DBLayer.ExecuteReader(System.Configuration.ConfigurationManager.ConnectionStrings["CustomerDataConnectionString"].ConnectionString, CommandType.Text, strSql);
+                        SqlDataReader dr1 = DBLayer.ExecuteReader(System.Configuration.ConfigurationManager.ConnectionStrings["CustomerDataConnectionString"].ConnectionString, CommandType.Text, strSql, new SqlParameter("@Paycode", lblPayode.Text));
                         if (dr1.HasRows)
                         {
                             ClientScript.RegisterStartupScript(this.GetType(), "myalert", "alert('CL can not be Prefix with SL and COM Leave');", true);
+                            dr1.Close();
+                            dr.Close();
                             return false;
                         }
                         dr1.Close();
@@ -322,9 +333,9 @@ public partial class LeaveManagement_LeaveRequest : System.Web.UI.Page
 
         if (ddlLeave.Text.Split('/')[1].Trim() == "EL" || ddlLeave.Text.Split('/')[1].Trim() == "PL" || ddlLeave.Text.Split('/')[1].Trim() == "ML")
         {
-            strSql = "Select * from tblLA Where Paycode = '" + lblPayode.Text + "' ";
+            strSql = "Select * from tblLA Where Paycode = @Paycode ";
             strSql = strSql + " and (( ToDate = '" + System.DateTime.Parse(txtFromDate.Text).AddDays(-1).ToString("yyyy-MM-dd") + "' and (LeaveField = '" + clsLeaveProcess.GetLeaveFieldFromLeaveCOde("CL") + "'  ) ) or ( FromDate = '" + System.DateTime.Parse(txtFromDate.Text).AddDays(1).ToString("yyyy-MM-dd") + "' and (LeaveField = '" + clsLeaveProcess.GetLeaveFieldFromLeaveCOde("CL") + "' ))) ";
-            SqlDataReader dr = DBLayer.ExecuteReader(System.Configuration.ConfigurationManager.ConnectionStrings["CustomerDataConnectionString"].ConnectionString, CommandType.Text, strSql);
+            SqlDataReader dr = DBLayer.ExecuteReader(System.Configuration.ConfigurationManager.ConnectionStrings["CustomerDataConnectionString"].ConnectionString, CommandType.Text, strSql, new SqlParameter("@Paycode", lblPayode.Text));
             if (dr.HasRows)
             {
                 dr.Close();
@@ -339,34 +350,15 @@ public partial class LeaveManagement_LeaveRequest : System.Web.UI.Page
 
         if (ddlLeave.Text.Split('/')[1].Trim() == "SL")
         {
-            strSql = "Select * from tblLA Where Paycode = '" + lblPayode.Text + "' ";
+            strSql = "Select * from tblLA Where Paycode = @Paycode ";
             strSql = strSql + " and ( ToDate = '" + System.DateTime.Parse(txtFromDate.Text).AddDays(-1).ToString("yyyy-MM-dd") + "' or FromDate = '" + System.DateTime.Parse(txtFromDate.Text).AddDays(1).ToString("yyyy-MM-dd") + "') and (LeaveField = '" + clsLeaveProcess.GetLeaveFieldFromLeaveCOde("ML") + "' or LeaveField = '" + clsLeaveProcess.GetLeaveFieldFromLeaveCOde("COM") + "' or LeaveField = '" + clsLeaveProcess.GetLeaveFieldFromLeaveCOde("CL") + "' or LeaveField = '" + clsLeaveProcess.GetLeaveFieldFromLeaveCOde("EL") + "' or LeaveField = '" + clsLeaveProcess.GetLeaveFieldFromLeaveCOde("PL") + "' ) ";
-            SqlDataReader dr = DBLayer.ExecuteReader(System.Configuration.ConfigurationManager.ConnectionStrings["CustomerDataConnectionString"].ConnectionString, CommandType.Text, strSql);
+            SqlDataReader dr = DBLayer.ExecuteReader(System.Configuration.ConfigurationManager.ConnectionStrings["CustomerDataConnectionString"].ConnectionString, CommandType.Text, strSql, new SqlParameter("@Paycode", lblPayode.Text));
             if (dr.HasRows)
             {
                 dr.Close();
-                strSql = "Select * from tblLA Where Paycode = '" + lblPayode.Text + "' ";
+                strSql = "Select * from tblLA Where Paycode = @Paycode ";
                 strSql = strSql + " and ( ToDate = '" + System.DateTime.Parse(txtFromDate.Text).AddDays(-2).ToString("yyyy-MM-dd") + "' or FromDate = '" + System.DateTime.Parse(txtFromDate.Text).AddDays(2).ToString("yyyy-MM-dd") + "') and (LeaveField = '" + clsLeaveProcess.GetLeaveFieldFromLeaveCOde("SL") + "' ) ";
-                dr = DBLayer.ExecuteReader(System.Configuration.ConfigurationManager.ConnectionStrings["CustomerDataConnectionString"].ConnectionString, CommandType.Text, strSql);
-                if (dr.HasRows)
-                {
-                    dr.Close();
-                    ClientScript.RegisterStartupScript(this.GetType(), "myalert", "alert('CL can not be Prefix or suffix with SL and COM Leave');", true);
-                    return false;
-                }
-            }
-        }
-        if (ddlLeave.Text.Split('/')[1].Trim() == "COM")
-        {
-            strSql = "Select * from tblLA Where Paycode = '" + lblPayode.Text + "' ";
-            strSql = strSql + " and ( ToDate = '" + System.DateTime.Parse(txtFromDate.Text).AddDays(-1).ToString("yyyy-MM-dd") + "') and (LeaveField = '" + clsLeaveProcess.GetLeaveFieldFromLeaveCOde("ML") + "' or LeaveField = '" + clsLeaveProcess.GetLeaveFieldFromLeaveCOde("SL") + "' or LeaveField = '" + clsLeaveProcess.GetLeaveFieldFromLeaveCOde("CL") + "' or LeaveField = '" + clsLeaveProcess.GetLeaveFieldFromLeaveCOde("EL") + "' or LeaveField = '" + clsLeaveProcess.GetLeaveFieldFromLeaveCOde("PL") + "' ) ";
-            SqlDataReader dr = DBLayer.ExecuteReader(System.Configuration.ConfigurationManager.ConnectionStrings["CustomerDataConnectionString"].ConnectionString, CommandType.Text, strSql);
-            if (dr.HasRows)
-            {
-                dr.Close();
-                strSql = "Select * from tblLA Where Paycode = '" + lblPayode.Text + "' ";
-                strSql = strSql + " and ( ToDate = '" + System.DateTime.Parse(txtFromDate.Text).AddDays(-2).ToString("yyyy-MM-dd") + "') and (LeaveField = '" + clsLeaveProcess.GetLeaveFieldFromLeaveCOde("COM") + "' ) ";
-                dr = DBLayer.ExecuteReader(System.Configuration.ConfigurationManager.ConnectionStrings["CustomerDataConnectionString"].ConnectionString, CommandType.Text, strSql);
+                dr = DBLayer.ExecuteReader(System.Configuration.ConfigurationManager.ConnectionStrings["CustomerDataConnectionString"].ConnectionString, CommandType.Text, strSql, new SqlParameter("@Paycode", lblPayode.Text));
                 if (dr.HasRows)
                 {
                     dr.Close();
@@ -375,15 +367,35 @@ public partial class LeaveManagement_LeaveRequest : System.Web.UI.Page
                 }
             }
             dr.Close();
-            strSql = "Select * from tblLA Where Paycode = '" + lblPayode.Text + "' ";
-            strSql = strSql + " and ( FromDate = '" + System.DateTime.Parse(txtFromDate.Text).AddDays(1).ToString("yyyy-MM-dd") + "') and (LeaveField = '" + clsLeaveProcess.GetLeaveFieldFromLeaveCOde("ML") + "' or LeaveField = '" + clsLeaveProcess.GetLeaveFieldFromLeaveCOde("SL") + "' or LeaveField = '" + clsLeaveProcess.GetLeaveFieldFromLeaveCOde("CL") + "' or LeaveField = '" + clsLeaveProcess.GetLeaveFieldFromLeaveCOde("EL") + "' or LeaveField = '" + clsLeaveProcess.GetLeaveFieldFromLeaveCOde("PL") + "' ) ";
-            dr = DBLayer.ExecuteReader(System.Configuration.ConfigurationManager.ConnectionStrings["CustomerDataConnectionString"].ConnectionString, CommandType.Text, strSql);
+        }
+        if (ddlLeave.Text.Split('/')[1].Trim() == "COM")
+        {
+            strSql = "Select * from tblLA Where Paycode = @Paycode ";
+            strSql = strSql + " and ( ToDate = '" + System.DateTime.Parse(txtFromDate.Text).AddDays(-1).ToString("yyyy-MM-dd") + "') and (LeaveField = '" + clsLeaveProcess.GetLeaveFieldFromLeaveCOde("ML") + "' or LeaveField = '" + clsLeaveProcess.GetLeaveFieldFromLeaveCOde("SL") + "' or LeaveField = '" + clsLeaveProcess.GetLeaveFieldFromLeaveCOde("CL") + "' or LeaveField = '" + clsLeaveProcess.GetLeaveFieldFromLeaveCOde("EL") + "' or LeaveField = '" + clsLeaveProcess.GetLeaveFieldFromLeaveCOde("PL") + "' ) ";
+            SqlDataReader dr = DBLayer.ExecuteReader(System.Configuration.ConfigurationManager.ConnectionStrings["CustomerDataConnectionString"].ConnectionString, CommandType.Text, strSql, new SqlParameter("@Paycode", lblPayode.Text));
             if (dr.HasRows)
             {
                 dr.Close();
-                strSql = "Select * from tblLA Where Paycode = '" + lblPayode.Text + "' ";
+                strSql = "Select * from tblLA Where Paycode = @Paycode ";
+                strSql = strSql + " and ( ToDate = '" + System.DateTime.Parse(txtFromDate.Text).AddDays(-2).ToString("yyyy-MM-dd") + "') and (LeaveField = '" + clsLeaveProcess.GetLeaveFieldFromLeaveCOde("COM") + "' ) ";
+                dr = DBLayer.ExecuteReader(System.Configuration.ConfigurationManager.ConnectionStrings["CustomerDataConnectionString"].ConnectionString, CommandType.Text, strSql, new SqlParameter("@Paycode", lblPayode.Text));
+                if (dr.HasRows)
+                {
+                    dr.Close();
+                    ClientScript.RegisterStartupScript(this.GetType(), "myalert", "alert('CL can not be Prefix or suffix with SL and COM Leave');", true);
+                    return false;
+                }
+            }
+            dr.Close();
+            strSql = "Select * from tblLA Where Paycode = @Paycode ";
+            strSql = strSql + " and ( FromDate = '" + System.DateTime.Parse(txtFromDate.Text).AddDays(1).ToString("yyyy-MM-dd") + "') and (LeaveField = '" + clsLeaveProcess.GetLeaveFieldFromLeaveCOde("ML") + "' or LeaveField = '" + clsLeaveProcess.GetLeaveFieldFromLeaveCOde("SL") + "' or LeaveField = '" + clsLeaveProcess.GetLeaveFieldFromLeaveCOde("CL") + "' or LeaveField = '" + clsLeaveProcess.GetLeaveFieldFromLeaveCOde("EL") + "' or LeaveField = '" + clsLeaveProcess.GetLeaveFieldFromLeaveCOde("PL") + "' ) ";
+            dr = DBLayer.ExecuteReader(System.Configuration.ConfigurationManager.ConnectionStrings["CustomerDataConnectionString"].ConnectionString, CommandType.Text, strSql, new SqlParameter("@Paycode", lblPayode.Text));
+            if (dr.HasRows)
+            {
+                dr.Close();
+                strSql = "Select * from tblLA Where Paycode = @Paycode ";
                 strSql = strSql + " and ( FromDate = '" + System.DateTime.Parse(txtFromDate.Text).AddDays(2).ToString("yyyy-MM-dd") + "') and (LeaveField = '" + clsLeaveProcess.GetLeaveFieldFromLeaveCOde("COM") + "' ) ";
-                dr = DBLayer.ExecuteReader(System.Configuration.ConfigurationManager.ConnectionStrings["CustomerDataConnectionString"].ConnectionString, CommandType.Text, strSql);
+                dr = DBLayer.ExecuteReader(System.Configuration.ConfigurationManager.ConnectionStrings["CustomerDataConnectionString"].ConnectionString, CommandType.Text, strSql, new SqlParameter("@Paycode", lblPayode.Text));
                 if (dr.HasRows)
                 {
                     dr.Close();
@@ -419,19 +431,21 @@ public partial class LeaveManagement_LeaveRequest : System.Web.UI.Page
                 ClientScript.RegisterStartupScript(this.GetType(), "myalert", "alert('COM off Leave can be applied For Same Date Only.');", true);
                 return false;
             }
-            strSql = "Select * from tblTimeRegister where Paycode = '" + lblPayode.Text + "' and Dateoffice = '" + System.DateTime.Parse(txtCOFDate.Text).ToString("yyyy-MM-dd") + "' and (Status = 'POH' or Status = 'POW' or Status = 'PWH')  ";
-            SqlDataReader dr = DBLayer.ExecuteReader(System.Configuration.ConfigurationManager.ConnectionStrings["CustomerDataConnectionString"].ConnectionString, CommandType.Text, strSql);
+            strSql = "Select * from tblTimeRegister where Paycode = @Paycode and Dateoffice = '" + System.DateTime.Parse(txtCOFDate.Text).ToString("yyyy-MM-dd") + "' and (Status = 'POH' or Status = 'POW' or Status = 'PWH')  ";
+            SqlDataReader dr = DBLayer.ExecuteReader(System.Configuration.ConfigurationManager.ConnectionStrings["CustomerDataConnectionString"].ConnectionString, CommandType.Text, strSql, new SqlParameter("@Paycode", lblPayode.Text));
             if (!dr.HasRows)
             {
                 ClientScript.RegisterStartupScript(this.GetType(), "myalert", "alert('Present Data not found for COM against Date.');", true);
+                dr.Close();
                 return false;
             }
             dr.Close(); dr.Dispose();
-            strSql = "Select * from tblCOMDetail where ComDate = '" + System.DateTime.Parse(txtCOFDate.Text).ToString("yyyy-MM-dd") + "' and Paycode = '" + lblPayode.Text + "' ";
-            dr = DBLayer.ExecuteReader(System.Configuration.ConfigurationManager.ConnectionStrings["CustomerDataConnectionString"].ConnectionString, CommandType.Text, strSql);
+            strSql = "Select * from tblCOMDetail where ComDate = '" + System.DateTime.Parse(txtCOFDate.Text).ToString("yyyy-MM-dd") + "' and Paycode = @Paycode ";
+            dr = DBLayer.ExecuteReader(System.Configuration.ConfigurationManager.ConnectionStrings["CustomerDataConnectionString"].ConnectionString, CommandType.Text, strSql, new SqlParameter("@Paycode", lblPayode.Text));
             if (dr.HasRows)
             {
                 ClientScript.RegisterStartupScript(this.GetType(), "myalert", "alert('Some leave already applied / Approved for the mentioned COM Off against date.');", true);
+                dr.Close();
                 return false;
             }
             dr.Close(); dr.Dispose();
@@ -440,13 +454,13 @@ public partial class LeaveManagement_LeaveRequest : System.Web.UI.Page
         if (ddlLeave.Text.Split('/')[1].Trim() == "CL" || ddlLeave.Text.Split('/')[1].Trim() == "EL" || ddlLeave.Text.Split('/')[1].Trim() == "SL" || ddlLeave.Text.Split('/')[1].Trim() == "PL" || ddlLeave.Text.Split('/')[1].Trim() == "ML" || ddlLeave.Text.Split('/')[1].Trim() == "COM")
         {
             SqlDataReader dr;
-            strSql = "Select * from tblTimeRegister Where Paycode = '" + lblPayode.Text + "' and  ( DateOffice = '" + System.DateTime.Parse(txtFromDate.Text).AddDays(-1).ToString("yyyy-MM-dd") + "' and (Shift = 'OFF' or Status = 'WO') )  ";
-            dr = DBLayer.ExecuteReader(System.Configuration.ConfigurationManager.ConnectionStrings["CustomerDataConnectionString"].ConnectionString, CommandType.Text, strSql);
+            strSql = "Select * from tblTimeRegister Where Paycode = @Paycode and  ( DateOffice = '" + System.DateTime.Parse(txtFromDate.Text).AddDays(-1).ToString("yyyy-MM-dd") + "' and (Shift = 'OFF' or Status = 'WO') )  ";
+            dr = DBLayer.ExecuteReader(System.Configuration.ConfigurationManager.ConnectionStrings["CustomerDataConnectionString"].ConnectionString, CommandType.Text, strSql, new SqlParameter("@Paycode", lblPayode.Text));
             if (dr.HasRows)
             {
                 dr.Close();
-                strSql = "Select * from tblTimeRegister Where Paycode = '" + lblPayode.Text + "' and  ( DateOffice = '" + System.DateTime.Parse(txtToDate.Text).AddDays(1).ToString("yyyy-MM-dd") + "' and (Shift = 'OFF' or Status = 'WO') )  ";
-                dr = DBLayer.ExecuteReader(System.Configuration.ConfigurationManager.ConnectionStrings["CustomerDataConnectionString"].ConnectionString, CommandType.Text, strSql);
+                strSql = "Select * from tblTimeRegister Where Paycode = @Paycode and  ( DateOffice = '" + System.DateTime.Parse(txtToDate.Text).AddDays(1).ToString("yyyy-MM-dd") + "' and (Shift = 'OFF' or Status = 'WO') )  ";
+                dr = DBLayer.ExecuteReader(System.Configuration.ConfigurationManager.ConnectionStrings["CustomerDataConnectionString"].ConnectionString, CommandType.Text, strSql, new SqlParameter("@Paycode", lblPayode.Text));
                 if (dr.HasRows)
                 {
                     dr.Close();
@@ -455,6 +469,7 @@ public partial class LeaveManagement_LeaveRequest : System.Web.UI.Page
                 }
                 dr.Close();
             }
+            dr.Close();
         }
 
         if (ddlLeave.Text.Split('/')[1].Trim() == "COM")
@@ -490,18 +505,22 @@ public partial class LeaveManagement_LeaveRequest : System.Web.UI.Page
             {
                 if (System.DateTime.Parse(txtFromDate.Text) == System.DateTime.Parse(txtToDate.Text))
                 {
-                    strSql = "Select * from tblTimeRegister Where Paycode = '" + lblPayode.Text + "' and Dateoffice = '" + System.DateTime.Parse(txtFromDate.Text).ToString("yyyy-MM-dd") + "'";
-                    SqlDataReader dr = DBLayer.ExecuteReader(System.Configuration.ConfigurationManager.ConnectionStrings["CustomerDataConnectionString"].ConnectionString, CommandType.Text, strSql);
+                    strSql = "Select * from tblTimeRegister Where Paycode = @Paycode and Dateoffice = '" + System.DateTime.Parse(txtFromDate.Text).ToString("yyyy-MM-dd") + "'";
+                    SqlDataReader dr = DBLayer.ExecuteReader(System.Configuration.ConfigurationManager.ConnectionStrings["CustomerDataConnectionString"].ConnectionString, CommandType.Text, strSql, new SqlParameter("@Paycode", lblPayode.Text));
                     while (dr.Read())
                     {
                         if (dr["HoliDay_Value"].ToString() == "1" && drLeave["IsHolidayInclude"].ToString() == "N")
                         {
                             ClientScript.RegisterStartupScript(this.GetType(), "myalert", "alert('You can not apply leave for this date beacuse Holiday found on this date.');", true);
+                            dr.Close();
+                            drLeave.Close();
                             return false;
                         }
                         if (dr["WO_Value"].ToString() == "1" && drLeave["IsOFFInclude"].ToString() == "N")
                         {
                             ClientScript.RegisterStartupScript(this.GetType(), "myalert", "alert('You can not apply leave for this date beacuse Weekly Off found on this date.');", true);
+                            dr.Close();
+                            drLeave.Close();
                             return false;
                         }
                     }
@@ -514,6 +533,7 @@ public partial class LeaveManagement_LeaveRequest : System.Web.UI.Page
                         if (CheckLeaveDays(lblPayode.Text, ddlLeave.Text.Split('/')[0].Trim(), txtFromDate.Text, txtToDate.Text) > double.Parse(drLeave["sMax"].ToString()))
                         {
                             ClientScript.RegisterStartupScript(this.GetType(), "myalert", "alert('Leave Days are Greater than The Maximum Leave Limit.');", true);
+                            drLeave.Close();
                             return false;
                         }
                         if (CheckLeaveDays(lblPayode.Text, ddlLeave.Text.Split('/')[0].Trim(), txtFromDate.Text, txtToDate.Text) < double.Parse(drLeave["sMin"].ToString()))
@@ -524,6 +544,7 @@ public partial class LeaveManagement_LeaveRequest : System.Web.UI.Page
                             else
                             {
                                 ClientScript.RegisterStartupScript(this.GetType(), "myalert", "alert('Leave Days are Less than The Minimum Leave Limit.');", true);
+                                drLeave.Close();
                                 return false;
                             }
                         }
@@ -537,6 +558,7 @@ public partial class LeaveManagement_LeaveRequest : System.Web.UI.Page
                     if (dateDiff.Days > int.Parse(drLeave["PastLDays"].ToString()))
                     {
                         ClientScript.RegisterStartupScript(this.GetType(), "myalert", "alert('Past Leave Date are more than the Limit days.');", true);
+                        drLeave.Close();
                         return false;
                     }
                 }
@@ -546,18 +568,22 @@ public partial class LeaveManagement_LeaveRequest : System.Web.UI.Page
                     if (dateDiff.Days > int.Parse(drLeave["FutureLDays"].ToString()))
                     {
                         ClientScript.RegisterStartupScript(this.GetType(), "myalert", "alert('Future Leave date are more than the Limit days ');", true);
+                        drLeave.Close();
                         return false;
                     }
                 }
             }
         }
-        strSql = "Select L1 from tblET where Paycode = '" + lblPayode.Text + "' and (L1 <> '' or L1 is not null)";
-        drLeave = DBLayer.ExecuteReader(System.Configuration.ConfigurationManager.ConnectionStrings["CustomerDataConnectionString"].ConnectionString, CommandType.Text, strSql);
+        drLeave.Close();
+        strSql = "Select L1 from tblET where Paycode = @Paycode and (L1 <> '' and L1 is not null)";
+        drLeave = DBLayer.ExecuteReader(System.Configuration.ConfigurationManager.ConnectionStrings["CustomerDataConnectionString"].ConnectionString, CommandType.Text, strSql, new SqlParameter("@Paycode", lblPayode.Text));
         if (!drLeave.HasRows)
         {
             ClientScript.RegisterStartupScript(this.GetType(), "myalert", "alert('Level Head not defined for this paycode.');", true);
+            drLeave.Close();
             return false;
         }
+        drLeave.Close();
         return true;
     }
     private bool checkLeaveApplication(string strLeaveDuration)
@@ -566,51 +592,58 @@ public partial class LeaveManagement_LeaveRequest : System.Web.UI.Page
 
         if (strLeaveDuration == "Full Day")
         {
-            strSql = "Select * from tblLA where ('" + Convert.ToDateTime(txtFromDate.Text).ToString("yyyy-MM-dd") + "' between FromDate  and ToDate or '" + Convert.ToDateTime(txtToDate.Text).ToString("yyyy-MM-dd") + "' between FromDate  and ToDate) and Paycode = '" + lblPayode.Text + "' And  (IsAllowed = 'P' or IsAllowed = 'Y'  )  ";
+            strSql = "Select * from tblLA where ('" + Convert.ToDateTime(txtFromDate.Text).ToString("yyyy-MM-dd") + "' between FromDate  and ToDate or '" + Convert.ToDateTime(txtToDate.Text).ToString("yyyy-MM-dd") + "' between FromDate  and ToDate) and Paycode = @Paycode And  (IsAllowed = 'P' or IsAllowed = 'Y'  )  ";
         }
         else
         {
-            strSql = "Select * from tblLA where ('" + Convert.ToDateTime(txtFromDate.Text).ToString("yyyy-MM-dd") + "' between FromDate  and ToDate or '" + Convert.ToDateTime(txtToDate.Text).ToString("yyyy-MM-dd") + "' between FromDate  and ToDate) and Paycode = '" + lblPayode.Text + "' And LeaveValue >= 0.5  and (IsAllowed = 'P' or IsAllowed = 'Y'  )  ";
+            strSql = "Select * from tblLA where ('" + Convert.ToDateTime(txtFromDate.Text).ToString("yyyy-MM-dd") + "' between FromDate  and ToDate or '" + Convert.ToDateTime(txtToDate.Text).ToString("yyyy-MM-dd") + "' between FromDate  and ToDate) and Paycode = @Paycode And LeaveValue >= 0.5  and (IsAllowed = 'P' or IsAllowed = 'Y'  )  ";
         }
-        SqlDataReader dr = DBLayer.ExecuteReader(System.Configuration.ConfigurationManager.ConnectionStrings["CustomerDataConnectionString"].ConnectionString, CommandType.Text, strSql);
+        SqlDataReader dr = DBLayer.ExecuteReader(System.Configuration.ConfigurationManager.ConnectionStrings["CustomerDataConnectionString"].ConnectionString, CommandType.Text, strSql, new SqlParameter("@Paycode", lblPayode.Text));
         if (dr.HasRows)
         {
             while (dr.Read())
             {
                 if (dr["FSDay"].ToString().Trim() == "S" && strLeaveDuration == "Second Half")
                 {
+                    dr.Close();
                     return false;
                 }
                 if (dr["FSDay"].ToString().Trim() == "F" && strLeaveDuration == "First Half")
                 {
+                    dr.Close();
                     return false;
                 }
                 if (strLeaveDuration == "Full Day")
                 {
+                    dr.Close();
                     return false;
                 }
                 if (double.Parse(dr["LeaveValue"].ToString()) > 0 && dr["FSDay"].ToString().Trim() == "")
                 {
+                    dr.Close();
                     return false;
                 }
             }
         }
         dr.Close(); dr.Dispose();
-        strSql = "Select * from tblLeaveUpdate where (FromDate >= '" + Convert.ToDateTime(txtFromDate.Text).ToString("yyyy-MM-dd") + "' and ToDate <= '" + Convert.ToDateTime(txtToDate.Text).ToString("yyyy-MM-dd") + "') and Paycode = '" + lblPayode.Text + "' And LeaveValue >= 0.5   ";
-        dr = DBLayer.ExecuteReader(System.Configuration.ConfigurationManager.ConnectionStrings["CustomerDataConnectionString"].ConnectionString, CommandType.Text, strSql);
+        strSql = "Select * from tblLeaveUpdate where (FromDate >= '" + Convert.ToDateTime(txtFromDate.Text).ToString("yyyy-MM-dd") + "' and ToDate <= '" + Convert.ToDateTime(txtToDate.Text).ToString("yyyy-MM-dd") + "') and Paycode = @Paycode And LeaveValue >= 0.5   ";
+        dr = DBLayer.ExecuteReader(System.Configuration.ConfigurationManager.ConnectionStrings["CustomerDataConnectionString"].ConnectionString, CommandType.Text, strSql, new SqlParameter("@Paycode", lblPayode.Text));
         if (dr.HasRows)
         {
+            dr.Close();
             return false;
         }
         dr.Close(); dr.Dispose();
         //Check if local date overlap
-        strSql = "Select * from tblLA where (FromDate between '" + Convert.ToDateTime(txtFromDate.Text).ToString("yyyy-MM-dd") + "' and '" + Convert.ToDateTime(txtToDate.Text).ToString("yyyy-MM-dd") + "' or ToDate between '" + Convert.ToDateTime(txtFromDate.Text).ToString("yyyy-MM-dd") + "' and '" + Convert.ToDateTime(txtToDate.Text).ToString("yyyy-MM-dd") + "') and Paycode = '" + lblPayode.Text + "'   ";
-        dr = DBLayer.ExecuteReader(System.Configuration.ConfigurationManager.ConnectionStrings["CustomerDataConnectionString"].ConnectionString, CommandType.Text, strSql);
-        if (dr.HasRows)
+        strSql = "Select * from tblLA where (FromDate between '" + Convert.ToDateTime(txtFromDate.Text).ToString("yyyy-MM-dd") + "' and '" + Convert.ToDateTime(txtToDate.Text).ToString("yyyy-MM-dd") + "' or ToDate between '" + Convert.ToDateTime(txtFromDate.Text).ToString("yyyy-MM-dd") + "' and '" + Convert.ToDateTime(txtToDate.Text).ToString("yyyy-MM-dd") + "') and Paycode = @Paycode And (IsAllowed = 'P' or IsAllowed = 'Y'  )  ";
+        dr = DBLayer.ExecuteReader(System.Configuration.ConfigurationManager.ConnectionStrings["CustomerDataConnectionString"].ConnectionString, CommandType.Text, strSql, new SqlParameter("@Paycode", lblPayode.Text));
+        if (dr.HasRows && strLeaveDuration == "Full Day")
         {
+            dr.Close();
             return false;
         }
 
+        dr.Close();
         return true;
     }
     private bool checkLeaveBalance(string LeaveCode)
@@ -618,8 +651,8 @@ public partial class LeaveManagement_LeaveRequest : System.Web.UI.Page
         double leaveDays;
         double leaveBalance;
         string strSqlBalance;
-        strSqlBalance = "Select (" + LeaveCode + "_add + " + LeaveCode + "_Cary) - (" + LeaveCode + "_Cash + " + LeaveCode + ") from tblLeaveLedger where Paycode = '" + lblPayode.Text + "' and Lyear = " + clsFunction.CheckLeaveForHindiYear(Convert.ToDateTime(txtFromDate.Text).ToString("yyyy-MM-dd"));
-        SqlDataReader dr = DBLayer.ExecuteReader(System.Configuration.ConfigurationManager.ConnectionStrings["CustomerDataConnectionString"].ConnectionString, CommandType.Text, strSqlBalance);
+        strSqlBalance = "Select (" + LeaveCode + "_add + " + LeaveCode + "_Cary) - (" + LeaveCode + "_Cash + " + LeaveCode + ") from tblLeaveLedger where Paycode = @Paycode and Lyear = " + clsFunction.CheckLeaveForHindiYear(Convert.ToDateTime(txtFromDate.Text).ToString("yyyy-MM-dd"));
+        SqlDataReader dr = DBLayer.ExecuteReader(System.Configuration.ConfigurationManager.ConnectionStrings["CustomerDataConnectionString"].ConnectionString, CommandType.Text, strSqlBalance, new SqlParameter("@Paycode", lblPayode.Text));
         if (dr.HasRows)
         {
             while (dr.Read())
@@ -641,8 +674,10 @@ public partial class LeaveManagement_LeaveRequest : System.Web.UI.Page
                         leaveBalance = leaveBalance - CheckLeaveApplicationDays(lblPayode.Text, LeaveCode);
                         if (leaveBalance >= leaveDays)
                         {
+                            dr.Close();
                             return true;
                         }
+                        dr.Close();
                         return false;
                     }
                     else
@@ -651,21 +686,24 @@ public partial class LeaveManagement_LeaveRequest : System.Web.UI.Page
                         leaveDays += CheckLeaveApplicationDays(lblPayode.Text, LeaveCode);
                         if (leaveDays <= double.Parse(dr[0].ToString()))
                         {
+                            dr.Close();
                             return true;
                         }
+                        dr.Close();
                         return false;
                     }
                 }
             }
         }
+        dr.Close();
         return false;
     }
     private double GetLeaveBalance(string LeaveCode)
     {
         double returnValue = 0;
         string strSqlBalance;
-        strSqlBalance = "Select (" + LeaveCode + "_add + " + LeaveCode + "_Cary) - (" + LeaveCode + "_Cash + " + LeaveCode + ") from tblLeaveLedger where Paycode = '" + lblPayode.Text + "' and Lyear = " + clsFunction.CheckLeaveForHindiYear(Convert.ToDateTime(txtFromDate.Text).ToString("yyyy-MM-dd"));
-        SqlDataReader dr = DBLayer.ExecuteReader(System.Configuration.ConfigurationManager.ConnectionStrings["CustomerDataConnectionString"].ConnectionString, CommandType.Text, strSqlBalance);
+        strSqlBalance = "Select (" + LeaveCode + "_add + " + LeaveCode + "_Cary) - (" + LeaveCode + "_Cash + " + LeaveCode + ") from tblLeaveLedger where Paycode = @Paycode and Lyear = " + clsFunction.CheckLeaveForHindiYear(Convert.ToDateTime(txtFromDate.Text).ToString("yyyy-MM-dd"));
+        SqlDataReader dr = DBLayer.ExecuteReader(System.Configuration.ConfigurationManager.ConnectionStrings["CustomerDataConnectionString"].ConnectionString, CommandType.Text, strSqlBalance, new SqlParameter("@Paycode", lblPayode.Text));
         if (dr.HasRows)
         {
             while (dr.Read())
@@ -676,14 +714,15 @@ public partial class LeaveManagement_LeaveRequest : System.Web.UI.Page
                 }
             }
         }
+        dr.Close();
         return returnValue;
     }
     private double GetLeaveAccured(string LeaveCode)
     {
         double returnValue = 0;
         string strSqlBalance;
-        strSqlBalance = "Select (" + LeaveCode + "_add + " + LeaveCode + "_Cary) from tblLeaveLedger where Paycode = '" + lblPayode.Text + "' and Lyear = " + clsFunction.CheckLeaveForHindiYear(Convert.ToDateTime(txtFromDate.Text).ToString("yyyy-MM-dd"));
-        SqlDataReader dr = DBLayer.ExecuteReader(System.Configuration.ConfigurationManager.ConnectionStrings["CustomerDataConnectionString"].ConnectionString, CommandType.Text, strSqlBalance);
+        strSqlBalance = "Select (" + LeaveCode + "_add + " + LeaveCode + "_Cary) from tblLeaveLedger where Paycode = @Paycode and Lyear = " + clsFunction.CheckLeaveForHindiYear(Convert.ToDateTime(txtFromDate.Text).ToString("yyyy-MM-dd"));
+        SqlDataReader dr = DBLayer.ExecuteReader(System.Configuration.ConfigurationManager.ConnectionStrings["CustomerDataConnectionString"].ConnectionString, CommandType.Text, strSqlBalance, new SqlParameter("@Paycode", lblPayode.Text));
         if (dr.HasRows)
         {
             while (dr.Read())
@@ -694,14 +733,15 @@ public partial class LeaveManagement_LeaveRequest : System.Web.UI.Page
                 }
             }
         }
+        dr.Close();
         return returnValue;
     }
     private double GetLeaveConsumed(string LeaveCode)
     {
         double returnValue = 0;
         string strSqlBalance;
-        strSqlBalance = "Select (" + LeaveCode + "_Cash + " + LeaveCode + ") from tblLeaveLedger where Paycode = '" + lblPayode.Text + "' and Lyear = " + clsFunction.CheckLeaveForHindiYear(Convert.ToDateTime(txtFromDate.Text).ToString("yyyy-MM-dd"));
-        SqlDataReader dr = DBLayer.ExecuteReader(System.Configuration.ConfigurationManager.ConnectionStrings["CustomerDataConnectionString"].ConnectionString, CommandType.Text, strSqlBalance);
+        strSqlBalance = "Select (" + LeaveCode + "_Cash + " + LeaveCode + ") from tblLeaveLedger where Paycode = @Paycode and Lyear = " + clsFunction.CheckLeaveForHindiYear(Convert.ToDateTime(txtFromDate.Text).ToString("yyyy-MM-dd"));
+        SqlDataReader dr = DBLayer.ExecuteReader(System.Configuration.ConfigurationManager.ConnectionStrings["CustomerDataConnectionString"].ConnectionString, CommandType.Text, strSqlBalance, new SqlParameter("@Paycode", lblPayode.Text));
         if (dr.HasRows)
         {
             while (dr.Read())
@@ -712,6 +752,7 @@ public partial class LeaveManagement_LeaveRequest : System.Web.UI.Page
                 }
             }
         }
+        dr.Close();
         return returnValue;
     }
     private void LoadReason()
@@ -724,13 +765,14 @@ public partial class LeaveManagement_LeaveRequest : System.Web.UI.Page
         {
             ddlReason.Items.Add(dr[0].ToString());
         }
+        dr.Close();
     }
     private double CheckLeaveApplicationDays(String Paycode, String LeaveCode)
     {
         double returnValue = 0;
         string strSql = "";
-        strSql = "Select * from tblLA where Leavefield = '" + LeaveCode + "' and Paycode = '" + Paycode + "' and (IsAllowed = 'P')";
-        SqlDataReader dr = DBLayer.ExecuteReader(System.Configuration.ConfigurationManager.ConnectionStrings["CustomerDataConnectionString"].ConnectionString, CommandType.Text, strSql);
+        strSql = "Select * from tblLA where Leavefield = '" + LeaveCode + "' and Paycode = @Paycode and (IsAllowed = 'P')";
+        SqlDataReader dr = DBLayer.ExecuteReader(System.Configuration.ConfigurationManager.ConnectionStrings["CustomerDataConnectionString"].ConnectionString, CommandType.Text, strSql, new SqlParameter("@Paycode", Paycode));
         if (dr.HasRows)
         {
             while (dr.Read())
@@ -738,6 +780,7 @@ public partial class LeaveManagement_LeaveRequest : System.Web.UI.Page
                 returnValue += CheckLeaveDays(Paycode, LeaveCode, dr["fromDate"].ToString(), dr["ToDate"].ToString());
             }
         }
+        dr.Close();
         return returnValue;
     }
     private double CheckLeaveDays(string Paycode, string LeaveCode, string LStartdate, string LEndDate)
@@ -746,8 +789,8 @@ public partial class LeaveManagement_LeaveRequest : System.Web.UI.Page
         string strSql;
         strSql = "Select * from tblLeaveMaster where Leavefield = '" + LeaveCode + "'";
         SqlDataReader drLeave = DBLayer.ExecuteReader(System.Configuration.ConfigurationManager.ConnectionStrings["CustomerDataConnectionString"].ConnectionString, CommandType.Text, strSql);
-        strSql = "Select * from tblTimeRegister where Paycode = '" + Paycode + "' and DateOffice between '" + Convert.ToDateTime(LStartdate).ToString("yyyy-MM-dd") + "' and '" + Convert.ToDateTime(LEndDate).ToString("yyyy-MM-dd") + "'";
-        SqlDataReader dr = DBLayer.ExecuteReader(System.Configuration.ConfigurationManager.ConnectionStrings["CustomerDataConnectionString"].ConnectionString, CommandType.Text, strSql);
+        strSql = "Select * from tblTimeRegister where Paycode = @Paycode and DateOffice between '" + Convert.ToDateTime(LStartdate).ToString("yyyy-MM-dd") + "' and '" + Convert.ToDateTime(LEndDate).ToString("yyyy-MM-dd") + "'";
+        SqlDataReader dr = DBLayer.ExecuteReader(System.Configuration.ConfigurationManager.ConnectionStrings["CustomerDataConnectionString"].ConnectionString, CommandType.Text, strSql, new SqlParameter("@Paycode", Paycode));
 
         while (drLeave.Read())
         {
@@ -759,7 +802,7 @@ public partial class LeaveManagement_LeaveRequest : System.Web.UI.Page
                     {
                         returnValue++;
                     }
-                    if (dr["Holiday_Value"].ToString().Trim() == "1" && drLeave["IsOffInclude"].ToString() == "Y")
+                    if (dr["Holiday_Value"].ToString().Trim() == "1" && drLeave["IsHolidayInclude"].ToString() == "Y")
                     {
                         returnValue++;
                     }
@@ -772,17 +815,19 @@ public partial class LeaveManagement_LeaveRequest : System.Web.UI.Page
             else
             {
                 TimeSpan dateDiff = Convert.ToDateTime(LEndDate) - Convert.ToDateTime(LStartdate);
-                returnValue = dateDiff.Days;
+                returnValue = dateDiff.Days + 1;
             }
         }
+        drLeave.Close();
+        dr.Close();
         return returnValue;
     }
     private string ComDays()
     {
         string returnValue = "";
         string strSql = "";
-        strSql = "Select * from tblTimeRegister where Paycode = '" + lblPayode.Text + "' and dateOffice between '" + System.DateTime.Parse(txtFromDate.Text).AddDays(-60).ToString("yyyy-MM-dd") + "' and '" + System.DateTime.Parse(txtFromDate.Text).ToString("yyyy-MM-dd") + "' and (Status = 'POH' or Status = 'POW' or Status = 'PWH')";
-        SqlDataReader dr = DBLayer.ExecuteReader(System.Configuration.ConfigurationManager.ConnectionStrings["CustomerDataConnectionString"].ConnectionString, CommandType.Text, strSql);
+        strSql = "Select * from tblTimeRegister where Paycode = @Paycode and dateOffice between '" + System.DateTime.Parse(txtFromDate.Text).AddDays(-60).ToString("yyyy-MM-dd") + "' and '" + System.DateTime.Parse(txtFromDate.Text).ToString("yyyy-MM-dd") + "' and (Status = 'POH' or Status = 'POW' or Status = 'PWH')";
+        SqlDataReader dr = DBLayer.ExecuteReader(System.Configuration.ConfigurationManager.ConnectionStrings["CustomerDataConnectionString"].ConnectionString, CommandType.Text, strSql, new SqlParameter("@Paycode", lblPayode.Text));
         while (dr.Read())
         {
             returnValue = returnValue + clsFunction.StringToDateddMMyyyy(dr["DateOffice"].ToString()).ToString("dd/MM/yyyy") + " ( " + dr["Status"].ToString() + " ) , ";
@@ -816,6 +861,7 @@ public partial class LeaveManagement_LeaveRequest : System.Web.UI.Page
             if (!dr.HasRows)
             {
                 ClientScript.RegisterStartupScript(this.GetType(), "myalert", "alert('Leave not found in leave Master.');", true);
+                dr.Close();
                 return;
             }
             ddlLeave.Items.Clear();
@@ -824,6 +870,7 @@ public partial class LeaveManagement_LeaveRequest : System.Web.UI.Page
             {
                 ddlLeave.Items.Add(dr["LeaveField"].ToString() + " / " + dr["LeaveCode"].ToString() + " / " + dr["LeaveDescription"].ToString() + " / " + dr["LeaveType"].ToString() + " / " + clsLeaveProcess.GetBalanceLeave(lblPayode.Text, dr["LeaveField"].ToString(), clsFunction.CheckLeaveForHindiYear(txtFromDate.Text)));
             }
+            dr.Close();
         }
         else
         {

@@ -168,12 +168,27 @@ namespace TAWeb.Tests
         public void AdminRequestsLeaveForTypedPaycode()
         {
             var admin = Admin();
+            Assert.Contains("Paycode does not exists.", admin.Post(admin.Get("/LeaveManagement/LeaveRequest.aspx"), "btnGetEmployeeDetail", WebFormsClient.Form("lblPayode", "L'0001")).Alerts);
             WebPage page = admin.Post(admin.Get("/LeaveManagement/LeaveRequest.aspx"), "btnGetEmployeeDetail", WebFormsClient.Form("lblPayode", Emp));
             page = admin.Post(page, "btnGetLeave", WebFormsClient.Form("txtFromDate", "2030-03-21", "txtToDate", "2030-03-21"));
-            page = admin.Post(page, "btnProcess", WebFormsClient.Form("ddlLeave", Option(page, "ddlLeave", "/ LEL /"), "ddlDuration", "Second Half"));
+            var second = WebFormsClient.Form("ddlLeave", Option(page, "ddlLeave", "/ LEL /"), "ddlDuration", "Second Half");
+            // Posted without a logged-in session, the request goes to the login and saves nothing.
+            Assert.EndsWith("/Default.aspx", new WebFormsClient().Post(page, "btnProcess", second).Url.AbsolutePath);
+            Assert.Null(Scalar("select VNO from tblLA where Paycode = @P", ("@P", Emp)));
+            page = admin.Post(page, "btnProcess", second);
             Assert.EndsWith("/MainPage/Main.aspx", page.Url.AbsolutePath);
             Assert.Equal("S", Scalar("select FSDay from tblLA where Paycode = @P and VNO = 1", ("@P", Emp)));
             Assert.Equal(Head1, Scalar("select APPaycode from tblAA where Paycode = @P and VNo = 1", ("@P", Emp)));
+
+            // The other half of the day can be applied for, and a rejected request does not block a new one.
+            foreach (string duration in new[] { "First Half", "Full Day" })
+            {
+                page = admin.Post(admin.Get("/LeaveManagement/LeaveRequest.aspx"), "btnGetEmployeeDetail", WebFormsClient.Form("lblPayode", Emp));
+                page = admin.Post(page, "btnGetLeave", WebFormsClient.Form("txtFromDate", "2030-03-21", "txtToDate", "2030-03-21"));
+                Assert.EndsWith("/MainPage/Main.aspx", admin.Post(page, "btnProcess", WebFormsClient.Form("ddlLeave", Option(page, "ddlLeave", "/ LEL /"), "ddlDuration", duration)).Url.AbsolutePath);
+                Execute("update tblLA set IsAllowed = 'N' where Paycode = @P", ("@P", Emp));
+            }
+            Assert.Equal(3, Convert.ToInt32(Scalar("select count(*) from tblLA where Paycode = @P", ("@P", Emp))));
         }
 
         [Fact]
@@ -190,6 +205,22 @@ namespace TAWeb.Tests
             Assert.Contains("Another Leave already applied within this date range.",
                             emp.Post(page, "btnProcess", WebFormsClient.Form("ddlLeave", Option(page, "ddlLeave", "/ LEL /"))).Alerts);
             Assert.Null(Scalar("select VNO from tblLA where Paycode = @P", ("@P", Emp)));
+
+            // A holiday counts as a leave day when the leave type includes holidays (3 days over a balance of 2).
+            Execute($"update tblTimeRegister set Holiday_Value = 1 where Paycode = @P and DateOffice = '2030-03-27'; update tblLeaveMaster set IsHolidayInclude = 'Y' where LeaveField = '{cl}'", ("@P", Emp));
+            page = emp.Post(emp.Get("/LeaveManagement/LeaveRequest.aspx"), "btnGetLeave", WebFormsClient.Form("txtFromDate", "2030-03-26", "txtToDate", "2030-03-28"));
+            Assert.Contains("Insufficient Balance for the selection date to apply. Please check Pending application and Leave Balance.",
+                            emp.Post(page, "btnProcess", WebFormsClient.Form("ddlLeave", Option(page, "ddlLeave", "/ LCL /"))).Alerts);
+            // Days without register rows count from the first to the last: a pending two-day request uses up the balance of 2.
+            Request(1, cl, "2030-04-02", "2030-04-03", "2030-01-01");
+            page = emp.Post(emp.Get("/LeaveManagement/LeaveRequest.aspx"), "btnGetLeave", WebFormsClient.Form("txtFromDate", "2030-04-09", "txtToDate", "2030-04-09"));
+            Assert.Contains("Insufficient Balance for the selection date to apply. Please check Pending application and Leave Balance.",
+                            emp.Post(page, "btnProcess", WebFormsClient.Form("ddlLeave", Option(page, "ddlLeave", "/ LCL /"))).Alerts);
+            // An empty level head is no level head.
+            Execute("update tblET set L1 = '' where Paycode = @P", ("@P", Emp));
+            page = emp.Post(emp.Get("/LeaveManagement/LeaveRequest.aspx"), "btnGetLeave", WebFormsClient.Form("txtFromDate", "2030-03-19", "txtToDate", "2030-03-20"));
+            Assert.Contains("Level Head not defined for this paycode.", emp.Post(page, "btnProcess", WebFormsClient.Form("ddlLeave", Option(page, "ddlLeave", "/ LEL /"))).Alerts);
+            Assert.Equal(1, Convert.ToInt32(Scalar("select count(*) from tblLA where Paycode = @P", ("@P", Emp))));
         }
 
         [Fact]
