@@ -13,14 +13,13 @@ public partial class Report_LeaveReport : System.Web.UI.Page
 {
     protected void Page_Load(object sender, EventArgs e)
     {
-        
+        if (Session["UserPaycode"] == null)
+        {
+            Response.Redirect("~/Default.aspx");
+            return;
+        }
         if (!IsPostBack)
         {
-            if (Session["UserPaycode"] == null)
-            {
-                Response.Redirect("~/Default.aspx", false);
-                return;
-            }
             LoadCompany();
             CheckCompanyALL(chkCompanyALL.Checked);
             LoadDepartment();
@@ -79,6 +78,7 @@ public partial class Report_LeaveReport : System.Web.UI.Page
         {
             ddlLeave.Items.Add(dr["LeaveCode"].ToString() + " / " + dr["LeaveField"].ToString() + " / " + dr["LeaveDescription"].ToString());
         }
+        dr.Close();
         ddlLeave.SelectedIndex = 0;
 
     }
@@ -449,7 +449,7 @@ public partial class Report_LeaveReport : System.Web.UI.Page
             condition = condition + " and " + (filterEmployee == "" ? " 1 = 1 " : filterEmployee);
         }
 
-        if (Session["IsLevelHead"] == "Y" && Session["LevelHeadUnderPaycode"] != "")
+        if (Session["IsLevelHead"].ToString() == "Y" && Session["LevelHeadUnderPaycode"].ToString() != "")
         {
             strSecurity = "tblEmployee.Paycode in " + Session["LevelHeadUnderPaycode"];
         }

@@ -69,13 +69,13 @@ public partial class Report_AccessReport : System.Web.UI.Page
     }
     protected void Page_Load(object sender, EventArgs e)
     {
+        if (Session["UserPaycode"] == null)
+        {
+            Response.Redirect("~/Default.aspx");
+            return;
+        }
         if (!IsPostBack)
         {
-            if (Session["UserPaycode"] == null)
-            {
-                Response.Redirect("~/Default.aspx", false);
-                return;
-            }
             LoadCompany();
             CheckCompanyALL(chkCompanyALL.Checked);
 
@@ -427,7 +427,7 @@ public partial class Report_AccessReport : System.Web.UI.Page
             strWhere = strWhere + " and " + ((strWhereEmp == "") ? " 1 = 1 " : strWhereEmp);
         }
 
-        if (Session["IsLevelHead"] == (object)"Y" && Session["LevelHeadUnderPaycode"] != (object)"")
+        if (Session["IsLevelHead"].ToString() == "Y" && Session["LevelHeadUnderPaycode"].ToString() != "")
         {
             strWhereLoginType = "tblEmployee.Paycode in " + Session["LevelHeadUnderPaycode"];
         }

@@ -564,7 +564,7 @@ public partial class Report_ReportViewer : System.Web.UI.Page
                             {
                                 myCmdText += " and tblEmployee.DepartmentCode in (" + Session["AuthDept"].ToString() + ")";
                             }
-                            if (Session["LoginType"].ToString() == "Employee" && (Session["IsLevelHead"] != "Y"))
+                            if (Session["LoginType"].ToString() == "Employee" && (Session["IsLevelHead"].ToString() != "Y"))
                             {
                                 myCmdText += " and tblEmployee.Paycode = @UserPaycode";
                             }
@@ -643,7 +643,7 @@ public partial class Report_ReportViewer : System.Web.UI.Page
                             {
                                 myCmdText += " and tblEmployee.DepartmentCode in (" + Session["AuthDept"].ToString() + ")";
                             }
-                            if (Session["LoginType"].ToString() == "Employee" && (Session["IsLevelHead"] != "Y"))
+                            if (Session["LoginType"].ToString() == "Employee" && (Session["IsLevelHead"].ToString() != "Y"))
                             {
                                 myCmdText += " and tblEmployee.Paycode = @UserPaycode";
                             }
@@ -692,7 +692,7 @@ public partial class Report_ReportViewer : System.Web.UI.Page
                 {
                     myCmdText += " and tblEmployee.DepartmentCode in (" + Session["AuthDept"].ToString() + ")";
                 }
-                if (Session["LoginType"].ToString() == "Employee" && (Session["IsLevelHead"] != "Y"))
+                if (Session["LoginType"].ToString() == "Employee" && (Session["IsLevelHead"].ToString() != "Y"))
                 {
                     myCmdText += " and tblEmployee.Paycode = @UserPaycode";
                 }
@@ -752,7 +752,7 @@ public partial class Report_ReportViewer : System.Web.UI.Page
                     myCmdText += " and tblEmployee.GradeCode = tblGrade.GradeCode";
                     myCmdText += " and tblEmployee.CAT = tblCatagory.CAT";
                     myCmdText += " And (tblEmployee.LeavingDate>='" + fd.ToString("yyyy-MM-dd") + "' or tblEmployee.LeavingDate is null) ";
-                    if (Session["ReportSelectionLeave"] != "")
+                    if (Session["ReportSelectionLeave"].ToString() != "")
                         myCmdText += " and tblLeaveMaster.LeaveField = @LeaveField ";
                 }
 
@@ -769,7 +769,7 @@ public partial class Report_ReportViewer : System.Web.UI.Page
                     myCmdText += " and tblEmployee.GradeCode = tblGrade.GradeCode";
                     myCmdText += " and tblEmployee.CAT = tblCatagory.CAT";
                     myCmdText += " And (tblEmployee.LeavingDate>='" + fd.ToString("yyyy-MM-dd") + "' or tblEmployee.LeavingDate is null) ";
-                    if (Session["ReportSelectionLeave"] != "")
+                    if (Session["ReportSelectionLeave"].ToString() != "")
                         myCmdText += " and tblLeaveMaster.LeaveField = @LeaveField ";
                 }
 
@@ -892,7 +892,7 @@ public partial class Report_ReportViewer : System.Web.UI.Page
                 {
                     myCmdText += " and tblEmployee.DepartmentCode in (" + Session["AuthDept"].ToString() + ")";
                 }
-                if (Session["LoginType"].ToString() == "Employee" && (Session["IsLevelHead"] != "Y"))
+                if (Session["LoginType"].ToString() == "Employee" && (Session["IsLevelHead"].ToString() != "Y"))
                 {
                     myCmdText += " and tblEmployee.Paycode = @UserPaycode";
                 }
@@ -955,7 +955,7 @@ public partial class Report_ReportViewer : System.Web.UI.Page
                 {
                     myCmdText += " and tblEmployee.DepartmentCode in (" + Session["AuthDept"].ToString() + ")";
                 }
-                if (Session["LoginType"].ToString() == "Employee" && (Session["IsLevelHead"] != "Y"))
+                if (Session["LoginType"].ToString() == "Employee" && (Session["IsLevelHead"].ToString() != "Y"))
                 {
                     myCmdText += " and tblEmployee.Paycode = @UserPaycode";
                 }
@@ -991,7 +991,7 @@ public partial class Report_ReportViewer : System.Web.UI.Page
                             {
                                 myCmdText += " and tblEmployee.DepartmentCode in (" + Session["AuthDept"].ToString() + ")";
                             }
-                            if (Session["LoginType"].ToString() == "Employee" && (Session["IsLevelHead"] != "Y"))
+                            if (Session["LoginType"].ToString() == "Employee" && (Session["IsLevelHead"].ToString() != "Y"))
                             {
                                 myCmdText += " and tblEmployee.Paycode = @UserPaycode";
                             }
@@ -1041,7 +1041,7 @@ public partial class Report_ReportViewer : System.Web.UI.Page
                             {
                                 myCmdText += " and tblEmployee.DepartmentCode in (" + Session["AuthDept"].ToString() + ")";
                             }
-                            if (Session["LoginType"].ToString() == "Employee" && (Session["IsLevelHead"] != "Y"))
+                            if (Session["LoginType"].ToString() == "Employee" && (Session["IsLevelHead"].ToString() != "Y"))
                             {
                                 myCmdText += " and tblEmployee.Paycode = @UserPaycode";
                             }
@@ -1072,7 +1072,7 @@ public partial class Report_ReportViewer : System.Web.UI.Page
                 {
                     myCmdText += " and tblEmployee.DepartmentCode in (" + Session["AuthDept"].ToString() + ")";
                 }
-                if (Session["LoginType"].ToString() == "Employee" && (Session["IsLevelHead"] != "Y"))
+                if (Session["LoginType"].ToString() == "Employee" && (Session["IsLevelHead"].ToString() != "Y"))
                 {
                     myCmdText += " and tblEmployee.Paycode = @UserPaycode";
                 }

@@ -103,6 +103,7 @@ namespace TAWeb.Tests
             var form = page.Tick(WebFormsClient.Form(), "R1 : R Company One");
             form["txtFromDate"] = "2031-05-05";
             form["txtToDate"] = "2031-05-06";
+            Assert.EndsWith("/Default.aspx", new WebFormsClient().Post(page, "btnGenerate", form).Url.AbsolutePath);
             page = client.Post(page, "btnGenerate", form);
             Assert.EndsWith("/Report/ReportViewer.aspx", page.Url.AbsolutePath);
             Assert.Contains("CRAccessInOut.rpt", page.Text);
@@ -139,7 +140,12 @@ namespace TAWeb.Tests
             Assert.Equal(new[] { $"R0001|R Emp 1|R1|R Dept One|RCL|RCL|12|3|1|8||2031|{rcl}|R Grade One|01/02/2021|", $"R0002|R Emp 2|R2|R Dept Two|RCL|RCL|8|0.5|0|7.5||2031|{rcl}|R Grade One|01/02/2021|" },
                          rows.Where(r => r.Contains("|RCL|")));
             Assert.DoesNotContain(rows, r => r.StartsWith("R0003") || r.Contains("|ROD|"));
-            Assert.EndsWith("/Report/LeaveReport.aspx", Back(client, page).Url.AbsolutePath);
+            page = Back(client, page);
+            Assert.EndsWith("/Report/LeaveReport.aspx", page.Url.AbsolutePath);
+            Assert.EndsWith("/Default.aspx", new WebFormsClient().Post(page, "btnGenerate").Url.AbsolutePath);
+            // The leave year is the user's own: another user's leave-management report does not show it.
+            var other = WebFormsClient.Admin();
+            Assert.NotEqual("2031", TextObject(other.Post(other.Get("/LeaveManagement/ApproveLeave.aspx"), "btnReportView"), "txtLeaveYear"));
         }
 
         [Fact]
