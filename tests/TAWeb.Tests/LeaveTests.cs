@@ -94,9 +94,6 @@ namespace TAWeb.Tests
             other.Post(other.Get("/Leave/LeaveApplication.aspx"), "btnDeleteLeave", WebFormsClient.Form("txtPaycode", Head1));
             page = admin.Get("/Leave/LeaveDelete.aspx");
             Assert.Contains("2030-03-08", page.Text);
-            // Another user opening the delete list of another paycode meanwhile leaves this user's paycode alone.
-            var other = Admin();
-            other.Post(other.Get("/Leave/LeaveApplication.aspx"), "btnDeleteLeave", WebFormsClient.Form("txtPaycode", Head1, "txtFromDate", "2030-03-01", "txtToDate", "2030-03-31"));
             page = admin.Post(page, eventTarget: page.InRow("2030-03-08", "lnkDelete"));
             Assert.Contains("Leave Deleted Successfully.", page.Alerts);
             Assert.DoesNotContain("2030-03-08", page.Text);
