@@ -16,13 +16,10 @@ public partial class Administration_ChangePaycode : System.Web.UI.Page
 
     protected void Page_Load(object sender, EventArgs e)
     {
-        if (!IsPostBack)
+        if (Session["UserPaycode"] == null)
         {
-            if (Session["UserPaycode"] == null)
-            {
-                Response.Redirect("~/Default.aspx", false);
-            }
-            
+            Response.Redirect("~/Default.aspx");
+            return;
         }
     }
     private void ExecuteParameterized(string strSQL, params SqlParameter[] parameters)

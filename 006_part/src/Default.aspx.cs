@@ -35,13 +35,13 @@ public partial class Administration_Setup : System.Web.UI.Page
 
     protected void Page_Load(object sender, EventArgs e)
     {
+        if (Session["UserPaycode"] == null)
+        {
+            Response.Redirect("~/Default.aspx");
+            return;
+        }
         if (!IsPostBack)
         {
-            if (Session["UserPaycode"] == null)
-            {
-                Response.Redirect("~/Default.aspx", false);
-                return;
-            }
             LoadData();
         }
     }

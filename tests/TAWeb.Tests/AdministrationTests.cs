@@ -147,6 +147,9 @@ namespace TAWeb.Tests
                 WebPage refused = admin.Post(page, "btnSaveSetting", WebFormsClient.Form("txtLateArrival", "00:20"));
                 Assert.Contains("Select One Option for Over Time.", refused.Alerts);
                 Assert.Equal(5, Convert.ToInt32(ReadRow(newest, SetupColumns)["PermisLateArr"]));
+                // Posted without a logged-in session, the save goes to the login and changes nothing.
+                Assert.EndsWith("/Default.aspx", new WebFormsClient().Post(page, "btnSaveSetting", WebFormsClient.Form("OT", "rbtnOTWorkMinusShiftHours", "txtLateArrival", "00:10")).Url.AbsolutePath);
+                Assert.Equal(5, Convert.ToInt32(ReadRow(newest, SetupColumns)["PermisLateArr"]));
 
                 page = admin.Post(page, "btnSaveSetting", WebFormsClient.Form("OT", "rbtnOTWorkMinusShiftHours", "txtLateArrival", "00:10", "txtEarlyDeparture", "00:15",
                     "txtHalfDayDuration", "04:00", "txtPresentMarkingDuration", "02:30", "chkOtRound", "on", "chkHalfDayMarking", "on", "chkisAWA", null,
@@ -178,6 +181,9 @@ namespace TAWeb.Tests
             {
                 WebPage page = admin.Get(LeaveSettingPage);
                 string approver1 = page.Value("txtPTPaycode1");
+                // Posted without a logged-in session, Apply goes to the login and changes nothing.
+                Assert.EndsWith("/Default.aspx", new WebFormsClient().Post(page, "btnApply", WebFormsClient.Form("chkAutoReject", null, "txtL2TAR", "6", "txtPTPaycode4", "D0004")).Url.AbsolutePath);
+                Assert.Equal(original, ReadRow("SELECT * FROM tblLeaveSetting", LeaveSettingColumns));
                 page = admin.Post(page, "btnApply", WebFormsClient.Form("chkAutoApproval", "on", "chkAutoReject", null, "txtL1AA", "9000", "txtL2AA", "9000", "txtL3AA", "9000",
                     "txtL4AA", "9000", "txtL1TAR", "5", "txtL2TAR", "6", "txtAutoRejectLeaveDays", "7", "txtPTPaycode4", "D0004"));
                 Assert.EndsWith("/MainPage/Main.aspx", page.Url.AbsolutePath);
@@ -230,6 +236,9 @@ namespace TAWeb.Tests
             Assert.Contains("Please Enter Old Paycode", page.Alerts);
             page = admin.Post(page, "btnChange", WebFormsClient.Form("txtOldPaycode", "D0002", "txtNewPaycode", ""));
             Assert.Contains("Please Enter New Paycode", page.Alerts);
+            Assert.Equal("D0002", Row("SELECT L1 FROM tblET WHERE Paycode = 'D0001'"));
+            // Posted without a logged-in session, the change goes to the login and changes nothing.
+            Assert.EndsWith("/Default.aspx", new WebFormsClient().Post(page, "btnChange", WebFormsClient.Form("txtOldPaycode", "D0002", "txtNewPaycode", "D0004")).Url.AbsolutePath);
             Assert.Equal("D0002", Row("SELECT L1 FROM tblET WHERE Paycode = 'D0001'"));
 
             page = admin.Post(page, "btnChange", WebFormsClient.Form("txtOldPaycode", "D0002", "txtNewPaycode", "D0004"));

@@ -95,6 +95,8 @@ namespace TAWeb.Tests
             WebPage page = client.Get("/Administration/GeneralMessage.aspx");
             Assert.Contains("Please enter message.", client.Post(page, "btnSave", WebFormsClient.Form("txtMessage", "")).Alerts);
             client.Post(page, "btnSave", WebFormsClient.Form("txtMessage", "Office closed on Friday."));
+            // Posted without a logged-in session, Delete goes to the login and keeps the message.
+            Assert.EndsWith("/Default.aspx", new WebFormsClient().Post(page, "btnDelete").Url.AbsolutePath);
             Assert.Equal("Office closed on Friday.", new WebFormsClient().Get("/Default.aspx").Value("TextBox1"));
         }
 
