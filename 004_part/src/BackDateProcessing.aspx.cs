@@ -15,14 +15,13 @@ public partial class Leave_LeaveApplication : System.Web.UI.Page
 {
     protected void Page_Load(object sender, EventArgs e)
     {
+        if (Session["UserPaycode"] == null)
+        {
+            Response.Redirect("~/Default.aspx");
+            return;
+        }
         if (!IsPostBack)
         {
-            if (Session["UserPaycode"] == null)
-            {
-                Response.Redirect("~/Default.aspx", false);
-                return;
-            }
-
             if (clsFunction.g_SearchCallingForm == "LeaveApplication")
             {
                 txtPaycode.Text = clsFunction.g_SearchPaycode;

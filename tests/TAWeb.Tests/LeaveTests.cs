@@ -77,6 +77,9 @@ namespace TAWeb.Tests
             page = AdminLeavePage(admin, "2030-03-08", "2030-03-11");
             string item = Option(page, "ddlLeave", "/ LEL /");
             Assert.EndsWith("/ 10", item);
+            // Posted without a logged-in session, the save goes to the login and posts no leave.
+            Assert.EndsWith("/Default.aspx", new WebFormsClient().Post(page, "btnProcess", WebFormsClient.Form("ddlLeave", item, "ddlDuration", "Full Day")).Url.AbsolutePath);
+            Assert.Equal(0.0, Consumed(el));
 
             page = admin.Post(page, "btnProcess", WebFormsClient.Form("ddlLeave", item, "ddlDuration", "Full Day"));
             Assert.Contains("Data Saved.", page.Alerts);
