@@ -19,15 +19,13 @@ public partial class Administration_EmployeeLevelHead : System.Web.UI.Page
     string strSelection;
     protected void Page_Load(object sender, EventArgs e)
     {
+        if (Session["UserPaycode"] == null)
+        {
+            Response.Redirect("~/Default.aspx");
+            return;
+        }
         if (!IsPostBack)
         {
-
-            if (Session["UserPaycode"] == null)
-            {
-                
-                Response.Redirect("~/Default.aspx", false);
-                return;
-            }
             this.rbtnPaycode.Checked = true;
             
             UpdatetmployeeforActive();

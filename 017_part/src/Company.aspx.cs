@@ -18,13 +18,13 @@ public partial class Leave_LeaveMaster : System.Web.UI.Page
         // Re-enabled on every request so the code box is locked only during the request that
         // starts an edit.
         txtLeaveCode.Enabled = true;
+        if (Session["UserPaycode"] == null)
+        {
+            Response.Redirect("~/Default.aspx");
+            return;
+        }
         if (!Page.IsPostBack)
         {
-            if (Session["UserPaycode"] == null)
-            {
-                Response.Redirect("~/Default.aspx", false);
-                return;
-            }
             bindEmployeeDetailsToListView();
             LoadLeaveType();
 

@@ -277,6 +277,9 @@ namespace TAWeb.Tests
             Assert.Contains("Password Reset Successfully.", page.Alerts);
             Assert.Equal("D0001", Row("SELECT WebPassword FROM tblEmployee WHERE Paycode = 'D0001'"));
 
+            // The delete posted without a logged-in session goes to the login and deletes nothing.
+            Assert.EndsWith("/Default.aspx", new WebFormsClient().Post(page, page.InRow(">D0001<", "btnDelete")).Url.AbsolutePath);
+            Assert.Equal(1, Convert.ToInt32(WebFormsClient.Scalar("SELECT COUNT(*) FROM tblET WHERE Paycode = 'D0001'")));
             page = admin.Post(page, page.InRow(">D0001<", "btnDelete"));
             Assert.Equal(0, Convert.ToInt32(WebFormsClient.Scalar("SELECT COUNT(*) FROM tblET WHERE Paycode = 'D0001'")));
         }

@@ -187,6 +187,9 @@ namespace TAWeb.Tests
             Assert.Contains("Record Updated", page.Alerts);
             Assert.Equal("M casual leave A", Value("SELECT LeaveDescription + ' ' + LeaveType FROM tblLeaveMaster WHERE LeaveField = @F", ("@F", field)));
 
+            // The delete posted without a logged-in session goes to the login and deletes nothing.
+            Assert.EndsWith("/Default.aspx", new WebFormsClient().Post(page, eventTarget: page.InRow(">MEL<", "lnkDelete")).Url.AbsolutePath);
+            Assert.Equal("P", Value("SELECT LeaveType FROM tblLeaveMaster WHERE LeaveCode = 'MEL'"));
             page = client.Post(page, eventTarget: page.InRow(">MEL<", "lnkDelete"));
             Assert.DoesNotContain("M earned", page.Text);
             Assert.Equal(0, Convert.ToInt32(WebFormsClient.Scalar("SELECT COUNT(*) FROM tblLeaveMaster WHERE LeaveCode = 'MEL'")));
