@@ -19,16 +19,15 @@ public partial class Leave_LeaveDelete : System.Web.UI.Page
     /// </summary>
     protected void Page_Load(object sender, EventArgs e)
     {
+        // Without a logged-in paycode in session the user is sent back to the login page
+        // before any query or handler runs.
+        if (Session["UserPaycode"] == null)
+        {
+            Response.Redirect("~/Default.aspx");
+            return;
+        }
         if (!Page.IsPostBack)
         {
-            // Without a logged-in paycode in session the user is sent back to the login page
-            // before any query runs.
-            if (Session["UserPaycode"] == null)
-            {
-                Response.Redirect("~/Default.aspx", false);
-                return;
-            }
-
             bindEmployeeDetailsToListView();
 
         }

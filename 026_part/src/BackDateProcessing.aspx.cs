@@ -16,13 +16,13 @@ public partial class LeaveManagement_LeaveStatus : System.Web.UI.Page
     string LS = " and 1 = 1";
     protected void Page_Load(object sender, EventArgs e)
     {
+        if (Session["UserPaycode"] == null)
+        {
+            Response.Redirect("~/Default.aspx");
+            return;
+        }
         if (!IsPostBack)
         {
-            if (Session["UserPaycode"] == null)
-            {
-                Response.Redirect("~/Default.aspx",false);
-                return;
-            }
             LoadEmployeeDetail();
             bindEmployeeDetailsToListView();
         }

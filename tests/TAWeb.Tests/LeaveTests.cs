@@ -97,6 +97,9 @@ namespace TAWeb.Tests
             other.Post(other.Get("/Leave/LeaveApplication.aspx"), "btnDeleteLeave", WebFormsClient.Form("txtPaycode", Head1));
             page = admin.Get("/Leave/LeaveDelete.aspx");
             Assert.Contains("2030-03-08", page.Text);
+            // The delete posted without a logged-in session goes to the login and deletes nothing.
+            Assert.EndsWith("/Default.aspx", new WebFormsClient().Post(page, eventTarget: page.InRow("2030-03-08", "lnkDelete")).Url.AbsolutePath);
+            Assert.Equal(3.0, Consumed(el));
             page = admin.Post(page, eventTarget: page.InRow("2030-03-08", "lnkDelete"));
             Assert.Contains("Leave Deleted Successfully.", page.Alerts);
             Assert.DoesNotContain("2030-03-08", page.Text);
@@ -287,6 +290,9 @@ namespace TAWeb.Tests
             WebPage page = emp.Get("/LeaveManagement/LeaveStatus.aspx");
             Assert.Contains("26/03/2030", page.Text);
             Assert.DoesNotContain("27/03/2030", page.Text);
+            // The delete posted without a logged-in session goes to the login and deletes nothing.
+            Assert.EndsWith("/Default.aspx", new WebFormsClient().Post(page, eventTarget: page.InRow("26/03/2030", "lnkDelete")).Url.AbsolutePath);
+            Assert.Equal(1, Convert.ToInt32(Scalar("select count(*) from tblAA where Paycode = @P and VNo = 1", ("@P", Emp))));
             page = emp.Post(page, eventTarget: page.InRow("26/03/2030", "lnkDelete"));
             Assert.Contains("Leave deleted successfully.", page.Alerts);
             Assert.Equal(0, Convert.ToInt32(Scalar("select count(*) from tblAA where Paycode = @P and VNo = 1", ("@P", Emp))));
