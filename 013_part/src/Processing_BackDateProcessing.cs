@@ -20,13 +20,13 @@ public partial class Travel_TravelAdvanceList : System.Web.UI.Page
     String sSql;
     protected void Page_Load(object sender, EventArgs e)
     {
+        if (Session["UserPaycode"] == null)
+        {
+            Response.Redirect("~/Default.aspx");
+            return;
+        }
         if (!IsPostBack)
         {
-            if (Session["UserPaycode"] == null)
-            {
-                Response.Redirect("~/Default.aspx", false);
-                return;
-            }
             LoadReason();
             bindEmployeeDetailsToListView();
           

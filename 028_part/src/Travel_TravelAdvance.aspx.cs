@@ -17,14 +17,13 @@ public partial class Travel_TravelAdvance : System.Web.UI.Page
 {
     protected void Page_Load(object sender, EventArgs e)
     {
+        if (Session["UserPaycode"] == null)
+        {
+            Response.Redirect("~/Default.aspx");
+            return;
+        }
         if (!IsPostBack)
         {
-            if (Session["UserPaycode"] == null)
-            {
-                Response.Redirect("~/Default.aspx", false);
-                return;
-            }
-            
             lblPaycode.Text = Session["UserPaycode"].ToString();
             //To check whether it is an employee login or admin
             if (Session["LoginType"].ToString() == "Employee" || Session["LoginType"].ToString() == "Admin")

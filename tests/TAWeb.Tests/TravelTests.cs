@@ -77,6 +77,8 @@ namespace TAWeb.Tests
             Assert.Contains("T Employee 1", page.Text);
             page = client.Post(page, "btnSave");
             Assert.Contains("Please select Location.", page.Alerts);
+            // The form posted without a logged-in session goes to the login and saves nothing.
+            Assert.EndsWith("/Default.aspx", new WebFormsClient().Post(page, "btnSave", WebFormsClient.Form("ddlSection", "TS1 : T Section One", "txtPlaceOfVisit", "Pune")).Url.AbsolutePath);
             Assert.Equal(0, Convert.ToInt32(Scalar("select count(*) from tblTA where Paycode = @P", ("@P", Emp))));
 
             int vno = Apply("Delhi", "1000");
@@ -142,6 +144,8 @@ namespace TAWeb.Tests
             var client = LoginAs("T0002", "pw");
             WebPage page = client.Get("/Travel/TravelAdvanceList.aspx");
             page = client.Post(page, "btnView", WebFormsClient.Form("Status", "rbtnAccepted"));
+            // The list posted without a logged-in session goes to the login.
+            Assert.EndsWith("/Default.aspx", new WebFormsClient().Post(page, "btnView").Url.AbsolutePath);
             page = client.Post(page, eventTarget: page.InRow("<td>" + vno + "</td>", "lnkEdit"));
             Assert.Contains("You can not edit this Application because this Application is processed.", page.Alerts);
             Assert.EndsWith("/Travel/TravelAdvanceList.aspx", page.Url.AbsolutePath);
