@@ -4,16 +4,13 @@ public partial class Processing_RosterUpdation : System.Web.UI.Page
 {
     protected void Page_Load(object sender, EventArgs e)
     {
+        if(Session["UserPaycode"] == null)
+        {
+            Response.Redirect("~/Default.aspx");
+            return;
+        }
         if (!IsPostBack)
         {
-            if(Session["UserPaycode"] == null)
-            {
-                // Passing false skips ending the response, so the return is needed to stop the
-                // rest of the load.
-                Response.Redirect("~/Default.aspx", false);
-                return;
-            }
-
             // clsFunction holds the search hand-off between pages. Both fields are cleared once
             // read, so a later visit does not reuse an old pick.
             if (clsFunction.g_SearchCallingForm == "RosterUpdation")

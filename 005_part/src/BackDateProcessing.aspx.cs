@@ -24,15 +24,13 @@ public class Processing_BackDateProcessing : System.Web.UI.Page, System.Web.Sess
 
     protected void Page_Load(object sender, EventArgs e)
     {
+        if (Session["UserPaycode"] == null)
+        {
+            Response.Redirect("~/Default.aspx");
+            return;
+        }
         if (!IsPostBack)
         {
-            if (Session["UserPaycode"] == null)
-            {
-                // Passing false lets the request finish instead of throwing ThreadAbortException;
-                // the return stops the rest of the load from running.
-                Response.Redirect("~/Default.aspx", false);
-                return;
-            }
             // The search page is expected to set these two fields before returning here; clearing
             // them afterwards means a later plain visit does not reuse the employee chosen
             // earlier.

@@ -12,15 +12,15 @@ public partial class Processing_RosterCreation : System.Web.UI.Page
 
     protected void Page_Load(object sender, EventArgs e)
     {
+        // A page with no signed-in session goes back to the start page before any fields are
+        // filled, also on a postback.
+        if (Session["UserPaycode"] == null)
+        {
+            Response.Redirect("~/Default.aspx");
+            return;
+        }
         if (!IsPostBack)
         {
-            // A page with no signed-in session goes back to the start page before any fields are
-            // filled.
-            if (Session["UserPaycode"] == null)
-            {
-                Response.Redirect("~/Default.aspx", false);
-                return;
-            }
             txtFromDate.Text = DateTime.Now.ToString("yyyy-MM-dd");
         }
         // This runs on every load, including postbacks, so a paycode picked on the search page is

@@ -83,6 +83,10 @@ Insert into tblUser(User_R,Password,UserType,Auth_Dept,Auth_Comp) values('A_head
         public void RosterCreationBuildsRegisterWithShiftsAndOffDays()
         {
             WebFormsClient client = Admin();
+            // The create posted without a logged-in session goes to the login and creates nothing.
+            WebPage page = Selective(client, "/Processing/RosterCreation.aspx");
+            Assert.EndsWith("/Default.aspx", new WebFormsClient().Post(page, "btnProcess", WebFormsClient.Form("txtPaycode", "A0002", "txtFromDate", "2026-11-01")).Url.AbsolutePath);
+            Assert.Equal(0, Convert.ToInt32(WebFormsClient.Scalar("Select Count(*) from tblTimeRegister where Paycode = 'A0002'")));
             CreateRegister(client, "A0002", "2026-11-01");
 
             Assert.Equal(61, Convert.ToInt32(WebFormsClient.Scalar("Select Count(*) from tblTimeRegister where Paycode = 'A0002'")));
@@ -214,6 +218,9 @@ Insert into tblUser(User_R,Password,UserType,Auth_Dept,Auth_Comp) values('A_head
                  "Insert into rawdata(CardNo,OfficePunch,ID_No) values('09000001','2026-11-04 17:30:00','A1');" +
                  "Insert into rawdata(CardNo,OfficePunch,ID_No) values('09000002','2026-11-04 07:12:00','A1');" +
                  "Insert into rawdata(CardNo,OfficePunch,ID_No) values('09000002','2026-11-03 07:02:00','A1')");
+            // The same run posted without a logged-in session goes to the login and takes in no punch.
+            Assert.EndsWith("/Default.aspx", new WebFormsClient().Post(page, "btnProcess", WebFormsClient.Form("txtFromDate", "2026-11-04")).Url.AbsolutePath);
+            Assert.Equal(2, Convert.ToInt32(WebFormsClient.Scalar("Select Count(*) from rawdata where CardNo = '09000001'")));
             page = client.Post(page, "btnProcess", WebFormsClient.Form("txtFromDate", "2026-11-04"));
             Assert.Contains("Processing completed successfully", page.Text);
 
@@ -231,6 +238,9 @@ Insert into tblUser(User_R,Password,UserType,Auth_Dept,Auth_Comp) values('A_head
             Exec("Update tblEmployeeShiftMaster set Shift = 'A2' where Paycode = 'A0001'");
 
             WebPage page = Selective(client, "/Processing/RosterUpdation.aspx");
+            // The same update posted without a logged-in session goes to the login and rebuilds nothing.
+            Assert.EndsWith("/Default.aspx", new WebFormsClient().Post(page, "btnProcess", WebFormsClient.Form("txtPaycode", "A0001", "txtFromDate", "2026-11-09")).Url.AbsolutePath);
+            Assert.Equal("A1", Reg("A0001", "2026-11-09", "Shift"));
             page = client.Post(page, "btnProcess", WebFormsClient.Form("txtPaycode", "A0001", "txtFromDate", "2026-11-09"));
             Assert.Contains("Roster Updation completed successfully", page.Text);
 
