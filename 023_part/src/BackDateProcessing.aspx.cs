@@ -48,14 +48,13 @@ public class Transaction_MachineRawData : System.Web.UI.Page, System.Web.Session
 
     protected void Page_Load(object sender, EventArgs e)
     {
+        if (Session["UserPaycode"] == null)
+        {
+            Response.Redirect("~/Default.aspx");
+            return;
+        }
         if (!IsPostBack)
         {
-            if (Session["UserPaycode"] == null)
-            {
-                Response.Redirect("~/Default.aspx", false);
-                return;
-            }
-
             rbtnZK.Checked = true;
             txtFromDate.Text = txtToDate.Text = System.DateTime.Now.ToString("yyyy-MM-dd");
         }

@@ -47,14 +47,12 @@ public class Transaction_Manual_Entry : System.Web.UI.Page, System.Web.SessionSt
 
     protected void Page_Load(object sender, EventArgs e)
     {
+        if (Session["UserPaycode"] == null)
+        {
+            Response.Redirect("~/Default.aspx"); return;
+        }
         if (!IsPostBack)
         {
-            if (Session["UserPaycode"] == null)
-            {
-                // Passing false skips the thread abort, and the return stops the rest of the
-                // first-load setup.
-                Response.Redirect("~/Default.aspx", false); return;
-            }
             // The search page returns a paycode through the user's session (clsFunction). It is
             // cleared after use so a later visit does not pick up a stale paycode.
             if (clsFunction.g_SearchCallingForm == "ManualPunch")

@@ -20,18 +20,17 @@ public partial class ExtraForm_SearchEmployee : System.Web.UI.Page
 
     protected void Page_Load(object sender, EventArgs e)
     {
-        
+        // Without a UserPaycode in session, the user is sent to the start page on every request,
+        // so no search or row command runs.
+        if (Session["UserPaycode"] == null)
+        {
+            Response.Redirect("~/Default.aspx");
+            return;
+        }
         // The full list binds only on the first request. Later postbacks come from the search or
         // reset buttons, or from a row command.
         if (!Page.IsPostBack)
         {
-            // Without a UserPaycode in session, the user is sent to the start page. Passing false
-            // skips the thread abort, so the return is what stops the list from binding.
-            if (Session["UserPaycode"] == null)
-            {
-                Response.Redirect("~/Default.aspx", false);
-                return;
-            }
             bindEmployeeDetailsToListView();
         }
     }

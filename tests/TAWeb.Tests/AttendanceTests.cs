@@ -180,6 +180,9 @@ Insert into tblUser(User_R,Password,UserType,Auth_Dept,Auth_Comp) values('A_head
             WebFormsClient client = Admin();
             CreateRegister(client, "A0001", "2026-11-01");
             WebPage page = client.Get("/Transaction/Manual%20Entry.aspx");
+            // A punch posted without a logged-in session goes to the login and adds nothing.
+            Assert.EndsWith("/Default.aspx", AddPunch(new WebFormsClient(), page, "A0001", "2026-11-03", "08:55").Url.AbsolutePath);
+            Assert.Equal(0, Convert.ToInt32(WebFormsClient.Scalar("Select Count(*) from MachineRawPunch where Paycode = 'A0001'")));
             page = AddPunch(client, page, "A0001", "", "09:00");
             Assert.Contains("Please Select from date properly.", page.Alerts);
             page = AddPunch(client, page, "", "2026-11-03", "09:00");
@@ -308,6 +311,7 @@ Insert into tblUser(User_R,Password,UserType,Auth_Dept,Auth_Comp) values('A_head
             WebPage page = client.Get("/Transaction/Manual%20Entry.aspx");
             page = client.Post(page, "btnSearch");
             Assert.EndsWith("/ExtraForm/SearchEmployee.aspx", page.Url.AbsolutePath);
+            Assert.EndsWith("/Default.aspx", new WebFormsClient().Post(page, "Button1", WebFormsClient.Form("txtSearch", "A Employee T")).Url.AbsolutePath);
             page = client.Post(page, "Button1", WebFormsClient.Form("txtSearch", "A Employee T"));
             Assert.Contains("A0002", page.Text);
             Assert.DoesNotContain("A0001", page.Text);
@@ -333,6 +337,7 @@ Insert into tblUser(User_R,Password,UserType,Auth_Dept,Auth_Comp) values('A_head
                  "Insert into TAWebData.dbo.tblData(CardNo,OfficePunch,ID_NO,SrNo) values('09000001','2026-11-05 18:02:00','1','A1');" +
                  "Insert into TAWebData.dbo.tblData(CardNo,OfficePunch,ID_NO,SrNo) values('09000002','2026-11-06 07:03:00','2','A1')");
             WebPage page = client.Get("/Transaction/MachineRawData.aspx");
+            Assert.EndsWith("/Default.aspx", new WebFormsClient().Post(page, "btnSelection", WebFormsClient.Form("Machine", "rbtnDTK", "txtFromDate", "2026-11-05", "txtToDate", "2026-11-05")).Url.AbsolutePath);
             page = client.Post(page, "btnSelection", WebFormsClient.Form("Machine", "rbtnDTK", "txtFromDate", "2026-11-05", "txtToDate", "2026-11-05", "txtCardNumber", "9000001"));
             Assert.Contains("05/11/2026 09:01:00", page.Text);
             Assert.Contains("05/11/2026 18:02:00", page.Text);
