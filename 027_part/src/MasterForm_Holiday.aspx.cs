@@ -19,14 +19,13 @@ public partial class MasterForm_Holiday : System.Web.UI.Page
     {
         txtHolidayDate.Enabled = true;
 
+        if (Session["UserPaycode"] == null)
+        {
+            Response.Redirect("~/Default.aspx");
+            return;
+        }
         if (!Page.IsPostBack)
         {
-            if (Session["UserPaycode"] == null)
-            {
-                Response.Redirect("~/Default.aspx", false);
-                return;
-            }
-
             LoadCompany();
             CheckCompanyALL(chkCompanyALL.Checked);
             LoadDepartment();

@@ -21,6 +21,11 @@ public partial class Roster_EmployeeRoster : System.Web.UI.Page
         IsConfirmNeeded = true;
         ConfirmMessage = "More then one OFF found. Are you sure to continue ?";
         ClientScript.GetPostBackEventReference(this, string.Empty);
+        if (Session["UserPaycode"] == null)
+        {
+            Response.Redirect("~/Default.aspx");
+            return;
+        }
         if (IsPostBack == false)
         {
             txtFromDate.Text = DateTime.Now.ToString("yyyy-MM-dd");

@@ -264,6 +264,10 @@ Insert into tblUser(User_R,Password,UserType,Auth_Dept,Auth_Comp) values('A_head
             page = client.Post(page, "btnGetData", WebFormsClient.Form("txtFromDate", "2026-11-02", "txtToDate", "2026-11-08"));
             Assert.Contains("02-Nov (Mon)", page.Text);
 
+            // A row save posted without a logged-in session goes to the login and changes no shift.
+            Assert.EndsWith("/Default.aspx", new WebFormsClient().Post(page, page.InRow("A0001", "AddButton"), WebFormsClient.Form(page.InRow("A0001", "ddlCountries1"), "A2")).Url.AbsolutePath);
+            Assert.Equal("A1", Reg("A0001", "2026-11-02", "Shift"));
+
             // Row save: A0001's Tuesday becomes A2 and its Wednesday an off day.
             page = client.Post(page, page.InRow("A0001", "AddButton"), WebFormsClient.Form(page.InRow("A0001", "ddlCountries2"), "A2", page.InRow("A0001", "ddlCountries3"), "OFF"));
             Assert.Contains("Shift Updated Successfully.", page.Alerts);

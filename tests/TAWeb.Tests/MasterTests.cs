@@ -211,6 +211,9 @@ namespace TAWeb.Tests
 
             page = client.Post(page, "btnSave", WebFormsClient.Form("txtHolidayDate", "", "txtHolidayDescription", "M feast"));
             Assert.Contains("Please Enter Holiday Date", page.Alerts);
+            // The save posted without a logged-in session goes to the login and saves nothing.
+            Assert.EndsWith("/Default.aspx", new WebFormsClient().Post(page, "btnSave", page.Tick(WebFormsClient.Form("txtHolidayDate", "2031-02-13", "txtHolidayDescription", "M feast"), "M21 : M holiday co", "M21 : M holiday dept")).Url.AbsolutePath);
+            Assert.Equal(0, Convert.ToInt32(WebFormsClient.Scalar(count, ("@d", "2031-02-13"))));
             page = client.Post(page, "btnSave", page.Tick(WebFormsClient.Form("txtHolidayDate", "2031-02-13", "txtHolidayDescription", "M feast"), "M21 : M holiday co", "M21 : M holiday dept"));
             Assert.Contains("Holiday Saved Successfully.", page.Alerts);
             Assert.Equal(2, Convert.ToInt32(WebFormsClient.Scalar(count, ("@d", "2031-02-13"))));
