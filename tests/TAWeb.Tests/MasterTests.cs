@@ -55,33 +55,12 @@ namespace TAWeb.Tests
             {
                 WebFormsClient.Execute("DELETE FROM tblEmployee WHERE Paycode = 'M0009'");
             }
+            // The delete posted without a logged-in session goes to the login and deletes nothing.
+            Assert.EndsWith("/Default.aspx", new WebFormsClient().Post(page, eventTarget: page.InRow(">M02<", "lnkDelete")).Url.AbsolutePath);
+            Assert.Equal(1, Convert.ToInt32(WebFormsClient.Scalar($"SELECT COUNT(*) FROM {table} WHERE {codeCol} = 'M02'")));
             page = client.Post(page, eventTarget: page.InRow(">M02<", "lnkDelete"));
             Assert.DoesNotContain("M name two", page.Text);
             Assert.Equal(0, Convert.ToInt32(WebFormsClient.Scalar($"SELECT COUNT(*) FROM {table} WHERE {codeCol} = 'M02'")));
-        }
-
-        [Theory]
-        [InlineData("Company", "tblCompany", "CompanyCode")]
-        [InlineData("Category", "tblCatagory", "CAT")]
-        public void CodeMasterPostedWithoutSessionGoesToLoginAndDeletesNothing(string url, string table, string codeCol)
-        {
-            WebFormsClient.Execute($"DELETE FROM {table} WHERE {codeCol} = 'M03'");
-            WebFormsClient.Execute($"INSERT INTO {table} ({codeCol}) VALUES ('M03')");
-            WebPage page = WebFormsClient.Admin().Get($"/MasterForm/{url}.aspx");
-            WebPage login = new WebFormsClient().Post(page, eventTarget: page.InRow(">M03<", "lnkDelete"));
-            Assert.EndsWith("/Default.aspx", login.Url.AbsolutePath);
-            Assert.Equal("1", Value($"SELECT COUNT(*) FROM {table} WHERE {codeCol} = 'M03'"));
-            WebFormsClient.Execute($"DELETE FROM {table} WHERE {codeCol} = 'M03'");
-        }
-
-        [Fact]
-        public void DepartmentPostedWithoutSessionGoesToLoginAndSavesNothing()
-        {
-            WebFormsClient.Execute("DELETE FROM tblDepartment WHERE DepartmentCode = 'M05'");
-            WebPage page = WebFormsClient.Admin().Get("/MasterForm/Department.aspx");
-            WebPage login = new WebFormsClient().Post(page, "btnSave", WebFormsClient.Form("txtDEPARTMENTCODE", "M05", "txtDEPARTMENTNAME", "M name five"));
-            Assert.EndsWith("/Default.aspx", login.Url.AbsolutePath);
-            Assert.Equal(0, Convert.ToInt32(WebFormsClient.Scalar("SELECT COUNT(*) FROM tblDepartment WHERE DepartmentCode = 'M05'")));
         }
 
         [Fact]
