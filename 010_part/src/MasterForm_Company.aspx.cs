@@ -1191,6 +1191,48 @@ public partial class MasterForm_Employee : System.Web.UI.Page
             this.txtPresentCardNo.Focus();
             return;
         }
+        if (ddlCompany.SelectedIndex == 0)
+        {
+            Page.ClientScript.RegisterStartupScript(this.GetType(), "myalert", "alert('Please Select Company.');", true);
+            this.ddlCompany.Focus();
+            return;
+        }
+        if (ddlDepartment.SelectedIndex == 0)
+        {
+            Page.ClientScript.RegisterStartupScript(this.GetType(), "myalert", "alert('Please Select Department.');", true);
+            this.ddlDepartment.Focus();
+            return;
+        }
+        if (ddlSection.SelectedIndex == 0)
+        {
+            Page.ClientScript.RegisterStartupScript(this.GetType(), "myalert", "alert('Please Select Section.');", true);
+            this.ddlSection.Focus();
+            return;
+        }
+        if (ddlGrade.SelectedIndex == 0)
+        {
+            Page.ClientScript.RegisterStartupScript(this.GetType(), "myalert", "alert('Please Select Grade.');", true);
+            this.ddlGrade.Focus();
+            return;
+        }
+        if (ddlCategory.SelectedIndex == 0)
+        {
+            Page.ClientScript.RegisterStartupScript(this.GetType(), "myalert", "alert('Please Select Category.');", true);
+            this.ddlCategory.Focus();
+            return;
+        }
+        if (ddlShiftType.SelectedIndex == 0)
+        {
+            Page.ClientScript.RegisterStartupScript(this.GetType(), "myalert", "alert('Please Select Shift Type.');", true);
+            this.ddlShiftType.Focus();
+            return;
+        }
+        if (ddlShift.SelectedIndex == 0)
+        {
+            Page.ClientScript.RegisterStartupScript(this.GetType(), "myalert", "alert('Please Select Shift.');", true);
+            this.ddlShift.Focus();
+            return;
+        }
         var PreObj = GetReader("Select * from tblEmployee where PresentCardNo = @PresentCardNo and Paycode <> @Paycode", new SqlParameter("@PresentCardNo", this.txtPresentCardNo.Text.PadLeft(8, '0')), new SqlParameter("@Paycode", this.txtPaycode.Text));
         if (PreObj.HasRows)
         {

@@ -268,6 +268,7 @@ namespace TAWeb.Tests
             Assert.Equal("M Emp 31 Married N/A M31 Ignore on", string.Join(" ", page.Value("txtEmpName"), page.Value("ddlMaritalStatus"), page.Value("ddlFirstWeeklyOff"), page.Value("ddlShift"), page.Value("ddlPunchRequiredinaDay"), page.Value("chkEmployeeLogin")));
             page = client.Post(page, null, WebFormsClient.Form("ddlActive", "NO"), eventTarget: "ddlActive");
             Assert.Contains("Present Card Number Already Exists.", client.Post(page, "btnUpdate", WebFormsClient.Form("txtPresentCardNo", "32")).Alerts);
+            Assert.Contains("Please Select Company.", client.Post(page, "btnUpdate", WebFormsClient.Form("txtPresentCardNo", "31", "ddlCompany", "Select Company")).Alerts);
             page = client.Post(page, "btnUpdate", WebFormsClient.Form("txtPresentCardNo", "31", "txtEmpName", "M Emp 31b", "chkEmployeeLogin", null,
                 "txtResignDate", year + "-12-10", "txtLastWorkingDate", year + "-12-15", "txtLeavingRemark", "M left"));
             Assert.Contains("Data Update successfully.", page.Alerts);
