@@ -34,8 +34,8 @@ public class DataProcess
         iShiftWorkduration = 0;
         iShiftLunchDuration = 0;
 
-        string shiftValue, OtRound;
-        shiftValue = "";
+        string OtMethod, OtRound;
+        OtMethod = "";
         OtRound = "N";
 
         strSql = "Select * from tblSetup where SetupID in (Select Top 1 SetupID from tblSetup ORDER BY CAST(SetupID AS int) Desc )";
@@ -44,11 +44,11 @@ public class DataProcess
         {
             if (readerSetup["ISOTWRKGHRSMINUSSHIFTHRS"].ToString() == "Y")
             {
-                shiftValue = "WH-SH";
+                OtMethod = "WH-SH";
             }
             if (readerSetup["ISOTOUTMINUSSHIFTENDTIME"].ToString() == "Y")
             {
-                shiftValue = "OT-SET";
+                OtMethod = "OT-SET";
             }
             OtRound = readerSetup["OtRound"].ToString();
         }
@@ -98,22 +98,22 @@ public class DataProcess
         //***************loading rawdata of the dates in temp table machinerawpunch and delete them from rawdata*************//
         strSql = "Select * from rawdata where Officepunch between '" + Quote(FromDate) + " 00:00:00' and '" + Quote(ToDate) + " 23:59:59' ";
 
-        SqlDataReader readEmp = DBLayer.ExecuteReader(ConfigurationManager.ConnectionStrings["CustomerDataConnectionString"].ConnectionString, CommandType.Text, strSql);
-        while (readEmp.Read())
+        SqlDataReader readRawData = DBLayer.ExecuteReader(ConfigurationManager.ConnectionStrings["CustomerDataConnectionString"].ConnectionString, CommandType.Text, strSql);
+        while (readRawData.Read())
         {
-            strPaycode = clsGetData.getName(readEmp["CardNo"].ToString(), "PayCodeToCard").Trim();
+            strPaycode = clsGetData.getName(readRawData["CardNo"].ToString(), "CardToPaycode").Trim();
 
             if (strPaycode != "")
             {
-                strSql = "Select * from MachineRawpUnch where CardNo = '" + Quote(readEmp["CardNo"].ToString()) + "' and OfficePunch = '" + clsFunction.StringToDateddMMyyyy(readEmp["OfficePunch"].ToString()).ToString("yyyy-MM-dd HH:mm:00") + "' ";
+                strSql = "Select * from MachineRawpUnch where CardNo = '" + Quote(readRawData["CardNo"].ToString()) + "' and OfficePunch = '" + clsFunction.StringToDateddMMyyyy(readRawData["OfficePunch"].ToString()).ToString("yyyy-MM-dd HH:mm:00") + "' ";
                 SqlDataReader readExists = DBLayer.ExecuteReader(ConfigurationManager.ConnectionStrings["CustomerDataConnectionString"].ConnectionString, CommandType.Text, strSql);
                 if (!readExists.HasRows)
                 {
-                    strSql = "Insert into MachineRawpUnch(CardNo, OfficePunch, P_Day, IsManual, MC_No, Paycode) Values('" + Quote(readEmp["CardNo"].ToString()) + "'";
-                    strSql += ",'" + clsFunction.StringToDateddMMyyyy(readEmp["OfficePunch"].ToString()).ToString("yyyy-MM-dd HH:mm:00") + "'";
+                    strSql = "Insert into MachineRawpUnch(CardNo, OfficePunch, P_Day, IsManual, MC_No, Paycode) Values('" + Quote(readRawData["CardNo"].ToString()) + "'";
+                    strSql += ",'" + clsFunction.StringToDateddMMyyyy(readRawData["OfficePunch"].ToString()).ToString("yyyy-MM-dd HH:mm:00") + "'";
                     strSql += ",'N'";
                     strSql += ",'N'";
-                    strSql += ",'" + Quote(readEmp["ID_No"].ToString()) + "'";
+                    strSql += ",'" + Quote(readRawData["ID_No"].ToString()) + "'";
                     strSql += ",'" + Quote(strPaycode) + "')";
 
                     DBLayer.ExecuteNonQuery(ConfigurationManager.ConnectionStrings["CustomerDataConnectionString"].ConnectionString, CommandType.Text, strSql);
@@ -121,7 +121,7 @@ public class DataProcess
                 readExists.Close();
             }
         }
-        readEmp.Close();
+        readRawData.Close();
 
         strSql = "Delete from rawdata where Officepunch between @FromDate and @ToDate";
         DBLayer.ExecuteNonQuery(ConfigurationManager.ConnectionStrings["CustomerDataConnectionString"].ConnectionString, CommandType.Text, strSql, new SqlParameter("@FromDate", FromDate + " 00:00:00"), new SqlParameter("@ToDate", ToDate + " 23:59:59"));
@@ -375,7 +375,7 @@ public class DataProcess
                             break;
                     }
 
-                    if (clsFunction.IsDate(InTime) && clsFunction.IsDate(OutTime) && InTime.ToString("yyyy-MM-dd") != OutTime.ToString("yyyy-MM-dd"))
+                    if (clsFunction.IsDateInCurrentMonth(InTime) && clsFunction.IsDateInCurrentMonth(OutTime) && InTime.ToString("yyyy-MM-dd") != OutTime.ToString("yyyy-MM-dd"))
                     {
                         strSql = "Update machineRawPunch set p_Day = 'Y' where OfficePunch between '" + OutTime.ToString("yyyy-MM-dd 00:00:00") + "' and '" + OutTime.ToString("yyyy-MM-dd HH:mm:ss") + "'";
                         DBLayer.ExecuteNonQuery(ConfigurationManager.ConnectionStrings["CustomerDataConnectionString"].ConnectionString, CommandType.Text, strSql);
@@ -442,12 +442,12 @@ public class DataProcess
                             //OT COMPUTE  
                             if (readEmp1["ISOT"].ToString().Trim() == "Y")
                             {
-                                if (shiftValue == "WH-SH")
+                                if (OtMethod == "WH-SH")
                                 {
                                     OTDuration = HoursWorked - iShiftWorkduration;
                                 }
 
-                                if (shiftValue == "OT-SET")
+                                if (OtMethod == "OT-SET")
                                 {
                                     t1 = OutTime - eTime;
                                     OTDuration = int.Parse(t1.TotalMinutes.ToString());
@@ -1138,7 +1138,7 @@ public class DataProcess
         SqlDataReader readEmp = readAbsent;
 
         string old = "";
-        string absent = "";
+        string offDay = "";
         if (IsAWA == "Y")
         {
             strSql = "Select * from tblEmployee where 1=1 ";
@@ -1158,30 +1158,30 @@ public class DataProcess
                 SqlDataReader readAbsentWeekOff = DBLayer.ExecuteReader(ConfigurationManager.ConnectionStrings["CustomerDataConnectionString"].ConnectionString, CommandType.Text, strSql);
 
                 old = "";
-                absent = "";
+                offDay = "";
 
                 while (readAbsentWeekOff.Read())
                 {
-                    if (readAbsentWeekOff["AbsentValue"].ToString() == "1" && readAbsentWeekOff["Status"].ToString().Trim() == "A" && absent == "") //this is for first time finding
+                    if (readAbsentWeekOff["AbsentValue"].ToString() == "1" && readAbsentWeekOff["Status"].ToString().Trim() == "A" && offDay == "") //this is for first time finding
                     {
                         old = "Y";
                     }
                     else if (readAbsentWeekOff["WO_Value"].ToString() == "1" && readAbsentWeekOff["Status"].ToString().Trim() == "WO" && old == "Y") //for second time finding
                     {
-                        absent = "Y";
+                        offDay = "Y";
                     }
-                    else if (readAbsentWeekOff["AbsentValue"].ToString() == "1" && readAbsentWeekOff["Status"].ToString().Trim() == "A" && old == "Y" && absent == "Y") //third time finding
+                    else if (readAbsentWeekOff["AbsentValue"].ToString() == "1" && readAbsentWeekOff["Status"].ToString().Trim() == "A" && old == "Y" && offDay == "Y") //third time finding
                     {
                         strSql = "Update tblTimeRegister set AbsentValue = 1, WO_Value = 0, Status = 'A1' Where Paycode = '" + readEmp["Paycode"].ToString() + "'";
                         strSql = strSql + " and DateOffice = '" + clsFunction.StringToDateddMMyyyy(readAbsentWeekOff["DateOffice"].ToString()).AddDays(-1).ToString("yyyy-MM-dd") + "' ";
                         DBLayer.ExecuteNonQuery(ConfigurationManager.ConnectionStrings["CustomerDataConnectionString"].ConnectionString, CommandType.Text, strSql);
 
                         old = "";
-                        absent = "";
+                        offDay = "";
                     }
                     else
                     {
-                        old = absent = "";
+                        old = offDay = "";
                     }
 
                     System.GC.Collect();
@@ -1194,7 +1194,7 @@ public class DataProcess
 
 
         old = "";
-        absent = "";
+        offDay = "";
         if (IsAHA == "Y")
         {
             strSql = "Select * from tblEmployee where 1=1 ";
@@ -1214,19 +1214,19 @@ public class DataProcess
                 SqlDataReader readAbsentHoliday = DBLayer.ExecuteReader(ConfigurationManager.ConnectionStrings["CustomerDataConnectionString"].ConnectionString, CommandType.Text, strSql);
 
                 old = "";
-                absent = "";
+                offDay = "";
 
                 while (readAbsentHoliday.Read())
                 {
-                    if (readAbsentHoliday["AbsentValue"].ToString() == "1" && readAbsentHoliday["Status"].ToString().Trim() == "A" && absent == "") //this is for first time finding
+                    if (readAbsentHoliday["AbsentValue"].ToString() == "1" && readAbsentHoliday["Status"].ToString().Trim() == "A" && offDay == "") //this is for first time finding
                     {
                         old = "Y";
                     }
                     else if (readAbsentHoliday["Holiday_Value"].ToString() == "1" && readAbsentHoliday["Status"].ToString().Trim() == "HLD" && old == "Y") //for second time finding
                     {
-                        absent = "Y";
+                        offDay = "Y";
                     }
-                    else if (readAbsentHoliday["AbsentValue"].ToString() == "1" && readAbsentHoliday["Status"].ToString().Trim() == "A" && old == "Y" && absent == "Y") //third time finding
+                    else if (readAbsentHoliday["AbsentValue"].ToString() == "1" && readAbsentHoliday["Status"].ToString().Trim() == "A" && old == "Y" && offDay == "Y") //third time finding
                     {
                         strSql = "Update tblTimeRegister set AbsentValue = 1, Holiday_Value = 0, Status = 'A2' Where Paycode = '" + readEmp["Paycode"].ToString() + "'";
                         strSql = strSql + " and DateOffice = '" + clsFunction.StringToDateddMMyyyy(readAbsentHoliday["DateOffice"].ToString()).AddDays(-1).ToString("yyyy-MM-dd") + "' ";
@@ -1234,11 +1234,11 @@ public class DataProcess
                         DBLayer.ExecuteNonQuery(ConfigurationManager.ConnectionStrings["CustomerDataConnectionString"].ConnectionString, CommandType.Text, strSql);
 
                         old = "";
-                        absent = "";
+                        offDay = "";
                     }
                     else
                     {
-                        old = absent = "";
+                        old = offDay = "";
                     }
                     System.GC.Collect();
                 }

@@ -66,7 +66,7 @@ public class clsFunction
 
 
 
-    public static bool IsDate(object obj)
+    public static bool IsDateInCurrentMonth(object obj)
     {
         string strDate = obj.ToString();
         DateTime dt;
@@ -106,7 +106,7 @@ public class clsFunction
         return Dt;
     }
 
-    public static bool IsNumericEntry(char e)
+    public static bool IsNonNumericEntry(char e)
     {
         if ((e >= 48 && e <= 57) || (e == '\b') || e=='.')//0-9 and . and backkspace
         {

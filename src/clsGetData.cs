@@ -40,7 +40,7 @@ public class clsGetData
             case "Employee":
                 _string = "Select EmpName from tblEmployee Where Paycode = '" + strSearch + "'";
                 break;
-            case "PayCodeToCard":
+            case "CardToPaycode":
                 _string = "Select Paycode from tblEmployee Where PresentCardNo = '" + strSearch + "'";
                 break;
         }

@@ -157,11 +157,11 @@ public class clsLeaveAutoApprove
         }
         dr.Close();
 
-        int counter = CheckAndUpdateForNextLevel(strPaycode, L_Level, intVoucherNo);
+        int RetValue = CheckAndUpdateForNextLevel(strPaycode, L_Level, intVoucherNo);
 
         // Any non-zero result (no next approver, no employee row) is taken as the final level, so
         // the leave is posted and approved instead of forwarded.
-        if (counter == 0)
+        if (RetValue == 0)
         {
             // Only this level's row is closed; the new next-level row inserted above stays pending
             // and is picked up by a later run once its own waiting days pass.
