@@ -19,11 +19,9 @@ public class DataProcess
             return false;
         }
 
-        DateTime LastProcessedDate;
         if (DateTime.Parse(ToDate) > DateTime.Parse(DateTime.Now.ToString("yyyy-MM-dd")))
         {
-            LastProcessedDate = DateTime.Now;
-            ToDate = LastProcessedDate.ToString("yyyy-MM-dd");
+            ToDate = DateTime.Now.ToString("yyyy-MM-dd");
         }
       
         string strSql, strPaycode, strHoliDayCode, strWODayCode;

@@ -143,8 +143,7 @@ public class clsFunction
             // A night shift ends the next day.
             tsDuration = tsDuration.Add(TimeSpan.FromDays(1));
         }
-        String Duration = tsDuration.ToString("hh\\:mm\\:ss");
-        return Duration;
+        return tsDuration.ToString("hh\\:mm\\:ss");
     }
 
     public static string SubstractTimeDuration(string DMain, string DSub)
@@ -162,15 +161,14 @@ public class clsFunction
         {
             return 0;
         }
-        int intMins = (Int32.Parse(strHour.Split(new char[] { ':' })[0]) * 60) + Int32.Parse(strHour.Split(new char[] { ':' })[1]);
-        return intMins;
+        return (Int32.Parse(strHour.Split(new char[] { ':' })[0]) * 60) + Int32.Parse(strHour.Split(new char[] { ':' })[1]);
     }
 
     public static string MinuteToHour(int MinutetoConvert)
     {
         int Mins, HH, MM;
         Mins = (MinutetoConvert % 60);
-        HH = (int)((MinutetoConvert - Mins) / 60);
+        HH = (MinutetoConvert - Mins) / 60;
         return (HH.ToString("00") + ":" + Mins.ToString("00"));
     }
     public static int CheckLeaveForHindiYear(string dtpleaveYear)

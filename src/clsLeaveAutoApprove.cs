@@ -133,8 +133,8 @@ public class clsLeaveAutoApprove
         {
             // FromDate/ToDate are stored as dd/MM/yyyy text and rewritten as yyyy-MM-dd for the
             // leave posting.
-            strFromDate = Convert.ToDateTime(clsFunction.StringToDateddMMyyyy(dr["FromDate"].ToString())).ToString("yyyy-MM-dd");
-            strToDate = Convert.ToDateTime(clsFunction.StringToDateddMMyyyy(dr["ToDate"].ToString())).ToString("yyyy-MM-dd");
+            strFromDate = clsFunction.StringToDateddMMyyyy(dr["FromDate"].ToString()).ToString("yyyy-MM-dd");
+            strToDate = clsFunction.StringToDateddMMyyyy(dr["ToDate"].ToString()).ToString("yyyy-MM-dd");
             strLeaveField = dr["LeaveField"].ToString();
             // Any LeaveValue other than "1" (e.g. 0.5) is a half day; FSDay "F" means first half,
             // anything else second half.
@@ -201,8 +201,8 @@ public class clsLeaveAutoApprove
         dr = DBUtility.DBLayer.ExecuteReader(ConfigurationManager.ConnectionStrings["CustomerDataConnectionString"].ConnectionString, CommandType.Text, strSQL);
         while (dr.Read())
         {
-            strFromDate = Convert.ToDateTime(clsFunction.StringToDateddMMyyyy(dr["FromDate"].ToString())).ToString("yyyy-MM-dd");
-            strToDate = Convert.ToDateTime(clsFunction.StringToDateddMMyyyy(dr["ToDate"].ToString())).ToString("yyyy-MM-dd");
+            strFromDate = clsFunction.StringToDateddMMyyyy(dr["FromDate"].ToString()).ToString("yyyy-MM-dd");
+            strToDate = clsFunction.StringToDateddMMyyyy(dr["ToDate"].ToString()).ToString("yyyy-MM-dd");
             strLeaveField = dr["LeaveField"].ToString();
             if (dr["LeaveValue"].ToString() != "1")
             {
@@ -251,8 +251,7 @@ public class clsLeaveAutoApprove
             while (dr.Read())
             {
                 if (dr[0].ToString().Trim() == "") { dr.Close(); return 5; }
-                string connStr_SQL = ConfigurationManager.ConnectionStrings["CustomerDataConnectionString"].ConnectionString;
-                DBUtility.DBLayer.ExecuteNonQuery(connStr_SQL, CommandType.Text, "Insert into tblAA(Paycode,VNo,LLevel,IsAllowed,APPaycode,IsAPMail,EntryDate) values('" + SqlText(strPaycode) + "'," + VNO + "," + intL_Level.ToString() + ",'P','" + SqlText(dr[0].ToString()) + "','N','" + System.DateTime.Now.ToString("yyyy-MM-dd") + "')");
+                DBUtility.DBLayer.ExecuteNonQuery(ConfigurationManager.ConnectionStrings["CustomerDataConnectionString"].ConnectionString, CommandType.Text, "Insert into tblAA(Paycode,VNo,LLevel,IsAllowed,APPaycode,IsAPMail,EntryDate) values('" + SqlText(strPaycode) + "'," + VNO + "," + intL_Level.ToString() + ",'P','" + SqlText(dr[0].ToString()) + "','N','" + System.DateTime.Now.ToString("yyyy-MM-dd") + "')");
                 dr.Close();
                 return 0;
             }

@@ -146,10 +146,10 @@ public class clsPaycodeTree
             string[] lstrPaycodeSplit = strReturnValue.Split(',');
             for (int intCtr = 0; intCtr < lstrPaycodeSplit.Length; intCtr++)
             {
-                if (lstrPaycodeSplit[intCtr].ToString() != "")
+                if (lstrPaycodeSplit[intCtr] != "")
                 {
                     //Process Unprocessed Paycode.
-                    ProcessTree(lstrPaycodeSplit[intCtr].ToString().Trim(), "N");
+                    ProcessTree(lstrPaycodeSplit[intCtr].Trim(), "N");
                 }
             }
             //Checking for fresh unprocess Paycodes.

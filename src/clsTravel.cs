@@ -74,10 +74,9 @@ public class clsTravel
         {
             return "";
         }
-        int intNextLevel = strL_Level;
         string strReturn = "";
 
-        string strQuery = "Select PTPaycode" + intNextLevel + " from tblLeaveSetting ";
+        string strQuery = "Select PTPaycode" + strL_Level + " from tblLeaveSetting ";
 
         SqlDataReader dr = DBLayer.ExecuteReader(System.Configuration.ConfigurationManager.ConnectionStrings["CustomerDataConnectionString"].ConnectionString, CommandType.Text, strQuery);
         if (dr.HasRows)
