@@ -42,8 +42,8 @@ public partial class LeaveManagement_LeaveRequest : System.Web.UI.Page
         {
             return;
         }
-        string strSQL = ddlLeave.Text;
-        if (strSQL.Split('/')[1].Trim() == "COM")
+        string strSQL;
+        if (ddlLeave.Text.Split('/')[1].Trim() == "COM")
         {
             strSQL = "Select Status from tblTimeRegister where Paycode = @Paycode and dateOffice = '" + System.DateTime.Parse(txtCOFDate.Text).ToString("yyyy-MM-dd") + "' ";
             SqlDataReader dr = DBLayer.ExecuteReader(System.Configuration.ConfigurationManager.ConnectionStrings["CustomerDataConnectionString"].ConnectionString, CommandType.Text, strSQL, new SqlParameter("@Paycode", lblPayode.Text));
@@ -74,7 +74,7 @@ public partial class LeaveManagement_LeaveRequest : System.Web.UI.Page
                 + ddlLeave.Text.Split('/')[0].Trim() + "','"
                 + Convert.ToDateTime(txtFromDate.Text).ToString("yyyy-MM-dd") + "','"
                 + Convert.ToDateTime(txtToDate.Text).ToString("yyyy-MM-dd") + "','"
-                + Convert.ToDateTime(System.DateTime.Now).ToString("yyyy-MM-dd") + "',"
+                + System.DateTime.Now.ToString("yyyy-MM-dd") + "',"
                 + value + ",'"
                 + strDuration + "','P','"
                 + txtRemark.Text.Replace("'", "''") + "','N','"
@@ -129,7 +129,7 @@ public partial class LeaveManagement_LeaveRequest : System.Web.UI.Page
             oldVNo = int.Parse(dr[0].ToString());
         }
         dr.Close(); dr.Dispose();
-        newVNo = int.Parse(clsLeaveProcess.GetLeaveVoucherNumberPaycodeWise(lblPayode.Text.Trim()).ToString());
+        newVNo = clsLeaveProcess.GetLeaveVoucherNumberPaycodeWise(lblPayode.Text.Trim());
         if (oldVNo > newVNo)
         {
             lblVoucherNo.Text = oldVNo.ToString();
@@ -554,7 +554,7 @@ public partial class LeaveManagement_LeaveRequest : System.Web.UI.Page
 
                 if (int.Parse(drLeave["PastLDays"].ToString()) > 0)
                 {
-                    TimeSpan dateDiff = Convert.ToDateTime(System.DateTime.Now) - Convert.ToDateTime(txtFromDate.Text);
+                    TimeSpan dateDiff = System.DateTime.Now - Convert.ToDateTime(txtFromDate.Text);
                     if (dateDiff.Days > int.Parse(drLeave["PastLDays"].ToString()))
                     {
                         ClientScript.RegisterStartupScript(this.GetType(), "myalert", "alert('Past Leave Date are more than the Limit days.');", true);
@@ -564,7 +564,7 @@ public partial class LeaveManagement_LeaveRequest : System.Web.UI.Page
                 }
                 if (int.Parse(drLeave["FutureLDays"].ToString()) > 0)
                 {
-                    TimeSpan dateDiff = Convert.ToDateTime(txtFromDate.Text) - Convert.ToDateTime(System.DateTime.Now);
+                    TimeSpan dateDiff = Convert.ToDateTime(txtFromDate.Text) - System.DateTime.Now;
                     if (dateDiff.Days > int.Parse(drLeave["FutureLDays"].ToString()))
                     {
                         ClientScript.RegisterStartupScript(this.GetType(), "myalert", "alert('Future Leave date are more than the Limit days ');", true);
