@@ -1040,7 +1040,7 @@ public partial class MasterForm_Employee : System.Web.UI.Page
                     this.txtPaycode.Enabled = false;
                     string id = Convert.ToString(e.CommandArgument);
                     this.bindEmployeeDetailToEdit(id);
-                    hfSelectedRecord.Value = id.ToString();
+                    hfSelectedRecord.Value = id;
                 }
                 break;
         }
