@@ -95,7 +95,7 @@ public partial class Report_AccessReport : System.Web.UI.Page
             CheckEmployeeALL(chkEmployeeALL.Checked);
 
             txtToDate.Text = DateTime.Now.ToString("yyyy-MM-dd");
-            txtFromDate.Text = DateTime.Now.AddMonths(Convert.ToInt32("-1")).AddDays(1.0).ToString("yyyy-MM-dd");
+            txtFromDate.Text = DateTime.Now.AddMonths(-1).AddDays(1.0).ToString("yyyy-MM-dd");
 
             if (Session["LoginType"].ToString() == "Employee")
             {
@@ -419,7 +419,7 @@ public partial class Report_AccessReport : System.Web.UI.Page
                 strWhereEmp = "tblEmployee.Paycode in " + strWhereEmp;
             }
 
-            strWhere = strWhere.ToString() + " and " + ((strWhereCompany == "") ? " 1 = 1 " : strWhereCompany);
+            strWhere = strWhere + " and " + ((strWhereCompany == "") ? " 1 = 1 " : strWhereCompany);
             strWhere = strWhere + " and " + ((strWhereDepartment == "") ? " 1 = 1 " : strWhereDepartment);
             strWhere = strWhere + " and " + ((strWhereSection == "") ? " 1 = 1 " : strWhereSection);
             strWhere = strWhere + " and " + ((strWhereGrade == "") ? " 1 = 1 " : strWhereGrade);
