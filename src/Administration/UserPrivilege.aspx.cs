@@ -61,14 +61,14 @@ public partial class Administration_UserPrivilege : System.Web.UI.Page
 
     private void LoadDepartment()
     {
-        SqlDataReader test = DBUtility.DBLayer.ExecuteReader(ConfigurationManager.ConnectionStrings["CustomerDataConnectionString"].ConnectionString, CommandType.Text, "Select * from tblDepartment order by DepartmentCode");
+        SqlDataReader rdr = DBUtility.DBLayer.ExecuteReader(ConfigurationManager.ConnectionStrings["CustomerDataConnectionString"].ConnectionString, CommandType.Text, "Select * from tblDepartment order by DepartmentCode");
 
-        while (test.Read())
+        while (rdr.Read())
         {
-            chklistDepartment.Items.Add(test[0].ToString().Trim() + " : " + test[1].ToString().Trim());
+            chklistDepartment.Items.Add(rdr[0].ToString().Trim() + " : " + rdr[1].ToString().Trim());
         }
-        test.Close();
-        test.Dispose();
+        rdr.Close();
+        rdr.Dispose();
         GC.Collect();
     }
 
@@ -218,12 +218,12 @@ public partial class Administration_UserPrivilege : System.Web.UI.Page
                 btnSelection.Text = "Hide Selection";
                 pnlCompany.Visible = Panel27.Visible = true;
 
-                string[] dept1 = (dr["Auth_Comp"].ToString() + ",").Split(',');
-                for (int i = 0; i < dept1.Length; i++)
+                string[] comp = (dr["Auth_Comp"].ToString() + ",").Split(',');
+                for (int i = 0; i < comp.Length; i++)
                 {
                     foreach (ListItem item in chklCompany.Items)
                     {
-                        if (item.Value.ToString() == dept1[i].ToString().Trim() + " : " + clsGetData.getName(dept1[i].ToString(), "Company").Trim())
+                        if (item.Value.ToString() == comp[i].ToString().Trim() + " : " + clsGetData.getName(comp[i].ToString(), "Company").Trim())
                         {
                             item.Selected = true;
                         }
@@ -356,19 +356,19 @@ public partial class Administration_UserPrivilege : System.Web.UI.Page
             dept = dept.Substring(0, dept.Length - 1);
         }
 
-        string dept1 = "";
+        string comp = "";
         foreach (ListItem item in chklCompany.Items)
         {
             if (item.Selected)
             {
-                dept1 = dept1 + item.Value.Split(':')[0].Trim() + ",";
+                comp = comp + item.Value.Split(':')[0].Trim() + ",";
 
             }
         }
 
-        if (dept1.Length > 0)
+        if (comp.Length > 0)
         {
-            dept1 = dept1.Substring(0, dept1.Length - 1);
+            comp = comp.Substring(0, comp.Length - 1);
         }
 
         SqlConnection cnn = new SqlConnection(ConfigurationManager.ConnectionStrings["CustomerDataConnectionString"].ConnectionString);
@@ -457,7 +457,7 @@ public partial class Administration_UserPrivilege : System.Web.UI.Page
         cmd.Parameters.AddWithValue("@Password", txtPassword.Text);
         cmd.Parameters.AddWithValue("@UserType", ddlUserRole.Text.Substring(0, 1));
         cmd.Parameters.AddWithValue("@Auth_dept", dept);
-        cmd.Parameters.AddWithValue("@Auth_Comp", dept1);
+        cmd.Parameters.AddWithValue("@Auth_Comp", comp);
         cnn.Open();
         cmd.ExecuteNonQuery();
         cnn.Close();
@@ -488,20 +488,20 @@ public partial class Administration_UserPrivilege : System.Web.UI.Page
             dept = dept.Substring(0, dept.Length - 1);
         }
 
-        string dept1 = "";
+        string comp = "";
         foreach (ListItem item in chklCompany.Items)
         {
             if (item.Selected)
             {
 
-                dept1 = dept1 + item.Value.Split(':')[0].Trim() + ",";
+                comp = comp + item.Value.Split(':')[0].Trim() + ",";
 
             }
         }
 
-        if (dept1.Length > 0)
+        if (comp.Length > 0)
         {
-            dept1 = dept1.Substring(0, dept1.Length - 1);
+            comp = comp.Substring(0, comp.Length - 1);
         }
 
         string strSaveQry = "Update tblUser Set UserType = @UserType";
@@ -551,7 +551,7 @@ public partial class Administration_UserPrivilege : System.Web.UI.Page
         cmd.Parameters.AddWithValue("@Password", txtPassword.Text);
         cmd.Parameters.AddWithValue("@UserType", ddlUserRole.Text.Substring(0, 1));
         cmd.Parameters.AddWithValue("@Auth_Dept", dept);
-        cmd.Parameters.AddWithValue("@Auth_Comp", dept1);
+        cmd.Parameters.AddWithValue("@Auth_Comp", comp);
         cmd.Parameters.AddWithValue("@User_R", txtUser_R.Text);
         cnn.Open();
         cmd.ExecuteNonQuery();
