@@ -207,7 +207,7 @@ public partial class Administration_UserPrivilege : System.Web.UI.Page
                 {
                     foreach (ListItem item in chklistDepartment.Items)
                     {
-                        if (item.Value.ToString() == dept[i].ToString().Trim() + " : " + clsGetData.getName(dept[i].ToString(), "Department").Trim())
+                        if (item.Value == dept[i].Trim() + " : " + clsGetData.getName(dept[i], "Department").Trim())
                         {
                             item.Selected = true;
                         }
@@ -223,7 +223,7 @@ public partial class Administration_UserPrivilege : System.Web.UI.Page
                 {
                     foreach (ListItem item in chklCompany.Items)
                     {
-                        if (item.Value.ToString() == comp[i].ToString().Trim() + " : " + clsGetData.getName(comp[i].ToString(), "Company").Trim())
+                        if (item.Value == comp[i].Trim() + " : " + clsGetData.getName(comp[i], "Company").Trim())
                         {
                             item.Selected = true;
                         }
@@ -283,7 +283,7 @@ public partial class Administration_UserPrivilege : System.Web.UI.Page
                 txtUser_R.Enabled = false;
                 string hfUserID = Convert.ToString(e.CommandArgument);
                 bindEmployeeDetailToEdit(hfUserID);
-                hfSelectedRecord.Value = hfUserID.ToString();
+                hfSelectedRecord.Value = hfUserID;
                 break;
         }
     }
