@@ -128,7 +128,7 @@ public partial class Roster_EmployeeRoster : System.Web.UI.Page
 
                 DateTime dt = DateTime.Parse(txtFromDate.Text);
 
-                string Paycode = e.Row.Cells[0].Text.Trim().ToString();
+                string Paycode = e.Row.Cells[0].Text.Trim();
 
                 if (i > 0)
                 {
@@ -176,7 +176,7 @@ public partial class Roster_EmployeeRoster : System.Web.UI.Page
             {
                 DropDownList ddlShift = (selectedRow.FindControl("ddlCountries" + i.ToString()) as DropDownList);
 
-                clsRoster.UpdateShift(selectedRow.Cells[0].Text.ToString(),
+                clsRoster.UpdateShift(selectedRow.Cells[0].Text,
                             DateTime.Parse(txtFromDate.Text).AddDays(i - 1).ToString("yyyy-MM-dd"), ddlShift.Text, chkUpdateAllFutureShifts.Checked ? "Y" : "N");
             }
 
@@ -981,13 +981,13 @@ public partial class Roster_EmployeeRoster : System.Web.UI.Page
             }
             if (val >= 2)
             {
-                string strMessage = val.ToString() + " Weekly Off For Employee - " + row.Cells[0].Text.ToString().Trim() + " / " + row.Cells[1].Text.ToString();
+                string strMessage = val.ToString() + " Weekly Off For Employee - " + row.Cells[0].Text.Trim() + " / " + row.Cells[1].Text;
             }
 
             for (int i = 1; i <= 7; i++)
             {
                 ddlShift = (row.FindControl("ddlCountries" + i.ToString()) as DropDownList);
-                clsRoster.UpdateShift(row.Cells[0].Text.ToString(),
+                clsRoster.UpdateShift(row.Cells[0].Text,
                 DateTime.Parse(txtFromDate.Text).AddDays(i - 1).ToString("yyyy-MM-dd"), ddlShift.Text, chkUpdateAllFutureShifts.Checked ? "Y" : "N");
             }
 
@@ -997,7 +997,7 @@ public partial class Roster_EmployeeRoster : System.Web.UI.Page
                 using (SqlConnection con = new SqlConnection(conString))
                 using (SqlCommand cmd = new SqlCommand(strQuery, con))
                 {
-                    cmd.Parameters.AddWithValue("@Paycode", row.Cells[0].Text.ToString());
+                    cmd.Parameters.AddWithValue("@Paycode", row.Cells[0].Text);
                     con.Open();
                     cmd.ExecuteNonQuery();
                 }
@@ -1015,7 +1015,7 @@ public partial class Roster_EmployeeRoster : System.Web.UI.Page
                     using (SqlConnection con = new SqlConnection(conString))
                     using (SqlCommand cmd = new SqlCommand(strQuery, con))
                     {
-                        cmd.Parameters.AddWithValue("@Paycode", row.Cells[0].Text.ToString());
+                        cmd.Parameters.AddWithValue("@Paycode", row.Cells[0].Text);
                         cmd.Parameters.AddWithValue("@DayName", DateTime.Parse(txtFromDate.Text).AddDays(i - 1).DayOfWeek.ToString());
                         cmd.Parameters.AddWithValue("@Shift", ddlShift.Text);
                         con.Open();
