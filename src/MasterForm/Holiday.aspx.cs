@@ -141,22 +141,22 @@ public partial class MasterForm_Holiday : System.Web.UI.Page
         btnUpdate.Visible = false;
     }
 
-    private void deleteEmployee(string DEPARTMENTCODE)
+    private void deleteEmployee(string HDate)
     {
         StringBuilder sb = new StringBuilder();
-        sb.Append("Delete from tblHolidayEmp where HDate = '" + clsFunction.StringToDateddMMyyyy(DEPARTMENTCODE).ToString("yyyy-MM-dd") + "' ");
+        sb.Append("Delete from tblHolidayEmp where HDate = '" + clsFunction.StringToDateddMMyyyy(HDate).ToString("yyyy-MM-dd") + "' ");
         DBLayer.ExecuteNonQuery(ConfigurationManager.ConnectionStrings["CustomerDataConnectionString"].ConnectionString, CommandType.Text, sb.ToString());
-        DataProcess.Process("Y", "", clsFunction.StringToDateddMMyyyy(DEPARTMENTCODE).ToString("yyyy-MM-dd"), clsFunction.StringToDateddMMyyyy(DEPARTMENTCODE).ToString("yyyy-MM-dd"));
+        DataProcess.Process("Y", "", clsFunction.StringToDateddMMyyyy(HDate).ToString("yyyy-MM-dd"), clsFunction.StringToDateddMMyyyy(HDate).ToString("yyyy-MM-dd"));
         ClientScript.RegisterStartupScript(this.GetType(), "myalert", "alert('Holiday Deleted.');", true);
         bindEmployeeDetailsToListView();
     }
 
-    public void bindEmployeeDetailToEdit(string DEPARTMENTCODE1)
+    public void bindEmployeeDetailToEdit(string HDate1)
     {
         SqlConnection conn = new SqlConnection(ConfigurationManager.ConnectionStrings["CustomerDataConnectionString"].ConnectionString);
         string sql = "SELECT * FROM tblHolidayEmp WHERE HDate=@DEPARTMENTCODE";
         SqlCommand cmd = new SqlCommand(sql, conn);
-        cmd.Parameters.AddWithValue("@DEPARTMENTCODE", clsFunction.StringToDateddMMyyyy(DEPARTMENTCODE1).ToString("yyyy-MM-dd"));
+        cmd.Parameters.AddWithValue("@DEPARTMENTCODE", clsFunction.StringToDateddMMyyyy(HDate1).ToString("yyyy-MM-dd"));
         if (cmd.Connection.State == ConnectionState.Closed)
         {
             cmd.Connection.Open();
@@ -287,15 +287,15 @@ public partial class MasterForm_Holiday : System.Web.UI.Page
         switch (e.CommandName)
         {
             case "Del":
-                string strDataCenter = Convert.ToString(e.CommandArgument);
-                deleteEmployee(strDataCenter);
+                string HDate = Convert.ToString(e.CommandArgument);
+                deleteEmployee(HDate);
                 break;
 
             case "Edt":
                 this.txtHolidayDate.Enabled = false;
-                string EmployeeCode = Convert.ToString(e.CommandArgument);
-                bindEmployeeDetailToEdit(EmployeeCode);
-                hfSelectedRecord.Value = EmployeeCode.ToString();
+                string HDate1 = Convert.ToString(e.CommandArgument);
+                bindEmployeeDetailToEdit(HDate1);
+                hfSelectedRecord.Value = HDate1;
                 break;
         }
     }
