@@ -67,7 +67,7 @@ public partial class Travel_TravelAdvance : System.Web.UI.Page
 
     private static SqlParameter Param(string name, string value)
     {
-        return new SqlParameter(name, (object)value ?? string.Empty);
+        return new SqlParameter(name, value ?? string.Empty);
     }
 
     private SqlDataReader ExecuteParameterizedReader(string strQuery, params SqlParameter[] parameters)
