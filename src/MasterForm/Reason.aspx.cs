@@ -63,7 +63,7 @@ public partial class MasterForm_Reason : System.Web.UI.Page
         btnSave.Visible = true;
     }
 
-    private void deleteEmployee(string Reason)
+    private void deleteReason(string Reason)
     {
         SqlConnection sqlConn = new SqlConnection(ConfigurationManager.ConnectionStrings["CustomerDataConnectionString"].ConnectionString);
         // Every row whose Reason equals the value is removed, so duplicate reasons are all deleted
@@ -105,7 +105,7 @@ public partial class MasterForm_Reason : System.Web.UI.Page
             case "Del":
                 string Reason = Convert.ToString(e.CommandArgument);
 
-                deleteEmployee(Reason);
+                deleteReason(Reason);
                 break;
         }
     }
