@@ -204,8 +204,7 @@ public class LeaveManagement_LeaveApplicationView : System.Web.UI.Page, System.W
         {
             double Balance = 0.0;
             lblAccured.Text = dr["Accurred"].ToString();
-            double consumedLeavetemp = (double.Parse(dr["Consumed"].ToString()) + double.Parse(dr["Comsumed1"].ToString()));
-            lblConsumed.Text = consumedLeavetemp.ToString();
+            lblConsumed.Text = (double.Parse(dr["Consumed"].ToString()) + double.Parse(dr["Comsumed1"].ToString())).ToString();
             Balance = double.Parse(lblAccured.Text) - double.Parse(lblConsumed.Text);
             lblBalance.Text = Balance.ToString();
         }
@@ -215,11 +214,11 @@ public class LeaveManagement_LeaveApplicationView : System.Web.UI.Page, System.W
     private bool CheckAndUpdateForNextLevel()
     {
         // The next approval level is the current level plus one. Level 2 reads column l3 of tblET.
-        int LL_ = int.Parse(clsFunction.L_Level) + 1;
+        int NextLevel = int.Parse(clsFunction.L_Level) + 1;
         string Source;
         SqlDataReader dr;
 
-        Source = "Select l" + LL_ + " from tblET where Paycode = '" + SqlText(lblPaycode.Text) + "'";
+        Source = "Select l" + NextLevel + " from tblET where Paycode = '" + SqlText(lblPaycode.Text) + "'";
         dr = DBUtility.DBLayer.ExecuteReader(WebConfigurationManager.ConnectionStrings["CustomerDataConnectionString"].ConnectionString, CommandType.Text, Source);
         if (dr.HasRows == true)
         {
@@ -238,7 +237,7 @@ public class LeaveManagement_LeaveApplicationView : System.Web.UI.Page, System.W
                     // Otherwise a pending ('P') row is added for the next approver, with the mail
                     // flag 'N'. It returns true so the caller does not post the leave yet.
                     DBUtility.DBLayer.ExecuteNonQuery(WebConfigurationManager.ConnectionStrings["CustomerDataConnectionString"].ConnectionString, CommandType.Text, "Insert into tblAA(Paycode,VNo,LLevel,IsAllowed,APPaycode,IsAPMail,EntryDate) " +
-                                                                                        "values('" + SqlText(lblPaycode.Text) + "'," + int.Parse(lblVoucherNo.Text) + "," + LL_.ToString() + ",'P','" + SqlText(dr[0].ToString()) + "','N','" + System.DateTime.Now.ToString("yyyy-MM-dd") + "')");
+                                                                                        "values('" + SqlText(lblPaycode.Text) + "'," + int.Parse(lblVoucherNo.Text) + "," + NextLevel.ToString() + ",'P','" + SqlText(dr[0].ToString()) + "','N','" + System.DateTime.Now.ToString("yyyy-MM-dd") + "')");
                     dr.Close();
                     return true;
                 }
