@@ -132,8 +132,8 @@ public partial class Leave_LeaveMaster : System.Web.UI.Page
     }
     #endregion
 
-    #region deleteEmployee
-    private void deleteEmployee(string leaveField)
+    #region deleteLeave
+    private void deleteLeave(string leaveField)
     {
         SqlConnection sqlCon = new SqlConnection(ConfigurationManager.ConnectionStrings["CustomerDataConnectionString"].ConnectionString);
         string deleteQuery = "DELETE FROM tblLeaveMaster WHERE leaveField=@leaveField";
@@ -184,9 +184,9 @@ public partial class Leave_LeaveMaster : System.Web.UI.Page
     }
     #endregion
 
-    #region bindEmployeeDetailToEdit
-    // Function which binds the employee to be edited to the textbox and other controls
-    public void bindEmployeeDetailToEdit(string leaveField1)
+    #region bindLeaveDetailToEdit
+    // Function which binds the leave to be edited to the textbox and other controls
+    public void bindLeaveDetailToEdit(string leaveField1)
     {
         SqlConnection sqlCon = new SqlConnection(ConfigurationManager.ConnectionStrings["CustomerDataConnectionString"].ConnectionString);
         string selectQuery = "SELECT * FROM tblLeaveMaster WHERE leaveField=@leaveField";
@@ -301,7 +301,7 @@ public partial class Leave_LeaveMaster : System.Web.UI.Page
             case "Del":
                 string leavefield = Convert.ToString(e.CommandArgument);
 
-                deleteEmployee(leavefield);
+                deleteLeave(leavefield);
                 break;
             // The leave field is the row key; it is kept in the hidden field and the read-only
             // field box so the update targets the same row.
@@ -310,8 +310,8 @@ public partial class Leave_LeaveMaster : System.Web.UI.Page
                 //The leave code is not editable while a record is being edited
                 txtLeaveCode.Enabled = false;
                 String leaveField = Convert.ToString(e.CommandArgument);
-                bindEmployeeDetailToEdit(leaveField);
-                hfSelectedRecord.Value = leaveField.ToString();
+                bindLeaveDetailToEdit(leaveField);
+                hfSelectedRecord.Value = leaveField;
 
 
                 break;
