@@ -60,7 +60,7 @@ public partial class Leave_LeaveDelete : System.Web.UI.Page
         SqlCommand sqlCmd = new SqlCommand(selectQuery, sqlCon);
         // Paycode and dates are the ones this user last chose on the leave application page, kept
         // in the session by clsFunction.
-        sqlCmd.Parameters.AddWithValue("@Paycode", (object)clsFunction.g_DLPaycode ?? string.Empty);
+        sqlCmd.Parameters.AddWithValue("@Paycode", clsFunction.g_DLPaycode ?? string.Empty);
         sqlCmd.Parameters.AddWithValue("@FromDate", clsFunction.g_DLFromDate ?? string.Empty);
         sqlCmd.Parameters.AddWithValue("@ToDate", clsFunction.g_DLToDate ?? string.Empty);
 
@@ -82,11 +82,11 @@ public partial class Leave_LeaveDelete : System.Web.UI.Page
         {
             //Check whether delete is clicked
             case "Del":
-                string kanCode = Convert.ToString(e.CommandArgument);
+                string voucherNo = Convert.ToString(e.CommandArgument);
 
                 // The command argument is the voucher number; a non-numeric value makes int.Parse
                 // throw here.
-                DeleteLeave(int.Parse(kanCode));
+                DeleteLeave(int.Parse(voucherNo));
                 break;
         }
     }
