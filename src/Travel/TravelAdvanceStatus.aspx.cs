@@ -25,11 +25,11 @@ public partial class Travel_TravelAdvanceStatus : System.Web.UI.Page
             bindEmployeeDetailsToListView();
         }
     }
-    private void deleteEmployee(string Argument)
+    private void deleteApplication(string Argument)
     {
-        string strProc = Argument.Split(':')[1].Trim();
-        string strProcess = Argument.Split(':')[0].Trim();
-        if (strProc == "Y" || strProc == "N")
+        string strStatus = Argument.Split(':')[1].Trim();
+        string strVoucherNo = Argument.Split(':')[0].Trim();
+        if (strStatus == "Y" || strStatus == "N")
         {
             ClientScript.RegisterStartupScript(this.GetType(), "myalert", "alert('You can not delete this Travel Application because this Application is processed.');", true);
             return;
@@ -37,7 +37,7 @@ public partial class Travel_TravelAdvanceStatus : System.Web.UI.Page
         SqlConnection conn = new SqlConnection(ConfigurationManager.ConnectionStrings["CustomerDataConnectionString"].ConnectionString);
         string strCmd = "delete from tblTA where VNO = @VNO and Paycode = @Paycode; delete from tblATA where VNO = @VNO and Paycode = @Paycode ; ";
         SqlCommand cmd = new SqlCommand(strCmd, conn);
-        cmd.Parameters.AddWithValue("@VNO", strProcess);
+        cmd.Parameters.AddWithValue("@VNO", strVoucherNo);
         cmd.Parameters.AddWithValue("@Paycode", lblPaycode.Text);
         if (cmd.Connection.State == ConnectionState.Closed)
         {
@@ -107,7 +107,7 @@ public partial class Travel_TravelAdvanceStatus : System.Web.UI.Page
         {
             case "Del":
                 string DelArgument = Convert.ToString(e.CommandArgument);
-                deleteEmployee(DelArgument);
+                deleteApplication(DelArgument);
                 break;
             case "View":
                 string ViewArgument = Convert.ToString(e.CommandArgument);
