@@ -93,7 +93,7 @@ public partial class MasterForm_Shift : System.Web.UI.Page
     /// Deletes one shift by code, unless clsProjectFunction reports an employee assigned to it. In
     /// that case an alert is shown and nothing is removed.
     /// </summary>
-    private void deleteEmployee(string Shift)
+    private void deleteShift(string Shift)
     {
         //check if Employee Assigned
         if (clsProjectFunction.isEmployeeAssigned("Shift", Shift))
@@ -215,7 +215,7 @@ public partial class MasterForm_Shift : System.Web.UI.Page
             case "Del":
                 // CommandArgument carries the shift code of the clicked row.
                 Shift = Convert.ToString(e.CommandArgument);
-                deleteEmployee(Shift);
+                deleteShift(Shift);
                 break;
             case "Edt":
                 // The shift code is the key in the update's WHERE clause, so it cannot be changed
@@ -223,7 +223,7 @@ public partial class MasterForm_Shift : System.Web.UI.Page
                 txtShiftCode.Enabled = false;
                 name = Convert.ToString(e.CommandArgument);
                 bindEmployeeDetailToEdit(name);
-                hfSelectedRecord.Value = name.ToString();
+                hfSelectedRecord.Value = name;
                 break;
             default:
                 break;
