@@ -49,9 +49,9 @@ public partial class Leave_LeaveApplication : System.Web.UI.Page
         string Paycode = txtPaycode.Text;
         string LFromDate = txtFromDate.Text;
         string ToDate = txtToDate.Text;
-        string LeaveDescription = ddlLeave.Text.Split('/')[0].Trim();
-        string LeaveType = ddlLeave.Text.Split('/')[1].Trim();
-        int getResult = clsLeaveProcess.UpdateLeave(Paycode, LFromDate, ToDate, LeaveDescription, LeaveType, ddlDuration.Text, int.Parse(clsLeaveProcess.GetLeaveVoucherNumberPaycodeWise(txtPaycode.Text.Trim()).ToString()), "");
+        string LeaveField = ddlLeave.Text.Split('/')[0].Trim();
+        string LeaveCode = ddlLeave.Text.Split('/')[1].Trim();
+        int getResult = clsLeaveProcess.UpdateLeave(Paycode, LFromDate, ToDate, LeaveField, LeaveCode, ddlDuration.Text, clsLeaveProcess.GetLeaveVoucherNumberPaycodeWise(txtPaycode.Text.Trim()), "");
         switch (getResult)
         {
             case 0:
@@ -235,12 +235,12 @@ public partial class Leave_LeaveApplication : System.Web.UI.Page
         return true;
     }
 
-    private double CheckLeaveDays(string Paycode, string LeaveCode, string LStartdate, string LEndDate)
+    private double CheckLeaveDays(string Paycode, string LeaveField, string LStartdate, string LEndDate)
     {
         double leaveDays = 0.0;
         string sqlSt = "";
 
-        sqlSt = "Select * from tblLeaveMaster where Leavefield = '" + SqlText(LeaveCode) + "'";
+        sqlSt = "Select * from tblLeaveMaster where Leavefield = '" + SqlText(LeaveField) + "'";
         SqlDataReader sdr = DBUtility.DBLayer.ExecuteReader(ConfigurationManager.ConnectionStrings["CustomerDataConnectionString"].ConnectionString, CommandType.Text, sqlSt);
 
         sqlSt = "Select * from tblTimeRegister where Paycode = '" + SqlText(Paycode) + "' and DateOffice between '" + Convert.ToDateTime(LStartdate).ToString("yyyy-MM-dd") + "' and '" + Convert.ToDateTime(LEndDate).ToString("yyyy-MM-dd") + "'";
