@@ -78,7 +78,7 @@ public partial class LeaveManagement_ApproveLeave : System.Web.UI.Page
     /// Argument is colon separated: paycode:name:voucher:field:status:level. A value holding ':'
     /// breaks the index positions.
     /// </summary>
-    private void deleteEmployee(string Argument)
+    private void openLeaveApplication(string Argument)
     {
         string lastApproveStatus = Argument.Split(':')[4].Trim();
 
@@ -256,7 +256,7 @@ public partial class LeaveManagement_ApproveLeave : System.Web.UI.Page
             case "EDT":
                 {
                     Argument = System.Convert.ToString(e.CommandArgument);
-                    deleteEmployee(Argument);
+                    openLeaveApplication(Argument);
                     break;
                 }
         }
