@@ -9,7 +9,6 @@ using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using DBUtility;
-using DBUtility;
 using System.Data.SqlClient;
 using System.Configuration;
 using System.Data;
@@ -198,7 +197,7 @@ public partial class Administration_EmployeeLevelHead : System.Web.UI.Page
 
                 string EStrId = Convert.ToString(e.CommandArgument);
                 bindEmployeeDetailToEdit(EStrId);
-                hfSelectedRecord.Value = EStrId.ToString();
+                hfSelectedRecord.Value = EStrId;
 
 
                 break;
