@@ -186,7 +186,7 @@ public partial class MasterForm_Department : System.Web.UI.Page
             txtDEPARTMENTCODE.Enabled = false;
             string DEPARTMENTCODE1 = Convert.ToString(e.CommandArgument);
             bindEmployeeDetailToEdit(DEPARTMENTCODE1);
-            hfSelectedRecord.Value = DEPARTMENTCODE1.ToString();
+            hfSelectedRecord.Value = DEPARTMENTCODE1;
         }
     }
     protected void btnSave_Click1(object sender, EventArgs e)
