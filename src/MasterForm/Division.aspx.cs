@@ -186,11 +186,11 @@ public partial class MasterForm_Division : System.Web.UI.Page
                 // The code is locked while editing because the update finds its row by code, so
                 // changing it would target a different division.
                 txtSectionCode.Enabled = false;
-                string EMPLOYEECODE = Convert.ToString(e.CommandArgument);
-                bindEmployeeDetailToEdit(EMPLOYEECODE);
+                string SECTIONCODE1 = Convert.ToString(e.CommandArgument);
+                bindEmployeeDetailToEdit(SECTIONCODE1);
                 // Keeps the code of the record being edited across postbacks; the update clears
                 // it.
-                hfSelectedRecord.Value = EMPLOYEECODE.ToString();
+                hfSelectedRecord.Value = SECTIONCODE1;
                 break;
 
 
