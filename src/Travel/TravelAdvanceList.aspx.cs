@@ -35,7 +35,7 @@ public partial class Travel_TravelAdvanceList : System.Web.UI.Page
         lblStatus.Text = "";
 
     }
-    private void deleteEmployee(string Argument, string IsEdit)
+    private void openApplication(string Argument, string IsEdit)
     {
         string strIsAllowed;
         strIsAllowed = Argument.Split(':')[3].Trim();
@@ -120,11 +120,11 @@ public partial class Travel_TravelAdvanceList : System.Web.UI.Page
         {
             case "EDT":
                 argument = Convert.ToString(e.CommandArgument);
-                deleteEmployee(argument, "Y");
+                openApplication(argument, "Y");
                 break;
             case "VIEW":
                 argument = Convert.ToString(e.CommandArgument);
-                deleteEmployee(argument, "N");
+                openApplication(argument, "N");
                 break;
             default:
                 break;
