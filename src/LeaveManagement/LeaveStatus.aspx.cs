@@ -31,11 +31,11 @@ public partial class LeaveManagement_LeaveStatus : System.Web.UI.Page
     {
         // Argument is expected as "VNO:status"; a value without a colon makes the [1] index throw,
         // and any extra colon-separated parts are ignored.
-        string Vno = Argument.Split(':')[1].Trim();
-        string Value = Argument.Split(':')[0].Trim();
+        string Status = Argument.Split(':')[1].Trim();
+        string Vno = Argument.Split(':')[0].Trim();
         // Only approved ('Y') or rejected ('N') applications are blocked, so pending, on-hold and
         // any other status can be deleted.
-        if (Vno == "Y" || Vno == "N")
+        if (Status == "Y" || Status == "N")
         {
             ClientScript.RegisterStartupScript(this.GetType(), "myalert", "alert('You can not delete this Leave because this leave is processed.');", true);
             return;
@@ -46,7 +46,7 @@ public partial class LeaveManagement_LeaveStatus : System.Web.UI.Page
         // restricts deletion to the signed-in employee's own rows.
         string strcmd = "delete from tblLA where VNO = @VNO and Paycode = @Paycode; delete from tblAA where VNO = @VNO and Paycode = @Paycode; Delete from tblCOMDetail where VNO = @VNO and Paycode = @Paycode";
         SqlCommand cmd = new SqlCommand(strcmd, con);
-        cmd.Parameters.AddWithValue("@VNO", Value);
+        cmd.Parameters.AddWithValue("@VNO", Vno);
         cmd.Parameters.AddWithValue("@Paycode", lblPaycode.Text);
         if (cmd.Connection.State == ConnectionState.Closed)
         {
@@ -122,9 +122,8 @@ public partial class LeaveManagement_LeaveStatus : System.Web.UI.Page
     }
     protected void lstViewEmployeeDetails_ItemCommand(object sender, ListViewCommandEventArgs e)
     {
-        string command = e.CommandName;
         string argument;
-        switch (command)
+        switch (e.CommandName)
         {
             case "Del":
                 argument = Convert.ToString(e.CommandArgument);
