@@ -168,9 +168,8 @@ public partial class MasterForm_Category : System.Web.UI.Page
     // these are the events
     protected void lstViewEmployeeDetails_ItemCommand(object sender, ListViewCommandEventArgs e)
     {
-        // Paycode holds a category code here; it is stored in hfSelectedRecord until the update
-        // clears it.
-        String Paycode;
+        // The category code is stored in hfSelectedRecord until the update clears it.
+        String CategoryCode;
         String CategoryCode1;
         switch (e.CommandName)
         {
@@ -181,9 +180,9 @@ public partial class MasterForm_Category : System.Web.UI.Page
             case "Edt":
                 // Locks the key for the rest of this postback so the user edits only the name.
                 txtCategoryCode.Enabled = false;
-                Paycode = Convert.ToString(e.CommandArgument);
-                this.bindEmployeeDetailToEdit(Paycode);
-                hfSelectedRecord.Value = Paycode.ToString();
+                CategoryCode = Convert.ToString(e.CommandArgument);
+                this.bindEmployeeDetailToEdit(CategoryCode);
+                hfSelectedRecord.Value = CategoryCode.ToString();
                 break;
         }
     }
