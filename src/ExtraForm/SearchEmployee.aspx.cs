@@ -71,9 +71,9 @@ public partial class ExtraForm_SearchEmployee : System.Web.UI.Page
             case "PSelect":
                 // The command argument of the chosen row is kept both for the calling form and in
                 // the hidden field.
-                string aaa = Convert.ToString(e.CommandArgument);
-                clsFunction.g_SearchPaycode = aaa;
-                hfSelectedRecord.Value = aaa;
+                string strPaycode = Convert.ToString(e.CommandArgument);
+                clsFunction.g_SearchPaycode = strPaycode;
+                hfSelectedRecord.Value = strPaycode;
                 break;
             default:
                 break;
