@@ -62,16 +62,16 @@ public class Transaction_MachineRawData : System.Web.UI.Page, System.Web.Session
 
     protected void btnSave_Click(object sender, EventArgs e)
     {
-        string l_SQLStoredProcedure = "Delete from tblGeneralMessage; ";
-        DBUtility.DBLayer.ExecuteNonQuery(System.Configuration.ConfigurationManager.ConnectionStrings["CustomerDataConnectionString"].ConnectionString, CommandType.Text, l_SQLStoredProcedure);
+        string l_SQLCmd = "Delete from tblGeneralMessage; ";
+        DBUtility.DBLayer.ExecuteNonQuery(System.Configuration.ConfigurationManager.ConnectionStrings["CustomerDataConnectionString"].ConnectionString, CommandType.Text, l_SQLCmd);
         
         Response.Redirect("~/MainPage/Main.aspx", false);
     }
 
     protected void btnDelete_Click(object sender, EventArgs e)
     {
-        string l_SQLStoredProcedure = "Delete from tblGeneralMessage; ";
-        DBUtility.DBLayer.ExecuteNonQuery(System.Configuration.ConfigurationManager.ConnectionStrings["CustomerDataConnectionString"].ConnectionString, CommandType.Text, l_SQLStoredProcedure);
+        string l_SQLCmd = "Delete from tblGeneralMessage; ";
+        DBUtility.DBLayer.ExecuteNonQuery(System.Configuration.ConfigurationManager.ConnectionStrings["CustomerDataConnectionString"].ConnectionString, CommandType.Text, l_SQLCmd);
 
         Response.Redirect("~/MainPage/Main.aspx", false);
     }
