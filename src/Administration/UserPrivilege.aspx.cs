@@ -151,7 +151,7 @@ public partial class Administration_UserPrivilege : System.Web.UI.Page
 
     }
 
-    private void deleteEmployee(string User_R)
+    private void deleteUser(string User_R)
     {
         if (User_R.Trim().ToUpper() == "ADMIN")
         {
@@ -174,7 +174,7 @@ public partial class Administration_UserPrivilege : System.Web.UI.Page
         bindEmployeeDetailsToListView();
     }
 
-    public void bindEmployeeDetailToEdit(string User_R1)
+    public void bindUserDetailToEdit(string User_R1)
     {
         SqlConnection cnn = new SqlConnection(ConfigurationManager.ConnectionStrings["CustomerDataConnectionString"].ConnectionString);
         string strSql = "SELECT * FROM tblUser WHERE User_R=@User_R";
@@ -277,12 +277,12 @@ public partial class Administration_UserPrivilege : System.Web.UI.Page
             
             case ("Del"):
                 string strUserID = Convert.ToString(e.CommandArgument);
-                deleteEmployee(strUserID);
+                deleteUser(strUserID);
                 break;
             case ("Edt"):
                 txtUser_R.Enabled = false;
                 string hfUserID = Convert.ToString(e.CommandArgument);
-                bindEmployeeDetailToEdit(hfUserID);
+                bindUserDetailToEdit(hfUserID);
                 hfSelectedRecord.Value = hfUserID;
                 break;
         }

@@ -27,7 +27,7 @@ public partial class LeaveManagement_LeaveStatus : System.Web.UI.Page
             bindEmployeeDetailsToListView();
         }
     }
-    private void deleteEmployee(string Argument)
+    private void deleteApplication(string Argument)
     {
         // Argument is expected as "VNO:status"; a value without a colon makes the [1] index throw,
         // and any extra colon-separated parts are ignored.
@@ -127,7 +127,7 @@ public partial class LeaveManagement_LeaveStatus : System.Web.UI.Page
         {
             case "Del":
                 argument = Convert.ToString(e.CommandArgument);
-                deleteEmployee(argument);
+                deleteApplication(argument);
                 break;
         }
     }

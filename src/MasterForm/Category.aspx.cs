@@ -80,7 +80,7 @@ public partial class MasterForm_Category : System.Web.UI.Page
     }
 
     // this function is used to delete a record from category master
-    private void deleteEmployee(string CategoryCode)
+    private void deleteCategory(string CategoryCode)
     {
         // The assignment check comes first so no row is removed while employees still reference
         // the code; on refusal the list is not rebound.
@@ -104,7 +104,7 @@ public partial class MasterForm_Category : System.Web.UI.Page
     }
 
     // this function is used to bind the details to the input controls
-    public void bindEmployeeDetailToEdit(string CategoryCode1)
+    public void bindCategoryDetailToEdit(string CategoryCode1)
     {
         SqlConnection conn = new SqlConnection(ConfigurationManager.ConnectionStrings["CustomerDataConnectionString"].ConnectionString);
         string selectquery = "SELECT * FROM tblCatagory WHERE CAT=@CategoryCode";
@@ -175,14 +175,14 @@ public partial class MasterForm_Category : System.Web.UI.Page
         {
             case "Del":
                 CategoryCode1 = Convert.ToString(e.CommandArgument);
-                this.deleteEmployee(CategoryCode1);
+                this.deleteCategory(CategoryCode1);
                 break;
             case "Edt":
                 // Locks the key for the rest of this postback so the user edits only the name.
                 txtCategoryCode.Enabled = false;
                 CategoryCode = Convert.ToString(e.CommandArgument);
-                this.bindEmployeeDetailToEdit(CategoryCode);
-                hfSelectedRecord.Value = CategoryCode.ToString();
+                this.bindCategoryDetailToEdit(CategoryCode);
+                hfSelectedRecord.Value = CategoryCode;
                 break;
         }
     }

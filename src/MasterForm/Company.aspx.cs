@@ -81,7 +81,7 @@ public partial class MasterForm_Company : System.Web.UI.Page
         btnUpdate.Visible = false;
     }
 
-    private void deleteEmployee(string COMPANYCODE)
+    private void deleteCompany(string COMPANYCODE)
     {
         //check before deleting
         if (clsProjectFunction.isEmployeeAssigned("Company", COMPANYCODE))
@@ -104,7 +104,7 @@ public partial class MasterForm_Company : System.Web.UI.Page
         bindEmployeeDetailsToListView();
 
     }
-    public void bindEmployeeDetailToEdit(string COMPANYCODE1)
+    public void bindCompanyDetailToEdit(string COMPANYCODE1)
     {
         SqlConnection myConnection = new SqlConnection(ConfigurationManager.ConnectionStrings["CustomerDataConnectionString"].ConnectionString);
         string myQuery = "SELECT * FROM tblCompany WHERE COMPANYCODE=@COMPANYCODE";
@@ -169,14 +169,14 @@ public partial class MasterForm_Company : System.Web.UI.Page
         if (e.CommandName == "Del")
         {
             string COMPANYCODE = Convert.ToString(e.CommandArgument);
-            deleteEmployee(COMPANYCODE);
+            deleteCompany(COMPANYCODE);
         }
         else if (e.CommandName == "Edt")
         {
             txtCOMPANYCODE.Enabled = false;
             string COMPANYCODE1 = Convert.ToString(e.CommandArgument);
-            bindEmployeeDetailToEdit(COMPANYCODE1);
-            hfSelectedRecord.Value = COMPANYCODE1.ToString();
+            bindCompanyDetailToEdit(COMPANYCODE1);
+            hfSelectedRecord.Value = COMPANYCODE1;
         }
     }
 

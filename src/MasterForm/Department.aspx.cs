@@ -83,7 +83,7 @@ public partial class MasterForm_Department : System.Web.UI.Page
 
     }
 
-    private void deleteEmployee(string DEPARTMENTCODE)
+    private void deleteDepartment(string DEPARTMENTCODE)
     {
         if (clsProjectFunction.isEmployeeAssigned("Department", DEPARTMENTCODE) == true)
         {
@@ -109,7 +109,7 @@ public partial class MasterForm_Department : System.Web.UI.Page
         bindEmployeeDetailsToListView();
     }
 
-    public void bindEmployeeDetailToEdit(string DEPARTMENTCODE1) // Bind Attendance Detail to edit in inputControls
+    public void bindDepartmentDetailToEdit(string DEPARTMENTCODE1) // Bind Attendance Detail to edit in inputControls
     {
         SqlConnection myConnection = new SqlConnection(ConfigurationManager.ConnectionStrings["CustomerDataConnectionString"].ConnectionString);
         string StrQry = "SELECT * FROM tblDepartment WHERE DEPARTMENTCODE=@DEPARTMENTCODE";
@@ -178,14 +178,14 @@ public partial class MasterForm_Department : System.Web.UI.Page
         if (e.CommandName == "Del")
         {
             string DEPARTMENTCODE = Convert.ToString(e.CommandArgument);
-            deleteEmployee(DEPARTMENTCODE);
+            deleteDepartment(DEPARTMENTCODE);
         }
         if (e.CommandName == "Edt")
         {
 
             txtDEPARTMENTCODE.Enabled = false;
             string DEPARTMENTCODE1 = Convert.ToString(e.CommandArgument);
-            bindEmployeeDetailToEdit(DEPARTMENTCODE1);
+            bindDepartmentDetailToEdit(DEPARTMENTCODE1);
             hfSelectedRecord.Value = DEPARTMENTCODE1;
         }
     }

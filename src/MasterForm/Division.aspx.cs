@@ -85,7 +85,7 @@ public partial class MasterForm_Division : System.Web.UI.Page
         btnUpdate.Visible = false;
     }
 
-    private void deleteEmployee(string SECTIONCODE)
+    private void deleteDivision(string SECTIONCODE)
     {
         // A division with assigned employees is never deleted; the check runs before the DELETE
         // and only an alert is shown.
@@ -107,7 +107,7 @@ public partial class MasterForm_Division : System.Web.UI.Page
         bindEmployeeDetailsToListView();
     }
 
-    public void bindEmployeeDetailToEdit(string SECTIONCODE1)
+    public void bindDivisionDetailToEdit(string SECTIONCODE1)
     {
         SqlConnection sqlcon = new SqlConnection(ConfigurationManager.ConnectionStrings["CustomerDataConnectionString"].ConnectionString);
         string qry = "SELECT * FROM tblDivision WHERE DivisionCODE=@SECTIONCODE";
@@ -180,14 +180,14 @@ public partial class MasterForm_Division : System.Web.UI.Page
         {
             case "Del":
                 string SECTIONCODE = Convert.ToString(e.CommandArgument);
-                deleteEmployee(SECTIONCODE);
+                deleteDivision(SECTIONCODE);
                 break;
             case "Edt":
                 // The code is locked while editing because the update finds its row by code, so
                 // changing it would target a different division.
                 txtSectionCode.Enabled = false;
                 string SECTIONCODE1 = Convert.ToString(e.CommandArgument);
-                bindEmployeeDetailToEdit(SECTIONCODE1);
+                bindDivisionDetailToEdit(SECTIONCODE1);
                 // Keeps the code of the record being edited across postbacks; the update clears
                 // it.
                 hfSelectedRecord.Value = SECTIONCODE1;

@@ -79,7 +79,7 @@ public partial class MasterForm_Grade : System.Web.UI.Page
            btnSave.Visible = true;
            btnUpdate.Visible = false;
     }
-    private void deleteEmployee(string GradeCode)
+    private void deleteGrade(string GradeCode)
     {
         //check if employe is assign 
         if (clsProjectFunction.isEmployeeAssigned("Grade", GradeCode))
@@ -104,7 +104,7 @@ public partial class MasterForm_Grade : System.Web.UI.Page
         // it was.
         bindEmployeeDetailsToListView();
     }
-    public void bindEmployeeDetailToEdit(string GradeCode1)
+    public void bindGradeDetailToEdit(string GradeCode1)
     {
         SqlConnection sqlConnection = new SqlConnection(ConfigurationManager.ConnectionStrings["CustomerDataConnectionString"].ConnectionString);
         System.String sqlstr = "SELECT * FROM tblGrade WHERE GradeCode=@GradeCode";
@@ -177,15 +177,15 @@ public partial class MasterForm_Grade : System.Web.UI.Page
         {
             case "Del":
                 String GradeCode = Convert.ToString(e.CommandArgument);
-                deleteEmployee(GradeCode);
+                deleteGrade(GradeCode);
                 break;
             case "Edt":
                 txtGradeCode.Enabled = false;
                 String GradeCode1 = Convert.ToString(e.CommandArgument);
-                bindEmployeeDetailToEdit(GradeCode1);
+                bindGradeDetailToEdit(GradeCode1);
                 // The selected code is kept across postbacks so that the record being edited is
                 // still known after the round trip.
-                hfSelectedRecord.Value = GradeCode1.ToString();
+                hfSelectedRecord.Value = GradeCode1;
                 break;
         }
     }

@@ -141,7 +141,7 @@ public partial class MasterForm_Holiday : System.Web.UI.Page
         btnUpdate.Visible = false;
     }
 
-    private void deleteEmployee(string HDate)
+    private void deleteHoliday(string HDate)
     {
         StringBuilder sb = new StringBuilder();
         sb.Append("Delete from tblHolidayEmp where HDate = '" + clsFunction.StringToDateddMMyyyy(HDate).ToString("yyyy-MM-dd") + "' ");
@@ -151,7 +151,7 @@ public partial class MasterForm_Holiday : System.Web.UI.Page
         bindEmployeeDetailsToListView();
     }
 
-    public void bindEmployeeDetailToEdit(string HDate1)
+    public void bindHolidayDetailToEdit(string HDate1)
     {
         SqlConnection conn = new SqlConnection(ConfigurationManager.ConnectionStrings["CustomerDataConnectionString"].ConnectionString);
         string sql = "SELECT * FROM tblHolidayEmp WHERE HDate=@DEPARTMENTCODE";
@@ -288,13 +288,13 @@ public partial class MasterForm_Holiday : System.Web.UI.Page
         {
             case "Del":
                 string HDate = Convert.ToString(e.CommandArgument);
-                deleteEmployee(HDate);
+                deleteHoliday(HDate);
                 break;
 
             case "Edt":
                 this.txtHolidayDate.Enabled = false;
                 string HDate1 = Convert.ToString(e.CommandArgument);
-                bindEmployeeDetailToEdit(HDate1);
+                bindHolidayDetailToEdit(HDate1);
                 hfSelectedRecord.Value = HDate1;
                 break;
         }

@@ -118,7 +118,7 @@ public partial class MasterForm_Shift : System.Web.UI.Page
     /// Loads one shift into the form by code, shows times as "HH:mm" and switches to update mode.
     /// If no row matches, the form is left unchanged.
     /// </summary>
-    public void bindEmployeeDetailToEdit(string Shift1)
+    public void bindShiftDetailToEdit(string Shift1)
     {
         SqlConnection sqlConnection1 = new SqlConnection(ConfigurationManager.ConnectionStrings["CustomerDataConnectionString"].ConnectionString);
         string cmdText = "SELECT * FROM tblShiftMaster WHERE Shift=@Shift";
@@ -222,7 +222,7 @@ public partial class MasterForm_Shift : System.Web.UI.Page
                 // while editing.
                 txtShiftCode.Enabled = false;
                 name = Convert.ToString(e.CommandArgument);
-                bindEmployeeDetailToEdit(name);
+                bindShiftDetailToEdit(name);
                 hfSelectedRecord.Value = name;
                 break;
             default:
